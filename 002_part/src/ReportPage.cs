@@ -1,0 +1,197 @@
+using System;
+using System.Web;
+using System.Web.Profile;
+using System.Web.Security;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.IO;
+using GjService;
+using GJ_JZ;
+
+public class ReportPage : System.Web.UI.Page, IRequiresSessionState
+{
+    protected control_dhzj ZjPanel;
+    protected System.Web.UI.WebControls.Label Label1;
+    protected System.Web.UI.WebControls.TextBox TextBox1;
+    protected control_dhdb DbPanel;
+ 
+  
+    protected System.Web.UI.WebControls.Label Labeljs;
+    private string gjCode = StringHelper.DecodeText("MAA=");
+    private string xtid = "";
+    private int sycatID = 1;
+    public string PageNumberText = "";
+    public string ItemId = "";
+    public ReportPage()
+    {
+    }
+    protected void Page_Load(object sender, System.EventArgs e)
+    {
+        try
+        {
+            gjCode = GJ_Helper.getgj();
+
+
+            string[] gjParts = gjCode.Split('|');
+            string GJ = gjParts[0].ToString();
+            string GJ1 = gjParts[1].ToString();
+            string GJ2 = gjParts[2].ToString();
+            xtid = GJ;
+            gjCode = GJ2;
+
+
+        }
+        catch
+        {
+
+        }
+        try
+        {
+            sycatID = FileDatabase.mlgs();
+        }
+        catch
+        {
+
+        }
+     
+
+        if (Request.QueryString[StringHelper.DecodeText("")] != null && Request.QueryString[StringHelper.DecodeText("eABoAA==")] != null)
+        {
+            ItemId = Request.QueryString[StringHelper.DecodeText("")].ToString();
+            PageNumberText = Request.QueryString[StringHelper.DecodeText("eABoAA==")].ToString();
+
+            int xhint=1;
+            if (Int32.TryParse(PageNumberText, out xhint) == false)
+            {
+                xhint = 1;
+            } 
+            sdsxkj(ItemId,xhint.ToString());
+        }
+        else
+        {
+            Labeljs.Text =StringHelper.DecodeText("");
+        }
+    }
+    private void sdsxkj(string goo, string goo1)
+    {
+        string cj = StringHelper.DecodeText("MAA=");
+        int num=1;
+        string sf = "";
+
+
+        string itemTitle = goo;
+        string fdb_fscj = StringHelper.DecodeText("MQA=");
+        int i = 1;
+        for (; IsItemName(goo) && i < sycatID + 1; i++)
+        {
+            string configPath = Server.MapPath(StringHelper.DecodeText("") + i + StringHelper.DecodeText("LwA=") + goo + StringHelper.DecodeText("LwA=") + goo + StringHelper.DecodeText(""));
+            if (File.Exists(configPath))
+            {
+
+                itemTitle = GJ_Helper.sd(FileDatabase.xmlr(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+                fdb_fscj = FileDatabase.xmlr(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                cj = StringHelper.DecodeText("MQA=");
+                num = i;
+                break;
+            }
+        }
+        if (itemTitle == "")
+        {
+            itemTitle = goo;
+        }
+        string title = "";
+        string nrdate = "";
+        string cjddss = StringHelper.DecodeText("MAA=");
+        if (cj == StringHelper.DecodeText("MQA="))
+        {
+            string pagePath = Server.MapPath(StringHelper.DecodeText("") + num + StringHelper.DecodeText("LwA=") + goo + StringHelper.DecodeText("") + goo1 + StringHelper.DecodeText(""));
+            if (File.Exists(pagePath))
+            {
+                title = GJ_Helper.sd(FileDatabase.xmlr(pagePath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+                cjddss = FileDatabase.xmlr(pagePath, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="));
+               
+
+                nrdate = FileDatabase.xmlr(pagePath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                try
+                {
+                    nrdate = Convert.ToDateTime(nrdate).ToString();
+                }
+                catch
+                {
+                    nrdate = "";
+                }
+             }
+            if(gjCode==StringHelper.DecodeText("OQA5AA==")){
+                cjddss = StringHelper.DecodeText("MAA=");
+            }
+            string userstr = "";
+
+            string imgConfigPath = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + num + StringHelper.DecodeText("LwA=") + goo + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
+            string fbs_xtsm = FileDatabase.xmlr(imgConfigPath,StringHelper.DecodeText(""),StringHelper.DecodeText("egB0AA=="));
+            if (fbs_xtsm == StringHelper.DecodeText("MQA="))
+            {
+                userstr = StringHelper.DecodeText("") + goo + StringHelper.DecodeText("") + nrdate + StringHelper.DecodeText("IgAgAHcAaQBkAHQAaAA9ACIANAA1AHAAeAAiACAAaABlAGkAZwBoAHQAPQAiADQANQBwAHgAIgAvAD4A");
+            }
+            else
+            {
+                if (fdb_fscj == StringHelper.DecodeText("MQA="))
+                {
+                    userstr = StringHelper.DecodeText("");
+                }
+                else
+                {
+                    userstr = StringHelper.DecodeText("");
+                }
+            }
+            if (cjddss == StringHelper.DecodeText("MAA="))
+            {
+                sf = sf + StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAMgAiACAAbwBuAE0AbwB1AHMAZQBPAHYAZQByAD0AIgBnAGoAcwBqAGIAagAoACcA") + nrdate + StringHelper.DecodeText("") + goo + StringHelper.DecodeText("") + goo + StringHelper.DecodeText("") + goo + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAIgA+AA==");
+                sf = sf + StringHelper.DecodeText("");
+              
+                sf = sf + StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAZgBsAG8AYQB0ADoAbABlAGYAdAA7ACIAPgA8AGEAIABoAHIAZQBmAD0AIgBsAHkAYgAyAC4AYQBzAHAAeAA/AGkAZAA9AA==") + goo + StringHelper.DecodeText("IgA+AA==") + itemTitle + StringHelper.DecodeText("") + goo + StringHelper.DecodeText("IgA+AA==") + FileDatabase.gjsjbj(nrdate) + StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AYwBsAHIAIgA+ADwALwBkAGkAdgA+AA==") +StringHelper.DecodeText("") + goo + StringHelper.DecodeText("IgA+AA==") + userstr + StringHelper.DecodeText("");
+               
+                sf = sf +StringHelper.DecodeText("");
+                sf = sf +StringHelper.DecodeText("");
+                sf = sf +StringHelper.DecodeText("");
+                sf = sf +StringHelper.DecodeText("");
+                sf = sf + StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAYgBhAGMAawBnAHIAbwB1AG4AZAA6AHUAcgBsACgAaQBtAGcALwBsAHQAMQAuAGcAaQBmACkAIABuAG8ALQByAGUAcABlAGEAdAA7AGYAbABvAGEAdAA6AGwAZQBmAHQAOwAiAD4A");
+               
+                sf = sf + StringHelper.DecodeText("");
+                sf = sf +StringHelper.DecodeText("");
+                sf = sf + StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAYgBhAGMAawBnAHIAbwB1AG4AZAA6AHUAcgBsACgAaQBtAGcALwBsAHQANAAuAGcAaQBmACkAIABuAG8ALQByAGUAcABlAGEAdAAgAGIAbwB0AHQAbwBtACAAbABlAGYAdAA7AGYAbABvAGEAdAA6AGwAZQBmAHQAOwAiAD4A");
+          
+                sf = sf + StringHelper.DecodeText("");
+             
+                sf = sf + StringHelper.DecodeText("PAB0AGEAYgBsAGUAPgA8AHQAcgA+ADwAdABkACAAdwBpAGQAdABoAD0AIgAyADgAcAB4ACIAPgA8AC8AdABkAD4APAB0AGQAPgA=") + StringHelper.DecodeText("") + goo + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAbQBhAHIAZwBpAG4ALQByAGkAZwBoAHQAOgA1AHAAeAA7AG0AYQByAGcAaQBuAC0AbABlAGYAdAA6ADAAcAB4ADsAZABpAHMAcABsAGEAeQA6AGIAbABvAGMAawA7AGYAbABvAGEAdAA6AGwAZQBmAHQAOwBiAG8AcgBkAGUAcgA6ADAAcAB4ACAAZABhAHMAaABlAGQAIAAjADAAMAAwADAAZgBmADsAZgBvAG4AdAAtAHMAaQB6AGUAOgAxADQAcAB4ADsAbABpAG4AZQAtAGgAZQBpAGcAaAB0ADoAMgAxAHAAeAA7AHcAaABpAHQAZQAtAHMAcABhAGMAZQA6AG4AbwByAG0AYQBsADsAdwBvAHIAZAAtAHcAcgBhAHAAOgBiAHIAZQBhAGsALQB3AG8AcgBkADsAdwBvAHIAZAAtAGIAcgBlAGEAawA6AGIAcgBlAGEAawAtAGEAbABsADsAIgA+AA==") + title + StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAYwBvAGwAbwByADoAVwBoAGkAdABlADsAIgA+AC4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4A");
+              
+                sf = sf + StringHelper.DecodeText("PAAvAHQAZAA+ADwAdABkACAAdwBpAGQAdABoAD0AIgA3AHAAeAAiAD4APAAvAHQAZAA+ADwALwB0AHIAPgA8AHQAcgA+ADwAdABkAD4APAAvAHQAZAA+ADwAdABkAD4APAAvAHQAZAA+ADwAdABkAD4APAAvAHQAZAA+ADwALwB0AHIAPgA8AC8AdABhAGIAbABlAD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4AIAA8AC8AZABpAHYAPgA=");
+                sf = sf + StringHelper.DecodeText("PAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AYwBsAHIAIgA+ADwALwBkAGkAdgA+ADwAZABpAHYAIABzAHQAeQBsAGUAPQAiAHcAaQBkAHQAaAA6ADMAMQAwAHAAeAA7ACAAbQBhAHIAZwBpAG4ALQB0AG8AcAA6ADUAcAB4ADsAbQBhAHIAZwBpAG4ALQBiAG8AdAB0AG8AbQA6ADEAMABwAHgAOwBtAGEAcgBnAGkAbgAtAHIAaQBnAGgAdAA6AGEAdQB0AG8AOwBtAGEAcgBnAGkAbgAtAGwAZQBmAHQAOgBhAHUAdABvADsAYgBvAHIAZABlAHIALQBiAG8AdAB0AG8AbQA6ADEAcAB4ACAAZABhAHMAaABlAGQAIAAjADAAMAAwADAAZgBmADsAbABpAG4AZQAtAGgAZQBpAGcAaAB0ADoAMgAxAHAAeAA7ACIAIAA+AA==");
+              
+                sf = sf +StringHelper.DecodeText("");
+                sf = sf +StringHelper.DecodeText("");
+            }
+            else
+            {
+                Labeljs.Text = StringHelper.DecodeText("");
+            }
+        }
+       
+        if (sf.Trim() != "")
+        {
+            Label1.Text = sf;
+        }
+        else
+        {
+            Label1.Text = StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAbQBhAHIAZwBpAG4ALQB0AG8AcAA6ADMAMABwAHgAOwBtAGEAcgBnAGkAbgAtAGIAbwB0AHQAbwBtADoAMwAwAHAAeAA7AHQAZQB4AHQALQBhAGwAaQBnAG4AOgBjAGUAbgB0AGUAcgA7AGMAbwBsAG8AcgA6AGIAbAB1AGUAOwAiAD4AgmbgZXBlbmMM//eLDXoOVL+L7pU8AC8AZABpAHYAPgA=");
+        }
+    }
+    private static bool IsItemName(string name)
+    {
+        return !string.IsNullOrEmpty(name)
+            && name.Trim().Trim('.').Length > 0
+            && name.IndexOfAny(Path.GetInvalidFileNameChars()) < 0;
+    }
+}

@@ -1,0 +1,94 @@
+using System;
+using System.Web;
+using System.Web.Profile;
+using System.Web.Security;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.IO;
+using GjService;
+using GJ_JZ;
+
+public class ScriptPage : System.Web.UI.Page, IRequiresSessionState
+{
+    protected control_dhdb DbPanel;
+
+    protected System.Web.UI.WebControls.Label Labeljs;
+    private string gjCode = StringHelper.DecodeText("MAA=");
+    private string xtid = "";
+    private int sycatID = 1;
+    private string version = StringHelper.DecodeText("MAA=");
+    public ScriptPage()
+    {
+    }
+   
+    protected void Page_Load(object sender, System.EventArgs e)
+    {
+        try
+        {
+            gjCode = GJ_Helper.getgj();
+
+
+            string[] gjParts = gjCode.Split('|');
+            string GJ = gjParts[0].ToString();
+            string GJ1 = gjParts[1].ToString();
+            string GJ2 = gjParts[2].ToString();
+            xtid = GJ;
+            gjCode = GJ2;
+
+
+        }
+        catch
+        {
+            string strxerr = GJ_Helper.dll(StringHelper.DecodeText("MAA="));
+            Response.Write(strxerr);
+            return;
+        }
+      
+        if (!this.Page.IsPostBack)
+        {
+            try
+            {
+                sycatID = FileDatabase.mlgs();
+            }
+            catch
+            {
+
+            }
+            sdsxkj(xtid);
+        }
+    }
+    private void sdsxkj(string goo)
+    {
+        string strhtml = "";
+        string cj = StringHelper.DecodeText("MAA=");
+        for (int i = 1; i < sycatID + 1; i++)
+        {
+            string configPath = Server.MapPath(StringHelper.DecodeText("") + i + StringHelper.DecodeText("LwA=") + goo + StringHelper.DecodeText("LwA=") + goo + StringHelper.DecodeText(""));
+            if (File.Exists(configPath))
+            {
+                version = FileDatabase.xmlr(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                cj = StringHelper.DecodeText("MQA=");
+                break;
+            }
+        }
+        if (cj == StringHelper.DecodeText("MQA="))
+        {
+            strhtml = strhtml + StringHelper.DecodeText("");
+            strhtml = strhtml + StringHelper.DecodeText("") + version + StringHelper.DecodeText("JwApAHsAZQAuAGMAaABlAGMAawBlAGQAPQB0AHIAdQBlADsAfQB9AA==");
+            Labeljs.Text = StringHelper.DecodeText("PABzAGMAcgBpAHAAdAAgAGwAYQBuAGcAdQBhAGcAZQA9ACIASgBhAHYAYQBTAGMAcgBpAHAAdAAiACAAdAB5AHAAZQA9ACIAdABlAHgAdAAvAEoAYQB2AGEAUwBjAHIAaQBwAHQAIgA+AA==") + strhtml + StringHelper.DecodeText("PAAvAHMAYwByAGkAcAB0AD4A");
+        }
+        else
+        {
+            Labeljs.Text = StringHelper.DecodeText("");
+        }
+    }
+   
+    public string GetPageId()
+    {
+        string pageId = xtid;
+        return pageId;
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Web;
+using System.Web.Profile;
+using System.Web.Security;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using GjService;
+using GJ_JZ;
+
+public class SegmentPage : System.Web.UI.Page, IRequiresSessionState
+{
+    protected control_dhdb DbPanel;
+    private string gjCode = StringHelper.DecodeText("MAA=");
+    private string xtid = "";
+    public SegmentPage()
+    {
+    }
+    protected void Page_Load(object sender, System.EventArgs e)
+    {
+        try
+        {
+            gjCode = GJ_Helper.getgj();
+
+
+            string[] gjParts = gjCode.Split('|');
+            string GJ = gjParts[0].ToString();
+            string GJ1 = gjParts[1].ToString();
+            string GJ2 = gjParts[2].ToString();
+            xtid = GJ;
+            gjCode = GJ2;
+
+
+        }
+        catch
+        {
+
+        }
+
+
+    }
+}

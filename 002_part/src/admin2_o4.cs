@@ -1,0 +1,186 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Data.SqlClient;
+
+public class admin2_o4 : System.Web.UI.Page
+{
+    protected System.Web.UI.WebControls.Label Label1;
+    protected System.Web.UI.HtmlControls.HtmlGenericControl PageInfo;
+    protected System.Web.UI.HtmlControls.HtmlForm form1;
+
+    int tc = 20;//每页行数
+    int sid = 1;
+    string mh = StringHelper.DecodeText("");
+    string veropenflag = StringHelper.DecodeText("MAA=");
+    string str = "";
+    string userid = "";
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        //版本检测开始
+
+        try
+        {
+            veropenflag = GjService.GJ_Helper.getgj();
+            string s1 = veropenflag.Split('|')[0].ToString();
+            string s2 = veropenflag.Split('|')[1].ToString();
+            string s3 = veropenflag.Split('|')[2].ToString();
+            userid = s1;
+            veropenflag = s3;
+            if (Convert.ToInt32(s3) < 60)
+            {
+                Response.Write(StringHelper.DecodeText(""));
+                return;
+            }
+        }
+        catch
+        {
+            string dlld = GjService.GJ_Helper.dll(StringHelper.DecodeText("MwA="));
+            Response.Write(dlld);
+            return;
+        }
+        //版本检测结束
+
+        if (GjService.GJ_Helper.getlmqx(userid, StringHelper.DecodeText(""), 4) != StringHelper.DecodeText("MQA="))//权限查询
+        {
+        Response.Write(StringHelper.DecodeText("PABzAGMAcgBpAHAAdAAgAGwAYQBuAGcAdQBhAGcAZQA9ACcASgBhAHYAYQBTAGMAcgBpAHAAdAAnAD4AYQBsAGUAcgB0ACgAJwCxYklrDP+oYFNfTVLgZWRrD2judoR25Wfii+VnC3dDZ1CWDP/3izBSHCAodTdioXsGdCAALQAgAO5POWUdIO5POWWoYIR2Q2dQlg5UjVHViwIwJwApADsAPAAvAHMAYwByAGkAcAB0AD4A"));
+            return;
+        }
+        if (Request.QueryString[StringHelper.DecodeText("")] != null)
+        {
+            string str1 = Request.QueryString[StringHelper.DecodeText("")].ToString();
+            if(!int.TryParse(str1,out sid) || sid < 1)
+            {
+                sid = 1;
+            }
+        }
+
+        bd(StringHelper.DecodeText(""));
+    }
+    
+
+
+    private void bd(string n)
+    {
+        str += StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAPgA=");//表格
+        str += StringHelper.DecodeText("PAB0AHIAIABzAHQAeQBsAGUAPQAiAGIAYQBjAGsAZwByAG8AdQBuAGQALQBjAG8AbABvAHIAOgAjAGYAMgBmADIAZgAyADsAIgA+AA==");//标题行
+        str += StringHelper.DecodeText("PAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgAgAHMAdAB5AGwAZQA9ACIAdwBpAGQAdABoADoAMwAwAHAAeAA7ACIAPgAJkOliPAAvAHQAZAA+ADwAdABkACAAbgBvAHcAcgBhAHAAPQAiAG4AbwB3AHIAYQBwACIAPgAHaLCLDVTweS8A4073UzwALwB0AGQAPgA=");//表头
+        str += StringHelper.DecodeText("PAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+AAOMKHW5ZdVsLwAvVCh1PAAvAHQAZAA+AA==");
+        str += StringHelper.DecodeText("PAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+AJJjj14=");
+        str += StringHelper.DecodeText("");
+        int totalCount = 1;
+
+        string p = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + n + StringHelper.DecodeText(""));
+
+        string output = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+
+        output = output.Replace(StringHelper.DecodeText("LAAsAA=="), StringHelper.DecodeText("LAA="));
+
+        totalCount = output.Split(',').Length;
+
+        //获取分页数
+        int startIndex = 0, endIndex = 0;
+        startIndex = tc * (sid - 1);
+        endIndex = tc * sid;
+        if (endIndex > totalCount)
+        {
+            endIndex = totalCount;
+        }
+        for (int i = startIndex; i < endIndex; i++)
+        {
+            string b = output.Split(',')[i];
+            if (b != "")
+            {
+                string fodel = dl(b);
+                if (fodel != "")
+                {
+                    str += fodel;
+                }
+            }
+        }
+        str += StringHelper.DecodeText("PAAvAHQAYQBiAGwAZQA+AA==");//表格
+        string pagerStr = GjService.PagerBuilder.BuildPagers(totalCount, sid, 1, mh, tc);
+        str += StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAIABzAHQAeQBsAGUAPQAiAG0AYQByAGcAaQBuAC0AdABvAHAAOgA1AHAAeAA7AG0AYQByAGcAaQBuAC0AYgBvAHQAdABvAG0AOgA1AHAAeAA7ACIAPgA=");//分页表格
+        str = str + StringHelper.DecodeText("") + (totalCount - 2) + StringHelper.DecodeText("YWdwZW5jIAA=") + pagerStr;
+        str += StringHelper.DecodeText("");
+
+        Label1.Text = str;
+    }
+
+    private string dl(string n)
+    {
+        string dl = "";
+        string flag = StringHelper.DecodeText("MAA=");
+        string p = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + n + StringHelper.DecodeText(""));
+        if (System.IO.File.Exists(p))
+        {
+            flag = StringHelper.DecodeText("MQA=");
+        }
+        if (flag == StringHelper.DecodeText("MQA="))
+        {
+            string title = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string body = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string tag = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="));
+            string state = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="));
+            dl = dl + StringHelper.DecodeText("") + n + StringHelper.DecodeText("JwApACAAbwBuAE0AbwB1AHMAZQBPAHUAdAA9AHMAYgB5AGsAKAAnAGQAaQB2AA==") + n + StringHelper.DecodeText("") + n + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAYwB1AHIAcwBvAHIAOgBwAG8AaQBuAHQAZQByADsAIgAgAD4A");
+            dl = dl + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + FormatId(n) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+            dl = dl + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + DecodeText(body) + StringHelper.DecodeText("PABiAHIAIAAvAD4APABmAG8AbgB0ACAAYwBvAGwAbwByAD0AYgBsAHUAZQA+AA==") + tag + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgA8AC8AdABkAD4A");
+            dl = dl + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwACAAbgBvAHcAcgBhAHAAPQAiAG4AbwB3AHIAYQBwACIAPgA8AGYAbwBuAHQAIABjAG8AbABvAHIAPQByAGUAZAA+AFsAJAAtAA==") + tag + StringHelper.DecodeText("LQAkAF0APAAvAGYAbwBuAHQAPgA=") + FlagText(state) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+            dl = dl + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4APABhACAAaAByAGUAZgA9ACIAagBhAHYAYQBzAGMAcgBpAHAAdAA6ADsAIgAgAG8AbgBjAGwAaQBjAGsAPQAiAGkAZgAoAGMAbwBuAGYAaQByAG0AKAAnAG54mluSY49egF9NUvt5F1Q/ACcAKQApAHsAagBzAHMAYwAoACcAcAB4ADEAJwAsACcA") + n + StringHelper.DecodeText("JwApADsAfQAiAD4AgF9NUvt5PAAvAGEAPgAgADwAaQBuAHAAdQB0ACAAbgBhAG0AZQA9ACIAcAB4AA==") + n + StringHelper.DecodeText("IgAgAHQAeQBwAGUAPQAiAHQAZQB4AHQAIgAgAGkAZAA9ACIAcAB4AA==") + n + StringHelper.DecodeText("") + n + StringHelper.DecodeText("");
+            dl += StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+            dl = dl + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwACAAbgBvAHcAcgBhAHAAPQAiAG4AbwB3AHIAYQBwACIAPgA=") + BuildLinkHtml(n) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+            dl += StringHelper.DecodeText("PAAvAHQAcgA+AA==");
+        }
+        else
+        {
+            dl = dl + StringHelper.DecodeText("") + n + StringHelper.DecodeText("JwApACAAbwBuAE0AbwB1AHMAZQBPAHUAdAA9AHMAYgB5AGsAKAAnAGQAaQB2AA==") + n + StringHelper.DecodeText("") + n + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAYwB1AHIAcwBvAHIAOgBwAG8AaQBuAHQAZQByADsAIgAgAD4A");
+            dl = dl + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + FormatId(n) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+            dl += StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4AenpwZW5jDP/vUyBSZJY8AC8AdABkAD4A");
+            dl = dl + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwACAAbgBvAHcAcgBhAHAAPQAiAG4AbwB3AHIAYQBwACIAPgA=") + BuildLinkHtml(n) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+            dl += StringHelper.DecodeText("PAAvAHQAcgA+AA==");
+        }
+        return dl;
+    }
+    private string FlagText(string n)
+    {
+        string s = StringHelper.DecodeText("");
+        if (n == StringHelper.DecodeText("MQA="))
+        {
+            s = StringHelper.DecodeText("");
+        }
+        return s;
+    }
+    public string GetFingerprint()
+    {
+        return GjService.GJ_Helper.fh();
+    }
+    public string DecodeText(string s)
+    {
+        return GjService.GJ_Helper.sd(s);
+    }
+    public string BuildLinkHtml(string p)
+    {
+        string str = "";
+        str = str + StringHelper.DecodeText("") + p + StringHelper.DecodeText("IgA+AO5POWU8AC8AYQA+AF0APABiAHIAPgAgAA==");
+        str = str + StringHelper.DecodeText("WwA8AGEAIABoAHIAZQBmAD0AIgBqAGEAdgBhAHMAYwByAGkAcAB0ADoAOwAiACAAbwBuAGMAbABpAGMAawA9ACIAaQBmACgAYwBvAG4AZgBpAHIAbQAoACcAbniaWyBSZJZkayFqV1cHaLCLF1Q/ACcAKQApAHsAeAB6ADIAKAAnAA==") + p + StringHelper.DecodeText("");//删除函数
+
+
+
+        return str;
+
+    }
+
+
+    public string FormatId(string id)
+    {
+        string dl = StringHelper.DecodeText("") + id + StringHelper.DecodeText("");
+
+        return dl;
+    }
+    
+
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+public class admin2_o4a : System.Web.UI.Page
+{
+    protected System.Web.UI.WebControls.Label StatusLabel;
+    protected System.Web.UI.WebControls.TextBox TextBox1;
+    protected System.Web.UI.WebControls.DropDownList DropDownList1;
+    protected System.Web.UI.WebControls.TextBox TextBox2;
+    protected System.Web.UI.WebControls.TextBox TitleBox;
+    protected System.Web.UI.WebControls.Label Label1;
+    protected System.Web.UI.HtmlControls.HtmlForm form1;
+
+    string veropenflag = "";
+    string userid = "";
+    string id = "";
+    public string DefaultText = StringHelper.DecodeText("");
+    public string Notice = "";
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        //版本检测开始
+        try
+        {
+            veropenflag = GjService.GJ_Helper.getgj();
+            string s1 = veropenflag.Split('|')[0].ToString();
+            string s2 = veropenflag.Split('|')[1].ToString();
+            string s3 = veropenflag.Split('|')[2].ToString();
+            userid = s1;
+            veropenflag = s3;
+            if (Convert.ToInt32(s3) < 60)
+            {
+                Response.Write(StringHelper.DecodeText(""));
+                return;
+            }
+        }
+        catch
+        {
+            string dlld = GjService.GJ_Helper.dll(StringHelper.DecodeText("MwA="));
+            Response.Write(dlld);
+            return;
+        }
+        //版本检测结束
+
+        if (GjService.GJ_Helper.getlmqx(userid, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))//权限查询
+        {
+            Response.Write(StringHelper.DecodeText(""));
+            return;
+        }
+        if (!this.Page.IsPostBack)
+        {
+            BindList();
+        }
+        if (Request.QueryString[StringHelper.DecodeText("")] != null)
+        {
+            id = GjService.GJ_Helper.FunStr(Request.QueryString[StringHelper.DecodeText("")].ToString()).Trim();
+            LoadItem(id);
+            StatusLabel.Text = StringHelper.DecodeText("");
+        }
+        else
+        {
+            StatusLabel.Text = StringHelper.DecodeText("");
+            Label1.Text = StringHelper.DecodeText("");
+        }
+    }
+
+    private void BindList()
+    {
+        DropDownList1.Items.Add(new ListItem(StringHelper.DecodeText("L1QodQ=="), StringHelper.DecodeText("MQA=")));
+        DropDownList1.Items.Add(new ListItem(StringHelper.DecodeText("gmYNTi9UKHU="), StringHelper.DecodeText("MAA=")));
+        DropDownList1.Dispose();
+    }
+
+    private void LoadItem(string n)
+    {
+        string script = "";
+        string flag = StringHelper.DecodeText("MAA=");
+        string p = Server.MapPath(StringHelper.DecodeText("") + n + StringHelper.DecodeText(""));
+        if (IsUnderBase(p, Server.MapPath(StringHelper.DecodeText(""))) && System.IO.File.Exists(p))
+        {
+            string title = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string body = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string tag = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="));
+            TitleBox.Text = GjService.GJ_Helper.sd(title);
+            TextBox1.Text = GjService.GJ_Helper.sd(body);
+            TextBox2.Text = tag;
+            DropDownList1.Text = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="));
+            flag = StringHelper.DecodeText("MQA=");
+            script = script + StringHelper.DecodeText("") + HttpUtility.JavaScriptStringEncode(n) + StringHelper.DecodeText("JwA7AA==");
+        }
+        if (flag == StringHelper.DecodeText("MQA="))
+        {
+            Label1.Text = StringHelper.DecodeText("") + script + StringHelper.DecodeText("PAAvAHMAYwByAGkAcAB0AD4A");
+        }
+        else
+        {
+            Label1.Text = StringHelper.DecodeText("");
+        }
+    }
+
+    private static bool IsUnderBase(string path, string baseDir)
+    {
+        string full = System.IO.Path.GetFullPath(path);
+        string root = System.IO.Path.GetFullPath(baseDir);
+        return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
+    }
+
+    public string GetFingerprint()
+    {
+        return GjService.GJ_Helper.fh();
+    }
+}

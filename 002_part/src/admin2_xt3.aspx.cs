@@ -1,0 +1,93 @@
+using System;
+
+
+public partial class admin2_xt3 : System.Web.UI.Page
+{
+    string wwwbgymt = StringHelper.DecodeText("MAA=");
+
+    string userQxStr = "";
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        try
+        {
+            wwwbgymt = GjService.GJ_Helper.getgj(); 
+
+            string gj = wwwbgymt;
+
+            var fName2 = gj.Split('|')[0].ToString();var adid = gj.Split('|')[1].ToString();
+            var ivci = gj.Split('|')[2].ToString();
+
+            userQxStr = fName2; wwwbgymt = ivci;
+
+            if (System.Convert.ToInt32(ivci) < 60)
+            {
+                Response.Write(StringHelper.DecodeText(""));
+                return;
+            }
+            #region gjcode
+        }
+        catch
+        {
+            string a = GjService.GJ_Helper.dll(StringHelper.DecodeText("MwA=")); Response.Write(a); return;
+        }
+        #endregion
+        if (GjService.GJ_Helper.getlmqx(userQxStr, "808FE639CCA14162", 1) != StringHelper.DecodeText("MQA="))
+        {
+            Response.Write(StringHelper.DecodeText(""));
+        }
+        else 
+        {
+            changeInfo();
+        }
+    }
+
+    private void changeInfo()
+    {
+        string xmlpath = Server.MapPath("lb/Admin2_Code.xml");
+        SettingBox1.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num1", "A5956C882D5F8A2E"));
+        SettingBox2.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num2", "A5956C882D5F8A2E"));
+        SettingBox3.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num3", "A5956C882D5F8A2E"));
+        SettingBox4.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num4", "A5956C882D5F8A2E"));
+        SettingBox5.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num5", "A5956C882D5F8A2E"));
+        SettingBox6.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num6", "A5956C882D5F8A2E"));
+        SettingBox7.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num7", "A5956C882D5F8A2E"));
+        SettingBox8.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num8", "A5956C882D5F8A2E"));
+        SettingBox9.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num9", "A5956C882D5F8A2E"));
+        SettingBox10.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num10", "A5956C882D5F8A2E"));
+
+        string sz11 = GjService.XmlStore.xmlr(xmlpath, "Select0", "A5956C882D5F8A2E");
+        string sz12 = GjService.XmlStore.xmlr(xmlpath, "Select1", "A5956C882D5F8A2E");
+
+        string sz13 = GjService.XmlStore.xmlr(xmlpath, "Select2", "A5956C882D5F8A2E");
+        string sz14 = GjService.XmlStore.xmlr(xmlpath, "Select3", "A5956C882D5F8A2E");
+        string sz15 = GjService.XmlStore.xmlr(xmlpath, "Select4", "A5956C882D5F8A2E");
+
+        string sz16 = GjService.XmlStore.xmlr(xmlpath, "Select5", "A5956C882D5F8A2E");
+        string sz17 = GjService.XmlStore.xmlr(xmlpath, "Select6", "A5956C882D5F8A2E");
+        string sz18 = GjService.XmlStore.xmlr(xmlpath, "Select7", "A5956C882D5F8A2E");
+        string sz19 = GjService.XmlStore.xmlr(xmlpath, "Select8", "A5956C882D5F8A2E");
+        string sz20 = GjService.XmlStore.xmlr(xmlpath, "Select9", "A5956C882D5F8A2E");
+
+        string message = "";
+        message += "document.getElementById('" + sz11 + StringHelper.DecodeText("JwA7AA==");
+
+        message += "document.getElementById('" + sz12 + StringHelper.DecodeText("JwA7AA==");
+
+        message += "document.getElementById('" + sz13 + StringHelper.DecodeText("JwA7AA==");
+        message += StringHelper.DecodeText("ZABvAGMAdQBtAGUAbgB0AC4AZwBlAHQARQBsAGUAbQBlAG4AdABCAHkASQBkACgAIgBTAGUAbABlAGMAdAA0ACIAKQAuAHYAYQBsAHUAZQA9ACcA") + sz14 + StringHelper.DecodeText("JwA7AA==");
+        message += StringHelper.DecodeText("ZABvAGMAdQBtAGUAbgB0AC4AZwBlAHQARQBsAGUAbQBlAG4AdABCAHkASQBkACgAIgBTAGUAbABlAGMAdAA1ACIAKQAuAHYAYQBsAHUAZQA9ACcA") + sz15 + StringHelper.DecodeText("JwA7AA==");
+
+        message += StringHelper.DecodeText("ZABvAGMAdQBtAGUAbgB0AC4AZwBlAHQARQBsAGUAbQBlAG4AdABCAHkASQBkACgAIgBTAGUAbABlAGMAdAA2ACIAKQAuAHYAYQBsAHUAZQA9ACcA") + sz16 + StringHelper.DecodeText("JwA7AA==");
+        message += StringHelper.DecodeText("ZABvAGMAdQBtAGUAbgB0AC4AZwBlAHQARQBsAGUAbQBlAG4AdABCAHkASQBkACgAIgBTAGUAbABlAGMAdAA3ACIAKQAuAHYAYQBsAHUAZQA9ACcA") + sz17 + StringHelper.DecodeText("JwA7AA==");
+        message += StringHelper.DecodeText("ZABvAGMAdQBtAGUAbgB0AC4AZwBlAHQARQBsAGUAbQBlAG4AdABCAHkASQBkACgAIgBTAGUAbABlAGMAdAA4ACIAKQAuAHYAYQBsAHUAZQA9ACcA") + sz18 + StringHelper.DecodeText("JwA7AA==");
+        message += StringHelper.DecodeText("ZABvAGMAdQBtAGUAbgB0AC4AZwBlAHQARQBsAGUAbQBlAG4AdABCAHkASQBkACgAIgBTAGUAbABlAGMAdAA5ACIAKQAuAHYAYQBsAHUAZQA9ACcA") + sz19 + StringHelper.DecodeText("JwA7AA==");
+        message += "document.getElementById('" + sz20 + StringHelper.DecodeText("JwA7AA==");
+        ReportLabel.Text = "<script language='javascript'>" + message + StringHelper.DecodeText("PAAvAHMAYwByAGkAcAB0AD4A");
+
+    }
+
+    public string GetHelperToken()
+    {
+        return GjService.GJ_Helper.fh();
+    }
+}

@@ -1,0 +1,1033 @@
+using System;
+using System.Data.Sql;
+using System.Data.SqlClient;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+public class SettingsPage2 : System.Web.UI.Page
+{
+    protected System.Web.UI.HtmlControls.HtmlForm form1;
+
+    private string gongneng = StringHelper.DecodeText("MAA=");
+
+    private string upload_reback = "";
+
+    private string guid1 = "";
+
+    private string upload_ysl = "";
+
+    private string guid = "";
+
+    private string qqqq = "";
+
+    private string logo_csmc = "";
+
+    private string csmc = "";
+
+    private string uname = "";
+
+    private string caysk = "";
+
+    private string qqqshuj = "";
+
+    private string rytm_yhm = "";
+
+    private string rytm_mm = "";
+
+    private string rytm_mm1 = StringHelper.DecodeText("MAA=");
+
+    private string mmbao2 = StringHelper.DecodeText("MAA=");
+
+    private string yzzhaq = StringHelper.DecodeText("MAA=");
+
+    private int jisuan = 1;
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        try
+        {
+            uname = Request.Form["uname"].ToString();
+
+            csmc = Request.Form[StringHelper.DecodeText("")].ToString();
+
+            csmc = csmc.Trim();
+
+            gongneng = uname;
+        }
+        catch
+        {
+            gongneng = StringHelper.DecodeText("MAA=");
+            upload_reback += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
+        }
+
+        string logo;
+
+        string logo_mc;
+
+        try
+        {
+            guid = GjService.GJ_Helper.getgj();
+
+            string tj1 = guid;
+
+            char[] fgtj1 = new Char[1];
+
+            fgtj1[0] = '|';
+
+            logo = tj1.Split(fgtj1)[0].ToString();
+
+            string tj3 = guid;
+
+            char[] fgtj3 = new Char[1];
+
+            fgtj3[0] = '|';
+
+            logo_mc = tj3.Split(fgtj3)[1].ToString();
+
+            string tj2 = guid;
+
+            char[] fgtj2 = new Char[1];
+
+            fgtj2[0] = '|';
+
+            guid = tj2.Split(fgtj2)[2].ToString();
+
+            qqqq = logo;
+        }
+        catch
+        {
+            if (gongneng == StringHelper.DecodeText("MAAxADEA") || gongneng == StringHelper.DecodeText("MAAxADIA") || gongneng == StringHelper.DecodeText("MAAxADMA") || gongneng == StringHelper.DecodeText("MAAxADQA") || gongneng == StringHelper.DecodeText("MAAxADUA") || gongneng == StringHelper.DecodeText("eAB0AHAAMAAxAA==") || gongneng == StringHelper.DecodeText("eAB0AHAAMAAyAA==") || gongneng == StringHelper.DecodeText("cwBjAHQAagAwADEA") || gongneng == StringHelper.DecodeText("bAB5AGIAMAAxAA==") || gongneng == StringHelper.DecodeText("bAB5AGIAMAAyAA==") || gongneng == StringHelper.DecodeText(""))
+            {
+                gongneng = StringHelper.DecodeText("MAA=");
+                upload_reback += StringHelper.DecodeText("egBhAGkAYwBoAHUAYQBuAHoAaAB1AGEAbgBnAGYAYQBpAGMAYQBuAPllOU5ZgXYlTkdijVyijX6BdiVOR2KNA0dgiTEHE0+bTlxOD/OssHuvUScwGN1ziXZrAxNJxoNOcE5fkALmY3hpPE5UYWIkMB8hUAmS9XbTMD8LIGlieYpQ3B9COWhcT4-YfItjc3ieV28mYJuEdgMvWD6JW2bVegQh+ZNlowaW5pfxMFJleLhjDj/ahF54E49pGzokdAoiUGCMIDo5WOOTcFNW");
+            }
+        }
+
+        try
+        {
+            jisuan = GjService.FileDatabase.mlgs();
+        }
+        catch
+        {
+        }
+
+        if (gongneng == StringHelper.DecodeText("NQA5AA==") || gongneng == StringHelper.DecodeText("MQA=") || gongneng == StringHelper.DecodeText("NQA=") || gongneng == StringHelper.DecodeText("OAA=") || gongneng == StringHelper.DecodeText("OQA=") || gongneng == StringHelper.DecodeText("NgA=") || gongneng == StringHelper.DecodeText("NwA=") || gongneng == StringHelper.DecodeText("MgAwAA==") || gongneng == StringHelper.DecodeText("MgAxAA==") || gongneng == StringHelper.DecodeText("MwAwAA==") || gongneng == StringHelper.DecodeText("MwAxAA==") || gongneng == StringHelper.DecodeText("NAAwAA==") || gongneng == StringHelper.DecodeText("NAAxAA==") || gongneng == StringHelper.DecodeText("NQAxAA==") || gongneng == StringHelper.DecodeText("NQAyAA=="))
+        {
+            if (csmc == "")
+            {
+                gongneng = StringHelper.DecodeText("MAA=");
+                upload_reback += StringHelper.DecodeText("DQAKAPeLSFEJkOligYnNZFxPhHb5W2GMAjA=");
+            }
+        }
+
+        if (uname == "")
+        {
+            gongneng = StringHelper.DecodeText("MAA=");
+            upload_reback += StringHelper.DecodeText("egB4AG0AbDcCCgAKKQAKAH8AUgANAAoA");
+        }
+
+        string isok;
+
+        int foundIndex;
+
+        int welcome1;
+
+        string axpd;
+
+        if (gongneng == StringHelper.DecodeText(""))
+        {
+            isok = StringHelper.DecodeText("MAA=");
+
+            foundIndex = 1;
+
+            for (welcome1 = 1; welcome1 < jisuan + 1; welcome1++)
+            {
+                axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+
+                if (System.IO.File.Exists(axpd))
+                {
+                    foundIndex = welcome1;
+
+                    isok = StringHelper.DecodeText("MQA=");
+
+                    break;
+                }
+            }
+
+            if (isok == StringHelper.DecodeText("MQA="))
+            {
+                upload_ysl = csmc.Split('|')[2];
+
+                csmc = csmc.Split('|')[0] + StringHelper.DecodeText("fAA=") + csmc.Split('|')[1];
+
+                if (IsPathSegment(upload_ysl))
+                {
+                    axpd = Server.MapPath(StringHelper.DecodeText("") + foundIndex + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText("") + upload_ysl + StringHelper.DecodeText(""));
+
+                    if (System.IO.File.Exists(axpd))
+                    {
+                        GjService.FileDatabase.xmlu(axpd, StringHelper.DecodeText(""), StringHelper.DecodeText(""), StringHelper.DecodeText("MQA="));
+                    }
+                }
+            }
+        }
+
+        string lyb;
+
+        if (gongneng == StringHelper.DecodeText("bAB5AGIAMAAxAA=="))
+        {
+            lyb = csmc.Split('|')[0];
+
+            csmc = csmc.Split('|')[1];
+
+            datayouxi(lyb);
+        }
+
+        if (gongneng == StringHelper.DecodeText("bAB5AGIAMAAyAA=="))
+        {
+            lyb = csmc.Split('|')[0];
+
+            caysk = csmc.Split('|')[2];
+
+            qqqshuj = csmc.Split('|')[3];
+
+            logo_csmc = csmc.Split('|')[4];
+
+            csmc = csmc.Split('|')[1];
+
+            qyzyka(lyb);
+        }
+
+        if (gongneng == StringHelper.DecodeText("cwBjAHQAagAwADEA"))
+        {
+            isok = StringHelper.DecodeText("MAA=");
+
+            foundIndex = 1;
+
+            for (welcome1 = 1; welcome1 < jisuan + 1; welcome1++)
+            {
+                axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+
+                if (System.IO.File.Exists(axpd))
+                {
+                    foundIndex = welcome1;
+
+                    isok = StringHelper.DecodeText("MQA=");
+
+                    break;
+                }
+            }
+
+            if (isok == StringHelper.DecodeText("MQA="))
+            {
+                upload_ysl = csmc.Split('|')[2];
+
+                csmc = csmc.Split('|')[0] + StringHelper.DecodeText("fAA=") + csmc.Split('|')[1];
+
+                GjService.FileDatabase.szscf(csmc, StringHelper.DecodeText("") + foundIndex + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+
+                upload_reback += StringHelper.DecodeText("");
+            }
+            else
+            {
+                upload_reback += StringHelper.DecodeText("");
+            }
+        }
+
+        if (gongneng == StringHelper.DecodeText("eAB0AHAAMAAxAA=="))
+        {
+            saveimg(StringHelper.DecodeText("dAAxAA=="), csmc);
+
+            upload_reback += StringHelper.DecodeText("/lZHcu5POWUQYp9SDQAKAA==");
+        }
+
+        if (gongneng == StringHelper.DecodeText("eAB0AHAAMAAyAA=="))
+        {
+            saveimg(StringHelper.DecodeText("dAAyAA=="), csmc);
+
+            upload_reback += StringHelper.DecodeText("/lZHcu5POWUQYp9SDQAKAA==");
+        }
+
+        if (gongneng == StringHelper.DecodeText("MAAxADEA"))
+        {
+            if (csmc == qqqq)
+            {
+                upload_reback += StringHelper.DecodeText("egBoAGkAYQBuAHoAaABpDQAKAOKxdvFTvU4pV+KxdvFT+Y1nfC1PFlIAZQBkAHUAbQDssIR/5IxTCgAAAAAKAH8A");
+            }
+            else
+            {
+                if (GjService.FileDatabase.pdhmd(qqqq, csmc) == StringHelper.DecodeText("MQA="))
+                {
+                    upload_reback += StringHelper.DecodeText("egBoAGkAYQBuAHoAaABpDQAKAOKxdvFTvU4wJFdrTI5OeE5fkEBQ/5HN4rF28VMLhjtSuVUCaApKhgeR01N/j9SO/1MsTw0ACgA=");
+                }
+                else
+                {
+                    GjService.FileDatabase.szgz(csmc, qqqq);
+                    upload_reback = upload_reback + StringHelper.DecodeText("EGKfUnNR6Gw=") + csmc + StringHelper.DecodeText("DQAKAA==");
+                }
+            }
+        }
+
+        if (gongneng == StringHelper.DecodeText("MAAxADIA"))
+        {
+            GjService.FileDatabase.szgzf(csmc, qqqq);
+            upload_reback = upload_reback + StringHelper.DecodeText("egBoAGkAYQBuAHoAaABpVf2UDQAKAOKtq1X9jeWUz2RTdl11DQAKACAA") + csmc + StringHelper.DecodeText("DQAKAA==");
+        }
+
+        if (gongneng == StringHelper.DecodeText("MAAxADMA"))
+        {
+            if (csmc == qqqq)
+            {
+                upload_reback += StringHelper.DecodeText("sWJJawz/6oHxXQ1O/YDJYtGe6oHxXQIwDQAKAA==");
+            }
+            else
+            {
+                GjService.FileDatabase.szzjhmd(csmc, qqqq);
+                upload_reback += StringHelper.DecodeText("egBoAGkAYQBuAHoAaAB5+VHkZwoKCd17iqyH44NOg08hVy4Q9FNZXwxPoGY7cE5CKl0sVZWGe0w7kGFXIbOWclQYYSU7Zw02ENEpUnr0u46gd3aSdowKQIoyC+yOaJprRw60Y/KP");
+            }
+        }
+
+        if (gongneng == StringHelper.DecodeText("MAAxADQA"))
+        {
+            GjService.FileDatabase.szzjhmdf(csmc, qqqq);
+            upload_reback += StringHelper.DecodeText("egBoAGkAYQBuAHoAafl5+QoK5woK3XeKrIfjg04rbnlSvZyMUUUlaqZVoZNhKIM/ZRh5X2aDClNejPOKvmpFJU1KBohZUW+Z1IxrITqLYXGc/ow0VLSKLw==");
+        }
+
+        if (gongneng == StringHelper.DecodeText("MAAxADYA"))
+        {
+            GjService.FileDatabase.szlxrf(csmc, qqqq);
+            upload_reback += StringHelper.DecodeText("egBoAGkAYQBuAHoAaACIfgoA2Vuef1cKAA==");
+        }
+
+        string isoong;
+
+        string upload_sr;
+
+        if (gongneng == StringHelper.DecodeText("MAAxADUA"))
+        {
+            upload_sr = StringHelper.DecodeText("TJYfdbpO");
+
+            isoong = StringHelper.DecodeText("MAA=");
+
+            if (GjService.FileDatabase.pdlxr(csmc, qqqq) == StringHelper.DecodeText("MQA="))
+            {
+                upload_sr = StringHelper.DecodeText("VID7fLpO");
+
+                isoong = StringHelper.DecodeText("MQA=");
+            }
+
+            if (isoong == StringHelper.DecodeText("MAA="))
+            {
+                if (GjService.FileDatabase.pdfs(csmc, qqqq) == StringHelper.DecodeText("MQA="))
+                {
+                    upload_sr = StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AcgBlAGQAPgCJfB1OPAAvAGYAbwBuAHQAPgA=");
+
+                    isoong = StringHelper.DecodeText("MQA=");
+                }
+            }
+
+            if (isoong == StringHelper.DecodeText("MAA="))
+            {
+                if (GjService.FileDatabase.pdgz(csmc, qqqq) == StringHelper.DecodeText("MQA="))
+                {
+                    upload_sr = StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AYgBsAHUAZQA+AHNR6Gw8AC8AZgBvAG4AdAA+AA==");
+
+                    isoong = StringHelper.DecodeText("MQA=");
+                }
+            }
+
+            if (isoong == StringHelper.DecodeText("MAA="))
+            {
+                if (GjService.FileDatabase.pdhmd(csmc, qqqq) == StringHelper.DecodeText("MQA="))
+                {
+                    upload_sr = StringHelper.DecodeText("0Z4NVFVT");
+
+                    isoong = StringHelper.DecodeText("MQA=");
+                }
+            }
+
+            if (isoong == StringHelper.DecodeText("MAA="))
+            {
+                if (qqqq == csmc)
+                {
+                    upload_sr = StringHelper.DecodeText("6oHxXQ==");
+
+                    isoong = StringHelper.DecodeText("MQA=");
+                }
+            }
+
+            upload_reback += StringHelper.DecodeText("");
+
+            upload_ysl = upload_sr;
+        }
+
+        string welcome;
+
+        string qqqq2;
+
+        if (gongneng == StringHelper.DecodeText("NQA4AA=="))
+        {
+            try
+            {
+                rytm_yhm = Request.Form[StringHelper.DecodeText("YwB0AGwAMAAwACQAQwBvAG4AdABlAG4AdABQAGwAYQBjAGUASABvAGwAZABlAHIAMQAkAHIAcgByAHIAJAB1AHMAZQByAG4AYQBtAGUA")].ToString();
+
+                rytm_mm = Request.Form[StringHelper.DecodeText("YwB0AGwAMAAwACQAQwBvAG4AdABlAG4AdABQAGwAYQBjAGUASABvAGwAZABlAHIAMQAkAHIAcgByAHIAJABwAGEAcwBzAHcAbwByAGQA")].ToString();
+            }
+            catch
+            {
+                rytm_yhm = Request.Form["ctl00$ContentPlaceHolder1$rrr$username"].ToString();
+
+                rytm_mm = Request.Form["ctl00$ContentPlaceHolder1$rrr$password"].ToString();
+            }
+
+            welcome = CredentialChecker.dl(rytm_yhm, rytm_mm);
+
+            if (welcome == StringHelper.DecodeText("MQA="))
+            {
+                upload_reback += StringHelper.DecodeText("");
+
+                GjService.FileDatabase.szzjdl(rytm_yhm);
+
+                qqqq2 = "";
+
+                if (csmc != StringHelper.DecodeText("MAA="))
+                {
+                    qqqq2 = csmc;
+                }
+                else
+                    qqqq2 = StringHelper.DecodeText("aQBuAGQAZQB4AC4AaAB0AG0AbAA/AHoAeAA9ADEA");
+
+                upload_ysl = qqqq2;
+            }
+            else if (welcome == StringHelper.DecodeText("MgA="))
+            {
+                qqqq2 = GjService.XmlStore.getsz(StringHelper.DecodeText("OAA="), StringHelper.DecodeText("MAA="));
+
+                qqqq2 = StringHelper.DecodeText("LgAuAC8A") + qqqq2 + StringHelper.DecodeText("LwBEAGUAZgBhAHUAbAB0AC4AYQBzAHAAeAA/AHoAeAA9ADEA");
+
+                upload_reback += StringHelper.DecodeText("");
+
+                GjService.FileDatabase.szzjdl(rytm_yhm);
+
+                upload_ysl = qqqq2;
+            }
+            else if (welcome == StringHelper.DecodeText("MwA="))
+            {
+                upload_reback += StringHelper.DecodeText("sWJJawz/+3zffipnuIvvU39PKHUCMA0ACgA=");
+
+                qqqq2 = StringHelper.DecodeText("");
+
+                upload_ysl = qqqq2;
+            }
+            else if (welcome == StringHelper.DecodeText("NAA="))
+            {
+                upload_reback += StringHelper.DecodeText("");
+            }
+            else if (welcome == StringHelper.DecodeText("NAAyAA=="))
+            {
+                upload_reback += StringHelper.DecodeText("EF73UxZixlsBeAln74sB/w0ACgA=");
+            }
+            else if (welcome == StringHelper.DecodeText("NQA="))
+            {
+                upload_reback += StringHelper.DecodeText("EF73UxZixlsBePeLa1iZUYxbdGUB/w0ACgA=");
+            }
+            else
+            {
+                upload_reback += StringHelper.DecodeText("");
+            }
+        }
+
+        string ys_wzwxxxyz;
+
+        if (gongneng == StringHelper.DecodeText("NQA5AA=="))
+        {
+            rytm_yhm = Request.Form["username"].ToString();
+
+            rytm_mm = Request.Form[StringHelper.DecodeText("YwAyAA==")].ToString();
+
+            rytm_mm1 = Request.Form[StringHelper.DecodeText("YwAzAA==")].ToString();
+
+            mmbao2 = Request.Form[StringHelper.DecodeText("YwA0AA==")].ToString();
+
+            yzzhaq = Request.Form["yzm"].ToString();
+
+            if (csmc == StringHelper.DecodeText("MgA="))
+            {
+                ys_wzwxxxyz = GjService.InputValidator.yhm(rytm_mm);
+
+                if (ys_wzwxxxyz != "")
+                {
+                    upload_reback += ys_wzwxxxyz;
+
+                    gongneng = StringHelper.DecodeText("MAA=");
+                }
+            }
+
+            if (csmc == StringHelper.DecodeText("MwA="))
+            {
+                ys_wzwxxxyz = GjService.InputValidator.mm(rytm_mm1);
+
+                if (ys_wzwxxxyz != "")
+                {
+                    upload_reback += ys_wzwxxxyz;
+
+                    gongneng = StringHelper.DecodeText("MAA=");
+                }
+            }
+
+            if (csmc == StringHelper.DecodeText("NAA="))
+            {
+                if (mmbao2.Length < 5 || mmbao2.Length > 17)
+                {
+                    upload_reback += StringHelper.DecodeText("egAzAOO6iK0qpA==");
+
+                    gongneng = StringHelper.DecodeText("MAA=");
+                }
+
+                if (rytm_mm1 != mmbao2)
+                {
+                    upload_reback += StringHelper.DecodeText("egAzAOO6iK0qpFOouVpJUIlOog==");
+
+                    gongneng = StringHelper.DecodeText("MAA=");
+                }
+            }
+
+            if (csmc == StringHelper.DecodeText("MAA="))
+            {
+                if (yzzhaq != StringHelper.DecodeText("MQA="))
+                {
+                    upload_reback += StringHelper.DecodeText("egB5AemBtCU7Ul2JTgINUyOTkoI/AB/hgODZW32QxVI=");
+
+                    gongneng = StringHelper.DecodeText("MAA=");
+                }
+
+                ys_wzwxxxyz = GjService.InputValidator.yhm(rytm_mm);
+
+                if (ys_wzwxxxyz != "")
+                {
+                    upload_reback += ys_wzwxxxyz;
+
+                    gongneng = StringHelper.DecodeText("MAA=");
+                }
+
+                ys_wzwxxxyz = GjService.InputValidator.mm(rytm_mm1);
+
+                if (ys_wzwxxxyz != "")
+                {
+                    upload_reback += ys_wzwxxxyz;
+
+                    gongneng = StringHelper.DecodeText("MAA=");
+                }
+
+                if (mmbao2.Length < 5 || mmbao2.Length > 17)
+                {
+                    upload_reback += StringHelper.DecodeText("egAzAOO6iK0qpA==");
+
+                    gongneng = StringHelper.DecodeText("MAA=");
+                }
+
+                if (rytm_mm1 != mmbao2)
+                {
+                    upload_reback += StringHelper.DecodeText("egAzAOO6iK0qpFOouVpJUIlOog==");
+
+                    gongneng = StringHelper.DecodeText("MAA=");
+                }
+
+                if (gongneng == StringHelper.DecodeText("NQA5AA=="))
+                {
+                    reg_gn();
+                }
+            }
+        }
+
+        if (gongneng == StringHelper.DecodeText("NgAwAA=="))
+        {
+            string dongjie;
+
+            string sjkid;
+
+            System.DateTime bds;
+
+            dongjie = GjService.XmlStore.getdjym(StringHelper.DecodeText("MAA="));
+
+            sjkid = GjService.XmlStore.getszbm(dongjie, "");
+
+            rytm_yhm = Request.Form["username"].ToString().Trim();
+
+            yzzhaq = Request.Form["yzm"].ToString();
+
+            rytm_mm = Request.Form[StringHelper.DecodeText("ZABxAHIAcQA=")].ToString();
+
+            if (rytm_yhm == "")
+            {
+                gongneng = StringHelper.DecodeText("MAA=");
+
+                upload_reback += StringHelper.DecodeText("egB4AG0AbAA3AgoAemzE6ocRkLmRfg0ACgA=");
+            }
+
+            if (rytm_mm == "")
+            {
+                gongneng = StringHelper.DecodeText("MAA=");
+
+                upload_reback += StringHelper.DecodeText("egB4AG0AbAA3AgoAALqYjDB5kYh+DQAK");
+            }
+            else
+            {
+                try
+                {
+                    bds = System.Convert.ToDateTime(rytm_mm);
+                }
+                catch
+                {
+                    gongneng = StringHelper.DecodeText("MAA=");
+
+                    upload_reback += StringHelper.DecodeText("egB4AG0AbAA3AgoAADCCMIJIF12ScjCCDQAK");
+                }
+            }
+
+            if (yzzhaq != StringHelper.DecodeText("MQA="))
+            {
+                upload_reback += StringHelper.DecodeText("egB4AG0AbAA3AgoA7It213lxrz9Rhn5PU2d/CgA=");
+
+                gongneng = StringHelper.DecodeText("MAA=");
+            }
+
+            if (gongneng == StringHelper.DecodeText("NgAwAA=="))
+            {
+                rytm_mm = rytm_mm.Replace(StringHelper.DecodeText("LQA="), "").Replace(StringHelper.DecodeText("IAA="), "").Replace(StringHelper.DecodeText("OgA="), "");
+
+                rytm_mm = GjService.XmlStore.bqjm(rytm_mm);
+
+                GjService.XmlStore.szsc(sjkid, rytm_yhm, rytm_mm, StringHelper.DecodeText(""));
+
+                if (GjService.XmlStore.yz(StringHelper.DecodeText("MAA=")).IndexOf('|') != -1)
+                {
+                    upload_reback += StringHelper.DecodeText("egB4AG0AbAA3AgoA+V7OTpdObIxOvI5TTwuOaFBPtItNcxo5NGM0C1NZbUcBgJuBtId4AHiWC1JtYG0LU1lubBBppJHmjAZXiItxmAFff1kDktuNCODXigA=");
+                }
+                else
+                {
+                    GjService.XmlStore.szscf(sjkid, rytm_yhm, rytm_mm, StringHelper.DecodeText(""));
+
+                    upload_reback += StringHelper.DecodeText("egB4AG0AbAA3AgoA8kgsZOdSO2suUELHUrJPvlDjl4sKACAAIJ3Mj/WTfQdTI013dlRMkU0KAA==");
+                }
+            }
+        }
+
+        guid1 = guid1.Replace(StringHelper.DecodeText("fAA="), StringHelper.DecodeText("IAA="));
+
+        guid1 = guid1.Trim();
+
+        guid1 = guid1.Replace(StringHelper.DecodeText("IAA="), StringHelper.DecodeText("fAA="));
+
+        upload_reback = upload_reback + StringHelper.DecodeText("PQA9AA==") + guid1 + StringHelper.DecodeText("PQA9AA==") + gongneng + StringHelper.DecodeText("PQA9AA==") + upload_ysl;
+
+        Response.Write(upload_reback);
+    }
+
+    private void datayouxi(string reg_gg)
+    {
+        string jsaq_gongneng;
+
+        int jisuan2 = 1;
+
+        string axpd;
+
+        jsaq_gongneng = StringHelper.DecodeText("MAA=");
+
+        axpd = Server.MapPath(StringHelper.DecodeText("") + reg_gg + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText(""));
+
+        int welcome1;
+
+        if (IsPathSegment(reg_gg) && IsPathSegment(csmc))
+        {
+            for (welcome1 = 1; welcome1 < jisuan + 1; welcome1++)
+            {
+                axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + reg_gg + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText(""));
+
+                if (System.IO.File.Exists(axpd))
+                {
+                    jisuan2 = welcome1;
+
+                    jsaq_gongneng = StringHelper.DecodeText("MQA=");
+
+                    break;
+                }
+            }
+        }
+
+        if (jsaq_gongneng == StringHelper.DecodeText("MQA="))
+        {
+            GjService.FileDatabase.szscf(csmc, StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + reg_gg + StringHelper.DecodeText(""));
+
+            GjService.FileDatabase.szsc(reg_gg, StringHelper.DecodeText(""));
+
+            GjService.FileDatabase.szsc(csmc, StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + reg_gg + StringHelper.DecodeText(""));
+
+            if (guid == StringHelper.DecodeText("OQA5AA=="))
+            {
+                System.IO.DirectoryInfo scml = new System.IO.DirectoryInfo(Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + reg_gg + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText("LwA=")));
+
+                scml.Delete(true);
+            }
+            else if (qqqq == reg_gg)
+            {
+                GjService.FileDatabase.xmlu(axpd, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
+            }
+
+            upload_ysl = reg_gg + csmc;
+
+            upload_reback = upload_reback + reg_gg + StringHelper.DecodeText("");
+        }
+        else
+        {
+            upload_reback = upload_reback + reg_gg + StringHelper.DecodeText("");
+        }
+    }
+
+    private void qyzyka(string aa)
+    {
+        string asw = StringHelper.DecodeText("MAA="), wewew;
+
+        int jisuan2 = 1;
+
+        string axpd;
+
+        axpd = Server.MapPath(StringHelper.DecodeText("") + aa + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText("LwA=") + caysk + StringHelper.DecodeText(""));
+
+        int welcome1;
+
+        if (IsPathSegment(aa) && IsPathSegment(csmc) && IsPathSegment(caysk))
+        {
+            for (welcome1 = 1; welcome1 < jisuan + 1; welcome1++)
+            {
+                axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + aa + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText("LwA=") + caysk + StringHelper.DecodeText(""));
+
+                if (System.IO.File.Exists(axpd))
+                {
+                    jisuan2 = welcome1;
+
+                    asw = StringHelper.DecodeText("MQA=");
+
+                    break;
+                }
+            }
+        }
+
+        if (asw == StringHelper.DecodeText("MQA="))
+        {
+            wewew = caysk + StringHelper.DecodeText("fAA=") + qqqshuj;
+
+            GjService.FileDatabase.szscf(wewew, StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + aa + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText(""));
+
+            if (guid == StringHelper.DecodeText("OQA5AA=="))
+            {
+                GjService.FileDatabase.xmlu(axpd, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText(""), "");
+            }
+            else if (qqqq == aa)
+            {
+                GjService.FileDatabase.xmlu(axpd, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
+            }
+            else if (qqqq == logo_csmc)
+            {
+                GjService.FileDatabase.xmlu(axpd, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
+            }
+
+            upload_ysl = aa + csmc + caysk + qqqshuj;
+
+            upload_reback = upload_reback + aa + StringHelper.DecodeText("");
+        }
+        else
+        {
+            upload_reback = upload_reback + aa + StringHelper.DecodeText("");
+        }
+    }
+
+    private static bool IsPathSegment(string name)
+    {
+        return name != null
+            && name.IndexOf("..", StringComparison.Ordinal) < 0
+            && name.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) < 0;
+    }
+
+    private void saveimg(string lx, string ms)
+    {
+        string qx = StringHelper.DecodeText("");
+
+        if (lx == StringHelper.DecodeText("dAAyAA=="))
+        {
+            qx = StringHelper.DecodeText("");
+        }
+
+        int jisuan2 = 1;
+
+        int welcome1;
+
+        string axpd;
+
+        for (welcome1 = 1; welcome1 < jisuan + 1; welcome1++)
+        {
+            axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+
+            if (System.IO.File.Exists(axpd))
+            {
+                GjService.XmlStore.xmlu(axpd, StringHelper.DecodeText(""), StringHelper.DecodeText("egBsAGcAeAA="), StringHelper.DecodeText("MQA="));
+
+                jisuan2 = welcome1;
+
+                break;
+            }
+        }
+
+        string xmlnr = "";
+
+        xmlnr += StringHelper.DecodeText("PAA/AHgAbQBsACAAdgBlAHIAcwBpAG8AbgA9ACIAMQAuADAAIgAgAGUAbgBjAG8AZABpAG4AZwA9ACIAdQB0AGYALQA4ACIAPwA+AA0ACgA=");
+        xmlnr += StringHelper.DecodeText("PABhAHAAcABTAGUAdAB0AGkAbgBnAHMAPgANAAoA");
+        xmlnr += StringHelper.DecodeText("");
+        xmlnr += StringHelper.DecodeText("");
+        xmlnr += StringHelper.DecodeText("");
+        xmlnr += StringHelper.DecodeText("PAAvAGEAcABwAFMAZQB0AHQAaQBuAGcAcwA+AA0ACgA=");
+
+        string mulu = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+
+        if (!System.IO.Directory.Exists(mulu))
+        {
+            System.IO.Directory.CreateDirectory(mulu);
+        }
+
+        string wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
+
+        if (ms == StringHelper.DecodeText("MgA="))
+        {
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+        }
+        else if (ms == StringHelper.DecodeText("MwA="))
+        {
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+        }
+        else if (ms == StringHelper.DecodeText("NAA="))
+        {
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+        }
+        else if (ms == StringHelper.DecodeText("NQA="))
+        {
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+        }
+        else if (ms == StringHelper.DecodeText("NgA="))
+        {
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+        }
+        else if (ms == StringHelper.DecodeText("NwA="))
+        {
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+        }
+        else if (ms == StringHelper.DecodeText("OAA="))
+        {
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+        }
+        else if (ms == StringHelper.DecodeText("OQA="))
+        {
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+        }
+
+        if (!System.IO.File.Exists(wjlj))
+        {
+            System.IO.File.AppendAllText(wjlj, xmlnr, System.Text.Encoding.UTF8);
+        }
+
+        GjService.XmlStore.xmlu(wjlj, StringHelper.DecodeText(""), StringHelper.DecodeText(""), qx);
+
+        GjService.XmlStore.xmlu(wjlj, StringHelper.DecodeText(""), StringHelper.DecodeText(""), qx);
+
+        GjService.XmlStore.xmlu(wjlj, StringHelper.DecodeText(""), StringHelper.DecodeText(""), qx);
+
+        GjService.FileDatabase.szzjhd(qqqq);
+    }
+
+    private void reg_gn()
+    {
+        rytm_mm1 = GjService.GJ_Helper.md5(rytm_mm1);
+
+        System.DateTime now = System.DateTime.Now;
+
+        string regtime = now.ToString();
+
+        string ip = GjService.GJ_Helper.IPAddress;
+
+        string ipfile = Server.MapPath(StringHelper.DecodeText("") + ip + StringHelper.DecodeText(""));
+
+        if (System.IO.File.Exists(ipfile))
+        {
+            string cishu = GjService.FileDatabase.xmlr(ipfile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+
+            int cs = 1;
+
+            try
+            {
+                cs = System.Convert.ToInt32(cishu);
+            }
+            catch
+            {
+            }
+
+            if (cs > 20)
+            {
+                gongneng = StringHelper.DecodeText("MAA=");
+
+                upload_reback += StringHelper.DecodeText("");
+            }
+        }
+
+        if (gongneng == StringHelper.DecodeText("NQA5AA=="))
+        {
+            string isok = StringHelper.DecodeText("MAA=");
+
+            int welcome1;
+
+            string axpd;
+
+            for (welcome1 = 1; welcome1 < jisuan + 1; welcome1++)
+            {
+                axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + rytm_mm + StringHelper.DecodeText("LwA=") + rytm_mm + StringHelper.DecodeText(""));
+
+                if (System.IO.File.Exists(axpd))
+                {
+                    isok = StringHelper.DecodeText("MQA=");
+
+                    break;
+                }
+            }
+
+            if (isok == StringHelper.DecodeText("MQA="))
+            {
+                upload_reback += StringHelper.DecodeText("");
+            }
+            else
+            {
+                string xmlnr = "";
+
+                xmlnr += StringHelper.DecodeText("PAA/AHgAbQBsACAAdgBlAHIAcwBpAG8AbgA9ACIAMQAuADAAIgAgAGUAbgBjAG8AZABpAG4AZwA9ACIAdQB0AGYALQA4ACIAPwA+AA0ACgA=");
+                xmlnr += StringHelper.DecodeText("PABhAHAAcABTAGUAdAB0AGkAbgBnAHMAPgANAAoA");
+                xmlnr = xmlnr + StringHelper.DecodeText("") + rytm_mm + StringHelper.DecodeText("IgAgAC8APgANAAoA");
+                xmlnr = xmlnr + StringHelper.DecodeText("") + rytm_mm1 + StringHelper.DecodeText("IgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoANAAiACAAdgBhAGwAdQBlAD0AIgAiACAAcQB4AD0AIgAwACIAIAAvAD4ADQAKAA==");
+                xmlnr = xmlnr + StringHelper.DecodeText("") + rytm_yhm + StringHelper.DecodeText("IgAgAHEAeAA9ACIAMAAiACAALwA+AA0ACgA=");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoANgAiACAAdgBhAGwAdQBlAD0AIgAiACAAcQB4AD0AIgAwACIAIAAvAD4ADQAKAA==");
+                xmlnr += StringHelper.DecodeText("");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAOAAiACAAdgBhAGwAdQBlAD0AIgAiACAAcQB4AD0AIgAwACIAIAAvAD4ADQAKAA==");
+                xmlnr += StringHelper.DecodeText("");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAwACIAIAB2AGEAbAB1AGUAPQAiACIAIABxAHgAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAxACIAIAB2AGEAbAB1AGUAPQAiACIAIABxAHgAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAyACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAzACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQA0ACIAIAB2AGEAbAB1AGUAPQAiACIAIABxAHgAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQA1ACIAIAB2AGEAbAB1AGUAPQAiACIAIABxAHgAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQA2ACIAIAB2AGEAbAB1AGUAPQAiACIAIABxAHgAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQA3ACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQA4ACIAIAB2AGEAbAB1AGUAPQAiACIAIABxAHgAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQA5ACIAIAB2AGEAbAB1AGUAPQAiACIAIABxAHgAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgAwACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgAxACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgAyACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgAzACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgA0ACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgA1ACIAIAB2AGEAbAB1AGUAPQAiADEAIgAgAC8APgANAAoA");
+                xmlnr = xmlnr + StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgA2ACIAIAB2AGEAbAB1AGUAPQAiAA==") + regtime + StringHelper.DecodeText("IgAgAC8APgANAAoA");
+                xmlnr = xmlnr + StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgA3ACIAIAB2AGEAbAB1AGUAPQAiAA==") + ip + StringHelper.DecodeText("IgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgA4ACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgA5ACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwAwACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwAxACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwAyACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwAzACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwA0ACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwA1ACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwA2ACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwA3ACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwA4ACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwA5ACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoANAAwACIAIAB2AGEAbAB1AGUAPQAiACIAIABxAHgAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoANAAxACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoANAAyACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoANAAzACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoANAA0ACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                xmlnr += StringHelper.DecodeText("PAAvAGEAcABwAFMAZQB0AHQAaQBuAGcAcwA+AA0ACgA=");
+
+                for (welcome1 = 1; welcome1 < jisuan + 1; welcome1++)
+                {
+                    string mulu = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + rytm_mm + StringHelper.DecodeText("LwA="));
+
+                    if (!System.IO.Directory.Exists(mulu))
+                    {
+                        System.IO.Directory.CreateDirectory(mulu);
+                    }
+
+                    axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + rytm_mm + StringHelper.DecodeText("LwA=") + rytm_mm + StringHelper.DecodeText(""));
+
+                    if (!System.IO.File.Exists(axpd))
+                    {
+                        System.IO.File.AppendAllText(axpd, xmlnr, System.Text.Encoding.UTF8);
+
+                        upload_reback = upload_reback + rytm_mm + StringHelper.DecodeText("");
+
+                        GjService.FileDatabase.szreg(rytm_mm);
+
+                        string xiaoxi = GjService.GJ_Helper.se(StringHelper.DecodeText("") + GjService.XmlStore.getsz(StringHelper.DecodeText("MQAwAA=="), StringHelper.DecodeText("MAA=")) + StringHelper.DecodeText("HSCEdhBe91M=") + rytm_mm + StringHelper.DecodeText(""));
+
+                        GjService.FileDatabase.sendxx(rytm_mm, xiaoxi);
+
+                        reg_ip(ip);
+
+                        break;
+                    }
+                }
+            }
+        }
+    }
+
+    private void reg_ip(string ip)
+    {
+        string xmlnr = "";
+
+        xmlnr += StringHelper.DecodeText("PAA/AHgAbQBsACAAdgBlAHIAcwBpAG8AbgA9ACIAMQAuADAAIgAgAGUAbgBjAG8AZABpAG4AZwA9ACIAdQB0AGYALQA4ACIAPwA+AA0ACgA=");
+        xmlnr += StringHelper.DecodeText("PABhAHAAcABTAGUAdAB0AGkAbgBnAHMAPgANAAoA");
+        xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAiACAAdgBhAGwAdQBlAD0AIgAxACIAIAAvAD4ADQAKAA==");
+        xmlnr += StringHelper.DecodeText("PAAvAGEAcABwAFMAZQB0AHQAaQBuAGcAcwA+AA0ACgA=");
+
+        string mulu = Server.MapPath(StringHelper.DecodeText(""));
+
+        if (!System.IO.Directory.Exists(mulu))
+        {
+            System.IO.Directory.CreateDirectory(mulu);
+        }
+
+        string ipfile = Server.MapPath(StringHelper.DecodeText("") + ip + StringHelper.DecodeText(""));
+
+        if (System.IO.File.Exists(ipfile))
+        {
+            string cishu = GjService.FileDatabase.xmlr(ipfile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+
+            int cs = 1;
+
+            try
+            {
+                cs = System.Convert.ToInt32(cishu);
+
+                cs++;
+            }
+            catch
+            {
+            }
+
+            GjService.FileDatabase.xmlu(ipfile, StringHelper.DecodeText(""), StringHelper.DecodeText(""), cs.ToString());
+        }
+        else
+        {
+            System.IO.File.AppendAllText(ipfile, xmlnr, System.Text.Encoding.UTF8);
+        }
+    }
+}

@@ -1,0 +1,844 @@
+using System;
+using System.Linq;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.Profile;
+using GjService;
+
+public partial class admin2_gwc : System.Web.UI.Page
+{
+    string err_n = StringHelper.DecodeText("MAA=");
+    string sql = "";
+    string jxgj = "";
+    string ah = "";
+    string bsq = "";
+    string plid = "";
+    string xz = "";
+
+    string mc = "";
+    string sx = "";
+    string bz = StringHelper.DecodeText("MAA=");
+    string dh = StringHelper.DecodeText("MAA=");
+    string dz = StringHelper.DecodeText("MAA=");
+    string lb = StringHelper.DecodeText("MAA=");
+    string sl = StringHelper.DecodeText("MAA=");
+    string xt = "";
+
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        #region 对象解码
+
+        try
+        {
+            xz = Request.Form["xz"].ToString();
+            plid = Request.Form["plid"].ToString();
+            plid = plid.Trim();
+
+            err_n = xz;
+        }
+        catch
+        {
+            err_n = StringHelper.DecodeText("MAA=");
+            jxgj += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
+        }
+
+        string rqym1 = KeyProvider.getll();
+        string rqym2 = GJ_Helper.sd(KeyProvider.getym());
+
+        try
+        {
+            rqym1 = XmlStore.getdjym(rqym1);
+            rqym2 = XmlStore.getdjym(rqym2);
+
+        }
+        catch
+        {
+
+        }
+
+        if (rqym1 != rqym2)
+        {
+            err_n = StringHelper.DecodeText("MAA=");
+            jxgj += "请求来路与运维授权域名不符！";
+        }
+
+        if (err_n == StringHelper.DecodeText("NQA5AA==") || err_n == StringHelper.DecodeText("MQA=") || err_n == StringHelper.DecodeText("NQA=") || err_n == StringHelper.DecodeText("OAA=") || err_n == StringHelper.DecodeText("OQA=") || err_n == StringHelper.DecodeText("NgA=") || err_n == StringHelper.DecodeText("NwA=") || err_n == StringHelper.DecodeText("MgAwAA==") || err_n == StringHelper.DecodeText("MgAxAA==") || err_n == StringHelper.DecodeText("MwAwAA==") || err_n == StringHelper.DecodeText("MwAxAA==") || err_n == StringHelper.DecodeText("NAAwAA==") || err_n == StringHelper.DecodeText("NAAxAA==") || err_n == StringHelper.DecodeText("NQAxAA==") || err_n == StringHelper.DecodeText("NQAyAA=="))
+        {
+            if (plid == "")
+            {
+                err_n = StringHelper.DecodeText("MAA=");
+                jxgj += StringHelper.DecodeText("DQAKAPeLSFEJkOligYnNZFxPhHb5W2GMAjA=");
+            }
+
+        }
+
+        if (xz == "")
+        {
+            err_n = StringHelper.DecodeText("MAA=");
+            jxgj += "指令丢失！";
+        }
+
+        #endregion
+
+
+        if (err_n == StringHelper.DecodeText("NQA5ADEA"))
+        {
+
+            kblb();
+
+        }
+
+
+        #region 读取模板
+
+        if (err_n == StringHelper.DecodeText("NQA5ADIA"))
+        {
+
+            kblb();
+
+            if (Request.QueryString["mb"] != null)
+            {
+                sql = Request.QueryString["mb"].ToString();
+                sql = sql.Replace(StringHelper.DecodeText("fAA="), "");
+                kbgg(sql);
+            }
+            else
+            {
+                err_n = StringHelper.DecodeText("MAA=");
+
+                jxgj += StringHelper.DecodeText("DQAKALFiSWsM/z5mOnlwZW5jhHZoAHQAbQBsACpnvotufxZivotufwln74sCMA==");
+            }
+        }
+
+        #endregion
+
+
+        if (err_n == StringHelper.DecodeText("NQAxAA=="))
+        {
+            jxgj = HttpUtility.HtmlEncode(plid) + jxgj + StringHelper.DecodeText("");
+        }
+
+
+        #region 添加购物车
+        if (err_n == StringHelper.DecodeText("NQAyAA=="))
+        {
+
+
+            try
+            {
+                mc = Request.Form["mc"].ToString();
+            }
+            catch
+            {
+                err_n = StringHelper.DecodeText("MAA=");
+                jxgj += "mc获取失败";
+            }
+
+
+
+            try
+            {
+                sx = Request.Form["sx"].ToString();
+            }
+            catch
+            {
+                err_n = StringHelper.DecodeText("MAA=");
+                jxgj += "sx获取失败";
+            }
+
+
+
+
+            try
+            {
+                bz = Request.Form["bz"].ToString();
+            }
+            catch
+            {
+                err_n = StringHelper.DecodeText("MAA=");
+                jxgj += "bz获取失败";
+            }
+
+
+            try
+            {
+                dh = Request.Form["dh"].ToString();
+            }
+            catch
+            {
+                err_n = StringHelper.DecodeText("MAA=");
+                jxgj += StringHelper.DecodeText("DQAKAHWYYpctTqFsCWe+i25/SQBEAA5OTgBhAG0AZQAvZhwgcwBwAF8AagBnADEAHSCEdmiIVVNDUSB9AjA=");
+            }
+
+            try
+            {
+                dz = Request.Form["dz"].ToString();
+            }
+            catch
+            {
+                err_n = StringHelper.DecodeText("MAA=");
+                jxgj += StringHelper.DecodeText("DQAKAHWYYpctTqFsCWe+i25/SQBEAA5OTgBhAG0AZQAvZhwgcwBwAF8AagBnADIAHSCEdmiIVVNDUSB9AjA=");
+            }
+
+            try
+            {
+                lb = Request.Form["lb"].ToString();
+            }
+            catch
+            {
+                err_n = StringHelper.DecodeText("MAA=");
+                jxgj += "lb获取失败";
+            }
+
+
+
+            try
+            {
+                sl = Request.Form["xz"].ToString();
+            }
+            catch
+            {
+                err_n = StringHelper.DecodeText("MAA=");
+                jxgj += "xz获取失败";
+            }
+
+
+            try
+            {
+                xt = Request.Form[StringHelper.DecodeText("cwBwAF8AeAB0AA==")].ToString();
+            }
+            catch
+            {
+                err_n = StringHelper.DecodeText("MAA=");
+                jxgj += StringHelper.DecodeText("DQAKAHWYYpctTqFsCWe+i25/SQBEAA5OTgBhAG0AZQAvZhwgcwBwAF8AeAB0AB0ghHZoiFVTQ1EgfQIw");
+            }
+
+
+
+
+            mc = Server.UrlEncode(mc);
+            sx = Server.UrlEncode(sx);
+            bz = Server.UrlEncode(bz);
+            dh = Server.UrlEncode(dh);
+            dz = Server.UrlEncode(dz);
+            lb = Server.UrlEncode(lb);
+            sl = Server.UrlEncode(sl);
+            xt = Server.UrlEncode(xt);
+
+
+
+            if (err_n == StringHelper.DecodeText("NQAyAA=="))//添加商品购物车
+            {
+
+
+                #region 开始进行cookie添加
+
+                CookiesModAdd();
+
+                //获取cookielb购物车参数的所有参数开始
+                int qtyb = 0;
+                string qtybx = Request.Cookies[StringHelper.DecodeText("QwBqAHMA")][StringHelper.DecodeText("QwBqAHMAMAA=")];
+
+
+                try
+                {
+                    qtyb = Convert.ToInt32(qtybx);
+                }
+                catch
+                {
+                }
+                //获取cookielb购物车参数的所有参数结束
+
+                double shuliang = 0;
+                double heji = 0;
+                double jinqian = 0;
+
+
+
+                for (int i = 0; i < qtyb; i++)
+                {
+                    if (Request.Cookies["idlb"]["idlb" + i] != "" & Request.Cookies["idlb"]["idlb" + i] != null)
+                    {
+                        heji += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("Qwk4aHIAawB5AA=="), i.ToString()));
+                    }
+
+                }
+
+                ah = plid + StringHelper.DecodeText("fAA=") + ah;
+                object[] objArray = new object[5];
+                objArray[0] = shuliang;
+                objArray[1] = StringHelper.DecodeText("fAA=");
+                objArray[2] = heji;
+                objArray[3] = StringHelper.DecodeText("fAA=");
+                objArray[4] = jinqian;
+                bsq = string.Concat(objArray);
+                #endregion
+
+
+
+                jxgj = StringHelper.DecodeText("EGKfUgZcHCA=") + HttpUtility.HtmlEncode(GJ_Helper.sd(sx)) + StringHelper.DecodeText("");
+                jxgj += StringHelper.DecodeText("DQAKADwAYgByAC8APgBJexpPAJeBiQZcLY1pcmaPLU6EdkZVwVTQY6RODP+5Zf2AjFsQYqhghHZGVcFUhHaiiy2NAjA=");
+
+            }
+
+
+
+
+
+        }
+        #endregion
+
+
+        #region 删除单条指定购物车商品
+
+        if (err_n == StringHelper.DecodeText("NQAzAA=="))
+        {
+            GJ_cook.cookiedel(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA=") + plid);
+            GJ_cook.cookiedel(StringHelper.DecodeText("QwBtAGMA"), StringHelper.DecodeText("QwBtAGMA") + plid);
+            GJ_cook.cookiedel(StringHelper.DecodeText("QwBqAGYA"), StringHelper.DecodeText("QwBqAGYA") + plid);
+            GJ_cook.cookiedel(StringHelper.DecodeText("Qwk4dABuAA=="), StringHelper.DecodeText("Qwk4dABuAA==") + plid);
+            GJ_cook.cookiedel(StringHelper.DecodeText("QwBnAHEA"), StringHelper.DecodeText("QwBnAHEA") + plid);
+            GJ_cook.cookiedel(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + plid);
+            GJ_cook.cookiedel(StringHelper.DecodeText("QwBxAHQAeQA="), StringHelper.DecodeText("QwBxAHQAeQA=") + plid);
+            GJ_cook.cookiedel(StringHelper.DecodeText("QwB4AHQA"), StringHelper.DecodeText("QwB4AHQA") + plid);
+            GJ_cook.jsq(StringHelper.DecodeText("Qwk5AGoAbQA="), StringHelper.DecodeText("Qwk5AGoAbQA="), 0);
+
+            int qtyb = 0;
+            string qtybx = Request.Cookies[StringHelper.DecodeText("QwBqAHMA")][StringHelper.DecodeText("QwBqAHMAMAA=")];
+            try
+            {
+                qtyb = Convert.ToInt32(qtybx);
+            }
+            catch
+            {
+            }
+
+            double shuliang = 0;
+            double heji = 0;
+            double jinqian = 0;
+
+            jinqian = Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), plid));
+
+            for (int i = 0; i < qtyb; i++)
+            {
+                if (Request.Cookies["idlb"]["idlb" + i] != "" & Request.Cookies["idlb"]["idlb" + i] != null)
+                {
+                    shuliang += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), i.ToString()));
+                    heji += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("Qwk4aHIAawB5AA=="), i.ToString()));
+                }
+            }
+
+            jxgj = jxgj + HttpUtility.HtmlEncode(plid) + StringHelper.DecodeText("8l0QYp9SIFJklgIwDQAKAA==");
+            ah = plid + StringHelper.DecodeText("fAA=") + ah;
+            object[] objArray = new object[5];
+            objArray[0] = shuliang;
+            objArray[1] = StringHelper.DecodeText("fAA=");
+            objArray[2] = heji;
+            objArray[3] = StringHelper.DecodeText("fAA=");
+            objArray[4] = jinqian;
+            bsq = string.Concat(objArray);
+        }
+
+        #endregion
+
+
+        #region 数量减少
+        if (err_n == StringHelper.DecodeText("NQA0AA=="))
+        {
+            int qty = 1;
+
+            string qtyx = Request.Cookies["idlb"]["idlb" + plid];
+
+            #region 检测数量
+
+            try
+            {
+                qty = Convert.ToInt32(qtyx);
+            }
+            catch
+            {
+            }
+
+
+            #endregion
+
+
+            if (qty <= 1)
+            {
+                jxgj += "商品已在外卖！";
+
+
+                ah = StringHelper.DecodeText("MAB8AA==") + ah;
+            }
+            else
+            {
+                GJ_cook.jsq("idlb", "idlb" + plid, 0);
+
+                //获取cookielb购物车参数的所有参数开始
+                int qtyb = 0;
+                string qtybx = Request.Cookies[StringHelper.DecodeText("QwBqAHMA")][StringHelper.DecodeText("QwBqAHMAMAA=")];
+
+
+                try
+                {
+                    qtyb = Convert.ToInt32(qtybx);
+                }
+                catch
+                {
+                }
+                //获取cookielb购物车参数的所有参数结束
+
+                double shuliang = 0;
+                double heji = 0;
+                double jinqian = 0;
+
+
+                jinqian = Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), plid));
+
+
+                for (int i = 0; i < qtyb; i++)
+                {
+                    if (Request.Cookies["idlb"]["idlb" + i] != "" & Request.Cookies["idlb"]["idlb" + i] != null)
+                    {
+                        shuliang += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), i.ToString()));
+                        heji += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("Qwk4aHIAawB5AA=="), i.ToString()));
+                    }
+
+
+                }
+
+                ah = plid + StringHelper.DecodeText("fAA=") + ah;
+                object[] objArray1 = new object[5];
+                objArray1[0] = shuliang;
+                objArray1[1] = StringHelper.DecodeText("fAA=");
+                objArray1[2] = heji;
+                objArray1[3] = StringHelper.DecodeText("fAA=");
+                objArray1[4] = jinqian;
+                bsq = string.Concat(objArray1);
+            }
+        }
+        #endregion
+
+        #region 数量增加
+        if (err_n == StringHelper.DecodeText("NQA1AA=="))
+        {
+            GJ_cook.jsq("idlb", "idlb" + plid, 1);
+
+
+            //获取cookielb购物车参数的所有参数开始
+            int qtyb = 0;
+            string qtybx = Request.Cookies[StringHelper.DecodeText("QwBqAHMA")][StringHelper.DecodeText("QwBqAHMAMAA=")];
+            try
+            {
+                qtyb = Convert.ToInt32(qtybx);
+            }
+            catch
+            {
+            }
+            //获取cookielb购物车参数的所有参数结束
+
+            double shuliang = 0;
+            double heji = 0;
+            double jinqian = 0;
+
+
+
+            jinqian = Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), plid));
+
+
+            for (int i = 0; i < qtyb; i++)
+            {
+                if (Request.Cookies["idlb"]["idlb" + i] != "" & Request.Cookies["idlb"]["idlb" + i] != null)
+                {
+                    shuliang += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), i.ToString()));
+                    heji += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("Qwk4aHIAawB5AA=="), i.ToString()));
+                }
+            }
+
+            ah = plid + StringHelper.DecodeText("fAA=") + ah;
+            object[] objArray2 = new object[5];
+            objArray2[0] = shuliang;
+            objArray2[1] = StringHelper.DecodeText("fAA=");
+            objArray2[2] = heji;
+            objArray2[3] = StringHelper.DecodeText("fAA=");
+            objArray2[4] = jinqian;
+            bsq = string.Concat(objArray2);
+        }
+        #endregion
+
+        #region 清空购物车
+        if (err_n == StringHelper.DecodeText("NQA2AA=="))
+        {
+            GJ_cook.cookiedel2("idlb");
+            GJ_cook.cookiedel2(StringHelper.DecodeText("QwBqAHMA"));
+            GJ_cook.cookiedel2(StringHelper.DecodeText("Qwk2AGkAcAA="));
+            GJ_cook.cookiedel2(StringHelper.DecodeText("QwBtAGMA"));
+            GJ_cook.cookiedel2(StringHelper.DecodeText("QwBqAGYA"));
+            GJ_cook.cookiedel2("from");
+            GJ_cook.cookiedel2(StringHelper.DecodeText("Qwk5AGoAcABqALJbGQBpC4xpcmaP"));
+            GJ_cook.cookiedel2(StringHelper.DecodeText("Qwk5AGoAbQA="));
+            GJ_cook.cookiedel2(StringHelper.DecodeText("QwBxAHQAeQA="));
+            GJ_cook.cookiedel2(StringHelper.DecodeText("QwB4AHQA"));
+
+
+            jxgj += StringHelper.DecodeText("8l0QYp9SBW56ei2NaXJmjwIwDQAKAA==");
+        }
+
+
+
+        #endregion
+
+        #region 删除下架商品
+        if (err_n == StringHelper.DecodeText("NQA3AA=="))
+        {
+            GJ_cook.cookiedel2(StringHelper.DecodeText("QwBqAHMA"));
+
+
+            jxgj += "下架商品已删除！";
+        }
+        #endregion
+
+
+        #region 最终返回
+
+        ah = ah.Replace(StringHelper.DecodeText("fAA="), StringHelper.DecodeText("IAA="));
+        ah = ah.Trim();
+        ah = ah.Replace(StringHelper.DecodeText("IAA="), StringHelper.DecodeText("fAA="));
+
+        string[] fs = new string[7];
+        fs[0] = jxgj;
+        fs[1] = StringHelper.DecodeText("PQA9AA==");
+        fs[2] = HttpUtility.HtmlEncode(ah);
+        fs[3] = StringHelper.DecodeText("PQA9AA==");
+        fs[4] = HttpUtility.HtmlEncode(err_n);
+        fs[5] = StringHelper.DecodeText("PQA9AA==");
+        fs[6] = bsq;
+        jxgj = string.Concat(fs);
+
+
+        Response.Write(jxgj);
+
+        #endregion
+    }
+
+
+
+
+
+
+    #region 进货列表
+    void kblb()
+    {
+
+        #region cookie判断
+
+        if (Request.Cookies[StringHelper.DecodeText("Qwk4axQAeQA=")] == null)
+            GJ_cook.cookiedy(StringHelper.DecodeText("Qwk4axQAeQA="));
+
+
+
+        if (Request.Cookies[StringHelper.DecodeText("QwBqAHMA")] == null)
+            GJ_cook.cookiedy(StringHelper.DecodeText("QwBqAHMA"));
+
+
+
+        if (Request.Cookies["Cjs"] == null)
+            GJ_cook.cookiedy("Cjs");
+
+
+        if (Request.Cookies[StringHelper.DecodeText("QwBtAGMA")] == null)
+            GJ_cook.cookiedy(StringHelper.DecodeText("QwBtAGMA"));
+
+        if (Request.Cookies[StringHelper.DecodeText("QwBqAGYA")] == null)
+            GJ_cook.cookiedy(StringHelper.DecodeText("QwBqAGYA"));
+
+
+        if (Request.Cookies["from"] == null)
+            GJ_cook.cookiedy("from");
+
+        if (Request.Cookies[StringHelper.DecodeText("QwBxAHQAeQA=")] == null)
+            GJ_cook.cookiedy(StringHelper.DecodeText("QwBxAHQAeQA="));
+
+
+        if (Request.Cookies[StringHelper.DecodeText("Qwk5AGoAcABqALJbGQBpC4xpcmaP")] == null)
+            GJ_cook.cookiedy(StringHelper.DecodeText("Qwk5AGoAcABqALJbGQBpC4xpcmaP"));
+
+
+        if (Request.Cookies[StringHelper.DecodeText("Qwk5AGoAbQA=")] == null)
+            GJ_cook.cookiedy(StringHelper.DecodeText("Qwk5AGoAbQA="));
+
+
+        if (Request.Cookies[StringHelper.DecodeText("QwB4AHQA")] == null)
+            GJ_cook.cookiedy(StringHelper.DecodeText("QwB4AHQA"));
+
+        if (Request.Cookies[StringHelper.DecodeText("QwBkAGQA")] == null)
+            GJ_cook.cookiedy(StringHelper.DecodeText("QwBkAGQA"));
+
+        if (Request.Cookies[StringHelper.DecodeText("QwBkAHMA")] == null)
+            GJ_cook.cookiedy(StringHelper.DecodeText("QwBkAHMA"));
+
+
+        GJ_cook.cookiedel2("idlb");
+
+        #endregion
+
+    }
+    #endregion
+
+
+
+    #region 添加或修改某个购物车的参数
+    /// <summary>
+    /// 添加或修改某个购物车的参数
+    /// </summary>
+    void CookiesModAdd()
+    {
+        string yql = StringHelper.DecodeText("MAA=");
+
+        try
+        {
+            yql = Request.Cookies[StringHelper.DecodeText("QwBqAHMA")][StringHelper.DecodeText("QwBqAHMAMAA=")];
+
+        }
+        catch
+        {
+
+        }
+
+
+        #region 保存历史cookie
+        GJ_cook.jsq(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA="), 1);
+        GJ_cook.jsq(StringHelper.DecodeText("Qwk5AGoAbQA="), StringHelper.DecodeText("Qwk5AGoAbQA="), 1);
+
+        if (yql == StringHelper.DecodeText("MAA="))
+        {
+            GJ_cook.cookiemod(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA=") + yql, mc);
+            GJ_cook.cookiemod(StringHelper.DecodeText("QwBtAGMA"), StringHelper.DecodeText("QwBtAGMA") + yql, sx);
+            GJ_cook.cookiemod(StringHelper.DecodeText("QwBqAGYA"), StringHelper.DecodeText("QwBqAGYA") + yql, bz);
+            GJ_cook.cookiemod(StringHelper.DecodeText("Qwk4dABuAA=="), StringHelper.DecodeText("Qwk4dABuAA==") + yql, dh);
+            GJ_cook.cookiemod(StringHelper.DecodeText("QwBnAHEA"), StringHelper.DecodeText("QwBnAHEA") + yql, dz);
+            GJ_cook.cookiemod(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + yql, lb);
+            GJ_cook.cookiemod(StringHelper.DecodeText("QwBxAHQAeQA="), StringHelper.DecodeText("QwBxAHQAeQA=") + yql, sl);
+            GJ_cook.cookiemod(StringHelper.DecodeText("QwB4AHQA"), StringHelper.DecodeText("QwB4AHQA") + yql, xt);
+        }
+        else
+        {
+            GJ_cook.cookieadd(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA=") + yql, mc);
+            GJ_cook.cookieadd(StringHelper.DecodeText("QwBtAGMA"), StringHelper.DecodeText("QwBtAGMA") + yql, sx);
+            GJ_cook.cookieadd(StringHelper.DecodeText("QwBqAGYA"), StringHelper.DecodeText("QwBqAGYA") + yql, bz);
+            GJ_cook.cookieadd(StringHelper.DecodeText("Qwk4dABuAA=="), StringHelper.DecodeText("Qwk4dABuAA==") + yql, dh);
+            GJ_cook.cookieadd(StringHelper.DecodeText("QwBnAHEA"), StringHelper.DecodeText("QwBnAHEA") + yql, dz);
+            GJ_cook.cookieadd(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + yql, lb);
+            GJ_cook.cookieadd(StringHelper.DecodeText("QwBxAHQAeQA="), StringHelper.DecodeText("QwBxAHQAeQA=") + yql, sl);
+            GJ_cook.cookieadd(StringHelper.DecodeText("QwB4AHQA"), StringHelper.DecodeText("QwB4AHQA") + yql, xt);
+        }
+        #endregion
+
+    }
+    #endregion
+    #region 按模板生成购物车列表
+    /// <summary>
+    /// 按模板生成购物车列表
+    /// </summary>
+    /// <param name="mb">模板</param>
+    void kbgg(string mb)
+    {
+        #region 获取参数
+
+        string ks1 = "";
+        string gs1 = "";
+
+        try
+        {
+            ks1 = HtmlBuilder.getgj(mb, "wfdkdd2211", StringHelper.DecodeText("KAAvAGcAdwApAA=="));
+
+
+            char[] sjdaw = { '~' };
+            ks1 = ks1.Split(sjdaw)[0];
+            gs1 = ks1;
+            int ydawd = ks1.Length;
+            ks1 = ks1.Substring(4, ydawd - 9);
+        }
+        catch
+        {
+
+        }
+
+
+        ks1 = ks1.Replace(StringHelper.DecodeText("fAA="), "");
+
+        #endregion
+
+        #region 判断数据
+
+        string ad = StringHelper.DecodeText("MQA=");
+
+        string liebiao = "";
+
+
+        if (Request.Cookies[StringHelper.DecodeText("QwBqAHMA")] == null)
+            ad = StringHelper.DecodeText("MAAxAA==");
+
+
+        if (Request.Cookies[StringHelper.DecodeText("Qwk4eAB0AA==")] == null)
+            ad = StringHelper.DecodeText("MAAyAA==");
+
+
+        if (Request.Cookies[StringHelper.DecodeText("QwBtAGMA")] == null)
+            ad = StringHelper.DecodeText("MAAzAA==");
+
+
+        if (Request.Cookies[StringHelper.DecodeText("QwBqAGYA")] == null)
+            ad = StringHelper.DecodeText("MAA0AA==");
+
+
+        if (Request.Cookies[StringHelper.DecodeText("Qwk4dABuAA==")] == null)
+            ad = StringHelper.DecodeText("MAA1AA==");
+
+
+        if (Request.Cookies[StringHelper.DecodeText("QwBnAHEA")] == null)
+            ad = StringHelper.DecodeText("MAA2AA==");
+
+
+        if (Request.Cookies[StringHelper.DecodeText("QwBxAHQAeQA=")] == null)
+            ad = StringHelper.DecodeText("MAA3AA==");
+
+
+        if (Request.Cookies[StringHelper.DecodeText("QwBkAGQA")] == null)
+            ad = StringHelper.DecodeText("MAA4AA==");
+
+
+        if (Request.Cookies[StringHelper.DecodeText("QwB4AHQA")] == null)
+            ad = StringHelper.DecodeText("MAA5AA==");
+
+        #endregion
+
+
+        double shuliang = 0;
+        double jinqian = 0;
+        int tiaoshu = 0;
+        string hang;
+
+
+        if (ad == StringHelper.DecodeText("MQA="))
+        {
+            int ji = 0;
+
+            try
+            {
+                ji = Convert.ToInt32(Request.Cookies[StringHelper.DecodeText("QwBqAHMA")][StringHelper.DecodeText("QwBqAHMAMAA=")]);
+
+            }
+            catch
+            {
+
+            }
+
+            string jine = StringHelper.DecodeText("MAA=");
+            string xuhao = StringHelper.DecodeText("LAA=");
+            string zd1 = StringHelper.DecodeText("LAA=");
+            string zd2 = StringHelper.DecodeText("LAA=");
+            string zd3 = StringHelper.DecodeText("LAA=");
+            string zd4 = StringHelper.DecodeText("LAA=");
+            string zd5 = StringHelper.DecodeText("LAA=");
+            string zd6 = StringHelper.DecodeText("LAA=");
+            string zd7 = StringHelper.DecodeText("LAA=");
+            string zd8 = StringHelper.DecodeText("LAA=");
+            string zd9 = StringHelper.DecodeText("LAA=");
+            string zd10 = StringHelper.DecodeText("LAA=");
+
+
+            for (int i = ji - 1; i >= 0; i--)
+            {
+                #region 访问内存对象
+                hang = "";
+                if (Request.Cookies["idlb"]["idlb" + i] != "" & Request.Cookies["idlb"]["idlb" + i] != null)
+                {
+                    hang = ks1;
+
+
+                    tiaoshu += 1;
+                    jine = GJ_cook.getdj_all(StringHelper.DecodeText("QwBkAGQA"), i.ToString());
+                    shuliang += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBkAGQA"), i.ToString()));
+                    jinqian += Convert.ToDouble(jine);
+                    xuhao = tiaoshu.ToString();
+                    zd1 = GJ_Helper.sd(Request.Cookies[StringHelper.DecodeText("QwBkAHMA")][StringHelper.DecodeText("QwBkAHMA") + i]);
+                    zd2 = GJ_Helper.sd(Request.Cookies[StringHelper.DecodeText("QwB4AHQA")][StringHelper.DecodeText("QwB4AHQA") + i]);
+                    zd3 = GJ_Helper.sd(Request.Cookies[StringHelper.DecodeText("QwBtAGMA")][StringHelper.DecodeText("QwBtAGMA") + i]);
+                    zd4 = GJ_Helper.sd(Request.Cookies[StringHelper.DecodeText("QwBqAGYA")][StringHelper.DecodeText("QwBqAGYA") + i]);
+                    zd5 = GJ_Helper.sd(Request.Cookies[StringHelper.DecodeText("Qwk4eAB0AA==")][StringHelper.DecodeText("Qwk4eAB0AA==") + i]);
+                    zd6 = GJ_Helper.sd(Request.Cookies[StringHelper.DecodeText("QwBxAHQAeQA=")][StringHelper.DecodeText("QwBxAHQAeQA=") + i]);
+                    zd7 = GJ_Helper.sd(Request.Cookies[StringHelper.DecodeText("Qwk4dABuAA==")][StringHelper.DecodeText("Qwk4dABuAA==") + i]);
+                    zd8 = GJ_Helper.sd(Request.Cookies[StringHelper.DecodeText("QwBnAHEA")][StringHelper.DecodeText("QwBnAHEA") + i]);
+                    zd9 = "idlb" + i.ToString() + StringHelper.DecodeText("JwApADsAIgA+AM9RMQA8AC8AYQA+AA==");
+                    zd10 = StringHelper.DecodeText("QwBxAHQAeQA2") + i.ToString() + StringHelper.DecodeText("fQApADsAIgA+AM9R");
+
+
+
+                    hang = hang.Replace("Cjs☆ASP_LINE☆Cjs", xuhao);
+                    hang = hang.Replace(StringHelper.DecodeText("WwAhAHMAcABfAGIAaAAhAF0A"), zd1);
+                    hang = hang.Replace(StringHelper.DecodeText("WwAhAHMAcABfAHQAcAAhAF0A"), zd2);
+                    hang = hang.Replace(StringHelper.DecodeText("WwAhAHMAcABfAG0AYwAhAF0A"), zd3);
+                    hang = hang.Replace(StringHelper.DecodeText("Pjk3eQBqAHAAIV0="), zd4);
+                    hang = hang.Replace(StringHelper.DecodeText("Cjk4dABuAF0="), zd5);
+                    hang = hang.Replace(StringHelper.DecodeText("C0Y5OQBqAHAAIV0="), zd6);
+                    hang = hang.Replace(StringHelper.DecodeText("Qhk5OQBqAHAAIV0="), zd7);
+                    hang = hang.Replace(StringHelper.DecodeText("WwAhAHMAcABfAHMAbAAhAF0A"), zd8);
+                    hang = hang.Replace(StringHelper.DecodeText("WwAhAHMAcABfAGoAMAAhAF0A"), zd9);
+                    hang = hang.Replace(StringHelper.DecodeText("WwAhAHMAcABfAGoAMQAhAF0A"), zd10);
+                    hang = hang.Replace(StringHelper.DecodeText("WwAhAHMAcABfAHMAYwAhAF0A"), "Cjs" + i + "☆ASP_LINE☆ASP_");
+                    hang = hang.Replace(StringHelper.DecodeText("WwAhAHMAcABfAGQAcAB6AGoAIQBdAA=="), jine);
+                }
+                #endregion
+                liebiao += hang;
+            }
+
+            GJ_cook.cookiemod(StringHelper.DecodeText(""), StringHelper.DecodeText(""), tiaoshu.ToString());
+
+        }
+        else
+        {
+            #region 访问内存对象
+            hang = ks1;
+            hang = hang.Replace("Cjs☆ASP_LINE☆Cjs", "");
+            hang = hang.Replace(StringHelper.DecodeText("WwAhAHMAcABfAGIAaAAhAF0A"), "");
+            hang = hang.Replace(StringHelper.DecodeText("WwAhAHMAcABfAHQAcAAhAF0A"), "");
+            hang = hang.Replace(StringHelper.DecodeText("WwAhAHMAcABfAG0AYwAhAF0A"), "");
+            hang = hang.Replace(StringHelper.DecodeText("Pjk3eQBqAHAAIV0="), "");
+            hang = hang.Replace(StringHelper.DecodeText("Cjk4dABuAF0="), "");
+            hang = hang.Replace(StringHelper.DecodeText("C0Y5OQBqAHAAIV0="), "");
+            hang = hang.Replace(StringHelper.DecodeText("WwAhAHMAcABfAHMAbAAhAF0A"), "");
+            hang = hang.Replace(StringHelper.DecodeText("WwAhAHMAcABfAHMAYwAhAF0A"), "");
+            hang = hang.Replace(StringHelper.DecodeText("Qhk5OQBqAHAAIV0="), "");
+            hang = hang.Replace(StringHelper.DecodeText("WwAhAC0AIQBdAA=="), "");
+            #endregion
+            liebiao += hang;
+        }
+
+        #region 替换关键词
+
+        try
+        {
+            mb = mb.Replace(gs1, liebiao);
+            mb = mb.Replace(StringHelper.DecodeText("Cjk3YwBxAHQAeQAhAF0A"), shuliang.ToString());
+            mb = mb.Replace(StringHelper.DecodeText("WwAhAHMAcABfAHoAagBnACEAXQA="), jinqian.ToString());
+        }
+        catch
+        {
+        }
+
+        #endregion
+
+
+
+        bsq = mb;
+        bsq = bsq + StringHelper.DecodeText("fAA=") + shuliang.ToString() + StringHelper.DecodeText("fAA=") + jinqian.ToString() + StringHelper.DecodeText("fAA=") + tiaoshu.ToString();
+
+    }
+    #endregion
+}

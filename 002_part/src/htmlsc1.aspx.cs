@@ -1,0 +1,60 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.Web.Script.Serialization;
+
+public partial class admin2_htmlsc1 : System.Web.UI.Page
+{
+    string gjid = "0";
+    string out1 = "";
+    string aname = "";
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        try
+        {
+            gjid = GjService.GJ_Helper.getgj();
+            string usid = gjid.Split('|')[0].ToString();
+            string usname = gjid.Split('|')[1].ToString();
+            string uspwd = gjid.Split('|')[2].ToString();
+            aname = usid;
+            if (Convert.ToInt32(uspwd) < 60)
+            {
+                HttpContext.Current.Response.Write("");
+                return;
+            }
+        }
+        catch
+        {
+            string errstr = GjService.GJ_Helper.dll("3");
+            HttpContext.Current.Response.Write(errstr);
+            return;
+        }
+
+        if (GjService.GJ_Helper.getlmqx(aname, "html", 1) != "1")
+        {
+            HttpContext.Current.Response.Write("");
+            return;
+        }        
+        Event1();
+    }
+
+    private void Event1()
+    {
+        out1 = HtmlBuilder.dqmb("0", "0", "0", "");
+        out1 = HtmlBuilder.mbth(out1, "", "", "", "", "", "", "");
+
+        try
+        {
+            HtmlBuilder.htmlscsy(out1);
+            HttpContext.Current.Response.Write("");
+        }
+        catch
+        {
+            HttpContext.Current.Response.Write("");
+        }
+    }
+}

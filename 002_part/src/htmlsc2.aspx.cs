@@ -1,0 +1,392 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using System.IO;
+using System.Text;
+public partial class admin2_htmlsc2 : System.Web.UI.Page
+{
+    int tln = 0;
+    string classstr = "";
+    string folder = "";
+    string id = "";
+    string lmid = "0";
+    string inout = "1";
+    int pageSize = 5;
+    int PageIndex = 1;
+    string gjid = "0";
+    string out1 = "";
+    string writefile = "";
+    string cstr = "";
+    int pagecount = 0;
+    string oldtext = "";
+    string relpath = "";
+    string newtext1 = "";
+    string aname = "";
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        try
+        {
+            gjid = GjService.GJ_Helper.getgj();
+            string usid = gjid.Split('|')[0].ToString();
+            string usname = gjid.Split('|')[1].ToString();
+            string uspwd = gjid.Split('|')[2].ToString();
+            aname = usid;
+            if (Convert.ToInt32(uspwd) < 60)
+            {
+                HttpContext.Current.Response.Write("");
+                return;
+            }
+        }
+        catch
+        {
+            string errstr = GjService.GJ_Helper.dll("3");
+            HttpContext.Current.Response.Write(errstr);
+            return;
+        }
+
+        if (GjService.GJ_Helper.getlmqx(aname, "html", 1) != "1")
+        {
+            HttpContext.Current.Response.Write("");
+            return;
+        }     
+
+        if (Request.QueryString["PageIndex"] != null)
+        {
+            string PageIndex1 = Request.QueryString["PageIndex"].ToString();
+            if (!int.TryParse(PageIndex1, out PageIndex))
+            {
+                PageIndex = 1;
+            }
+        } 
+
+        if (Request.QueryString["pageSize"] != null)
+        {
+            string PageIndex1 = Request.QueryString["pageSize"].ToString();
+            if (!int.TryParse(PageIndex1, out pageSize))
+            {
+                pageSize = 5;
+            }
+        }
+
+        #region 获取从上一步回传过来的4种参数        
+        if (Request.QueryString[StringHelper.DecodeText("eQB5AA==")] != null)
+        {
+            classstr = Request.QueryString[StringHelper.DecodeText("eQB5AA==")].ToString();
+        }
+        else
+        {
+            inout = "0";
+            writefile = writefile + StringHelper.DecodeText("SHIsZypnCZDpYg==");
+        }
+
+        if (Request.QueryString[StringHelper.DecodeText("bQBrAHMAeQA=")] != null)
+        {
+            folder = Request.QueryString[StringHelper.DecodeText("bQBrAHMAeQA=")].ToString();
+        }
+        else
+        {
+            inout = "0";
+            writefile = writefile + "<script>alert('没有分类栏目可更新！');location.href='admin2.aspx?table=cf_html1'</script>";
+        }
+
+        if (Request.QueryString["id"] != null)
+        {
+            id = Request.QueryString["id"].ToString();
+        }
+        else
+        {
+            inout = "0";
+            writefile = writefile + "<script>alert('没有分类栏目可更新！');location.href='admin2.aspx?table=cf_html1'</script>";
+        }
+
+        if (Request.QueryString["act"] != null)
+        {
+            cstr = Request.QueryString["act"].ToString();
+            inout = "2";
+        }
+        #endregion
+
+        //一键生成所有分类
+        if (inout == "1")
+        {
+            cstr = folder + classstr + id;
+            cstr = cstr.Replace(",", "");
+            //删除原首页
+            string p1 = ".aspx";
+            string p2 = Server.MapPath("~/"+ cstr +"/index"+ p1 +"");
+            if (System.IO.File.Exists(p2))
+            {
+                System.IO.File.Delete(p2);
+            }
+
+            string[] b = folder.Split(','); //栏目ID数组
+            int x = b.Length;
+            string[] a1 = id.Split(',');  //模型ID数组
+            int len = a1.Length;
+            string[] a4 = classstr.Split(',');  //栏目级数数组
+            int len1 = a4.Length;
+            string out6 = "";
+            for (int i = 0; i < len1; i++)
+            {
+                if (a4[i] != "")
+                {
+                    for (int j = 0; j < len; j++)
+                    {
+                        string idname = a1[j];
+                        if (idname != "")
+                        {
+                            for (int y = 0; y < x; y++)
+                            {
+                                relpath = b[y] + "/";
+                                out6 = create(relpath, lmid, a4[i], idname);
+                                if (out6 != "")
+                                {
+                                    writefile = writefile + out6 + StringHelper.DecodeText("PABiAHIAPgA=");
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            writefile = writefile.Replace(StringHelper.DecodeText("PABiAHIAPgA8AGIAcgA+AA=="), StringHelper.DecodeText("PABiAHIAPgA="));
+            System.IO.File.AppendAllText(p2, writefile, System.Text.Encoding.UTF8);
+
+            HttpContext.Current.Response.Write("<!-- pagesign=generhtml|" + cstr + "|" + pageSize + "| -->");
+        }
+        //处理每页的数据
+        else if (inout == "2")
+        {
+            string p1 = Server.MapPath("~/" + cstr + "/index.aspx");
+            System.IO.FileInfo file = new System.IO.FileInfo(p1);
+            long size = 0;
+            try
+            {
+                size = file.Length;
+            }
+            catch { }
+            if (size > 18)
+            {
+                FullHTML(p1);
+            }
+            else
+            {
+                System.IO.File.Delete(p1);
+                Response.Write(StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AJwBiAGwAdQBlACcAPgAEWQZ0jFsQYjwAZgBvAG4AdAA+ACAAPABhACAAaAByAGUAZgA9ACcAbwA2AC4AYQBzAHAAeAAnACAAcwB0AHkAbABlAD0AJwBjAG8AbABvAHIAOgByAGUAZAA7AGYAbwBuAHQALQBzAGkAegBlADoAMQAyAHAAeAA7ACcAIAB0AGEAcgBnAGUAdAA9ACcAXwBwAGEAcgBlAG4AdAAnAD4ASABUAE0ATABPbciJPAAvAGEAPgA="));
+            }
+        }
+        else
+        {
+            HttpContext.Current.Response.Write(writefile);
+            //如果没有获取到classstr文件夹 id或pagesize直接返回
+
+            return;
+        }
+    }
+
+    #region 按页开始...
+    /// <summary>
+    /// 处理分页
+    /// </summary>
+    private void FullHTML(string p1)
+    {
+        System.IO.StreamReader objReader;
+        try
+        {
+            objReader = new System.IO.StreamReader(p1, System.Text.Encoding.Default);
+        }
+        catch
+        {
+            Response.Write("?:" + p1 + "</font>");
+        return;
+        }
+        oldtext = objReader.ReadToEnd();
+
+        objReader.Close();
+        objReader.Dispose();
+
+        //获取先旧数据
+        newtext1 = oldtext.Split('<')[0];
+        string x11 = newtext1.Split(',')[0];
+        string txt1 = newtext1.Replace(StringHelper.DecodeText("eQB5AD0A"), "|").Split('|')[1].Split(',')[0];
+        string txt2 = newtext1.Replace("nxa=", "|").Split('|')[1].Split(',')[0];
+        string txt3 = newtext1.Replace("page=", "|").Split('|')[1].Split(',')[0];
+        string txt4 = newtext1.Replace(StringHelper.DecodeText("YwBtAGwAPQA="), "|").Split('|')[1];
+        string mbid = txt4.Split('/')[0];
+        string ver = HtmlBuilder.mbzt(mbid);//获取版本号
+        if (txt2 == "1")
+        {
+            if (ver.Split('|')[4] == "0") //没插标签时
+            {
+                pagetop();
+            }
+            else
+            {
+                writehtml(mbid, "5", txt1, txt4, x11, txt2, txt3);
+            }
+        }
+        else
+        {
+            if (ver.Split('|')[1] == "0") //没插标签时
+            {
+                pagetop();
+            }
+            else
+            {
+                writehtml(mbid, "2", txt1, txt4, x11, txt2, txt3);
+            }
+        }
+    }
+
+    private void pagetop()
+    {
+        string newname = Server.MapPath("~/" + cstr + "/index.aspx");
+        string a = oldtext.Replace(newtext1 + StringHelper.DecodeText("PABiAHIAPgA="), "");
+        System.IO.File.WriteAllText(newname, a, System.Text.Encoding.UTF8);
+        
+        HttpContext.Current.Response.Write("<!-- pagesign=generhtml|" + cstr + "|" + pageSize + "| -->");
+    }
+    #endregion
+    #region 按模块开始...
+    private string create(string path, string classid, string classlevel, string ctname)
+    {
+        //判断是否有参数 重新切割，然后再合并
+        string[] b = classid.Split('_');
+        int bx = b.Length;
+        string atxt;
+        if (bx > 1)
+        {
+            atxt = "";
+            for (int i = 1; i < bx; i++)
+            {
+                atxt = atxt + classid.Split('_')[i] + "/";
+            }
+            path = path + atxt; //形成路径 如/news/2011/11?id=9a8b6s/
+        }
+
+        string via = "";
+        int y = 1;
+        string m1 = Server.MapPath("~/" + path + "/");
+        string txt2 = GjService.FileDatabase.xmlr(m1, "<classid>", "");
+        string[] c = txt2.Split(',');
+        int cx = c.Length;
+        y = cx;
+        if (y > 50)
+        {
+            y = 50;
+        }
+        for (int i = 0; i < y; i++)
+        {
+            string a1 = txt2.Split(',')[i];
+            if (a1 != "")
+            {
+                string a2 = classid + "_" + a1;
+                string a3 = create(path, a2, classlevel, ctname);
+                if (a3 != "")
+                {
+                    via = via + a3;
+                }
+                via = via + a1 + StringHelper.DecodeText("LABzAGMAPQA=") + classid + StringHelper.DecodeText("LAB5AHkAPQA=") + classlevel + StringHelper.DecodeText("LABzAGoAPQA=") + ctname + ",ysj=" + path + StringHelper.DecodeText("PABiAHIAPgA=");//每次生成完毕打入标签到txt，更改页数和连接
+            }
+        }
+
+        string files = path.Replace("/", "~");
+        string[] d = files.Split('~');
+        if (d[1] == "" && d[0] != "")
+        {
+            via = via + d[0] + StringHelper.DecodeText("LABzAGMAPQAsAHkAeQA9AA==") + classlevel + StringHelper.DecodeText("LABzAGoAPQA=") + ctname + ",ysj=" + path + StringHelper.DecodeText("PABiAHIAPgA=");
+        }
+
+        return via;
+    }
+    //生成分页静态
+    private void writehtml(string mbid, string type, string yy, string ysj, string yearname, string sc, string aaa)
+    {
+        string j1;
+        if (aaa == "")
+        {
+            j1 = mbid + "/" + yy + "_" + sc;
+        }
+        else
+        {
+            string j0 = ysj + yearname + "/";
+            j1 = j0 + StringHelper.DecodeText("eAB4AA==") + yy + "_" + sc;
+        }
+
+        string j5 = System.Web.HttpContext.Current.Server.MapPath("~/" + j1 + ".xml");
+        string list = "";
+        if (System.IO.File.Exists(j5))
+        {
+            list = GjService.FileDatabase.xmlr(j5, "<classid>", "");
+            list = list.Replace(StringHelper.DecodeText("LAAsAA=="), ",");
+            tln = list.Split(',').Length - 2;
+        }
+        else
+        {
+            tln = 0;
+        }
+        if (tln > 0)
+        {
+            if (tln % pageSize == 0)
+            {
+                pagecount = tln / pageSize;
+            }
+            else
+            {
+                pagecount = tln / pageSize + 1;
+            }
+        }
+
+        if (PageIndex > pagecount)
+        {
+            Response.Write(StringHelper.DecodeText("U19NUg==") + mbid + " " + ysj + "/" + yearname + " " + pagecount + StringHelper.DecodeText("LABTX01SdZg9AA==") + PageIndex);
+            pagetop();
+        }
+        else
+        {
+            out1 = HtmlBuilder.dqmb(mbid, type, yy, "");
+            out1 = HtmlBuilder.mbth(out1, PageIndex.ToString(), ysj + yearname, "", pageSize.ToString(), sc, yy, aaa);
+            try
+            {
+                string strcode = "";
+                if (sc == "1")
+                {
+                    strcode = "_1";
+                }
+                string id1 = "1";
+                if (yy != "")
+                {
+                    id1 = yy;
+                }
+                string j2 = StringHelper.DecodeText("fgAvAHkAeQA=") + id1 + "/";
+                string j3 = Server.MapPath(j2 + "/");            //创建新路径
+                if (!System.IO.Directory.Exists(j3))                       //新文件夹不存在则创建
+                {
+                    System.IO.Directory.CreateDirectory(j3);
+                }
+                System.IO.Directory.CreateDirectory(HttpContext.Current.Server.MapPath(j2));
+
+                string j4 = ysj.Replace("/", "_").Replace("index", "") + yearname;
+                if (aaa == "")
+                {
+                    j4 = ysj.Replace("/", "_").Replace("index", "");
+                }
+                string j6 = j2 + j4 + strcode + "_" + PageIndex.ToString() + ".aspx";                                    //生成文件
+                StreamWriter fs1 = new StreamWriter(System.Web.HttpContext.Current.Server.MapPath(j6), false, System.Text.Encoding.UTF8);
+                fs1.Write(out1);                                            //写入新内容
+                fs1.Close();
+                fs1.Dispose();
+                Response.Write(mbid + " " + ysj + "/" + yearname + "<br />");
+            }
+            catch
+            {
+                Response.Write(StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AJwByAGUAZAAnAD4AH3UQYg==") + mbid + " " + ysj + "/" + yearname + StringHelper.DecodeText("e3wrUjFZJY08AC8AZgBvAG4AdAA+AA=="));
+            }
+            Response.Write("<!-- pagesign=generhtml|" + cstr + "|" + pageSize + "|" + (PageIndex + 1) + "| -->");
+        }
+    }
+    #endregion
+}

@@ -1,0 +1,846 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using GjService;
+using System.IO;
+using System.Text;
+
+public partial class inc_mzlc : System.Web.UI.Page
+{
+    string zzjg = StringHelper.DecodeText("MAA=");
+    string bd = StringHelper.DecodeText("MAA=");
+    //公共数据字段
+    string xx = "", fhxx = "", gsxx = "";
+    string elnevex = "", yhgj = "";
+    string id = "", bh = "";
+    string zh = "", mm = "", ajm = "", js = "", yx = "";
+    string zl6 = "", zl7 = "", zl8 = "", zl9 = "", zl10 = "", zl11 = "", zl12 = "", zl13 = "", zl14 = "", zl15 = "", zl16 = "", zl17 = "";
+    string zl18 = "", zl19 = "", zl20 = "", zl21 = "";
+    int sjms = 1;
+    string ym = ""; string ip = ""; string czxt = "";
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        try
+        {
+            elnevex = GJ_Helper.getgj(); string y = elnevex; string p = y.Split('|')[0].ToString(); string o = y.Split('|')[1].ToString(); string r = y.Split('|')[2].ToString();
+            yhgj = p;
+            elnevex = r; bd = StringHelper.DecodeText("MQA=");
+        }
+        catch
+        {
+            bd = StringHelper.DecodeText("MAA=");
+        }
+        if (Request.QueryString[StringHelper.DecodeText("aAA=")] != null) { ym = Request.QueryString[StringHelper.DecodeText("aAA=")].ToString(); }
+        if (Request.QueryString[StringHelper.DecodeText("aAAyAA==")] != null) { ip = Request.QueryString[StringHelper.DecodeText("aAAyAA==")].ToString(); }
+        if (Request.QueryString[StringHelper.DecodeText("cwB5AA==")] != null) { czxt = Request.QueryString[StringHelper.DecodeText("cwB5AA==")].ToString(); }
+        try
+        {
+            sjms = FileDatabase.mlgs();
+        }
+        catch
+        {
+        }
+        //接受参数 begin
+        try
+        {
+            bh = Request.Form["remoteaddr"].ToString(); id = Request.Form["gjym"].ToString();
+            zzjg = bh;
+        }
+        catch
+        {
+            zzjg = StringHelper.DecodeText("MAA=");
+            xx += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
+        }
+        string ssl = KeyProvider.getll();
+        string ssym = GJ_Helper.sd(KeyProvider.getym());
+        try
+        {
+            ssl = XmlStore.getdjym(ssl);
+            ssym = XmlStore.getdjym(ssym);
+        }
+        catch
+        {
+        }
+        if (ssl != ssym)
+        {
+            zzjg = StringHelper.DecodeText("MAA=");
+            xx += "";
+        }
+        GJ_cook.cookiedel2("cookie_msg");
+        //接受参数  end
+
+
+        if (zzjg == StringHelper.DecodeText("egBmAA=="))
+        {
+            string ozhmm = id;
+            string[] zhmm2 = ozhmm.Split('|'); string zh2 = zhmm2[0];
+            string mm2 = zhmm2[1];
+
+
+            string ykt = "";
+            try
+            {
+                ykt = Request["yktk"].ToString().Trim();
+                if (ykt == "")
+                {
+                    zzjg = StringHelper.DecodeText("MAA=");
+                    xx += StringHelper.DecodeText("DQAKAPuL1lOEdi9l2E73TjxoDU5ja254DP/3i8Bo5WcvZdhOdZhily9mJlRNkW5/Y2tueAIwZQByAHIAMQA=");
+                }
+                else
+                {
+                    if (ykt.IndexOf(StringHelper.DecodeText("LAA=")) != -1)
+                    {
+                        string y = ykt;
+                        ykt = y.Split(',')[0];
+                    }
+                    else
+                    {
+                        zzjg = StringHelper.DecodeText("MAA=");
+                        xx += StringHelper.DecodeText("DQAKAPuL1lOEdi9l2E73TjxoDU5ja254DP/3i8Bo5WcvZdhOdZhily9mJlRNkW5/Y2tueAIwZQByAHIAMgA=");
+                    }
+                }
+            }
+            catch
+            {
+                zzjg = StringHelper.DecodeText("MAA="); xx += "";
+            }
+            if (zzjg == StringHelper.DecodeText("egBmAA=="))
+            {
+                if (yhgj == "")
+                {
+                    zzjg = StringHelper.DecodeText("MAA="); xx += "";
+                }
+                else
+                {
+
+                    DjXiaofeUidFbd(zh2, mm2, ykt);
+                }
+            }
+        }
+        if (zzjg == StringHelper.DecodeText("OQAwADkA"))
+        {
+            if (bd == StringHelper.DecodeText("MQA="))
+            {
+                gsxx = ym.Replace(StringHelper.DecodeText("WwAtACQAeQBoAG0AJAAtAF0A"), yhgj);
+            }
+            else
+            {
+                gsxx = ip;
+            }
+        }
+
+        if (zzjg == StringHelper.DecodeText("OQAxADIAMwA="))
+        {
+            if (yhgj != "")
+            {
+                DuZiliao();
+            }
+            else
+            {
+                gsxx = "";
+            }
+        }
+
+
+
+        if (zzjg == StringHelper.DecodeText("OQAwADkAMQA="))//重新登录
+        {
+            zh = Request.Form["a"].ToString();
+            mm = Request.Form["b"].ToString();
+            string tj = CredentialChecker.dl(zh, mm);
+
+            if (tj == StringHelper.DecodeText("MQA="))
+            {
+                xx += "";
+                FileDatabase.szzjdl(zh);
+                string zhihuidengluym = "";
+
+                if (id != StringHelper.DecodeText("MAA="))
+                {
+                    zhihuidengluym = id;
+                }
+                else
+                {
+                    zhihuidengluym = StringHelper.DecodeText("aQBuAGQAZQB4AC4AaAB0AG0AbAA/AHoAeAA9ADEA");
+                }
+                gsxx = zhihuidengluym;
+            }
+            else if (tj == StringHelper.DecodeText("MgA="))
+            {
+                string bad = XmlStore.getsz(StringHelper.DecodeText("OAA="), StringHelper.DecodeText("MAA="));
+                bad = StringHelper.DecodeText("LgAuAC8A") + bad + StringHelper.DecodeText("LwBEAGUAZgBhAHUAbAB0AC4AYQBzAHAAeAA/AHoAeAA9ADEA");
+                xx += "";
+                FileDatabase.szzjdl(zh);
+                gsxx = bad;
+            }
+            else if (tj == StringHelper.DecodeText("MwA="))
+            {
+                xx += StringHelper.DecodeText("sWJJawz/+3zffipnuIvvU39PKHUCMA0ACgA=");
+
+                string yu = "0";
+                gsxx = yu;
+            }
+            else if (tj == StringHelper.DecodeText("NAA="))
+            {
+                xx += "";
+            }
+            else if (tj == StringHelper.DecodeText("NAAyAA=="))
+            {
+                xx += StringHelper.DecodeText("EF73UxZixlsBeAln74sB/w0ACgA=");
+            }
+            else if (tj == StringHelper.DecodeText("NQA="))
+            {
+                xx += StringHelper.DecodeText("EF73UxZixlsBePeLa1iZUYxbdGUB/w0ACgA=");
+            }
+            else
+            {
+                xx += "";
+            }
+
+        }
+        if (zzjg == "0")
+        {
+            if (czxt != "")
+            {
+                zzjg = "";
+            }
+            GJ_cook.cookiedel2("cookie_msg");
+            GJ_cook.cookiedel2(StringHelper.DecodeText("QwBvAG8AawBiAA=="));
+            int i = 1;
+            for (; i < sjms + 1; i++)
+            {
+                string htm = System.Web.HttpContext.Current.Server.MapPath("public/" + i + StringHelper.DecodeText("LwA=") + yhgj + StringHelper.DecodeText("LwA=") + yhgj + "/index.ini");
+                if (File.Exists(htm))
+                {
+                    XmlStore.xmlu(htm, "", StringHelper.DecodeText("agBtAGYA"), ""); break;
+                }
+            }
+            try
+            {
+                GJ_cook.cookiedel2(StringHelper.DecodeText("QwBkAGQA"));
+                GJ_cook.cookiedel2(StringHelper.DecodeText("QwBkAHMA"));
+            }
+            catch
+            { }
+
+            xx += StringHelper.DecodeText("e3b6URBin1INAAoA");
+
+
+        }
+
+        //新账户  begin//
+        if (zzjg == "zh")
+        {
+            zh = Request.Form[StringHelper.DecodeText("egBjADEA")].ToString(); mm = Request.Form[StringHelper.DecodeText("egBjADIA")].ToString();
+            ajm = Request.Form[StringHelper.DecodeText("egBjADMA")].ToString();
+            js = Request.Form[StringHelper.DecodeText("egBjADQA")].ToString();
+
+            if (InputValidator.IsValidEmail(zh) == false)
+            {
+                xx += StringHelper.DecodeText("PABiAHIAPgD3i8Bo5WeukLF7L2YmVGNrbngCMA=="); zzjg = StringHelper.DecodeText("MAA=");
+            }
+
+            string da3 = InputValidator.yhm(mm);
+            if (da3 != "")
+            {
+                xx += da3; zzjg = StringHelper.DecodeText("MAA=");
+            }
+
+            string da4 = InputValidator.mm(ajm);
+            if (da4 != "")
+            {
+                xx += da4; zzjg = StringHelper.DecodeText("MAA=");
+            }
+
+            if (js.Length < 5 || js.Length > 17)
+            { xx += ""; zzjg = StringHelper.DecodeText("MAA="); }
+
+            if (ajm != js)
+            { xx += ""; zzjg = StringHelper.DecodeText("MAA="); }
+
+            if (zzjg == "zh")
+            {
+                XinZhanghao();
+            }
+        }
+        //新账户  end//
+
+        //开关补 begin//
+        if (zzjg == StringHelper.DecodeText("MQA="))
+        {
+            id = id.Trim(); string y = id;
+            int jl = y.Split(' ').Length;
+            for (int j = 0; j < jl; j++)
+            {
+                string aya = id; string[] bob = aya.Split(' ');
+                string gjkg = bob[j];
+                string gnkg = gjkg.Split('|')[0];
+                string gsuuid = gjkg.Split('|')[1];
+                string gsmm = gjkg.Split('|')[2];
+
+                KaigJiab(gnkg, gsuuid, gsmm);
+            }
+        }
+        //开关补  end//
+
+        if (bh == "")
+        {
+            zzjg = StringHelper.DecodeText("MAA=");
+            xx += "";
+        }
+
+        if (zzjg == StringHelper.DecodeText("NAA="))
+        {
+            zzjg = StringHelper.DecodeText("MAA=");
+            xx += StringHelper.DecodeText("DQAKAO5POWX+VkdyAjA=");
+        }
+
+        //修改资料
+        if (zzjg == StringHelper.DecodeText("NQA="))
+        {
+            try { zh = Request["zz_a"].ToString().Trim(); } catch { zh = ""; }
+            try { mm = Request["zz_b"].ToString().Trim(); } catch { mm = ""; }
+            try { ajm = Request["zz_c"].ToString().Trim(); } catch { ajm = ""; }
+            try { js = Request["zz_d"].ToString().Trim(); } catch { js = ""; }
+            try
+            {
+                yx = Request["zz_e"].ToString().Trim();
+                if (InputValidator.IsValidEmail(yx) == false)
+                {
+                    xx += StringHelper.DecodeText("PABiAHIAPgD3i8Bo5WeukLF7L2YmVGNrbngCMA==");
+                    zzjg = StringHelper.DecodeText("MAA=");
+                }
+            }
+            catch { yx = ""; }
+            try { zl6 = Request["zz_f"].ToString().Trim(); } catch { zl6 = ""; }
+            try { zl7 = Request["zz_g"].ToString().Trim(); } catch { zl7 = ""; }
+            try { zl8 = Request["zz_h"].ToString().Trim(); } catch { zl8 = ""; }
+            try { zl9 = Request["zz_i"].ToString().Trim(); } catch { zl9 = ""; }
+            try { zl10 = Request["zz_j"].ToString().Trim(); } catch { zl10 = ""; }
+            try { zl11 = Request["zz_k"].ToString().Trim(); } catch { zl11 = ""; }
+            try { zl12 = Request["zz_l"].ToString().Trim(); } catch { zl12 = ""; }
+            try { zl13 = Request["zz_m"].ToString().Trim(); } catch { zl13 = ""; }
+            try { zl14 = Request["zz_n"].ToString().Trim(); } catch { zl14 = ""; }
+            try { zl15 = Request["zz_o"].ToString().Trim(); } catch { zl15 = ""; }
+            try { zl16 = Request["zz_p"].ToString().Trim(); } catch { zl16 = ""; }
+            try { zl17 = Request["zz_q"].ToString().Trim(); } catch { zl17 = ""; }
+
+            try
+            {
+                zh = Guolv(zh);
+                mm = Guolv(mm);
+                ajm = Guolv(ajm);
+                js = Guolv(js);
+                yx = Guolv(yx);
+                zl6 = Guolv(zl6);
+                zl7 = Guolv(zl7);
+                zl8 = Guolv(zl8);
+                zl9 = Guolv(zl9);
+                zl10 = Guolv(zl10);
+                zl11 = Guolv(zl11);
+                zl12 = Guolv(zl12);
+                zl13 = Guolv(zl13);
+                zl14 = Guolv(zl14);
+                zl15 = Guolv(zl15);
+                zl16 = Guolv(zl16);
+                zl17 = Guolv(zl17);
+                if (zl8 != "")
+                {
+                    zl8 = Guolv(zl8);
+                    zl8 = zl8.ToLower();
+                    zl8 = zl8.Replace(StringHelper.DecodeText("aAB0AHQAcAA6AC8ALwA="), "");
+                    zl8 = StringHelper.DecodeText("aAB0AHQAcAA6AC8ALwA=") + zl8;
+                }
+            }
+            catch
+            {
+                zzjg = StringHelper.DecodeText("MAA=");
+                xx += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
+            }
+
+            if (bh == StringHelper.DecodeText("NQA="))
+            {
+                if (zh != "")
+                {
+                    if (InputValidator.mm(zh) != "")
+                    {
+                        zzjg = StringHelper.DecodeText("MAA=");
+                        xx += InputValidator.mm(zh);
+                    }
+                }
+            }
+        }
+
+        if (zzjg == StringHelper.DecodeText("NQA="))
+        {
+            XiugaiZiliao();
+        }
+
+        fhxx = fhxx.Replace(StringHelper.DecodeText("fAA="), StringHelper.DecodeText("IAA="));
+        fhxx = fhxx.Trim();
+        fhxx = fhxx.Replace(StringHelper.DecodeText("IAA="), StringHelper.DecodeText("fAA="));
+        xx = xx + StringHelper.DecodeText("PQA9AA==") + fhxx + StringHelper.DecodeText("PQA9AA==") + zzjg + StringHelper.DecodeText("PQA9AA==") + gsxx;
+        Response.Write(xx);
+    }
+//end_page_load
+
+    private void DjXiaofeUidFbd(string a, string b, string e)
+    {
+
+        int uid = suidw();
+        double kcz = 0;
+        double txcz = 0;
+        kcz = Convert.ToDouble(uid); txcz = Convert.ToDouble(e);
+        if (kcz >= txcz)
+        {
+            string jg1 = StringHelper.DecodeText("MAA=");
+            kcz = kcz - txcz;
+            for (int i = 1; i < sjms + 1; i++)
+            {
+                string Htm = Server.MapPath("public/" + i + StringHelper.DecodeText("LwA=") + yhgj + StringHelper.DecodeText("LwA=") + yhgj + "/index.ini");
+                if (File.Exists(Htm))
+                {
+                    XmlStore.xmlu(Htm, "", "ye", kcz.ToString());
+                    jg1 = StringHelper.DecodeText("MQA="); break;
+                }
+            }
+            if (jg1 == StringHelper.DecodeText("MQA="))
+            {
+
+
+                int jgc = 0;
+                int jgs = 0;
+                string jgcx = StringHelper.DecodeText("MAA=");
+                string htmj = Server.MapPath("public/" + a + StringHelper.DecodeText("LwA=") + a + StringHelper.DecodeText("LwA=") + b + StringHelper.DecodeText("LwA=") + b + "/index.ini");
+                if (IsPathSegment(a) && IsPathSegment(b) && File.Exists(htmj))
+                {
+                    string sa = FileDatabase.xmlr(htmj, "", StringHelper.DecodeText("awBqAGkAZAA=")); string sc = FileDatabase.xmlr(htmj, "", "htcout");
+                    string[] sai = sa.Split(','); string[] sci = sc.Split(',');
+                    int jk = (sa.Split(',')).Length;
+                    for (int j = 0; j < jk; j++)
+                    {
+                        string sai1 = sa.Split(',')[j]; string sci1 = sc.Split(',')[j];
+                        if (sai1 == "zd") { jgc = j; jgcx = StringHelper.DecodeText("MQA="); }
+                        if (sai1 == "zdtx") { jgs = j; jgcx = StringHelper.DecodeText("MQA="); }
+                    }
+                    if (jgcx == StringHelper.DecodeText("MQA="))
+                    {
+                        sci[jgc] = StringHelper.DecodeText("MQA=");
+                        sc = "";
+                        for (int j = 0; j < jk; j++)
+                        {
+                            sc = sc + sci[j] + StringHelper.DecodeText("LAA=");
+                        }
+                        sc = sc.Replace(StringHelper.DecodeText("LAAqZ3t2RpYsAA=="), StringHelper.DecodeText("LAA=") + yhgj + StringHelper.DecodeText("LAA="));
+                        ActivityLog.gl(StringHelper.DecodeText("MAA="), b, a, yhgj, "", StringHelper.DecodeText("MQA="), StringHelper.DecodeText("MAA="));
+                        XmlStore.xmlu(htmj, "", "wdsid", sc);
+                    }
+                }
+
+            }
+
+            xx += "";
+            try { GJ_Helper.cwls(e, StringHelper.DecodeText("MAA="), yhgj, "tx" + b, yhgj); }
+            catch
+            {
+            }
+        }
+        else
+        {
+            zzjg = StringHelper.DecodeText("MAA=");
+            xx += "";
+            xx = xx + e + uid + StringHelper.DecodeText("DP8=");
+            xx += StringHelper.DecodeText("DQAKADwAYgByAC8APgD3izpOqGCEdhBeN2JFUTxQDP8WYn9PKHV2UYNbL2XYTrllD18CMA==");
+            xx += "";
+        }
+    }
+
+    private int suidw()
+    {
+        int suw = 0;
+        for (int zu = 1; zu < sjms + 1; zu++)
+        {
+            string htms = System.Web.HttpContext.Current.Server.MapPath("public/" + zu + StringHelper.DecodeText("LwA=") + yhgj + StringHelper.DecodeText("LwA=") + yhgj + "/index.ini");
+            if (File.Exists(htms))
+            {
+                string bl = FileDatabase.xmlr(htms, "", "ye");
+                if (!(int.TryParse(bl, out suw)))
+                {
+                    suw = 0;
+                }
+                break;
+            }
+        }
+        return suw;
+    }
+
+    private void DuZiliao()
+    {
+        for (int zu = 1; zu < sjms + 1; zu++)
+        {
+            string htm = System.Web.HttpContext.Current.Server.MapPath("public/" + zu + StringHelper.DecodeText("LwA=") + yhgj + StringHelper.DecodeText("LwA=") + yhgj + "/index.ini");
+            if (File.Exists(htm))
+            {
+                mm = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "shz"));
+                ajm = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "sf"));
+                js = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "dlz"));
+                yx = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "sheng"));
+                zl6 = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "sex"));
+                zl7 = FileDatabase.xmlr(htm, "", "xingzuo");
+                zl8 = FileDatabase.xmlr(htm, "", "lxdh");
+                zl9 = FileDatabase.xmlr(htm, "", "hunyin");
+                zl10 = FileDatabase.xmlr(htm, "", "nianling");
+                zl11 = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "zhiye"));
+                zl12 = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "shengao"));
+                zl13 = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "tizhong"));
+                zl14 = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "zhushou"));
+                zl15 = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "mima"));
+                zl16 = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "xueli"));
+                zl17 = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "aihao"));
+                zl18 = FileDatabase.xmlr(htm, "", "zcsj");
+                zl19 = FileDatabase.xmlr(htm, "", "zcip");
+                zl20 = FileDatabase.xmlr(htm, "", "dlcs");
+                zl21 = FileDatabase.xmlr(htm, "", "zt");
+                break;
+            }
+        }
+        string fg = StringHelper.DecodeText("fAA=");
+        gsxx = mm + fg + ajm + fg + js + fg + yx + fg + zl6 + fg + zl7 + fg + zl8 + fg + zl9 + fg + zl10 + fg
+            + zl11 + fg + zl12 + fg + zl13 + fg + zl14 + fg + zl15 + fg + zl16 + fg + zl17
+            + StringHelper.DecodeText("fAB8AA==") + zl18 + fg + zl19 + fg + zl20 + fg + zl21 + fg;
+    }
+
+    private string Guolv(string a)
+    {
+        a = a.Replace(StringHelper.DecodeText("fAA="), "");
+        a = a.Replace(StringHelper.DecodeText("DQA="), "");
+        a = a.Replace(StringHelper.DecodeText("CgA="), "");
+        a = a.Replace(StringHelper.DecodeText("DQAKAA=="), "");
+        a = a.Replace(StringHelper.DecodeText("JwA="), "");
+        a = a.Replace(StringHelper.DecodeText("PAA="), StringHelper.DecodeText("JgBsAHQAOwA="));
+        a = a.Replace(StringHelper.DecodeText("PgA="), StringHelper.DecodeText("JgBnAHQA"));
+        return a;
+    }
+
+    private void XiugaiZiliao()
+    {
+        mm = GJ_Helper.se(mm);
+        ajm = GJ_Helper.se(ajm);
+        js = GJ_Helper.se(js);
+        zl6 = GJ_Helper.se(zl6);
+        zl7 = GJ_Helper.se(zl7);
+        zl11 = GJ_Helper.se(zl11);
+        zl12 = GJ_Helper.se(zl12);
+        zl13 = GJ_Helper.se(zl13);
+        zl14 = GJ_Helper.se(zl14);
+        zl15 = GJ_Helper.se(zl15);
+        zl16 = GJ_Helper.se(zl16);
+        zl17 = GJ_Helper.se(zl17);
+
+        string jg = StringHelper.DecodeText("MAA=");
+        for (int i = 1; i < sjms + 1; i++)
+        {
+            string htm = System.Web.HttpContext.Current.Server.MapPath("public/" + i + StringHelper.DecodeText("LwA=") + yhgj + StringHelper.DecodeText("LwA=") + yhgj + "/index.ini");
+            if (File.Exists(htm))
+            {
+                XmlStore.xmlu(htm, "", StringHelper.DecodeText("egBsAGcAeAA="), StringHelper.DecodeText("MQA="));
+                if (mm != "") { XmlStore.xmlu(htm, "", "shz", mm); }
+                if (ajm != "") { XmlStore.xmlu(htm, "", "sf", ajm); }
+                if (js != "") { XmlStore.xmlu(htm, "", "dlz", js); }
+                if (yx != "") { XmlStore.xmlu(htm, "", "sheng", yx); }
+                if (zl6 != "") { XmlStore.xmlu(htm, "", "sex", zl6); }
+                if (zl7 != "") { XmlStore.xmlu(htm, "", "xingzuo", zl7); }
+                if (zl8 != "") { XmlStore.xmlu(htm, "", "lxdh", zl8); }
+                if (zl9 != "") { XmlStore.xmlu(htm, "", "hunyin", zl9); }
+                if (zl10 != "") { XmlStore.xmlu(htm, "", "nianling", zl10); }
+                if (zl11 != "") { XmlStore.xmlu(htm, "", "zhiye", zl11); }
+                if (zl12 != "") { XmlStore.xmlu(htm, "", "shengao", zl12); }
+                if (zl13 != "") { XmlStore.xmlu(htm, "", "tizhong", zl13); }
+                if (zl14 != "") { XmlStore.xmlu(htm, "", "zhushou", zl14); }
+                if (zl15 != "") { XmlStore.xmlu(htm, "", "mima", zl15); }
+                if (zl16 != "") { XmlStore.xmlu(htm, "", "xueli", zl16); }
+                if (zl17 != "") { XmlStore.xmlu(htm, "", "aihao", zl17); }
+                if (zh != "") { zh = GJ_Helper.md5(zh); XmlStore.xmlu(htm, "", "fxm", zh); }
+                jg = StringHelper.DecodeText("MQA="); break;
+            }
+        }
+        if (jg == StringHelper.DecodeText("MQA="))
+        {
+            xx += StringHelper.DecodeText("DQAKAO5POWUQYp9S");
+            FileDatabase.szzjhd(yhgj);
+        }
+        else
+        {
+            if (yhgj == "")
+            {
+                xx += "";
+            }
+            else
+            {
+                xx += "";
+            }
+
+        }
+    }
+
+    private void XinZhanghao()
+    {
+        ajm = GJ_Helper.md5(ajm);
+        DateTime a = DateTime.Now;
+        string sj = a.ToString();
+        string zcip = GJ_Helper.IPAddress;
+        string ipwj = Server.MapPath("ipjl/" + zcip + ".xml");
+        if (File.Exists(ipwj))
+        {
+            string cs = FileDatabase.xmlr(ipwj, "", "cs");
+            int y = 1;
+            try
+            {
+                y = Convert.ToInt32(cs);
+            }
+            catch
+            {
+            }
+            if (y > 20)
+            {
+                zzjg = StringHelper.DecodeText("MAA=");
+                xx += "";
+            }
+        }
+        if (zzjg == "zh")
+        {
+            string cz = StringHelper.DecodeText("MAA=");
+            for (int zu = 1; zu < sjms + 1; zu++)
+            {
+                string htms = System.Web.HttpContext.Current.Server.MapPath("public/" + zu + StringHelper.DecodeText("LwA=") + mm + StringHelper.DecodeText("LwA=") + mm + "/index.ini");
+                if (File.Exists(htms))
+                {
+                    cz = StringHelper.DecodeText("MQA=");
+                    break;
+                }
+            }
+            if (cz == StringHelper.DecodeText("MQA="))
+            {
+                xx += "";
+            }
+            else
+            {
+                string dl = "";
+                dl += StringHelper.DecodeText("PAA/AHgAbQBsACAAdgBlAHIAcwBpAG8AbgA9ACIAMQAuADAAIgAgAGUAbgBjAG8AZABpAG4AZwA9ACIAdQB0AGYALQA4ACIAPwA+AA0ACgA=");
+                dl += StringHelper.DecodeText("PABhAHAAcABTAGUAdAB0AGkAbgBnAHMAPgANAAoA");
+                dl = dl + "" + mm + StringHelper.DecodeText("IgAgAC8APgANAAoA");
+                dl = dl + "" + ajm + StringHelper.DecodeText("IgAgAC8APgANAAoA");
+                dl += "";
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoANAAiACAAdgBhAGwAdQBlAD0AIgAiACAAcQB4AD0AIgAwACIAIAAvAD4ADQAKAA==");
+                dl = dl + "" + zh + StringHelper.DecodeText("IgAgAHEAeAA9ACIAMAAiACAALwA+AA0ACgA=");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoANgAiACAAdgBhAGwAdQBlAD0AIgAiACAAcQB4AD0AIgAwACIAIAAvAD4ADQAKAA==");
+                dl += "";
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAOAAiACAAdgBhAGwAdQBlAD0AIgAiACAAcQB4AD0AIgAwACIAIAAvAD4ADQAKAA==");
+                dl += "";
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAwACIAIAB2AGEAbAB1AGUAPQAiACIAIABxAHgAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAxACIAIAB2AGEAbAB1AGUAPQAiACIAIABxAHgAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAyACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAzACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQA0ACIAIAB2AGEAbAB1AGUAPQAiACIAIABxAHgAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQA1ACIAIAB2AGEAbAB1AGUAPQAiACIAIABxAHgAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQA2ACIAIAB2AGEAbAB1AGUAPQAiACIAIABxAHgAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQA3ACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQA4ACIAIAB2AGEAbAB1AGUAPQAiACIAIABxAHgAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQA5ACIAIAB2AGEAbAB1AGUAPQAiACIAIABxAHgAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgAwACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgAxACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgAyACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgAzACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgA0ACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgA1ACIAIAB2AGEAbAB1AGUAPQAiADEAIgAgAC8APgANAAoA");
+                dl = dl + StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgA2ACIAIAB2AGEAbAB1AGUAPQAiAA==") + sj + StringHelper.DecodeText("IgAgAC8APgANAAoA");
+                dl = dl + StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgA3ACIAIAB2AGEAbAB1AGUAPQAiAA==") + zcip + StringHelper.DecodeText("IgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgA4ACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgA5ACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwAwACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwAxACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwAyACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwAzACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwA0ACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwA1ACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwA2ACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwA3ACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwA4ACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMwA5ACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoANAAwACIAIAB2AGEAbAB1AGUAPQAiACIAIABxAHgAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoANAAxACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoANAAyACIAIAB2AGEAbAB1AGUAPQAiADAAIgAgAC8APgANAAoA");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoANAAzACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                dl += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoANAA0ACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
+                dl += StringHelper.DecodeText("PAAvAGEAcABwAFMAZQB0AHQAaQBuAGcAcwA+AA0ACgA=");
+                for (int zu = 1; zu < sjms + 1; zu++)
+                {
+                    string ml = Server.MapPath("public/" + zu + StringHelper.DecodeText("LwA=") + mm + StringHelper.DecodeText("LwA="));
+                    if (!Directory.Exists(ml))
+                    {
+                        Directory.CreateDirectory(ml);
+                    }
+                    string cm = Server.MapPath("public/" + zu + StringHelper.DecodeText("LwA=") + mm + StringHelper.DecodeText("LwA=") + mm + "/index.ini");
+                    if (!File.Exists(cm))
+                    {
+                        File.AppendAllText(cm, dl, Encoding.UTF8);
+                        xx = xx + mm + "";
+                        FileDatabase.szreg(mm);
+                        string tz = GJ_Helper.se("" + XmlStore.getsz(StringHelper.DecodeText("MQAwAA=="), StringHelper.DecodeText("MAA=")) + StringHelper.DecodeText("HSCEdhBe91M=") + mm + "");
+                        FileDatabase.sendxx(mm, tz);
+                        JiluIp(zcip);
+                        break;
+                    }
+                }
+            }
+        }
+    }
+
+    private void JiluIp(string a)
+    {
+        string nr = "";
+        nr += StringHelper.DecodeText("PAA/AHgAbQBsACAAdgBlAHIAcwBpAG8AbgA9ACIAMQAuADAAIgAgAGUAbgBjAG8AZABpAG4AZwA9ACIAdQB0AGYALQA4ACIAPwA+AA0ACgA=");
+        nr += StringHelper.DecodeText("PABhAHAAcABTAGUAdAB0AGkAbgBnAHMAPgANAAoA");
+        nr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAiACAAdgBhAGwAdQBlAD0AIgAxACIAIAAvAD4ADQAKAA==");
+        nr += StringHelper.DecodeText("PAAvAGEAcABwAFMAZQB0AHQAaQBuAGcAcwA+AA0ACgA=");
+        string ml = Server.MapPath("ipjl/");
+        if (!Directory.Exists(ml))
+        {
+            Directory.CreateDirectory(ml);
+        }
+        string wj = Server.MapPath("ipjl/" + a + ".xml");
+        if (File.Exists(wj))
+        {
+            string cs = FileDatabase.xmlr(wj, "", "cs");
+            int y = 1;
+            try
+            {
+                y = Convert.ToInt32(cs);
+                y++;
+            }
+            catch
+            {
+            }
+            FileDatabase.xmlu(wj, "", "cs", y.ToString());
+        }
+        else
+        {
+            File.AppendAllText(wj, nr, Encoding.UTF8);
+        }
+    }
+
+    private bool IsPathSegment(string s)
+    {
+        return s != null && s != "" && s != "." && s != ".." && s.IndexOfAny(Path.GetInvalidFileNameChars()) == -1;
+    }
+
+    private void KaigJiab(string a, string b, string e)
+    {
+        string p = (IsPathSegment(a) && IsPathSegment(b)) ? Chazhao(a) : "";
+        if (p != "")
+        {
+            int s = 0;
+            string cz = StringHelper.DecodeText("MAA=");
+            string htm = Server.MapPath("public/" + a + StringHelper.DecodeText("LwA=") + a + StringHelper.DecodeText("LwA=") + b + StringHelper.DecodeText("LwA=") + b + "/index.ini");
+            if (File.Exists(htm))
+            {
+                cz = StringHelper.DecodeText("MQA=");
+            }
+            if (cz == StringHelper.DecodeText("MQA="))
+            {
+                string sa = FileDatabase.xmlr(htm, "", StringHelper.DecodeText("awBqAGkAZAA="));
+                string sc = FileDatabase.xmlr(htm, "", "htcout");
+                string[] sai = sa.Split(',');
+                string[] sci = sc.Split(',');
+                int jl = sa.Split(',').Length;
+                for (int j = 0; j < jl; j++)
+                {
+                    if (sa.Split(',')[j] == p)
+                    {
+                        s = j;
+                        break;
+                    }
+                }
+                if (sci[s] == yhgj & yhgj != "")
+                {
+                    sci[s] = yhgj + StringHelper.DecodeText("IFJkloZOZGuFUblb");
+                    sa = StringHelper.DecodeText("LAA=");
+                    sc = StringHelper.DecodeText("LAA=");
+                    for (int j = 0; j < jl; j++)
+                    {
+                        sa = sa + sai[j] + StringHelper.DecodeText("LAA=");
+                        sc = sc + sci[j] + StringHelper.DecodeText("LAA=");
+                    }
+                    XmlStore.xmlu(htm, "", StringHelper.DecodeText("awBqAGkAZAA="), sa);
+                    XmlStore.xmlu(htm, "", "htcout", sc);
+                    FileDatabase.szscf(b, StringHelper.DecodeText("ZwBqAHUAcwBlAHIAMQAvAA==") + yhgj + StringHelper.DecodeText("LwA=") + a + "");
+                    string lx = StringHelper.DecodeText("MQA=");
+                    string zt = StringHelper.DecodeText("MAA=");
+                    string bj = yhgj + GJ_Helper.se(StringHelper.DecodeText("IFJkloZOZGuFUblb"));
+                    GJ_Helper.szsc_d(b, bj, a + "" + lx + StringHelper.DecodeText("XwA=") + zt);
+                    GJ_Helper.szsc_d(b, bj, a + "" + lx + StringHelper.DecodeText("XwA="));
+                    GJ_Helper.szsc_d(b, bj, a + "" + zt);
+                    GJ_Helper.szsc_d(b, bj, a + "");
+                }
+                int wz = 0;
+                if (e == StringHelper.DecodeText("MQA="))
+                {
+                    string cm = StringHelper.DecodeText("MQA=");
+                    if (Request.Cookies[StringHelper.DecodeText("QwBkAHMA")] == null)
+                    {
+                        cm = StringHelper.DecodeText("MAAxAA==");
+                    }
+                    if (Request.Cookies[StringHelper.DecodeText("QwBkAGQA")] == null)
+                    {
+                        cm = StringHelper.DecodeText("MAAyAA==");
+                    }
+                    if (cm == StringHelper.DecodeText("MQA="))
+                    {
+                        int kssj = 0;
+                        string kcsj = Request.Cookies[StringHelper.DecodeText("QwBkAHMA")][StringHelper.DecodeText("QwBkAHMAMAA=")];
+                        try { kssj = Convert.ToInt32(kcsj); }
+                        catch { }
+                        for (int i = 0; i < kssj; i++)
+                        {
+                            string kmzl = Request.Cookies[StringHelper.DecodeText("QwBkAGQA")][StringHelper.DecodeText("QwBkAGQA") + i];
+                            if (kmzl != "" & kmzl != null)
+                            {
+                                if (kmzl.IndexOf(b) != -1)
+                                {
+                                    wz = i;
+                                }
+                            }
+                        }
+                        GJ_cook.cookiedel(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + wz);
+                    }
+                }
+            }
+        }
+    }
+
+    private string Chazhao(string a)
+    {
+        string jg = "";
+        string wbmc = System.Web.HttpContext.Current.Server.MapPath("public/" + a + "/w/icon.w");
+        string sid = FileDatabase.xmlr(wbmc, "", "sid");
+        string zt = FileDatabase.xmlr(wbmc, "", "zt");
+        int jl = sid.Split(',').Length;
+        for (int i = 0; i < jl; i++)
+        {
+            string sz = sid.Split(',')[i];
+            string sz2 = zt.Split(',')[i];
+            if (sz2 == StringHelper.DecodeText("OQAwAA=="))
+            {
+                jg = sz;
+                break;
+            }
+        }
+        return jg;
+    }
+
+}

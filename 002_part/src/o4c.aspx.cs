@@ -1,0 +1,219 @@
+using System;
+using System.IO;
+using System.Web;
+using System.Web.Configuration;
+using System.Web.Security;
+using System.Web.Profile;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+public partial class admin2_o4c : System.Web.UI.Page
+{
+    private string CurrentPage = StringHelper.DecodeText("MAA=");
+    private string Str = "";
+    private string RemovedList = "";
+    private string ExtraInfo = "";
+    private string AdminLeiXing = "";
+    private string AdminID = "";
+    private string Str2 = "";
+    private string cpath = "";
+    private string selectbh = "";
+    private string selectid = "";
+    private string maxper = "";
+    private string Str3 = "";
+
+
+    protected void Page_Load(object sender, EventArgs e) {
+        try {
+            AdminLeiXing = GjService.GJ_Helper.getgj();
+            string strArrayAdmins = AdminLeiXing;
+            char[] Chr = new Char[] { '|' };
+            strArrayAdmins = strArrayAdmins.Split(Chr)[0].ToString();
+            string strArrayAdminLeiXing = AdminLeiXing;
+            Chr = new Char[] { '|' };
+            strArrayAdminLeiXing = strArrayAdminLeiXing.Split(Chr)[1].ToString();
+            string strArrayGradeID = AdminLeiXing;
+            Chr = new Char[] { '|' };
+            strArrayGradeID = strArrayGradeID.Split(Chr)[2].ToString();
+
+            AdminID = strArrayAdmins;
+            AdminLeiXing = strArrayGradeID;
+            if (Convert.ToInt32(strArrayGradeID) < 60) {
+                Response.Write(StringHelper.DecodeText(""));
+                return;
+            }
+            } catch {
+            string Str1 = GjService.GJ_Helper.dll(StringHelper.DecodeText("MwA="));
+            Response.Write(Str1);
+            return;
+        }
+
+        try {
+            cpath = Request[StringHelper.DecodeText("")].ToString().Trim();
+            Str2 = Request[StringHelper.DecodeText("")].ToString().Trim();
+            Str2 = Str2.Trim();
+            CurrentPage = cpath;
+        } catch {
+            CurrentPage = StringHelper.DecodeText("MAA=");
+            Str += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
+        }
+        if (CurrentPage == StringHelper.DecodeText("MQA=") || CurrentPage == StringHelper.DecodeText("MgA=") || CurrentPage == StringHelper.DecodeText("MwA=") || CurrentPage == StringHelper.DecodeText("NgA=") || CurrentPage == StringHelper.DecodeText("NwA=")) {
+            if (Str2 == "") {
+                CurrentPage = StringHelper.DecodeText("MAA=");
+                Str += StringHelper.DecodeText("DQAKAPeLSFEJkOligYnNZFxPhHb5W2GMAjA=");
+            }
+        }
+        if (cpath == "") {
+            CurrentPage = StringHelper.DecodeText("MAA=");
+            Str += StringHelper.DecodeText("");
+        }
+        if (CurrentPage == StringHelper.DecodeText("MQA=")) {
+            Str2 = Str2.Trim();
+            string[] Str2ss = Str2.Split(' ');
+            int Str2ssLen = Str2ss.Length;
+            for (int i = 0; i < Str2ssLen; i++) {
+                string ss = Str2.Split(' ')[i];
+                DeleteRecord(ss);
+            }
+        }
+
+        if (CurrentPage == StringHelper.DecodeText("MAA=")) {
+            Str2 = Str2.Trim();
+            Str3 = Request[StringHelper.DecodeText("cAB4AA==") + Str2].ToString().Trim();
+            if (GjService.InputValidator.IsNumeric(Str3) == false) {
+                CurrentPage = StringHelper.DecodeText("MAA=");
+                Str += StringHelper.DecodeText("DQAKALNCAQMxKSRSww==");
+            } else if (Convert.ToInt32(Str3) < 1) {
+                CurrentPage = StringHelper.DecodeText("MAA=");
+                Str += StringHelper.DecodeText("DQAKAPt5qFJNT3BllF4nWY5OMAA=");
+            }
+            if (CurrentPage == StringHelper.DecodeText("MAA=")) {
+                GjService.FileRecordWriter.szpx(Str2, StringHelper.DecodeText(""), StringHelper.DecodeText("MQA="), Convert.ToInt32(Str3));
+            }
+        }
+
+        if (CurrentPage == StringHelper.DecodeText("cAB4ADIA")) {
+            Str2 = Str2.Trim();
+            Str3 = Request[StringHelper.DecodeText("cAB4AA==") + Str2].ToString().Trim();
+            if (GjService.InputValidator.IsNumeric(Str3) == false) {
+                CurrentPage = StringHelper.DecodeText("MAA=");
+                Str += StringHelper.DecodeText("DQAKALNCAQMxKSRSww==");
+            } else if (Convert.ToInt32(Str3) < 1) {
+                CurrentPage = StringHelper.DecodeText("MAA=");
+                Str += StringHelper.DecodeText("DQAKAPt5qFJNT3BllF4nWY5OMAA=");
+            }
+            if (CurrentPage == StringHelper.DecodeText("cAB4ADIA")) {
+                GjService.FileRecordWriter.szpx(Str2, StringHelper.DecodeText(""), StringHelper.DecodeText("MAA="), Convert.ToInt32(Str3));
+            }
+        }
+
+        if (CurrentPage == StringHelper.DecodeText("NAA=") || CurrentPage == StringHelper.DecodeText("NQA=")) {
+            try {
+                selectbh = Request[StringHelper.DecodeText("")].ToString().Trim();
+                selectid = Request[StringHelper.DecodeText("VABlAHgAdABCAG8AeAAxAA==")].ToString().Trim();
+                maxper = Request[StringHelper.DecodeText("VABlAHgAdABCAG8AeAAyAA==")].ToString().Trim();
+                Str3 = Request[StringHelper.DecodeText("RAByAG8AcABEAG8AdwBuAEwAaQBzAHQAMQA=")].ToString().Trim();
+            } catch {
+                CurrentPage = StringHelper.DecodeText("MAA=");
+                Str += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
+            }
+            if (selectbh == "") {
+                CurrentPage = StringHelper.DecodeText("MAA=");
+                Str += StringHelper.DecodeText("");
+            }
+            if (selectid == "") {
+                CurrentPage = StringHelper.DecodeText("MAA=");
+                Str += StringHelper.DecodeText("DQAKAPeLk49lUQdosIsNVPB5AjA=");
+            }
+            if (GjService.InputValidator.IsValidString(maxper) == false) {
+                CurrentPage = StringHelper.DecodeText("MAA=");
+                Str += StringHelper.DecodeText("");
+            }
+            selectid = GjService.GJ_Helper.se(selectid);
+            selectbh = GjService.GJ_Helper.se(selectbh);
+            if (CurrentPage == StringHelper.DecodeText("NAA=")) {
+                AddRecord();
+            }
+
+            if (CurrentPage == StringHelper.DecodeText("NQA=")) {
+                if (GjService.GJ_Helper.getlmqx(AdminID, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA=")) {
+                    CurrentPage = StringHelper.DecodeText("MAA=");
+                    Str += StringHelper.DecodeText("DQAKALFiSWsM/6hgU19NUuBlIWp/Z+5POWVDZ1CWDP/3i+5POWWoYIR2Q2dQlg5UjVHViwIw");
+                }
+                if (CurrentPage == StringHelper.DecodeText("NQA=")) {
+                    UpdateRecord();
+                }
+            }
+        }
+
+        RemovedList = RemovedList.Replace(StringHelper.DecodeText("fAA="), StringHelper.DecodeText("IAA="));
+        RemovedList = RemovedList.Trim();
+        RemovedList = RemovedList.Replace(StringHelper.DecodeText("IAA="), StringHelper.DecodeText("fAA="));
+        Str = Str + StringHelper.DecodeText("PQA9AA==") + RemovedList + StringHelper.DecodeText("PQA9AA==") + CurrentPage + StringHelper.DecodeText("PQA9AA==") + ExtraInfo;
+        Response.Write(Str);
+    }
+
+    private void UpdateRecord() {
+        string sendxmlchk = StringHelper.DecodeText("MAA=");
+        string fileurl1 = Server.MapPath(StringHelper.DecodeText("") + Str2 + StringHelper.DecodeText(""));
+        if (IsRecordName(Str2) && File.Exists(fileurl1)) {
+            GjService.XmlStore.xmlu(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectbh);
+            GjService.XmlStore.xmlu(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectid);
+            GjService.XmlStore.xmlu(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="), maxper);
+            GjService.XmlStore.xmlu(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="), Str3);
+            sendxmlchk = StringHelper.DecodeText("MQA=");
+        }
+        if (sendxmlchk == StringHelper.DecodeText("MQA=")) {
+            Str += StringHelper.DecodeText("DQAKAO5POWUQYp9S") + Str2;
+        } else {
+            Str += StringHelper.DecodeText("");
+        }
+    }
+
+    private void AddRecord() {
+        DateTime currenttime = DateTime.Now;
+        currenttime = Convert.ToDateTime(currenttime.ToString());
+        string strcurrenttime = currenttime.ToString().Replace(StringHelper.DecodeText("LQA="), "").Replace(StringHelper.DecodeText("IAA="), "").Replace(StringHelper.DecodeText("OgA="), "");
+        string newstr1 = StringHelper.DecodeText("") + strcurrenttime;
+        string fileurl1 = Server.MapPath(StringHelper.DecodeText("") + newstr1 + StringHelper.DecodeText(""));
+        string textdata = ""; 
+        textdata += StringHelper.DecodeText("PAA/AHgAbQBsACAAdgBlAHIAcwBpAG8AbgA9ACIAMQAuADAAIgAgAGUAbgBjAG8AZABpAG4AZwA9ACIAdQB0AGYALQA4ACIAPwA+AA0ACgA=");
+        textdata += StringHelper.DecodeText("PABhAHAAcABTAGUAdAB0AGkAbgBnAHMAPgANAAoA");
+        textdata += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAiACAAdgBhAGwAdQBlAD0AIgAiACAAbQBjAD0AIgAiACAAZABoAD0AIgAiACAAcQB5AD0AIgAiAC8APgANAAoA");
+        textdata += StringHelper.DecodeText("PAAvAGEAcABwAFMAZQB0AHQAaQBuAGcAcwA+AA0ACgA=");
+        string fileurl2 = Server.MapPath(StringHelper.DecodeText(""));
+        string queryaa = GjService.FileDatabase.xmlr(fileurl2, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+        string[] strlenarray22 = queryaa.Split(',');
+        int strlenarray22n = strlenarray22.Length;
+        if (strlenarray22n <= 21) {
+            File.AppendAllText(fileurl1, textdata, System.Text.Encoding.UTF8);
+            GjService.XmlStore.xmlu(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectbh);
+            GjService.XmlStore.xmlu(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectid);
+            GjService.XmlStore.xmlu(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="), maxper);
+            GjService.XmlStore.xmlu(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="), Str3);
+            Str += StringHelper.DecodeText("DQAKABBin1KeWKBS");
+            GjService.FileRecordWriter.szsc(strcurrenttime, StringHelper.DecodeText(""));
+        } else {
+            Str += StringHelper.DecodeText("");
+        }
+    }
+
+    private static bool IsRecordName(string id) {
+        return id.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && id != "." && id != "..";
+    }
+
+    private void DeleteRecord(string id) {
+        if (!IsRecordName(id)) {
+            return;
+        }
+        string fileurl1 = Server.MapPath(StringHelper.DecodeText("") + id + StringHelper.DecodeText(""));
+        GjService.FileRecordWriter.szscf(id, StringHelper.DecodeText(""));
+        File.Delete(fileurl1);
+        Str += id + StringHelper.DecodeText("8l0QYp9SIFJklgIwDQAKAA==");
+        RemovedList = id + StringHelper.DecodeText("fAA=") + RemovedList;
+    }
+
+}

@@ -1,0 +1,242 @@
+using System;
+using System.Web;
+using System.Web.Profile;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using GjService;
+
+public class admin2_o1a : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
+{
+    protected HiddenField HiddenXmlValue;
+    protected Label StatusLabel;
+    protected TextBox TitleTextBox;
+    protected DropDownList DropDownList1;
+    protected TextBox NoteTextBox;
+    protected DropDownList RankSelect;
+    protected DropDownList DropDownList9;
+    protected DropDownList DropDownList8;
+    protected DropDownList DropDownList2;
+    protected DropDownList DropDownList3;
+    protected DropDownList DropDownList4;
+    protected DropDownList DropDownList5;
+    protected DropDownList DropDownList6;
+    protected DropDownList DropDownList7;
+    protected DropDownList DropDownList10;
+    protected Label Label1;
+    protected HtmlForm form1;
+
+    string xjuid = "";
+    string uid = "";
+    public string PageToken = StringHelper.DecodeText("MQA=");
+    protected DefaultProfile Profile
+    {
+        get
+        {
+            return (DefaultProfile)this.Context.Profile;
+        }
+    }
+    protected HttpApplication ApplicationInstance
+    {
+        get
+        {
+            return base.Context.ApplicationInstance;
+        }
+    }
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        try
+        {
+            string ass = GJ_Helper.getgj();
+            string uid = ass.Split('|')[0].ToString();
+            string jsid = ass.Split('|')[1].ToString();
+            string mjqx = ass.Split('|')[2].ToString();
+
+            this.uid = uid;
+            this.xjuid = mjqx;
+            if (Convert.ToInt32(mjqx) < 60)
+            {
+                Response.Write(StringHelper.DecodeText(""));
+                return;
+            }
+
+        }
+        catch
+        {
+
+            string verr = GJ_Helper.dll(StringHelper.DecodeText("MwA="));
+            Response.Write(verr);
+            return;
+        }
+        if (GJ_Helper.getlmqx(uid, StringHelper.DecodeText(""), 1) != StringHelper.DecodeText("MQA="))
+        {
+            Response.Write(StringHelper.DecodeText(""));
+            return;
+        }
+        if (!this.Page.IsPostBack)
+        {
+            hgdxz();
+            lppz();
+            ycy();
+            wyxx();
+            xc();
+            pczt();
+            tc();
+            phb();
+            dgdz();
+            xsz();
+            cjsj();
+
+        }
+
+
+
+
+        if (Request.QueryString[StringHelper.DecodeText("")] != null)
+        {
+            string GJ_id = GJ_Helper.FunStr(Request.QueryString[StringHelper.DecodeText("")].ToString());
+
+            if (!this.Page.IsPostBack)
+            {
+                PageToken = FileRecordWriter.glx(GJ_id);
+                Glxq(GJ_id);
+            }
+            StatusLabel.Text = StringHelper.DecodeText("");
+        }
+        else
+        {
+            StatusLabel.Text = StringHelper.DecodeText("+22gUiFqV1c=");
+            Label1.Text = StringHelper.DecodeText("1");
+        }
+
+    }
+    private void hgdxz()
+    {
+        DropDownList1.Items.Add(new ListItem(StringHelper.DecodeText("L1QodQ=="), StringHelper.DecodeText("MQA=")));
+        DropDownList1.Items.Add(new ListItem(StringHelper.DecodeText("gmYNTi9UKHU="), StringHelper.DecodeText("MAA=")));
+
+        DropDownList1.Dispose();
+    }
+    private void cjsj()
+    {
+        RankSelect.Items.Add(new ListItem(StringHelper.DecodeText("TVLwU3WYYpdwZW5j"), StringHelper.DecodeText("MQA=")));
+        RankSelect.Items.Add(new ListItem(StringHelper.DecodeText(""), StringHelper.DecodeText("MgA=")));
+        RankSelect.Items.Add(new ListItem(StringHelper.DecodeText(""), StringHelper.DecodeText("MwA=")));
+        RankSelect.Dispose();
+    }
+    private void dgdz()
+    {
+
+        DropDownList9.Items.Add(new ListItem(StringHelper.DecodeText(""), StringHelper.DecodeText("MAA=")));
+        DropDownList9.Items.Add(new ListItem(StringHelper.DecodeText(""), StringHelper.DecodeText("MQA=")));
+        DropDownList9.Dispose();
+    }
+    private void lppz()
+    {
+        DropDownList2.Items.Add(new ListItem(StringHelper.DecodeText("L1QodQ=="), StringHelper.DecodeText("MQA=")));
+        DropDownList2.Items.Add(new ListItem(StringHelper.DecodeText("DU4vVCh1"), StringHelper.DecodeText("MAA=")));
+
+        DropDownList2.Dispose();
+    }
+    private void ycy()
+    {
+        DropDownList3.Items.Add(new ListItem(StringHelper.DecodeText("DU4vVCh1"), StringHelper.DecodeText("MAA=")));
+        DropDownList3.Items.Add(new ListItem(StringHelper.DecodeText("L1QodQ=="), StringHelper.DecodeText("MQA=")));
+
+        DropDownList3.Dispose();
+    }
+    private void wyxx()
+    {
+        DropDownList4.Items.Add(new ListItem(StringHelper.DecodeText("DU4vVCh1"), StringHelper.DecodeText("MAA=")));
+        DropDownList4.Items.Add(new ListItem(StringHelper.DecodeText("L1QodQ=="), StringHelper.DecodeText("MQA=")));
+
+        DropDownList4.Dispose();
+    }
+    private void xc()
+    {
+        DropDownList5.Items.Add(new ListItem(StringHelper.DecodeText("DU4vVCh1"), StringHelper.DecodeText("MAA=")));
+        DropDownList5.Items.Add(new ListItem(StringHelper.DecodeText("L1QodQ=="), StringHelper.DecodeText("MQA=")));
+
+        DropDownList5.Dispose();
+    }
+    private void pczt()
+    {
+        DropDownList6.Items.Add(new ListItem(StringHelper.DecodeText("DU4vVCh1"), StringHelper.DecodeText("MAA=")));
+        DropDownList6.Items.Add(new ListItem(StringHelper.DecodeText("L1QodQ=="), StringHelper.DecodeText("MQA=")));
+
+        DropDownList6.Dispose();
+    }
+    private void tc()
+    {
+        DropDownList7.Items.Add(new ListItem(StringHelper.DecodeText("DU4vVCh1"), StringHelper.DecodeText("MAA=")));
+        DropDownList7.Items.Add(new ListItem(StringHelper.DecodeText("L1QodQ=="), StringHelper.DecodeText("MQA=")));
+
+        DropDownList7.Dispose();
+    }
+    private void phb()
+    {
+
+
+        DropDownList8.Items.Add(new ListItem(StringHelper.DecodeText("KmfobIxRKHU3Yl9O71PRUwNe"), StringHelper.DecodeText("MAA=")));
+        DropDownList8.Items.Add(new ListItem(StringHelper.DecodeText("6lMJZ+hsjFEodTdi71PRUwNe"), StringHelper.DecodeText("MQA=")));
+        DropDownList8.Items.Add(new ListItem(StringHelper.DecodeText("6lMJZ01S8FNGVTdiLwCbT5ReRlUvANiap34odTdiLwChewZ0WFTvU9FTA14="), StringHelper.DecodeText("MgA=")));
+
+        DropDownList8.Dispose();
+    }
+    private void xsz()
+    {
+
+        DropDownList10.Items.Add(new ListItem(StringHelper.DecodeText("DU4vVCh1"), StringHelper.DecodeText("MAA=")));
+        DropDownList10.Items.Add(new ListItem(StringHelper.DecodeText("L1QodQ=="), StringHelper.DecodeText("MQA=")));
+
+        DropDownList10.Dispose();
+    }
+
+    private void Glxq(string GJ_id)
+    {
+
+
+        string kcid = "";
+        string sccg1 = StringHelper.DecodeText("MAA=");
+
+        string mapPath = Server.MapPath(StringHelper.DecodeText("T0RVJjhCLw==") + GJ_id + StringHelper.DecodeText("LwA=") + GJ_id + StringHelper.DecodeText("Pl9cTg=="));
+        if (System.IO.File.Exists(mapPath))
+        {
+            TitleTextBox.Text = GJ_Helper.sd(FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+            string v2t = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            NoteTextBox.Text = v2t;
+            RankSelect.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList1.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList2.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList3.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList4.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList5.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList6.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList7.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList8.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList9.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList10.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            HiddenXmlValue.Value = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            sccg1 = StringHelper.DecodeText("MQA=");
+            kcid = StringHelper.DecodeText("") + HttpUtility.JavaScriptStringEncode(v2t) + StringHelper.DecodeText("JwA7AA==");
+        }
+
+        if (sccg1 == StringHelper.DecodeText("MQA="))
+        {
+            Label1.Text = StringHelper.DecodeText("") + kcid + StringHelper.DecodeText("PAAvAHMAYwByAGkAcAB0AD4A");
+        }
+        else
+        {
+            Label1.Text = StringHelper.DecodeText("");
+        }
+
+
+
+    }
+    public string GetHelperToken()
+    {
+        return GJ_Helper.fh();
+    }
+}

@@ -1,0 +1,213 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+
+public partial class admin2_xt1 : System.Web.UI.Page
+    {
+        protected Label Label1;
+        protected TextBox FirstSettingBox;
+        protected TextBox SecondSettingBox;
+        protected TextBox SixthSettingBox;
+        protected TextBox TextBox1;
+        protected TextBox TextBox2;
+        protected TextBox TextBox3;
+        protected TextBox TextBox4;
+        protected TextBox TextBox5;
+        protected TextBox TextBox6;
+        protected DropDownList DropDownList1;
+        protected TextBox TextBox7;
+        protected TextBox SeventhSettingBox;
+        protected TextBox ThirdSettingBox;
+        protected HtmlForm form1;
+
+        string cx = StringHelper.DecodeText("MAA=");
+         string cy = "";
+         protected void Page_Load(object sender, EventArgs e)
+         {
+             //权限验证
+             try
+             {
+                 cx = GjService.GJ_Helper.getgj();
+                 string gjid = cx.Split('|')[0].ToString();
+                 string linputmsg = cx.Split('|')[1].ToString();
+                 string lmsg = cx.Split('|')[2].ToString();
+                 cy = gjid;
+                 cx = lmsg;
+                 if (Convert.ToInt32(lmsg) < 60) { Response.Write(StringHelper.DecodeText("5a2V5Lq05LiN5LqG77yb5o6I5p2D77yB")); return; }
+             }
+             catch
+             {
+                 string errmsg = GjService.GJ_Helper.dll(StringHelper.DecodeText("MwA="));//报错
+                 Response.Write(errmsg);
+                 return;
+             }
+             //结束
+             if (GjService.GJ_Helper.getlmqx(cy, StringHelper.DecodeText("5qih5Z2X6K6+572u"), 1) != StringHelper.DecodeText("MQA=")) { Response.Write(StringHelper.DecodeText("5a2V5Lq05LiN5LqG77yb5o6I5p2D77yB")); return; }
+           if (!this.Page.IsPostBack)
+           { FillCategoryList(); }
+           LoadSettings();
+         }
+         private void FillCategoryList()
+         {
+             DropDownList1.Items.Add(new ListItem(StringHelper.DecodeText("DU4vVCh1"), StringHelper.DecodeText("MAA=")));
+             DropDownList1.Items.Add(new ListItem(StringHelper.DecodeText("L1QodQ=="), StringHelper.DecodeText("MQA=")));
+
+             DropDownList1.Dispose();
+         }
+
+        // 数据提取函数
+        private void LoadSettings()
+         {
+            
+             FirstSettingBox.Text = GjService.XmlStore.getsz(StringHelper.DecodeText("MQAwAA=="), StringHelper.DecodeText(""));
+             ThirdSettingBox.Text = GjService.XmlStore.getsz(StringHelper.DecodeText("MQA="), StringHelper.DecodeText(""));
+             SixthSettingBox.Text = GjService.XmlStore.getsz(StringHelper.DecodeText("MQAzAA=="), StringHelper.DecodeText(""));
+             SeventhSettingBox.Text = GjService.XmlStore.getsz(StringHelper.DecodeText("MQA5AA=="), StringHelper.DecodeText(""));
+             string xmlpath = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText(""));//目标文件
+             TextBox1.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+             TextBox2.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+             TextBox3.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+             TextBox4.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+             TextBox5.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+             TextBox6.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+             TextBox7.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+             DropDownList1.Text = GjService.XmlStore.xmlr(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+             SecondSettingBox.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath,StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+         }
+
+         public string GetHelperHash()
+         {
+             return GjService.GJ_Helper.fh();
+         }
+         [System.Web.Services.WebMethod, System.Web.Script.Services.ScriptMethod]
+         public string GetSettingValue(string id, string url) //返回界面数据
+         {
+             try
+             {
+                 string dzs = "";
+                 if (GjService.XmlStore.sz(StringHelper.DecodeText("")) == StringHelper.DecodeText("MQA="))
+                 { dzs = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("")); }
+                 else
+                 { dzs = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("")); }
+                 if (url != StringHelper.DecodeText("MAA=")) { dzs = System.Web.HttpContext.Current.Server.MapPath(url); }
+                 if (id == StringHelper.DecodeText("MgA="))
+                 {
+                     return GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                 }
+                 else if (id == StringHelper.DecodeText("MwA="))
+                 {
+                     string result = StringHelper.DecodeText("VgAxAC4AMAA=");
+                     return result;
+                 }
+                 else if (id == StringHelper.DecodeText("NAA="))
+                 {
+                     return GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                 }
+                 else if (id == StringHelper.DecodeText("NQA="))
+                 {
+                     return GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                 }
+                 else if (id == StringHelper.DecodeText("NgA="))
+                 {
+                     string result = StringHelper.DecodeText("");
+                     return result;
+
+                 }
+                 else if (id == StringHelper.DecodeText("NwA="))
+                 {
+                     return GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+
+                 }
+                 else if (id == StringHelper.DecodeText("OAA="))
+                 {
+                     return GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+
+                 }
+                 else if (id == StringHelper.DecodeText("OQA="))
+                 {
+                     return GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+
+                 }
+                 else if (id == StringHelper.DecodeText("MQAwAA=="))
+                 {
+                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     value = GjService.GJ_Helper.sd(value);
+                     return value;
+                 }
+                 else if (id == StringHelper.DecodeText("MQAxAA=="))
+                 {
+                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     value = GjService.GJ_Helper.sd(value);
+                     return value;
+                 }
+                 else if (id == StringHelper.DecodeText("MQAyAA=="))
+                 {
+                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     value = GjService.GJ_Helper.sd(value);
+                     return value;
+                 }
+                 else if (id == StringHelper.DecodeText("MQAzAA=="))
+                 {
+                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     value = GjService.GJ_Helper.sd(value);
+                     return value;
+                 }
+                 else if (id == StringHelper.DecodeText("MQA4AA=="))
+                 {
+                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     value = GjService.GJ_Helper.sd(value);
+                     return value;
+                 }
+                 else if (id == StringHelper.DecodeText("MQA5AA=="))
+                 {
+                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     value = GjService.GJ_Helper.sd(value);
+                     return value;
+                 }
+                 else if (id == StringHelper.DecodeText("MgAwAA=="))
+                 {
+                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     return value;
+                 }
+                 else if (id == StringHelper.DecodeText("MgAxAA=="))
+                 {
+                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     return value;
+                 }
+                 else if (id == StringHelper.DecodeText("MwAxAA=="))
+                 {
+                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     return value;
+                 }
+                 else if (id == StringHelper.DecodeText("MwAyAA=="))
+                 {
+                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     value = GjService.GJ_Helper.sd(value);
+                     return value;
+                 }
+                 else if (id == StringHelper.DecodeText("MwAzAA=="))
+                 {
+                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     return value;
+                 }
+                 else
+                 {
+                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     value = GjService.GJ_Helper.sd(value);
+                     return value;
+                 }
+             }
+             catch
+             {
+                 return StringHelper.DecodeText("");
+             }
+             finally
+             {
+
+             }
+         }
+    }
