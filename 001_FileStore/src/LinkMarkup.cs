@@ -8,13 +8,13 @@ public class LinkMarkup//关联词条处理
     {
         if ((p == StringCodec.q("MAA=")))
         {
-            SiteDataHelper.AddToList(id, StringCodec.q("ZwBqAHUAcwBlAHIAMQAvAA==")+dfid+StringCodec.q("LwA=")+ mk + StringCodec.q(""));
-            SiteDataHelper.AddToList(mk, StringCodec.q("ZwBqAHUAcwBlAHIAMQAvAA==") + dfid + StringCodec.q("")); 
+            PageFileStore.CreateOrAppendEntry(id, StringCodec.q("ZwBqAHUAcwBlAHIAMQAvAA==")+dfid+StringCodec.q("LwA=")+ mk + StringCodec.q(""));
+            PageFileStore.CreateOrAppendEntry(mk, StringCodec.q("ZwBqAHUAcwBlAHIAMQAvAA==") + dfid + StringCodec.q("")); 
      }
         else if ((p == StringCodec.q("MgA=")))
         {
-            SiteDataHelper.AddToList(id, StringCodec.q("ZwBqAHUAcwBlAHIAMQAvAA==") + dfid + StringCodec.q("LwA=") + mk + StringCodec.q(""));
-            SiteDataHelper.AddToList(mk, StringCodec.q("ZwBqAHUAcwBlAHIAMQAvAA==") + dfid + StringCodec.q(""));
+            PageFileStore.CreateOrAppendEntry(id, StringCodec.q("ZwBqAHUAcwBlAHIAMQAvAA==") + dfid + StringCodec.q("LwA=") + mk + StringCodec.q(""));
+            PageFileStore.CreateOrAppendEntry(mk, StringCodec.q("ZwBqAHUAcwBlAHIAMQAvAA==") + dfid + StringCodec.q(""));
         }
         else
         {
@@ -35,7 +35,7 @@ public class LinkMarkup//关联词条处理
         {
             xmlfile = System.Web.HttpContext.Current.Server.MapPath(StringCodec.q("") + fyid + StringCodec.q(""));
         }
-        string val = SiteDataHelper.ReadXmlValue(xmlfile, StringCodec.q(""), StringCodec.q(""));
+        string val = ConfigUtils.ReadXmlValue(xmlfile, StringCodec.q(""), StringCodec.q(""));
         val = val.Replace(StringCodec.q("LAAsAA=="), StringCodec.q("LAA="));
         a =val.Split(',').Length;//获取有多少条纪录
         for (int i = 1; i <= a; i++)

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -61,7 +62,7 @@ public class ContentListPage : System.Web.UI.Page
             return;
         }
         //读取记录总数
-        string jl=GjService.FileDatabase.xmlr(path, "sj", "jl");
+        string jl=ConfigUtils.ReadXmlValue(path, "sj", "jl");
         recordCount = jl.Split(',').Length;
         if (recordCount > 50) { recordCount = 50; }
         string ljz = "";
@@ -109,16 +110,16 @@ public class ContentListPage : System.Web.UI.Page
             string cs = "";
             string nr = "";
             cs = gid;
-            nr = GjService.FileDatabase.xmlr(shuj, "sj", "jl");
+            nr = ConfigUtils.ReadXmlValue(shuj, "sj", "jl");
             ljz = ljz + "<div style='line-height: 160%; background:url(img/bg/liu2.jpg);'> " + cs + StringHelper.DecodeText("IgA+AA==");
             if (i == recordCount - 3)
             {
-                ljz = ljz + cs + StringHelper.DecodeText("YQAiACAAcwB0AHkAbABlAD0AIgBjAHUAcgBzAG8AcgA6AHAAbwBpAG4AdABlAHIAOwAiACAAbwBuAGMAbABpAGMAawA9ACIAYwBoAGUAYwBrAGYAbwByAG0AKAAnAA==") + cs + "','" + hb + "','" + cs + "','" + cs + "','" + GjService.GJ_Helper.sd(nr) + "','" + cs + StringHelper.DecodeText("YQAnACkAOwAiACAAIABzAHQAeQBsAGUAPQAiAGMAdQByAHMAbwByADoAaABhAG4AZAA7AGIAYQBjAGsAZwByAG8AdQBuAGQAOgB1AHIAbAAoAGkAbQBnAC8AcwB4AC4AZwBpAGYAKQAgAG4AbwAtAHIAZQBwAGUAYQB0ADsAIgA+ACAADf88AGkAbQBnACAAcwByAGMAPQAnAGkAbQBnAC8AdABiAC4AZwBpAGYAJwAgAGIAbwByAGQAZQByAD0AMAA+ACAA") + GjService.GJ_Helper.sd(nr) + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
+                ljz = ljz + cs + StringHelper.DecodeText("YQAiACAAcwB0AHkAbABlAD0AIgBjAHUAcgBzAG8AcgA6AHAAbwBpAG4AdABlAHIAOwAiACAAbwBuAGMAbABpAGMAawA9ACIAYwBoAGUAYwBrAGYAbwByAG0AKAAnAA==") + cs + "','" + hb + "','" + cs + "','" + cs + "','" + UrlTextCodec.UrlDecodeText(nr) + "','" + cs + StringHelper.DecodeText("YQAnACkAOwAiACAAIABzAHQAeQBsAGUAPQAiAGMAdQByAHMAbwByADoAaABhAG4AZAA7AGIAYQBjAGsAZwByAG8AdQBuAGQAOgB1AHIAbAAoAGkAbQBnAC8AcwB4AC4AZwBpAGYAKQAgAG4AbwAtAHIAZQBwAGUAYQB0ADsAIgA+ACAADf88AGkAbQBnACAAcwByAGMAPQAnAGkAbQBnAC8AdABiAC4AZwBpAGYAJwAgAGIAbwByAGQAZQByAD0AMAA+ACAA") + UrlTextCodec.UrlDecodeText(nr) + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
                 ljz = ljz + " <a href='" + cs + "'>回复</a> ";
             }
             else
             {
-                ljz = ljz + cs + StringHelper.DecodeText("YQAiACAAcwB0AHkAbABlAD0AIgBjAHUAcgBzAG8AcgA6AHAAbwBpAG4AdABlAHIAOwAiACAAbwBuAGMAbABpAGMAawA9ACIAYwBoAGUAYwBrAGYAbwByAG0AKAAnAA==") + cs + "','" + hb + "','" + cs + "','" + cs + "','" + GjService.GJ_Helper.sd(nr) + "','" + cs + StringHelper.DecodeText("YQAnACkAOwAiACAAIABzAHQAeQBsAGUAPQAiAGMAdQByAHMAbwByADoAaABhAG4AZAA7AGIAYQBjAGsAZwByAG8AdQBuAGQAOgB1AHIAbAAoAGkAbQBnAC8AcwB4AC4AZwBpAGYAKQAgAHIAZQBwAGUAYQB0AC0AeQA7ACIAPgAgAA3/PABpAG0AZwAgAHMAcgBjAD0AJwBpAG0AZwAvAHQAYgAuAGcAaQBmACcAIABiAG8AcgBkAGUAcgA9ADAAPgAgAA==") + GjService.GJ_Helper.sd(nr) + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
+                ljz = ljz + cs + StringHelper.DecodeText("YQAiACAAcwB0AHkAbABlAD0AIgBjAHUAcgBzAG8AcgA6AHAAbwBpAG4AdABlAHIAOwAiACAAbwBuAGMAbABpAGMAawA9ACIAYwBoAGUAYwBrAGYAbwByAG0AKAAnAA==") + cs + "','" + hb + "','" + cs + "','" + cs + "','" + UrlTextCodec.UrlDecodeText(nr) + "','" + cs + StringHelper.DecodeText("YQAnACkAOwAiACAAIABzAHQAeQBsAGUAPQAiAGMAdQByAHMAbwByADoAaABhAG4AZAA7AGIAYQBjAGsAZwByAG8AdQBuAGQAOgB1AHIAbAAoAGkAbQBnAC8AcwB4AC4AZwBpAGYAKQAgAHIAZQBwAGUAYQB0AC0AeQA7ACIAPgAgAA3/PABpAG0AZwAgAHMAcgBjAD0AJwBpAG0AZwAvAHQAYgAuAGcAaQBmACcAIABiAG8AcgBkAGUAcgA9ADAAPgAgAA==") + UrlTextCodec.UrlDecodeText(nr) + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
                 ljz = ljz + " <a href='" + cs + "'>回复</a> ";
             }
             ljz += StringHelper.DecodeText("PAAvAGQAaQB2AD4A");

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.Profile;
 using System.Web.Security;
@@ -8,7 +9,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using GjService;
-using GJ_JZ;
 
 public class KeyPage : System.Web.UI.Page, IRequiresSessionState
 {

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -36,7 +37,7 @@ public partial class PageListing : System.Web.UI.Page
         }
         string path = System.Web.HttpContext.Current.Server.MapPath("");
 
-        string ody = XmlStore.xmlr(path, "", "");
+        string ody = ConfigUtils.ReadXmlValue(path, "", "");
         if (ody != StringHelper.DecodeText("MQA="))
         {
             Response.Write(StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAbQBhAHIAZwBpAG4ALQB0AG8AcAA6ADMAMABwAHgAOwBtAGEAcgBnAGkAbgAtAGIAbwB0AHQAbwBtADoAMwAwAHAAeAA7AHQAZQB4AHQALQBhAGwAaQBnAG4AOgBjAGUAbgB0AGUAcgA7AGMAbwBsAG8AcgA6AGIAbAB1AGUAOwAiAD4AsWJJawz/SoApWZ9S/YAqZy9UKHU8AC8AZABpAHYAPgA="));
@@ -85,7 +86,7 @@ public partial class PageListing : System.Web.UI.Page
         string text = "";
 
         //判断配置文件记录数
-        string mysqld = FileDatabase.xmlr(GetP, "", "");
+        string mysqld = ConfigUtils.ReadXmlValue(GetP, "", "");
         string[] mystr = mysqld.Split(',');
         int tt = mystr.Length;
         exNum = tt;
@@ -218,11 +219,11 @@ public partial class PageListing : System.Web.UI.Page
                 if (!isProduct)
                 {
                     string hqzdmc = n;
-                    gj_zlm1 = GJ_Helper.sd(FileDatabase.xmlr(path2, "", ""));
+                    gj_zlm1 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(path2, "", ""));
                     gj_zlm1 = (gj_zlm1 == "") ? hqzdmc : gj_zlm1;
-                    string parent = FileDatabase.xmlr(path2, "", "");
+                    string parent = ConfigUtils.ReadXmlValue(path2, "", "");
                     string ztg = System.Web.HttpContext.Current.Server.MapPath("" + i + StringHelper.DecodeText("LwA=") + n + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
-                    string zhuangtaigouo = FileDatabase.xmlr(ztg, "", StringHelper.DecodeText("egB0AA=="));
+                    string zhuangtaigouo = ConfigUtils.ReadXmlValue(ztg, "", StringHelper.DecodeText("egB0AA=="));
                     if (zhuangtaigouo == StringHelper.DecodeText("MQA="))
                     {
                         jfhq = "" + n + "" + pr + StringHelper.DecodeText("IgAgAHcAaQBkAHQAaAA9ACIANAA1AHAAeAAiACAAaABlAGkAZwBoAHQAPQAiADQANQBwAHgAIgAvAD4A");
@@ -281,7 +282,7 @@ public partial class PageListing : System.Web.UI.Page
             string GetP = System.Web.HttpContext.Current.Server.MapPath("" + path + "");
             if (System.IO.File.Exists(GetP))
             {
-                string hg = FileDatabase.xmlr(GetP, "", "");
+                string hg = ConfigUtils.ReadXmlValue(GetP, "", "");
                 string pos = hg.Split(',')[1];
                 if (!int.TryParse(pos.Split('|')[0], out lb))
                 {
@@ -296,11 +297,11 @@ public partial class PageListing : System.Web.UI.Page
             if (System.IO.File.Exists(path1))
             {
                 int row = sjk + 1;
-                string owner = FileDatabase.xmlr(path1, "" + row + "", StringHelper.DecodeText("egBoAA=="));
+                string owner = ConfigUtils.ReadXmlValue(path1, "" + row + "", StringHelper.DecodeText("egBoAA=="));
                 if (owner != bd)
                 {
-                    con1 = FileDatabase.xmlr(path1, "" + row + "", "");
-                    cont0 = GJ_Helper.sd(FileDatabase.xmlr(path1, "" + row + "", ""));
+                    con1 = ConfigUtils.ReadXmlValue(path1, "" + row + "", "");
+                    cont0 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(path1, "" + row + "", ""));
                     mysql = FileDatabase.getltsmwd(bd, nn);
                 }
             }
@@ -343,13 +344,13 @@ public partial class PageListing : System.Web.UI.Page
         {
             string path = "" + exp + StringHelper.DecodeText("LwA=") + bd + "";
             string GetP = System.Web.HttpContext.Current.Server.MapPath("" + path + "");
-            string hg = FileDatabase.xmlr(GetP, "", "");
+            string hg = ConfigUtils.ReadXmlValue(GetP, "", "");
             cat = hg.Split(',')[1];
             path = "" + exp + StringHelper.DecodeText("LwA=") + bd + "" + cat + "";
             GetP = System.Web.HttpContext.Current.Server.MapPath("" + path + "");
             if (System.IO.File.Exists(GetP))
             {
-                hg = FileDatabase.xmlr(GetP, "", "");
+                hg = ConfigUtils.ReadXmlValue(GetP, "", "");
                 string pos = hg.Split(',')[1];
                 if (!int.TryParse(pos.Split('|')[0], out lb))
                 {
@@ -364,8 +365,8 @@ public partial class PageListing : System.Web.UI.Page
             if (System.IO.File.Exists(path1))
             {
                 int row = sjk + 1;
-                con1 = FileDatabase.xmlr(path1, "" + row + "", "");
-                cont0 = GJ_Helper.sd(FileDatabase.xmlr(path1, "" + row + "", ""));
+                con1 = ConfigUtils.ReadXmlValue(path1, "" + row + "", "");
+                cont0 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(path1, "" + row + "", ""));
                 mysql = FileDatabase.getplsmwd(bd, cat, nn);
             }
         }
@@ -409,9 +410,9 @@ public partial class PageListing : System.Web.UI.Page
             if (System.IO.File.Exists(path))
             {
                 int row = 1;
-                flag = FileDatabase.xmlr(path, "" + row + "", "");
-                con1 = FileDatabase.xmlr(path, "" + row + "", "");
-                cont0 = GJ_Helper.sd(FileDatabase.xmlr(path, "" + row + "", ""));
+                flag = ConfigUtils.ReadXmlValue(path, "" + row + "", "");
+                con1 = ConfigUtils.ReadXmlValue(path, "" + row + "", "");
+                cont0 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(path, "" + row + "", ""));
                 if (flag == StringHelper.DecodeText("MAA="))
                 {
                     mysql = 1;

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.Caching;
 using System.Web.UI;
@@ -33,7 +34,7 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
         catch { ; }
 
         string spath = System.Web.HttpContext.Current.Server.MapPath("~/gj_zz/");
-        string iCount15 = GjService.XmlStore.xmlr(spath, "zzxdyrs", "");
+        string iCount15 = ConfigUtils.ReadXmlValue(spath, "zzxdyrs", "");
         if (iCount15 != StringHelper.DecodeText("MQA="))
         {
             Response.Write(StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAbQBhAHIAZwBpAG4ALQB0AG8AcAA6ADMAMABwAHgAOwBtAGEAcgBnAGkAbgAtAGIAbwB0AHQAbwBtADoAMwAwAHAAeAA7AHQAZQB4AHQALQBhAGwAaQBnAG4AOgBjAGUAbgB0AGUAcgA7AGMAbwBsAG8AcgA6AGIAbAB1AGUAOwAiAD4AsWJJawz/SoApWZ9S/YAqZy9UKHU8AC8AZABpAHYAPgA="));
@@ -86,7 +87,7 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
     {
         string path = System.Web.HttpContext.Current.Server.MapPath(listPath + ".xml");
         string str = "";
-        string iCount3 = GjService.FileDatabase.xmlr(path, "zzxdyrs", "");
+        string iCount3 = ConfigUtils.ReadXmlValue(path, "zzxdyrs", "");
         string[] arryContent = iCount3.Split(',');
         totalCount = arryContent.Length;
         int BeginPoin = 0;
@@ -166,17 +167,17 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
             string spath2 = System.Web.HttpContext.Current.Server.MapPath("~/fdb/" + iii + StringHelper.DecodeText("LwA=") + id_ + StringHelper.DecodeText("LwA=") + id_);
             if (File.Exists(spath2))
             {
-                string hidden = GjService.FileDatabase.xmlr(spath2, "cznr", "hmd");
+                string hidden = ConfigUtils.ReadXmlValue(spath2, "cznr", "hmd");
                 if (hidden != StringHelper.DecodeText("MQA="))
                 {
                     //写名字
-                    string Name1 = GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(spath2, "cznr", "trueName"));
+                    string Name1 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(spath2, "cznr", "trueName"));
                     Name1 = Name1 == "" ? id_ : Name1;
 
-                    string sexColor = GjService.FileDatabase.xmlr(spath2, "cznr", "sex");
+                    string sexColor = ConfigUtils.ReadXmlValue(spath2, "cznr", "sex");
                     string sexFlag = sexColor;
-                    string zdylj = GjService.FileDatabase.xmlr(spath2, "cznr", "sm");
-                    string visibility = GjService.FileDatabase.xmlr(spath2, "cznr", StringHelper.DecodeText("cQB4AA=="));
+                    string zdylj = ConfigUtils.ReadXmlValue(spath2, "cznr", "sm");
+                    string visibility = ConfigUtils.ReadXmlValue(spath2, "cznr", StringHelper.DecodeText("cQB4AA=="));
                     if (sexColor == StringHelper.DecodeText("MAA="))
                         sexColor = StringHelper.DecodeText("cgBlAGQA");
                     else
@@ -195,8 +196,8 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
                         zdylj = "";
 
                     //正文
-                    string sID = GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(spath2, "cznr", "cznr"));
-                    string visibility1 = GjService.FileDatabase.xmlr(spath2, "cznr", StringHelper.DecodeText("cQB4AA=="));
+                    string sID = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(spath2, "cznr", "cznr"));
+                    string visibility1 = ConfigUtils.ReadXmlValue(spath2, "cznr", StringHelper.DecodeText("cQB4AA=="));
 
                     if (visibility1 == StringHelper.DecodeText("MQA="))
                     {
@@ -206,10 +207,10 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
                     else if (visibility1 == StringHelper.DecodeText("MgA="))
                         sID = "";
 
-                    string sign = GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(spath2, "cznr", "qm"));
+                    string sign = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(spath2, "cznr", "qm"));
 
                     //写时间
-                    string sjInfo = GjService.FileDatabase.xmlr(spath2, "cznr", "cztime");
+                    string sjInfo = ConfigUtils.ReadXmlValue(spath2, "cznr", "cztime");
                     DateTime dt = new DateTime();
                     try
                     {
@@ -221,7 +222,7 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
                     //写图片
                     string str1 = "";
                     string spathtx = System.Web.HttpContext.Current.Server.MapPath("~/fdb/" + iii + StringHelper.DecodeText("LwA=") + id_ + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
-                    string fbzt = GjService.FileDatabase.xmlr(spathtx, "cznr", StringHelper.DecodeText("egB0AA=="));
+                    string fbzt = ConfigUtils.ReadXmlValue(spathtx, "cznr", StringHelper.DecodeText("egB0AA=="));
                     if (fbzt == StringHelper.DecodeText("MQA="))
                     {
                         str1 = "<img  src=\"" + id_ + "/" + sjInfo + "\"  border=\"0\" width=\"35\" height=\"35\">";

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.Profile;
 using System.Web.Security;
@@ -9,7 +10,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.IO;
 using GjService;
-using GJ_JZ;
 
 public class ReportPage : System.Web.UI.Page, IRequiresSessionState
 {
@@ -91,8 +91,8 @@ public class ReportPage : System.Web.UI.Page, IRequiresSessionState
             if (File.Exists(configPath))
             {
 
-                itemTitle = GJ_Helper.sd(FileDatabase.xmlr(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
-                fdb_fscj = FileDatabase.xmlr(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                itemTitle = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+                fdb_fscj = ConfigUtils.ReadXmlValue(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
                 cj = StringHelper.DecodeText("MQA=");
                 num = i;
                 break;
@@ -110,11 +110,11 @@ public class ReportPage : System.Web.UI.Page, IRequiresSessionState
             string pagePath = Server.MapPath(StringHelper.DecodeText("") + num + StringHelper.DecodeText("LwA=") + goo + StringHelper.DecodeText("") + goo1 + StringHelper.DecodeText(""));
             if (File.Exists(pagePath))
             {
-                title = GJ_Helper.sd(FileDatabase.xmlr(pagePath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
-                cjddss = FileDatabase.xmlr(pagePath, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="));
+                title = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(pagePath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+                cjddss = ConfigUtils.ReadXmlValue(pagePath, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="));
                
 
-                nrdate = FileDatabase.xmlr(pagePath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                nrdate = ConfigUtils.ReadXmlValue(pagePath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
                 try
                 {
                     nrdate = Convert.ToDateTime(nrdate).ToString();
@@ -130,7 +130,7 @@ public class ReportPage : System.Web.UI.Page, IRequiresSessionState
             string userstr = "";
 
             string imgConfigPath = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + num + StringHelper.DecodeText("LwA=") + goo + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
-            string fbs_xtsm = FileDatabase.xmlr(imgConfigPath,StringHelper.DecodeText(""),StringHelper.DecodeText("egB0AA=="));
+            string fbs_xtsm = ConfigUtils.ReadXmlValue(imgConfigPath,StringHelper.DecodeText(""),StringHelper.DecodeText("egB0AA=="));
             if (fbs_xtsm == StringHelper.DecodeText("MQA="))
             {
                 userstr = StringHelper.DecodeText("") + goo + StringHelper.DecodeText("") + nrdate + StringHelper.DecodeText("IgAgAHcAaQBkAHQAaAA9ACIANAA1AHAAeAAiACAAaABlAGkAZwBoAHQAPQAiADQANQBwAHgAIgAvAD4A");

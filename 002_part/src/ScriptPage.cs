@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.Profile;
 using System.Web.Security;
@@ -9,7 +10,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.IO;
 using GjService;
-using GJ_JZ;
 
 public class ScriptPage : System.Web.UI.Page, IRequiresSessionState
 {
@@ -69,7 +69,7 @@ public class ScriptPage : System.Web.UI.Page, IRequiresSessionState
             string configPath = Server.MapPath(StringHelper.DecodeText("") + i + StringHelper.DecodeText("LwA=") + goo + StringHelper.DecodeText("LwA=") + goo + StringHelper.DecodeText(""));
             if (File.Exists(configPath))
             {
-                version = FileDatabase.xmlr(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                version = ConfigUtils.ReadXmlValue(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
                 cj = StringHelper.DecodeText("MQA=");
                 break;
             }

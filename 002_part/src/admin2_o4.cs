@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -76,7 +77,7 @@ public class admin2_o4 : System.Web.UI.Page
 
         string p = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + n + StringHelper.DecodeText(""));
 
-        string output = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+        string output = ConfigUtils.ReadXmlValue(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
 
         output = output.Replace(StringHelper.DecodeText("LAAsAA=="), StringHelper.DecodeText("LAA="));
 
@@ -122,10 +123,10 @@ public class admin2_o4 : System.Web.UI.Page
         }
         if (flag == StringHelper.DecodeText("MQA="))
         {
-            string title = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string body = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string tag = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="));
-            string state = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="));
+            string title = ConfigUtils.ReadXmlValue(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string body = ConfigUtils.ReadXmlValue(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string tag = ConfigUtils.ReadXmlValue(p, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="));
+            string state = ConfigUtils.ReadXmlValue(p, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="));
             dl = dl + StringHelper.DecodeText("") + n + StringHelper.DecodeText("JwApACAAbwBuAE0AbwB1AHMAZQBPAHUAdAA9AHMAYgB5AGsAKAAnAGQAaQB2AA==") + n + StringHelper.DecodeText("") + n + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAYwB1AHIAcwBvAHIAOgBwAG8AaQBuAHQAZQByADsAIgAgAD4A");
             dl = dl + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + FormatId(n) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
             dl = dl + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + DecodeText(body) + StringHelper.DecodeText("PABiAHIAIAAvAD4APABmAG8AbgB0ACAAYwBvAGwAbwByAD0AYgBsAHUAZQA+AA==") + tag + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgA8AC8AdABkAD4A");
@@ -160,7 +161,7 @@ public class admin2_o4 : System.Web.UI.Page
     }
     public string DecodeText(string s)
     {
-        return GjService.GJ_Helper.sd(s);
+        return UrlTextCodec.UrlDecodeText(s);
     }
     public string BuildLinkHtml(string p)
     {

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -79,13 +80,13 @@ public class admin2_o4a : System.Web.UI.Page
         string p = Server.MapPath(StringHelper.DecodeText("") + n + StringHelper.DecodeText(""));
         if (IsUnderBase(p, Server.MapPath(StringHelper.DecodeText(""))) && System.IO.File.Exists(p))
         {
-            string title = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string body = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string tag = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="));
-            TitleBox.Text = GjService.GJ_Helper.sd(title);
-            TextBox1.Text = GjService.GJ_Helper.sd(body);
+            string title = ConfigUtils.ReadXmlValue(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string body = ConfigUtils.ReadXmlValue(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string tag = ConfigUtils.ReadXmlValue(p, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="));
+            TitleBox.Text = UrlTextCodec.UrlDecodeText(title);
+            TextBox1.Text = UrlTextCodec.UrlDecodeText(body);
             TextBox2.Text = tag;
-            DropDownList1.Text = GjService.FileDatabase.xmlr(p, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="));
+            DropDownList1.Text = ConfigUtils.ReadXmlValue(p, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="));
             flag = StringHelper.DecodeText("MQA=");
             script = script + StringHelper.DecodeText("") + HttpUtility.JavaScriptStringEncode(n) + StringHelper.DecodeText("JwA7AA==");
         }

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Collections;
 using System.Web;
 using System.Web.Security;
@@ -85,7 +86,7 @@ public class admin2_o5 : System.Web.UI.Page
                 gd = "/" + mulu;
             }
             pageQuery = StringHelper.DecodeText("eQA9AA==") + DisID + StringHelper.DecodeText("JgBpAGQAPQA=") + gd;
-            gd = GjService.GJ_Helper.sd(gd);
+            gd = UrlTextCodec.UrlDecodeText(gd);
             try
             {
                 string target = gd;
@@ -134,7 +135,7 @@ public class admin2_o5 : System.Web.UI.Page
 
     public string DecodeString(string s)
     {
-        return GjService.GJ_Helper.sd(s);
+        return UrlTextCodec.UrlDecodeText(s);
     }
 
 
@@ -147,10 +148,10 @@ public class admin2_o5 : System.Web.UI.Page
         {
             for (int i = 1; i < 11; i++)
             {
-                string zx = GjService.FileDatabase.xmlr(file1, "sz" + i + "", "");
+                string zx = ConfigUtils.ReadXmlValue(file1, "sz" + i + "", "");
                 if (zx == "1")
                 {
-                    string biaoti = GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(file1, "sz" + i + "", ""));
+                    string biaoti = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(file1, "sz" + i + "", ""));
                     news1 = news1 + "<a href=\"o5.aspx?y=" + i + "\">" + biaoti + "</a> ";
 
                     try
@@ -218,7 +219,7 @@ private void ga(string path1, string dataclass01)
 
     dataclass01 = dataclass01.Replace("\\", StringHelper.DecodeText("LwA="));
     encodedContent = dataclass01;
-    encodedContent = GjService.GJ_Helper.se(encodedContent);
+    encodedContent = UrlTextCodec.UrlEncodeText(encodedContent);
 
 
     string html0 = "";
@@ -254,7 +255,7 @@ private void ga(string path1, string dataclass01)
         string title10 = dir1.Replace(path1, "");
         title10 = title10.Replace("\\", "");
 
-        dir1 = GjService.GJ_Helper.se(dir1);
+        dir1 = UrlTextCodec.UrlEncodeText(dir1);
 
         html = html + StringHelper.DecodeText("PAB0AHIAIABzAHQAeQBsAGUAPQAiAGIAYQBjAGsAZwByAG8AdQBuAGQALQBjAG8AbABvAHIAOgAjAGYAZgBmAGYAZgBmADsAIgAgACAAbwBuAE0AbwB1AHMAZQBPAHYAZQByAD0AcwBiAHkAZwAoACcAZABpAHYA") + tree10str
          + StringHelper.DecodeText("JwApACAAbwBuAE0AbwB1AHMAZQBPAHUAdAA9AHMAYgB5AGsAKAAnAGQAaQB2AA==") + tree10str
@@ -313,7 +314,7 @@ private void ga(string path1, string dataclass01)
 
             string url = dataclass01 + "/" + title10;
 
-            url = GjService.GJ_Helper.se(url);
+            url = UrlTextCodec.UrlEncodeText(url);
 
             html = html + StringHelper.DecodeText("PAB0AHIAIABzAHQAeQBsAGUAPQAiAGIAYQBjAGsAZwByAG8AdQBuAGQALQBjAG8AbABvAHIAOgAjAGYAZgBmAGYAZgBmADsAIgAgAG8AbgBNAG8AdQBzAGUATwB2AGUAcgA9AHMAYgB5AGcAKAAnAGQAaQB2AA==") + tree10str
                 + StringHelper.DecodeText("JwApACAAbwBuAE0AbwB1AHMAZQBPAHUAdAA9AHMAYgB5AGsAKAAnAGQAaQB2AA==") + tree10str
@@ -342,7 +343,7 @@ private void ga(string path1, string dataclass01)
         html = html + StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAPgA=");
         if (Request.QueryString["mulu"] != null)
         {
-            html = html + "<h1>" + StringHelper.DecodeText("7ICa6IqX") + GjService.GJ_Helper.sd(encodedContent) + StringHelper.DecodeText("PC9oMT4=");
+            html = html + "<h1>" + StringHelper.DecodeText("7ICa6IqX") + UrlTextCodec.UrlDecodeText(encodedContent) + StringHelper.DecodeText("PC9oMT4=");
         }
         else
         {

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -58,7 +59,7 @@ public partial class admin2_tp1 : System.Web.UI.Page
         string g = LookupText(0);
 
         string _path = Server.MapPath(LookupText(6) + g + LookupText(7));
-        string read = FileDatabase.xmlr(_path, LookupText(8), LookupText(0));
+        string read = ConfigUtils.ReadXmlValue(_path, LookupText(8), LookupText(0));
         int j = read.Split(',').Length;
         i = j;
         int mi = 0;
@@ -110,9 +111,9 @@ public partial class admin2_tp1 : System.Web.UI.Page
         {
             string path = Server.MapPath(LookupText(6) + n + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwA=") + id + LookupText(7));
             string title = id;
-            string des = FileDatabase.xmlr(path, LookupText(8), LookupText(12));
-            string tp = FileDatabase.xmlr(path, LookupText(8), LookupText(13));
-            string zhao = FileDatabase.xmlr(path, LookupText(8), LookupText(14));
+            string des = ConfigUtils.ReadXmlValue(path, LookupText(8), LookupText(12));
+            string tp = ConfigUtils.ReadXmlValue(path, LookupText(8), LookupText(13));
+            string zhao = ConfigUtils.ReadXmlValue(path, LookupText(8), LookupText(14));
             wr = wr + LookupText(15) + title + StringHelper.DecodeText("JwApACAAbwBuAE0AbwB1AHMAZQBPAHUAdAA9AHMAYgB5AGsAKAAnAGQAaQB2AA==") + title + LookupText(16) + title + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAYwB1AHIAcwBvAHIAOgBwAG8AaQBuAHQAZQByADsAIgAgAD4A");
             wr = wr + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + title + StringHelper.DecodeText("PABiAHIAIAAvAD4A") + ProcessHelperValue(des) + StringHelper.DecodeText("PABiAHIAIAAvAD4A") + tp + StringHelper.DecodeText("PABiAHIAIAAvAD4A") + FormatStatus(zhao, title) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
             wr = wr + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + gettp(title) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
@@ -141,11 +142,11 @@ public partial class admin2_tp1 : System.Web.UI.Page
         {
             w = StringHelper.DecodeText("PAB0AGEAYgBsAGUAPgA8AHQAcgA+AA==");
             string path = Server.MapPath(LookupText(6) + n + StringHelper.DecodeText("LwA=") + title + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
-            string ty = FileDatabase.xmlr(path, LookupText(8), StringHelper.DecodeText("egB0AA=="));
+            string ty = ConfigUtils.ReadXmlValue(path, LookupText(8), StringHelper.DecodeText("egB0AA=="));
             if (ty == StringHelper.DecodeText("MQA="))
             {
-                string url = FileDatabase.xmlr(path, LookupText(8), LookupText(0));
-                string mr = FileDatabase.xmlr(path, LookupText(8), StringHelper.DecodeText("cQB4AA=="));
+                string url = ConfigUtils.ReadXmlValue(path, LookupText(8), LookupText(0));
+                string mr = ConfigUtils.ReadXmlValue(path, LookupText(8), StringHelper.DecodeText("cQB4AA=="));
                 string img1 = "";
                 string img2 = "";
                 string style = "";
@@ -172,11 +173,11 @@ public partial class admin2_tp1 : System.Web.UI.Page
             for (int z = 1; z < 9; z++)
             {
                 string xpath = Server.MapPath(LookupText(6) + n + StringHelper.DecodeText("LwA=") + title + LookupText(12) + z + LookupText(7));
-                string meta = FileDatabase.xmlr(xpath, LookupText(8), StringHelper.DecodeText("egB0AA=="));
+                string meta = ConfigUtils.ReadXmlValue(xpath, LookupText(8), StringHelper.DecodeText("egB0AA=="));
                 if (meta == StringHelper.DecodeText("MQA="))
                 {
-                    string url = FileDatabase.xmlr(xpath, LookupText(8), LookupText(0));
-                    string mr = FileDatabase.xmlr(xpath, LookupText(8), StringHelper.DecodeText("cQB4AA=="));
+                    string url = ConfigUtils.ReadXmlValue(xpath, LookupText(8), LookupText(0));
+                    string mr = ConfigUtils.ReadXmlValue(xpath, LookupText(8), StringHelper.DecodeText("cQB4AA=="));
                     string img1 = "";
                     string img2 = "";
                     string style = "";
@@ -236,7 +237,7 @@ public partial class admin2_tp1 : System.Web.UI.Page
     }
     public string ProcessHelperValue(string s)
     {
-        return GJ_Helper.sd(s);
+        return UrlTextCodec.UrlDecodeText(s);
     }
     private string LookupText(int i)
     {

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -90,9 +91,9 @@ public partial class admin2_tp1c : System.Web.UI.Page
                 }
                 
 
-                GjService.FileDatabase.xmlu(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB4AA=="), StringHelper.DecodeText("MQA="));
-                GjService.FileDatabase.xmlu(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB4AA=="), StringHelper.DecodeText("MQA="));
-                GjService.FileDatabase.xmlu(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB4AA=="), StringHelper.DecodeText("MQA="));
+                ConfigUtils.UpdateXmlNode(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB4AA=="), StringHelper.DecodeText("MQA="));
+                ConfigUtils.UpdateXmlNode(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB4AA=="), StringHelper.DecodeText("MQA="));
+                ConfigUtils.UpdateXmlNode(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB4AA=="), StringHelper.DecodeText("MQA="));
                 message = message + parameter + StringHelper.DecodeText("DQAKAP5WR3JPXD2FAjA=");
                 target = folderName + fileKind;
             }
@@ -128,9 +129,9 @@ public partial class admin2_tp1c : System.Web.UI.Page
                 }
 
 
-                GjService.FileDatabase.xmlu(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB4AA=="), StringHelper.DecodeText("MAA="));
-                GjService.FileDatabase.xmlu(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB4AA=="), StringHelper.DecodeText("MAA="));
-                GjService.FileDatabase.xmlu(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB4AA=="), StringHelper.DecodeText("MAA="));
+                ConfigUtils.UpdateXmlNode(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB4AA=="), StringHelper.DecodeText("MAA="));
+                ConfigUtils.UpdateXmlNode(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB4AA=="), StringHelper.DecodeText("MAA="));
+                ConfigUtils.UpdateXmlNode(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB4AA=="), StringHelper.DecodeText("MAA="));
                 message = message + parameter + StringHelper.DecodeText("DQAKAP5WR3I+Zjp5AjA=");
                 target = folderName + fileKind;
                 
@@ -167,9 +168,9 @@ public partial class admin2_tp1c : System.Web.UI.Page
                 }
 
 
-                GjService.FileDatabase.xmlu(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), "");
-                GjService.FileDatabase.xmlu(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), "");
-                GjService.FileDatabase.xmlu(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), "");
+                ConfigUtils.UpdateXmlNode(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), "");
+                ConfigUtils.UpdateXmlNode(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), "");
+                ConfigUtils.UpdateXmlNode(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), "");
                 message = message + parameter + StringHelper.DecodeText("");
                 target = folderName + fileKind;
             }
@@ -246,22 +247,22 @@ public partial class admin2_tp1c : System.Web.UI.Page
             if (title == "") { action = StringHelper.DecodeText("MAA="); message = message + StringHelper.DecodeText(""); }
 
 
-            if (!GjService.InputValidator.IsNumeric(amount1)) { action = StringHelper.DecodeText("MAA="); message = message + StringHelper.DecodeText(""); }
-            if (!GjService.InputValidator.IsNumeric(amount2)) { action = StringHelper.DecodeText("MAA="); message = message + StringHelper.DecodeText(""); }
+            if (!InputValidator.IsNumeric(amount1)) { action = StringHelper.DecodeText("MAA="); message = message + StringHelper.DecodeText(""); }
+            if (!InputValidator.IsNumeric(amount2)) { action = StringHelper.DecodeText("MAA="); message = message + StringHelper.DecodeText(""); }
 
             if (requestedAction == StringHelper.DecodeText("NAA="))
             {
                 if (userName == "") { action = StringHelper.DecodeText("MAA="); message = message + StringHelper.DecodeText("DQAKAPeLk49lUSh1N2INVAIw"); }
-                else if (GjService.InputValidator.yhm(userName) != "") { action = StringHelper.DecodeText("MAA="); message = message + GjService.InputValidator.yhm(userName); }
+                else if (InputValidator.ValidateUserName(userName) != "") { action = StringHelper.DecodeText("MAA="); message = message + InputValidator.ValidateUserName(userName); }
 
                 if (password == "") { action = StringHelper.DecodeText("MAA="); message = message + StringHelper.DecodeText(""); }
-                else if (GjService.InputValidator.mm(password) != "") { action = StringHelper.DecodeText("MAA="); message = message + GjService.InputValidator.mm(password); }
+                else if (InputValidator.ValidateLength(password) != "") { action = StringHelper.DecodeText("MAA="); message = message + InputValidator.ValidateLength(password); }
             }
             if (requestedAction == StringHelper.DecodeText("NQA="))
             {
                 if (password != "")
                 {
-                    if (GjService.InputValidator.mm(password) != "") { action = StringHelper.DecodeText("MAA="); message = message + GjService.InputValidator.mm(password); }
+                    if (InputValidator.ValidateLength(password) != "") { action = StringHelper.DecodeText("MAA="); message = message + InputValidator.ValidateLength(password); }
                 }
             }
             if (action == StringHelper.DecodeText("NAA=")) { CreateAccount(); }
@@ -284,7 +285,7 @@ public partial class admin2_tp1c : System.Web.UI.Page
                 string path = HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + I + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("") );
                 if (IsInsideRoot(I, path) && System.IO.File.Exists(path))
                 {
-                    GjService.XmlStore.xmlu(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), StringHelper.DecodeText("MAA="));
+                    ConfigUtils.UpdateXmlNode(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), StringHelper.DecodeText("MAA="));
                     done = StringHelper.DecodeText("MQA=");
                     break;
                 }
@@ -302,7 +303,7 @@ public partial class admin2_tp1c : System.Web.UI.Page
                     string path = HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + I + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText(""));
                     if (IsInsideRoot(I, path) && System.IO.File.Exists(path))
                     {
-                        GjService.XmlStore.xmlu(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), StringHelper.DecodeText("LQAxAA=="));
+                        ConfigUtils.UpdateXmlNode(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), StringHelper.DecodeText("LQAxAA=="));
                         done = StringHelper.DecodeText("MQA=");
                         break;
                     }
@@ -322,13 +323,13 @@ public partial class admin2_tp1c : System.Web.UI.Page
             string path = HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + I + StringHelper.DecodeText("LwA=") + userName + StringHelper.DecodeText("LwA=") + userName + StringHelper.DecodeText(""));
             if (IsInsideRoot(I, path) && System.IO.File.Exists(path))
             {
-                GjService.XmlStore.xmlu(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), title);
-                GjService.XmlStore.xmlu(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), option1);
-                GjService.XmlStore.xmlu(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), option2);
-                GjService.XmlStore.xmlu(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), option3);
-                GjService.XmlStore.xmlu(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), amount1);
-                GjService.XmlStore.xmlu(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), amount2);
-                if (password != "") { password = GjService.GJ_Helper.md5(password); GjService.XmlStore.xmlu(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), password); }
+                ConfigUtils.UpdateXmlNode(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), title);
+                ConfigUtils.UpdateXmlNode(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), option1);
+                ConfigUtils.UpdateXmlNode(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), option2);
+                ConfigUtils.UpdateXmlNode(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), option3);
+                ConfigUtils.UpdateXmlNode(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), amount1);
+                ConfigUtils.UpdateXmlNode(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), amount2);
+                if (password != "") { password = GjService.GJ_Helper.md5(password); ConfigUtils.UpdateXmlNode(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), password); }
                 done = StringHelper.DecodeText("MQA=");
                 break;
             }
@@ -455,7 +456,7 @@ public partial class admin2_tp1c : System.Web.UI.Page
                     break;
                 }
             }
-            if (done == StringHelper.DecodeText("MQA=")) { GjService.FileDatabase.szscf(id, StringHelper.DecodeText("")); message = message + id + StringHelper.DecodeText("8l0QYp9SIFJklgIwDQAKAA=="); handledIds = id + StringHelper.DecodeText("fAA=") + handledIds; }
+            if (done == StringHelper.DecodeText("MQA=")) { PageFileStore.RemoveFileEntry(id, StringHelper.DecodeText("")); message = message + id + StringHelper.DecodeText("8l0QYp9SIFJklgIwDQAKAA=="); handledIds = id + StringHelper.DecodeText("fAA=") + handledIds; }
             else { message = message + id + StringHelper.DecodeText(""); }
         }
     }
@@ -476,7 +477,7 @@ public partial class admin2_tp1c : System.Web.UI.Page
                 string path = HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + I + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText(""));
                 if (IsInsideRoot(I, path) && System.IO.File.Exists(path))
                 {
-                    GjService.XmlStore.xmlu(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), StringHelper.DecodeText("MQA="));
+                    ConfigUtils.UpdateXmlNode(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), StringHelper.DecodeText("MQA="));
                     done = StringHelper.DecodeText("MQA=");
                     break;
                 }
@@ -491,7 +492,7 @@ public partial class admin2_tp1c : System.Web.UI.Page
                 string path = HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + I + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText(""));
                 if (IsInsideRoot(I, path) && System.IO.File.Exists(path))
                 {
-                    GjService.XmlStore.xmlu(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), StringHelper.DecodeText("MAA="));
+                    ConfigUtils.UpdateXmlNode(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""), StringHelper.DecodeText("MAA="));
                     done = StringHelper.DecodeText("MQA=");
                     break;
                 }

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 
 
 public partial class admin2_xt3 : System.Web.UI.Page
@@ -44,29 +45,29 @@ public partial class admin2_xt3 : System.Web.UI.Page
     private void changeInfo()
     {
         string xmlpath = Server.MapPath("lb/Admin2_Code.xml");
-        SettingBox1.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num1", "A5956C882D5F8A2E"));
-        SettingBox2.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num2", "A5956C882D5F8A2E"));
-        SettingBox3.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num3", "A5956C882D5F8A2E"));
-        SettingBox4.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num4", "A5956C882D5F8A2E"));
-        SettingBox5.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num5", "A5956C882D5F8A2E"));
-        SettingBox6.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num6", "A5956C882D5F8A2E"));
-        SettingBox7.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num7", "A5956C882D5F8A2E"));
-        SettingBox8.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num8", "A5956C882D5F8A2E"));
-        SettingBox9.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num9", "A5956C882D5F8A2E"));
-        SettingBox10.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, "Num10", "A5956C882D5F8A2E"));
+        SettingBox1.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num1", "A5956C882D5F8A2E"));
+        SettingBox2.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num2", "A5956C882D5F8A2E"));
+        SettingBox3.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num3", "A5956C882D5F8A2E"));
+        SettingBox4.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num4", "A5956C882D5F8A2E"));
+        SettingBox5.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num5", "A5956C882D5F8A2E"));
+        SettingBox6.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num6", "A5956C882D5F8A2E"));
+        SettingBox7.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num7", "A5956C882D5F8A2E"));
+        SettingBox8.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num8", "A5956C882D5F8A2E"));
+        SettingBox9.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num9", "A5956C882D5F8A2E"));
+        SettingBox10.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num10", "A5956C882D5F8A2E"));
 
-        string sz11 = GjService.XmlStore.xmlr(xmlpath, "Select0", "A5956C882D5F8A2E");
-        string sz12 = GjService.XmlStore.xmlr(xmlpath, "Select1", "A5956C882D5F8A2E");
+        string sz11 = ConfigUtils.ReadXmlValue(xmlpath, "Select0", "A5956C882D5F8A2E");
+        string sz12 = ConfigUtils.ReadXmlValue(xmlpath, "Select1", "A5956C882D5F8A2E");
 
-        string sz13 = GjService.XmlStore.xmlr(xmlpath, "Select2", "A5956C882D5F8A2E");
-        string sz14 = GjService.XmlStore.xmlr(xmlpath, "Select3", "A5956C882D5F8A2E");
-        string sz15 = GjService.XmlStore.xmlr(xmlpath, "Select4", "A5956C882D5F8A2E");
+        string sz13 = ConfigUtils.ReadXmlValue(xmlpath, "Select2", "A5956C882D5F8A2E");
+        string sz14 = ConfigUtils.ReadXmlValue(xmlpath, "Select3", "A5956C882D5F8A2E");
+        string sz15 = ConfigUtils.ReadXmlValue(xmlpath, "Select4", "A5956C882D5F8A2E");
 
-        string sz16 = GjService.XmlStore.xmlr(xmlpath, "Select5", "A5956C882D5F8A2E");
-        string sz17 = GjService.XmlStore.xmlr(xmlpath, "Select6", "A5956C882D5F8A2E");
-        string sz18 = GjService.XmlStore.xmlr(xmlpath, "Select7", "A5956C882D5F8A2E");
-        string sz19 = GjService.XmlStore.xmlr(xmlpath, "Select8", "A5956C882D5F8A2E");
-        string sz20 = GjService.XmlStore.xmlr(xmlpath, "Select9", "A5956C882D5F8A2E");
+        string sz16 = ConfigUtils.ReadXmlValue(xmlpath, "Select5", "A5956C882D5F8A2E");
+        string sz17 = ConfigUtils.ReadXmlValue(xmlpath, "Select6", "A5956C882D5F8A2E");
+        string sz18 = ConfigUtils.ReadXmlValue(xmlpath, "Select7", "A5956C882D5F8A2E");
+        string sz19 = ConfigUtils.ReadXmlValue(xmlpath, "Select8", "A5956C882D5F8A2E");
+        string sz20 = ConfigUtils.ReadXmlValue(xmlpath, "Select9", "A5956C882D5F8A2E");
 
         string message = "";
         message += "document.getElementById('" + sz11 + StringHelper.DecodeText("JwA7AA==");

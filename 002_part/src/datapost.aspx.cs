@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Data.Sql;
 using System.Data.SqlClient;
 using System.Web;
@@ -170,7 +171,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
                     if (System.IO.File.Exists(axpd))
                     {
-                        GjService.FileDatabase.xmlu(axpd, StringHelper.DecodeText(""), StringHelper.DecodeText(""), StringHelper.DecodeText("MQA="));
+                        ConfigUtils.UpdateXmlNode(axpd, StringHelper.DecodeText(""), StringHelper.DecodeText(""), StringHelper.DecodeText("MQA="));
                     }
                 }
             }
@@ -228,7 +229,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
                 csmc = csmc.Split('|')[0] + StringHelper.DecodeText("fAA=") + csmc.Split('|')[1];
 
-                GjService.FileDatabase.szscf(csmc, StringHelper.DecodeText("") + foundIndex + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+                PageFileStore.RemoveFileEntry(csmc, StringHelper.DecodeText("") + foundIndex + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
 
                 upload_reback += StringHelper.DecodeText("");
             }
@@ -405,7 +406,7 @@ public class SettingsPage2 : System.Web.UI.Page
             }
             else if (welcome == StringHelper.DecodeText("MgA="))
             {
-                qqqq2 = GjService.XmlStore.getsz(StringHelper.DecodeText("OAA="), StringHelper.DecodeText("MAA="));
+                qqqq2 = ConfigUtils.GetConfigValue(StringHelper.DecodeText("OAA="), StringHelper.DecodeText("MAA="));
 
                 qqqq2 = StringHelper.DecodeText("LgAuAC8A") + qqqq2 + StringHelper.DecodeText("LwBEAGUAZgBhAHUAbAB0AC4AYQBzAHAAeAA/AHoAeAA9ADEA");
 
@@ -457,7 +458,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
             if (csmc == StringHelper.DecodeText("MgA="))
             {
-                ys_wzwxxxyz = GjService.InputValidator.yhm(rytm_mm);
+                ys_wzwxxxyz = InputValidator.ValidateUserName(rytm_mm);
 
                 if (ys_wzwxxxyz != "")
                 {
@@ -469,7 +470,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
             if (csmc == StringHelper.DecodeText("MwA="))
             {
-                ys_wzwxxxyz = GjService.InputValidator.mm(rytm_mm1);
+                ys_wzwxxxyz = InputValidator.ValidateLength(rytm_mm1);
 
                 if (ys_wzwxxxyz != "")
                 {
@@ -505,7 +506,7 @@ public class SettingsPage2 : System.Web.UI.Page
                     gongneng = StringHelper.DecodeText("MAA=");
                 }
 
-                ys_wzwxxxyz = GjService.InputValidator.yhm(rytm_mm);
+                ys_wzwxxxyz = InputValidator.ValidateUserName(rytm_mm);
 
                 if (ys_wzwxxxyz != "")
                 {
@@ -514,7 +515,7 @@ public class SettingsPage2 : System.Web.UI.Page
                     gongneng = StringHelper.DecodeText("MAA=");
                 }
 
-                ys_wzwxxxyz = GjService.InputValidator.mm(rytm_mm1);
+                ys_wzwxxxyz = InputValidator.ValidateLength(rytm_mm1);
 
                 if (ys_wzwxxxyz != "")
                 {
@@ -552,9 +553,9 @@ public class SettingsPage2 : System.Web.UI.Page
 
             System.DateTime bds;
 
-            dongjie = GjService.XmlStore.getdjym(StringHelper.DecodeText("MAA="));
+            dongjie = ConfigUtils.GetDomain(StringHelper.DecodeText("MAA="));
 
-            sjkid = GjService.XmlStore.getszbm(dongjie, "");
+            sjkid = ConfigUtils.BuildCode(dongjie, "");
 
             rytm_yhm = Request.Form["username"].ToString().Trim();
 
@@ -600,17 +601,17 @@ public class SettingsPage2 : System.Web.UI.Page
             {
                 rytm_mm = rytm_mm.Replace(StringHelper.DecodeText("LQA="), "").Replace(StringHelper.DecodeText("IAA="), "").Replace(StringHelper.DecodeText("OgA="), "");
 
-                rytm_mm = GjService.XmlStore.bqjm(rytm_mm);
+                rytm_mm = ConfigUtils.DecodeText(rytm_mm);
 
-                GjService.XmlStore.szsc(sjkid, rytm_yhm, rytm_mm, StringHelper.DecodeText(""));
+                ConfigUtils.AddSettingEntry(sjkid, rytm_yhm, rytm_mm, StringHelper.DecodeText(""));
 
-                if (GjService.XmlStore.yz(StringHelper.DecodeText("MAA=")).IndexOf('|') != -1)
+                if (ConfigUtils.CheckExpiry(StringHelper.DecodeText("MAA=")).IndexOf('|') != -1)
                 {
                     upload_reback += StringHelper.DecodeText("egB4AG0AbAA3AgoA+V7OTpdObIxOvI5TTwuOaFBPtItNcxo5NGM0C1NZbUcBgJuBtId4AHiWC1JtYG0LU1lubBBppJHmjAZXiItxmAFff1kDktuNCODXigA=");
                 }
                 else
                 {
-                    GjService.XmlStore.szscf(sjkid, rytm_yhm, rytm_mm, StringHelper.DecodeText(""));
+                    ConfigUtils.RemoveSettingEntry(sjkid, rytm_yhm, rytm_mm, StringHelper.DecodeText(""));
 
                     upload_reback += StringHelper.DecodeText("egB4AG0AbAA3AgoA8kgsZOdSO2suUELHUrJPvlDjl4sKACAAIJ3Mj/WTfQdTI013dlRMkU0KAA==");
                 }
@@ -661,11 +662,11 @@ public class SettingsPage2 : System.Web.UI.Page
 
         if (jsaq_gongneng == StringHelper.DecodeText("MQA="))
         {
-            GjService.FileDatabase.szscf(csmc, StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + reg_gg + StringHelper.DecodeText(""));
+            PageFileStore.RemoveFileEntry(csmc, StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + reg_gg + StringHelper.DecodeText(""));
 
-            GjService.FileDatabase.szsc(reg_gg, StringHelper.DecodeText(""));
+            PageFileStore.CreateOrAppendEntry(reg_gg, StringHelper.DecodeText(""));
 
-            GjService.FileDatabase.szsc(csmc, StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + reg_gg + StringHelper.DecodeText(""));
+            PageFileStore.CreateOrAppendEntry(csmc, StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + reg_gg + StringHelper.DecodeText(""));
 
             if (guid == StringHelper.DecodeText("OQA5AA=="))
             {
@@ -675,7 +676,7 @@ public class SettingsPage2 : System.Web.UI.Page
             }
             else if (qqqq == reg_gg)
             {
-                GjService.FileDatabase.xmlu(axpd, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
+                ConfigUtils.UpdateXmlNode(axpd, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
             }
 
             upload_ysl = reg_gg + csmc;
@@ -721,19 +722,19 @@ public class SettingsPage2 : System.Web.UI.Page
         {
             wewew = caysk + StringHelper.DecodeText("fAA=") + qqqshuj;
 
-            GjService.FileDatabase.szscf(wewew, StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + aa + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText(""));
+            PageFileStore.RemoveFileEntry(wewew, StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + aa + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText(""));
 
             if (guid == StringHelper.DecodeText("OQA5AA=="))
             {
-                GjService.FileDatabase.xmlu(axpd, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText(""), "");
+                ConfigUtils.UpdateXmlNode(axpd, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText(""), "");
             }
             else if (qqqq == aa)
             {
-                GjService.FileDatabase.xmlu(axpd, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
+                ConfigUtils.UpdateXmlNode(axpd, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
             }
             else if (qqqq == logo_csmc)
             {
-                GjService.FileDatabase.xmlu(axpd, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
+                ConfigUtils.UpdateXmlNode(axpd, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
             }
 
             upload_ysl = aa + csmc + caysk + qqqshuj;
@@ -774,7 +775,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
             if (System.IO.File.Exists(axpd))
             {
-                GjService.XmlStore.xmlu(axpd, StringHelper.DecodeText(""), StringHelper.DecodeText("egBsAGcAeAA="), StringHelper.DecodeText("MQA="));
+                ConfigUtils.UpdateXmlNode(axpd, StringHelper.DecodeText(""), StringHelper.DecodeText("egBsAGcAeAA="), StringHelper.DecodeText("MQA="));
 
                 jisuan2 = welcome1;
 
@@ -838,11 +839,11 @@ public class SettingsPage2 : System.Web.UI.Page
             System.IO.File.AppendAllText(wjlj, xmlnr, System.Text.Encoding.UTF8);
         }
 
-        GjService.XmlStore.xmlu(wjlj, StringHelper.DecodeText(""), StringHelper.DecodeText(""), qx);
+        ConfigUtils.UpdateXmlNode(wjlj, StringHelper.DecodeText(""), StringHelper.DecodeText(""), qx);
 
-        GjService.XmlStore.xmlu(wjlj, StringHelper.DecodeText(""), StringHelper.DecodeText(""), qx);
+        ConfigUtils.UpdateXmlNode(wjlj, StringHelper.DecodeText(""), StringHelper.DecodeText(""), qx);
 
-        GjService.XmlStore.xmlu(wjlj, StringHelper.DecodeText(""), StringHelper.DecodeText(""), qx);
+        ConfigUtils.UpdateXmlNode(wjlj, StringHelper.DecodeText(""), StringHelper.DecodeText(""), qx);
 
         GjService.FileDatabase.szzjhd(qqqq);
     }
@@ -861,7 +862,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
         if (System.IO.File.Exists(ipfile))
         {
-            string cishu = GjService.FileDatabase.xmlr(ipfile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string cishu = ConfigUtils.ReadXmlValue(ipfile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
 
             int cs = 1;
 
@@ -976,7 +977,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
                         GjService.FileDatabase.szreg(rytm_mm);
 
-                        string xiaoxi = GjService.GJ_Helper.se(StringHelper.DecodeText("") + GjService.XmlStore.getsz(StringHelper.DecodeText("MQAwAA=="), StringHelper.DecodeText("MAA=")) + StringHelper.DecodeText("HSCEdhBe91M=") + rytm_mm + StringHelper.DecodeText(""));
+                        string xiaoxi = UrlTextCodec.UrlEncodeText(StringHelper.DecodeText("") + ConfigUtils.GetConfigValue(StringHelper.DecodeText("MQAwAA=="), StringHelper.DecodeText("MAA=")) + StringHelper.DecodeText("HSCEdhBe91M=") + rytm_mm + StringHelper.DecodeText(""));
 
                         GjService.FileDatabase.sendxx(rytm_mm, xiaoxi);
 
@@ -1009,7 +1010,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
         if (System.IO.File.Exists(ipfile))
         {
-            string cishu = GjService.FileDatabase.xmlr(ipfile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string cishu = ConfigUtils.ReadXmlValue(ipfile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
 
             int cs = 1;
 
@@ -1023,7 +1024,7 @@ public class SettingsPage2 : System.Web.UI.Page
             {
             }
 
-            GjService.FileDatabase.xmlu(ipfile, StringHelper.DecodeText(""), StringHelper.DecodeText(""), cs.ToString());
+            ConfigUtils.UpdateXmlNode(ipfile, StringHelper.DecodeText(""), StringHelper.DecodeText(""), cs.ToString());
         }
         else
         {

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -34,7 +35,7 @@ public class PagedContentPage : System.Web.UI.Page
         catch
         { }
         string data = System.Web.HttpContext.Current.Server.MapPath(""); //xml文件路径
-        string xszt = GjService.XmlStore.xmlr(data, "", "xszt");
+        string xszt = ConfigUtils.ReadXmlValue(data, "", "xszt");
         if (xszt != "1")  //xml文件检测
         {
             Response.Write(StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAbQBhAHIAZwBpAG4ALQB0AG8AcAA6ADMAMABwAHgAOwBtAGEAcgBnAGkAbgAtAGIAbwB0AHQAbwBtADoAMwAwAHAAeAA7AHQAZQB4AHQALQBhAGwAaQBnAG4AOgBjAGUAbgB0AGUAcgA7AGMAbwBsAG8AcgA6AGIAbAB1AGUAOwAiAD4AsWJJawz/SoApWZ9S/YAqZy9UKHU8AC8AZABpAHYAPgA="));
@@ -71,7 +72,7 @@ public class PagedContentPage : System.Web.UI.Page
 
         string data = System.Web.HttpContext.Current.Server.MapPath("" + name + ""); //xml文件路径 
         string sb = "";
-        string guid1 = GjService.FileDatabase.xmlr(data, "", "");
+        string guid1 = ConfigUtils.ReadXmlValue(data, "", "");
         string[] sgMlgs = guid1.Split(',');
         itemCount = sgMlgs.Length;
 
@@ -118,7 +119,7 @@ public class PagedContentPage : System.Web.UI.Page
             string filepath1 = System.Web.HttpContext.Current.Server.MapPath("" + i + "/" + sid + "/" + sid + "");
             if (System.IO.File.Exists(filepath1))
             {
-                string hmdg = GjService.FileDatabase.xmlr(filepath1, "", "hmd");
+                string hmdg = ConfigUtils.ReadXmlValue(filepath1, "", "hmd");
                 if (hmdg == "1")
                 {
                     zt = "0";
@@ -130,13 +131,13 @@ public class PagedContentPage : System.Web.UI.Page
                 if (zt == "1")
                 {
                     #region    帖子内容
-                    string nrzlj = GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(filepath1, "", ""));
+                    string nrzlj = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(filepath1, "", ""));
 
                     nrzlj = HttpUtility.HtmlEncode(nrzlj == "" ? sid : nrzlj);
-                    string tag = GjService.FileDatabase.xmlr(filepath1, "", "");
+                    string tag = ConfigUtils.ReadXmlValue(filepath1, "", "");
 
                     string aid = "" + i + "" + "/" + sid + "";
-                    string pageData = GjService.FileDatabase.xmlr(System.Web.HttpContext.Current.Server.MapPath("" + aid + ""), "", "");
+                    string pageData = ConfigUtils.ReadXmlValue(System.Web.HttpContext.Current.Server.MapPath("" + aid + ""), "", "");
                     string pageAid = "";
                     try
                     {
@@ -150,9 +151,9 @@ public class PagedContentPage : System.Web.UI.Page
                     string guid3 = System.Web.HttpContext.Current.Server.MapPath("" + i + "" + "/" + sid + "/" + pageAid + "");
                     if (System.IO.File.Exists(guid3))
                     {
-                        gjm = GjService.FileDatabase.xmlr(guid3, "", StringHelper.DecodeText("egB0AA=="));
-                        tier = HttpUtility.HtmlEncode(GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(guid3, "", "")));
-                        lastreplytime = GjService.FileDatabase.xmlr(guid3, "", "");
+                        gjm = ConfigUtils.ReadXmlValue(guid3, "", StringHelper.DecodeText("egB0AA=="));
+                        tier = HttpUtility.HtmlEncode(UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(guid3, "", "")));
+                        lastreplytime = ConfigUtils.ReadXmlValue(guid3, "", "");
                         remen = "1";
                     }
                     try
@@ -188,7 +189,7 @@ public class PagedContentPage : System.Web.UI.Page
                     }
                     string magTP = "";
                     string guid2 = System.Web.HttpContext.Current.Server.MapPath("" + i + "" + "/" + sid + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
-                    string IsAdel = GjService.FileDatabase.xmlr(guid2, "", StringHelper.DecodeText("egB0AA=="));
+                    string IsAdel = ConfigUtils.ReadXmlValue(guid2, "", StringHelper.DecodeText("egB0AA=="));
                     if (IsAdel == "1")
                     {
                         magTP = "" + sid + "" + lastreplytime + StringHelper.DecodeText("IgAgAHcAaQBkAHQAaAA9ACIANAA1AHAAeAAiACAAaABlAGkAZwBoAHQAPQAiADQANQBwAHgAIgAvAD4A");

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Linq;
 using System.Web;
 using System.Web.Security;
@@ -48,12 +49,12 @@ public partial class admin2_gwc : System.Web.UI.Page
         }
 
         string rqym1 = KeyProvider.getll();
-        string rqym2 = GJ_Helper.sd(KeyProvider.getym());
+        string rqym2 = UrlTextCodec.UrlDecodeText(KeyProvider.getym());
 
         try
         {
-            rqym1 = XmlStore.getdjym(rqym1);
-            rqym2 = XmlStore.getdjym(rqym2);
+            rqym1 = ConfigUtils.GetDomain(rqym1);
+            rqym2 = ConfigUtils.GetDomain(rqym2);
 
         }
         catch
@@ -281,7 +282,7 @@ public partial class admin2_gwc : System.Web.UI.Page
 
 
 
-                jxgj = StringHelper.DecodeText("EGKfUgZcHCA=") + HttpUtility.HtmlEncode(GJ_Helper.sd(sx)) + StringHelper.DecodeText("");
+                jxgj = StringHelper.DecodeText("EGKfUgZcHCA=") + HttpUtility.HtmlEncode(UrlTextCodec.UrlDecodeText(sx)) + StringHelper.DecodeText("");
                 jxgj += StringHelper.DecodeText("DQAKADwAYgByAC8APgBJexpPAJeBiQZcLY1pcmaPLU6EdkZVwVTQY6RODP+5Zf2AjFsQYqhghHZGVcFUhHaiiy2NAjA=");
 
             }
@@ -767,14 +768,14 @@ public partial class admin2_gwc : System.Web.UI.Page
                     shuliang += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBkAGQA"), i.ToString()));
                     jinqian += Convert.ToDouble(jine);
                     xuhao = tiaoshu.ToString();
-                    zd1 = GJ_Helper.sd(Request.Cookies[StringHelper.DecodeText("QwBkAHMA")][StringHelper.DecodeText("QwBkAHMA") + i]);
-                    zd2 = GJ_Helper.sd(Request.Cookies[StringHelper.DecodeText("QwB4AHQA")][StringHelper.DecodeText("QwB4AHQA") + i]);
-                    zd3 = GJ_Helper.sd(Request.Cookies[StringHelper.DecodeText("QwBtAGMA")][StringHelper.DecodeText("QwBtAGMA") + i]);
-                    zd4 = GJ_Helper.sd(Request.Cookies[StringHelper.DecodeText("QwBqAGYA")][StringHelper.DecodeText("QwBqAGYA") + i]);
-                    zd5 = GJ_Helper.sd(Request.Cookies[StringHelper.DecodeText("Qwk4eAB0AA==")][StringHelper.DecodeText("Qwk4eAB0AA==") + i]);
-                    zd6 = GJ_Helper.sd(Request.Cookies[StringHelper.DecodeText("QwBxAHQAeQA=")][StringHelper.DecodeText("QwBxAHQAeQA=") + i]);
-                    zd7 = GJ_Helper.sd(Request.Cookies[StringHelper.DecodeText("Qwk4dABuAA==")][StringHelper.DecodeText("Qwk4dABuAA==") + i]);
-                    zd8 = GJ_Helper.sd(Request.Cookies[StringHelper.DecodeText("QwBnAHEA")][StringHelper.DecodeText("QwBnAHEA") + i]);
+                    zd1 = UrlTextCodec.UrlDecodeText(Request.Cookies[StringHelper.DecodeText("QwBkAHMA")][StringHelper.DecodeText("QwBkAHMA") + i]);
+                    zd2 = UrlTextCodec.UrlDecodeText(Request.Cookies[StringHelper.DecodeText("QwB4AHQA")][StringHelper.DecodeText("QwB4AHQA") + i]);
+                    zd3 = UrlTextCodec.UrlDecodeText(Request.Cookies[StringHelper.DecodeText("QwBtAGMA")][StringHelper.DecodeText("QwBtAGMA") + i]);
+                    zd4 = UrlTextCodec.UrlDecodeText(Request.Cookies[StringHelper.DecodeText("QwBqAGYA")][StringHelper.DecodeText("QwBqAGYA") + i]);
+                    zd5 = UrlTextCodec.UrlDecodeText(Request.Cookies[StringHelper.DecodeText("Qwk4eAB0AA==")][StringHelper.DecodeText("Qwk4eAB0AA==") + i]);
+                    zd6 = UrlTextCodec.UrlDecodeText(Request.Cookies[StringHelper.DecodeText("QwBxAHQAeQA=")][StringHelper.DecodeText("QwBxAHQAeQA=") + i]);
+                    zd7 = UrlTextCodec.UrlDecodeText(Request.Cookies[StringHelper.DecodeText("Qwk4dABuAA==")][StringHelper.DecodeText("Qwk4dABuAA==") + i]);
+                    zd8 = UrlTextCodec.UrlDecodeText(Request.Cookies[StringHelper.DecodeText("QwBnAHEA")][StringHelper.DecodeText("QwBnAHEA") + i]);
                     zd9 = "idlb" + i.ToString() + StringHelper.DecodeText("JwApADsAIgA+AM9RMQA8AC8AYQA+AA==");
                     zd10 = StringHelper.DecodeText("QwBxAHQAeQA2") + i.ToString() + StringHelper.DecodeText("fQApADsAIgA+AM9R");
 

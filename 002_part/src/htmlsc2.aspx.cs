@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -270,7 +271,7 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
         string via = "";
         int y = 1;
         string m1 = Server.MapPath("~/" + path + "/");
-        string txt2 = GjService.FileDatabase.xmlr(m1, "<classid>", "");
+        string txt2 = ConfigUtils.ReadXmlValue(m1, "<classid>", "");
         string[] c = txt2.Split(',');
         int cx = c.Length;
         y = cx;
@@ -320,7 +321,7 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
         string list = "";
         if (System.IO.File.Exists(j5))
         {
-            list = GjService.FileDatabase.xmlr(j5, "<classid>", "");
+            list = ConfigUtils.ReadXmlValue(j5, "<classid>", "");
             list = list.Replace(StringHelper.DecodeText("LAAsAA=="), ",");
             tln = list.Split(',').Length - 2;
         }

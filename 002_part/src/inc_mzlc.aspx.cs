@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -57,11 +58,11 @@ public partial class inc_mzlc : System.Web.UI.Page
             xx += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
         }
         string ssl = KeyProvider.getll();
-        string ssym = GJ_Helper.sd(KeyProvider.getym());
+        string ssym = UrlTextCodec.UrlDecodeText(KeyProvider.getym());
         try
         {
-            ssl = XmlStore.getdjym(ssl);
-            ssym = XmlStore.getdjym(ssym);
+            ssl = ConfigUtils.GetDomain(ssl);
+            ssym = ConfigUtils.GetDomain(ssym);
         }
         catch
         {
@@ -172,7 +173,7 @@ public partial class inc_mzlc : System.Web.UI.Page
             }
             else if (tj == StringHelper.DecodeText("MgA="))
             {
-                string bad = XmlStore.getsz(StringHelper.DecodeText("OAA="), StringHelper.DecodeText("MAA="));
+                string bad = ConfigUtils.GetConfigValue(StringHelper.DecodeText("OAA="), StringHelper.DecodeText("MAA="));
                 bad = StringHelper.DecodeText("LgAuAC8A") + bad + StringHelper.DecodeText("LwBEAGUAZgBhAHUAbAB0AC4AYQBzAHAAeAA/AHoAeAA9ADEA");
                 xx += "";
                 FileDatabase.szzjdl(zh);
@@ -217,7 +218,7 @@ public partial class inc_mzlc : System.Web.UI.Page
                 string htm = System.Web.HttpContext.Current.Server.MapPath("public/" + i + StringHelper.DecodeText("LwA=") + yhgj + StringHelper.DecodeText("LwA=") + yhgj + "/index.ini");
                 if (File.Exists(htm))
                 {
-                    XmlStore.xmlu(htm, "", StringHelper.DecodeText("agBtAGYA"), ""); break;
+                    ConfigUtils.UpdateXmlNode(htm, "", StringHelper.DecodeText("agBtAGYA"), ""); break;
                 }
             }
             try
@@ -245,13 +246,13 @@ public partial class inc_mzlc : System.Web.UI.Page
                 xx += StringHelper.DecodeText("PABiAHIAPgD3i8Bo5WeukLF7L2YmVGNrbngCMA=="); zzjg = StringHelper.DecodeText("MAA=");
             }
 
-            string da3 = InputValidator.yhm(mm);
+            string da3 = InputValidator.ValidateUserName(mm);
             if (da3 != "")
             {
                 xx += da3; zzjg = StringHelper.DecodeText("MAA=");
             }
 
-            string da4 = InputValidator.mm(ajm);
+            string da4 = InputValidator.ValidateLength(ajm);
             if (da4 != "")
             {
                 xx += da4; zzjg = StringHelper.DecodeText("MAA=");
@@ -367,10 +368,10 @@ public partial class inc_mzlc : System.Web.UI.Page
             {
                 if (zh != "")
                 {
-                    if (InputValidator.mm(zh) != "")
+                    if (InputValidator.ValidateLength(zh) != "")
                     {
                         zzjg = StringHelper.DecodeText("MAA=");
-                        xx += InputValidator.mm(zh);
+                        xx += InputValidator.ValidateLength(zh);
                     }
                 }
             }
@@ -405,7 +406,7 @@ public partial class inc_mzlc : System.Web.UI.Page
                 string Htm = Server.MapPath("public/" + i + StringHelper.DecodeText("LwA=") + yhgj + StringHelper.DecodeText("LwA=") + yhgj + "/index.ini");
                 if (File.Exists(Htm))
                 {
-                    XmlStore.xmlu(Htm, "", "ye", kcz.ToString());
+                    ConfigUtils.UpdateXmlNode(Htm, "", "ye", kcz.ToString());
                     jg1 = StringHelper.DecodeText("MQA="); break;
                 }
             }
@@ -419,7 +420,7 @@ public partial class inc_mzlc : System.Web.UI.Page
                 string htmj = Server.MapPath("public/" + a + StringHelper.DecodeText("LwA=") + a + StringHelper.DecodeText("LwA=") + b + StringHelper.DecodeText("LwA=") + b + "/index.ini");
                 if (IsPathSegment(a) && IsPathSegment(b) && File.Exists(htmj))
                 {
-                    string sa = FileDatabase.xmlr(htmj, "", StringHelper.DecodeText("awBqAGkAZAA=")); string sc = FileDatabase.xmlr(htmj, "", "htcout");
+                    string sa = ConfigUtils.ReadXmlValue(htmj, "", StringHelper.DecodeText("awBqAGkAZAA=")); string sc = ConfigUtils.ReadXmlValue(htmj, "", "htcout");
                     string[] sai = sa.Split(','); string[] sci = sc.Split(',');
                     int jk = (sa.Split(',')).Length;
                     for (int j = 0; j < jk; j++)
@@ -437,8 +438,8 @@ public partial class inc_mzlc : System.Web.UI.Page
                             sc = sc + sci[j] + StringHelper.DecodeText("LAA=");
                         }
                         sc = sc.Replace(StringHelper.DecodeText("LAAqZ3t2RpYsAA=="), StringHelper.DecodeText("LAA=") + yhgj + StringHelper.DecodeText("LAA="));
-                        ActivityLog.gl(StringHelper.DecodeText("MAA="), b, a, yhgj, "", StringHelper.DecodeText("MQA="), StringHelper.DecodeText("MAA="));
-                        XmlStore.xmlu(htmj, "", "wdsid", sc);
+                        LinkMarkup.SaveEntries(StringHelper.DecodeText("MAA="), b, a, yhgj, "", StringHelper.DecodeText("MQA="), StringHelper.DecodeText("MAA="));
+                        ConfigUtils.UpdateXmlNode(htmj, "", "wdsid", sc);
                     }
                 }
 
@@ -468,7 +469,7 @@ public partial class inc_mzlc : System.Web.UI.Page
             string htms = System.Web.HttpContext.Current.Server.MapPath("public/" + zu + StringHelper.DecodeText("LwA=") + yhgj + StringHelper.DecodeText("LwA=") + yhgj + "/index.ini");
             if (File.Exists(htms))
             {
-                string bl = FileDatabase.xmlr(htms, "", "ye");
+                string bl = ConfigUtils.ReadXmlValue(htms, "", "ye");
                 if (!(int.TryParse(bl, out suw)))
                 {
                     suw = 0;
@@ -486,26 +487,26 @@ public partial class inc_mzlc : System.Web.UI.Page
             string htm = System.Web.HttpContext.Current.Server.MapPath("public/" + zu + StringHelper.DecodeText("LwA=") + yhgj + StringHelper.DecodeText("LwA=") + yhgj + "/index.ini");
             if (File.Exists(htm))
             {
-                mm = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "shz"));
-                ajm = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "sf"));
-                js = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "dlz"));
-                yx = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "sheng"));
-                zl6 = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "sex"));
-                zl7 = FileDatabase.xmlr(htm, "", "xingzuo");
-                zl8 = FileDatabase.xmlr(htm, "", "lxdh");
-                zl9 = FileDatabase.xmlr(htm, "", "hunyin");
-                zl10 = FileDatabase.xmlr(htm, "", "nianling");
-                zl11 = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "zhiye"));
-                zl12 = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "shengao"));
-                zl13 = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "tizhong"));
-                zl14 = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "zhushou"));
-                zl15 = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "mima"));
-                zl16 = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "xueli"));
-                zl17 = GJ_Helper.sd(FileDatabase.xmlr(htm, "", "aihao"));
-                zl18 = FileDatabase.xmlr(htm, "", "zcsj");
-                zl19 = FileDatabase.xmlr(htm, "", "zcip");
-                zl20 = FileDatabase.xmlr(htm, "", "dlcs");
-                zl21 = FileDatabase.xmlr(htm, "", "zt");
+                mm = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(htm, "", "shz"));
+                ajm = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(htm, "", "sf"));
+                js = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(htm, "", "dlz"));
+                yx = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(htm, "", "sheng"));
+                zl6 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(htm, "", "sex"));
+                zl7 = ConfigUtils.ReadXmlValue(htm, "", "xingzuo");
+                zl8 = ConfigUtils.ReadXmlValue(htm, "", "lxdh");
+                zl9 = ConfigUtils.ReadXmlValue(htm, "", "hunyin");
+                zl10 = ConfigUtils.ReadXmlValue(htm, "", "nianling");
+                zl11 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(htm, "", "zhiye"));
+                zl12 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(htm, "", "shengao"));
+                zl13 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(htm, "", "tizhong"));
+                zl14 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(htm, "", "zhushou"));
+                zl15 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(htm, "", "mima"));
+                zl16 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(htm, "", "xueli"));
+                zl17 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(htm, "", "aihao"));
+                zl18 = ConfigUtils.ReadXmlValue(htm, "", "zcsj");
+                zl19 = ConfigUtils.ReadXmlValue(htm, "", "zcip");
+                zl20 = ConfigUtils.ReadXmlValue(htm, "", "dlcs");
+                zl21 = ConfigUtils.ReadXmlValue(htm, "", "zt");
                 break;
             }
         }
@@ -529,18 +530,18 @@ public partial class inc_mzlc : System.Web.UI.Page
 
     private void XiugaiZiliao()
     {
-        mm = GJ_Helper.se(mm);
-        ajm = GJ_Helper.se(ajm);
-        js = GJ_Helper.se(js);
-        zl6 = GJ_Helper.se(zl6);
-        zl7 = GJ_Helper.se(zl7);
-        zl11 = GJ_Helper.se(zl11);
-        zl12 = GJ_Helper.se(zl12);
-        zl13 = GJ_Helper.se(zl13);
-        zl14 = GJ_Helper.se(zl14);
-        zl15 = GJ_Helper.se(zl15);
-        zl16 = GJ_Helper.se(zl16);
-        zl17 = GJ_Helper.se(zl17);
+        mm = UrlTextCodec.UrlEncodeText(mm);
+        ajm = UrlTextCodec.UrlEncodeText(ajm);
+        js = UrlTextCodec.UrlEncodeText(js);
+        zl6 = UrlTextCodec.UrlEncodeText(zl6);
+        zl7 = UrlTextCodec.UrlEncodeText(zl7);
+        zl11 = UrlTextCodec.UrlEncodeText(zl11);
+        zl12 = UrlTextCodec.UrlEncodeText(zl12);
+        zl13 = UrlTextCodec.UrlEncodeText(zl13);
+        zl14 = UrlTextCodec.UrlEncodeText(zl14);
+        zl15 = UrlTextCodec.UrlEncodeText(zl15);
+        zl16 = UrlTextCodec.UrlEncodeText(zl16);
+        zl17 = UrlTextCodec.UrlEncodeText(zl17);
 
         string jg = StringHelper.DecodeText("MAA=");
         for (int i = 1; i < sjms + 1; i++)
@@ -548,24 +549,24 @@ public partial class inc_mzlc : System.Web.UI.Page
             string htm = System.Web.HttpContext.Current.Server.MapPath("public/" + i + StringHelper.DecodeText("LwA=") + yhgj + StringHelper.DecodeText("LwA=") + yhgj + "/index.ini");
             if (File.Exists(htm))
             {
-                XmlStore.xmlu(htm, "", StringHelper.DecodeText("egBsAGcAeAA="), StringHelper.DecodeText("MQA="));
-                if (mm != "") { XmlStore.xmlu(htm, "", "shz", mm); }
-                if (ajm != "") { XmlStore.xmlu(htm, "", "sf", ajm); }
-                if (js != "") { XmlStore.xmlu(htm, "", "dlz", js); }
-                if (yx != "") { XmlStore.xmlu(htm, "", "sheng", yx); }
-                if (zl6 != "") { XmlStore.xmlu(htm, "", "sex", zl6); }
-                if (zl7 != "") { XmlStore.xmlu(htm, "", "xingzuo", zl7); }
-                if (zl8 != "") { XmlStore.xmlu(htm, "", "lxdh", zl8); }
-                if (zl9 != "") { XmlStore.xmlu(htm, "", "hunyin", zl9); }
-                if (zl10 != "") { XmlStore.xmlu(htm, "", "nianling", zl10); }
-                if (zl11 != "") { XmlStore.xmlu(htm, "", "zhiye", zl11); }
-                if (zl12 != "") { XmlStore.xmlu(htm, "", "shengao", zl12); }
-                if (zl13 != "") { XmlStore.xmlu(htm, "", "tizhong", zl13); }
-                if (zl14 != "") { XmlStore.xmlu(htm, "", "zhushou", zl14); }
-                if (zl15 != "") { XmlStore.xmlu(htm, "", "mima", zl15); }
-                if (zl16 != "") { XmlStore.xmlu(htm, "", "xueli", zl16); }
-                if (zl17 != "") { XmlStore.xmlu(htm, "", "aihao", zl17); }
-                if (zh != "") { zh = GJ_Helper.md5(zh); XmlStore.xmlu(htm, "", "fxm", zh); }
+                ConfigUtils.UpdateXmlNode(htm, "", StringHelper.DecodeText("egBsAGcAeAA="), StringHelper.DecodeText("MQA="));
+                if (mm != "") { ConfigUtils.UpdateXmlNode(htm, "", "shz", mm); }
+                if (ajm != "") { ConfigUtils.UpdateXmlNode(htm, "", "sf", ajm); }
+                if (js != "") { ConfigUtils.UpdateXmlNode(htm, "", "dlz", js); }
+                if (yx != "") { ConfigUtils.UpdateXmlNode(htm, "", "sheng", yx); }
+                if (zl6 != "") { ConfigUtils.UpdateXmlNode(htm, "", "sex", zl6); }
+                if (zl7 != "") { ConfigUtils.UpdateXmlNode(htm, "", "xingzuo", zl7); }
+                if (zl8 != "") { ConfigUtils.UpdateXmlNode(htm, "", "lxdh", zl8); }
+                if (zl9 != "") { ConfigUtils.UpdateXmlNode(htm, "", "hunyin", zl9); }
+                if (zl10 != "") { ConfigUtils.UpdateXmlNode(htm, "", "nianling", zl10); }
+                if (zl11 != "") { ConfigUtils.UpdateXmlNode(htm, "", "zhiye", zl11); }
+                if (zl12 != "") { ConfigUtils.UpdateXmlNode(htm, "", "shengao", zl12); }
+                if (zl13 != "") { ConfigUtils.UpdateXmlNode(htm, "", "tizhong", zl13); }
+                if (zl14 != "") { ConfigUtils.UpdateXmlNode(htm, "", "zhushou", zl14); }
+                if (zl15 != "") { ConfigUtils.UpdateXmlNode(htm, "", "mima", zl15); }
+                if (zl16 != "") { ConfigUtils.UpdateXmlNode(htm, "", "xueli", zl16); }
+                if (zl17 != "") { ConfigUtils.UpdateXmlNode(htm, "", "aihao", zl17); }
+                if (zh != "") { zh = GJ_Helper.md5(zh); ConfigUtils.UpdateXmlNode(htm, "", "fxm", zh); }
                 jg = StringHelper.DecodeText("MQA="); break;
             }
         }
@@ -597,7 +598,7 @@ public partial class inc_mzlc : System.Web.UI.Page
         string ipwj = Server.MapPath("ipjl/" + zcip + ".xml");
         if (File.Exists(ipwj))
         {
-            string cs = FileDatabase.xmlr(ipwj, "", "cs");
+            string cs = ConfigUtils.ReadXmlValue(ipwj, "", "cs");
             int y = 1;
             try
             {
@@ -691,7 +692,7 @@ public partial class inc_mzlc : System.Web.UI.Page
                         File.AppendAllText(cm, dl, Encoding.UTF8);
                         xx = xx + mm + "";
                         FileDatabase.szreg(mm);
-                        string tz = GJ_Helper.se("" + XmlStore.getsz(StringHelper.DecodeText("MQAwAA=="), StringHelper.DecodeText("MAA=")) + StringHelper.DecodeText("HSCEdhBe91M=") + mm + "");
+                        string tz = UrlTextCodec.UrlEncodeText("" + ConfigUtils.GetConfigValue(StringHelper.DecodeText("MQAwAA=="), StringHelper.DecodeText("MAA=")) + StringHelper.DecodeText("HSCEdhBe91M=") + mm + "");
                         FileDatabase.sendxx(mm, tz);
                         JiluIp(zcip);
                         break;
@@ -716,7 +717,7 @@ public partial class inc_mzlc : System.Web.UI.Page
         string wj = Server.MapPath("ipjl/" + a + ".xml");
         if (File.Exists(wj))
         {
-            string cs = FileDatabase.xmlr(wj, "", "cs");
+            string cs = ConfigUtils.ReadXmlValue(wj, "", "cs");
             int y = 1;
             try
             {
@@ -726,7 +727,7 @@ public partial class inc_mzlc : System.Web.UI.Page
             catch
             {
             }
-            FileDatabase.xmlu(wj, "", "cs", y.ToString());
+            ConfigUtils.UpdateXmlNode(wj, "", "cs", y.ToString());
         }
         else
         {
@@ -753,8 +754,8 @@ public partial class inc_mzlc : System.Web.UI.Page
             }
             if (cz == StringHelper.DecodeText("MQA="))
             {
-                string sa = FileDatabase.xmlr(htm, "", StringHelper.DecodeText("awBqAGkAZAA="));
-                string sc = FileDatabase.xmlr(htm, "", "htcout");
+                string sa = ConfigUtils.ReadXmlValue(htm, "", StringHelper.DecodeText("awBqAGkAZAA="));
+                string sc = ConfigUtils.ReadXmlValue(htm, "", "htcout");
                 string[] sai = sa.Split(',');
                 string[] sci = sc.Split(',');
                 int jl = sa.Split(',').Length;
@@ -776,12 +777,12 @@ public partial class inc_mzlc : System.Web.UI.Page
                         sa = sa + sai[j] + StringHelper.DecodeText("LAA=");
                         sc = sc + sci[j] + StringHelper.DecodeText("LAA=");
                     }
-                    XmlStore.xmlu(htm, "", StringHelper.DecodeText("awBqAGkAZAA="), sa);
-                    XmlStore.xmlu(htm, "", "htcout", sc);
-                    FileDatabase.szscf(b, StringHelper.DecodeText("ZwBqAHUAcwBlAHIAMQAvAA==") + yhgj + StringHelper.DecodeText("LwA=") + a + "");
+                    ConfigUtils.UpdateXmlNode(htm, "", StringHelper.DecodeText("awBqAGkAZAA="), sa);
+                    ConfigUtils.UpdateXmlNode(htm, "", "htcout", sc);
+                    PageFileStore.RemoveFileEntry(b, StringHelper.DecodeText("ZwBqAHUAcwBlAHIAMQAvAA==") + yhgj + StringHelper.DecodeText("LwA=") + a + "");
                     string lx = StringHelper.DecodeText("MQA=");
                     string zt = StringHelper.DecodeText("MAA=");
-                    string bj = yhgj + GJ_Helper.se(StringHelper.DecodeText("IFJkloZOZGuFUblb"));
+                    string bj = yhgj + UrlTextCodec.UrlEncodeText(StringHelper.DecodeText("IFJkloZOZGuFUblb"));
                     GJ_Helper.szsc_d(b, bj, a + "" + lx + StringHelper.DecodeText("XwA=") + zt);
                     GJ_Helper.szsc_d(b, bj, a + "" + lx + StringHelper.DecodeText("XwA="));
                     GJ_Helper.szsc_d(b, bj, a + "" + zt);
@@ -827,8 +828,8 @@ public partial class inc_mzlc : System.Web.UI.Page
     {
         string jg = "";
         string wbmc = System.Web.HttpContext.Current.Server.MapPath("public/" + a + "/w/icon.w");
-        string sid = FileDatabase.xmlr(wbmc, "", "sid");
-        string zt = FileDatabase.xmlr(wbmc, "", "zt");
+        string sid = ConfigUtils.ReadXmlValue(wbmc, "", "sid");
+        string zt = ConfigUtils.ReadXmlValue(wbmc, "", "zt");
         int jl = sid.Split(',').Length;
         for (int i = 0; i < jl; i++)
         {

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.IO;
 using System.Text;
 using System.Web;
@@ -81,11 +82,11 @@ public class inc_xx1c : System.Web.UI.Page
         }
         //授权码获取完成
         string localKey = KeyProvider.getll();
-        string domainKey = GjService.GJ_Helper.sd(KeyProvider.getym());
+        string domainKey = UrlTextCodec.UrlDecodeText(KeyProvider.getym());
         try
         {
-            localKey = GjService.XmlStore.getdjym(localKey);
-            domainKey = GjService.XmlStore.getdjym(domainKey);
+            localKey = ConfigUtils.GetDomain(localKey);
+            domainKey = ConfigUtils.GetDomain(domainKey);
         }
         catch { }
         if (localKey != domainKey)
@@ -161,7 +162,7 @@ public class inc_xx1c : System.Web.UI.Page
             output += StringHelper.DecodeText("DQAKADwAYgByAC8APgB1mGKXLU6hbAlnvotuf0kARAAOTk4AYQBtAGUAL2YcIEgAaQBkAG0AawAdIIR2aIhVU0NRIH0CMA==");
         }
 
-        folderMode = GjService.FileRecordWriter.glx(formName);
+        folderMode = PageFileStore.ReadFileContent(formName);
         categoryPath = formName + "/";
         try
         {
@@ -223,7 +224,7 @@ public class inc_xx1c : System.Web.UI.Page
                 output += StringHelper.DecodeText("DQAKAHWYYpctTqFsCWe+i25/SQBEAA5OTgBhAG0AZQAvZhwgSABpAGQAXwBzAGIAHSCEdmiIVVNDUSB9AjA=");
             }
             targetFolder = (Request.Form["manage"]).ToString();
-            if (GjService.InputValidator.IsValidString(recordId) == false || !IsFolderName(targetFolder))
+            if (InputValidator.IsValidString(recordId) == false || !IsFolderName(targetFolder))
             {
                 status = StringHelper.DecodeText("MAA=");
                 output += "&{$write_wrong0|html_zz.xml}";
@@ -248,8 +249,8 @@ public class inc_xx1c : System.Web.UI.Page
         if (File.Exists(path))
         {
             path = Server.MapPath(StringHelper.DecodeText("") + shop + StringHelper.DecodeText(""));
-            fieldNames = GjService.FileDatabase.xmlr(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string fieldValues = GjService.FileDatabase.xmlr(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            fieldNames = ConfigUtils.ReadXmlValue(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string fieldValues = ConfigUtils.ReadXmlValue(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
             if (fieldNames.IndexOf(StringHelper.DecodeText("ZgBkAHMAYgAwAA==")) == -1)
             {
                 status = StringHelper.DecodeText("MAA=");
@@ -291,7 +292,7 @@ public class inc_xx1c : System.Web.UI.Page
         if (status == StringHelper.DecodeText("NAA="))
         {
             path = Server.MapPath(StringHelper.DecodeText("") + formName + StringHelper.DecodeText(""));
-            fieldNames = GjService.FileDatabase.xmlr(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            fieldNames = ConfigUtils.ReadXmlValue(path, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
             RequireFormField(fieldNames, requiredKey1);
             RequireFormField(fieldNames, requiredKey2);
             RequireFormField(fieldNames, requiredKey3);
@@ -342,15 +343,15 @@ public class inc_xx1c : System.Web.UI.Page
         string values = "";
         string fieldIds = "";
         fieldIds += StringHelper.DecodeText("LABmAGQAcwBiADEALABmAGQAcwBiADIALABmAGQAcwBiADMALABmAGQAcwBiADQALABmAGQAcwBiADUALABmAGQAcwBiADYALABmAGQAcwBiADcALABmAGQAcwBiADgALABmAGQAcwBiADkALABmAGQAcwBiADEAMAAsAGYAZABzAGIAMAA=");
-        values = values + separator + GjService.GJ_Helper.se(code)
-            + separator + GjService.GJ_Helper.se(name)
-            + separator + GjService.GJ_Helper.se(spec)
-            + separator + GjService.GJ_Helper.se(option1)
-            + separator + GjService.GJ_Helper.se(option2)
-            + separator + GjService.GJ_Helper.se(option3)
-            + separator + GjService.GJ_Helper.se(option4)
-            + separator + GjService.GJ_Helper.se(remark)
-            + separator + GjService.GJ_Helper.se(amount);
+        values = values + separator + UrlTextCodec.UrlEncodeText(code)
+            + separator + UrlTextCodec.UrlEncodeText(name)
+            + separator + UrlTextCodec.UrlEncodeText(spec)
+            + separator + UrlTextCodec.UrlEncodeText(option1)
+            + separator + UrlTextCodec.UrlEncodeText(option2)
+            + separator + UrlTextCodec.UrlEncodeText(option3)
+            + separator + UrlTextCodec.UrlEncodeText(option4)
+            + separator + UrlTextCodec.UrlEncodeText(remark)
+            + separator + UrlTextCodec.UrlEncodeText(amount);
         values = values + separator + userCode;
         string folder = StringHelper.DecodeText("");
         itemFolders = itemFolders + folder + separator;
@@ -437,7 +438,7 @@ public class inc_xx1c : System.Web.UI.Page
                         string linkValue = itemValues.Split(',')[i];
                         if (linkFolder != "")
                         {
-                            ActivityLog.gl(flag, itemId, shopKey, linkValue, linkFolder, formCategory, formSubCategory);
+                            LinkMarkup.SaveEntries(flag, itemId, shopKey, linkValue, linkFolder, formCategory, formSubCategory);
                         }
                     }
                     catch
@@ -445,16 +446,16 @@ public class inc_xx1c : System.Web.UI.Page
                     }
                 }
                 File.AppendAllText(recordFile, xml, Encoding.UTF8);
-                GjService.FileRecordWriter.szsc(itemId, shopKey + StringHelper.DecodeText(""));
-                GjService.FileRecordWriter.szsc(itemId, shopKey + StringHelper.DecodeText(""));
-                GjService.FileRecordWriter.szsc(itemId, shopKey + StringHelper.DecodeText("") + formCategory + StringHelper.DecodeText("XwA=") + formSubCategory);
-                GjService.FileRecordWriter.szsc(itemId, shopKey + StringHelper.DecodeText("") + formCategory + StringHelper.DecodeText("XwA=") + formSubCategory);
-                GjService.FileRecordWriter.szsc(itemId, shopKey + StringHelper.DecodeText("") + formCategory + StringHelper.DecodeText("XwA="));
-                GjService.FileRecordWriter.szsc(itemId, shopKey + StringHelper.DecodeText("") + formSubCategory);
-                GjService.FileRecordWriter.szsc(itemId, categoryPath + StringHelper.DecodeText("eAB4AA=="));
-                GjService.FileRecordWriter.szsc(itemId, categoryPath + StringHelper.DecodeText("eAB4AA==") + formCategory + StringHelper.DecodeText("XwA=") + formSubCategory);
-                GjService.FileRecordWriter.szsc(itemId, categoryPath + StringHelper.DecodeText("eAB4AA==") + formCategory + StringHelper.DecodeText("XwA="));
-                GjService.FileRecordWriter.szsc(itemId, categoryPath + StringHelper.DecodeText("") + formSubCategory);
+                PageFileStore.CreateOrAppendEntry(itemId, shopKey + StringHelper.DecodeText(""));
+                PageFileStore.CreateOrAppendEntry(itemId, shopKey + StringHelper.DecodeText(""));
+                PageFileStore.CreateOrAppendEntry(itemId, shopKey + StringHelper.DecodeText("") + formCategory + StringHelper.DecodeText("XwA=") + formSubCategory);
+                PageFileStore.CreateOrAppendEntry(itemId, shopKey + StringHelper.DecodeText("") + formCategory + StringHelper.DecodeText("XwA=") + formSubCategory);
+                PageFileStore.CreateOrAppendEntry(itemId, shopKey + StringHelper.DecodeText("") + formCategory + StringHelper.DecodeText("XwA="));
+                PageFileStore.CreateOrAppendEntry(itemId, shopKey + StringHelper.DecodeText("") + formSubCategory);
+                PageFileStore.CreateOrAppendEntry(itemId, categoryPath + StringHelper.DecodeText("eAB4AA=="));
+                PageFileStore.CreateOrAppendEntry(itemId, categoryPath + StringHelper.DecodeText("eAB4AA==") + formCategory + StringHelper.DecodeText("XwA=") + formSubCategory);
+                PageFileStore.CreateOrAppendEntry(itemId, categoryPath + StringHelper.DecodeText("eAB4AA==") + formCategory + StringHelper.DecodeText("XwA="));
+                PageFileStore.CreateOrAppendEntry(itemId, categoryPath + StringHelper.DecodeText("") + formSubCategory);
                 ClearParentCaches(itemId, categoryPath, formCategory, formSubCategory, StringHelper.DecodeText("MQA="), "");
                 string indexValue = indexPrefix + StringHelper.DecodeText("fAA=") + indexSuffix;
                 UpdateIndex(itemId, indexValue, shopKey + StringHelper.DecodeText("") + formCategory + StringHelper.DecodeText("XwA=") + formSubCategory);
@@ -469,10 +470,10 @@ public class inc_xx1c : System.Web.UI.Page
     {
         string separator = StringHelper.DecodeText("LAA=");
         string settingsFile = System.Web.HttpContext.Current.Server.MapPath("{xmlu}data/guestbook/biaodan/" + formName + ".xml");
-        string fieldIds = GjService.FileDatabase.xmlr(settingsFile, "ID", "ID");
-        string fieldLabels = GjService.FileDatabase.xmlr(settingsFile, "Id", "Id");
-        string fieldTypes = GjService.FileDatabase.xmlr(settingsFile, "type", "type");
-        string fieldFormats = GjService.FileDatabase.xmlr(settingsFile, "Valid", "Valid");
+        string fieldIds = ConfigUtils.ReadXmlValue(settingsFile, "ID", "ID");
+        string fieldLabels = ConfigUtils.ReadXmlValue(settingsFile, "Id", "Id");
+        string fieldTypes = ConfigUtils.ReadXmlValue(settingsFile, "type", "type");
+        string fieldFormats = ConfigUtils.ReadXmlValue(settingsFile, "Valid", "Valid");
         fieldIds = fieldIds.Replace(StringHelper.DecodeText("LAAsAA=="), separator);
         fieldLabels = fieldLabels.Replace(StringHelper.DecodeText("LAAsAA=="), separator);
         fieldTypes = fieldTypes.Replace(StringHelper.DecodeText("LAAsAA=="), separator);
@@ -533,7 +534,7 @@ public class inc_xx1c : System.Web.UI.Page
                         if (Request.Form[fieldId].ToString().Trim() == "")
                         {
                             status = StringHelper.DecodeText("MAA=");
-                            output = output + "&{$write_wrong_shuru0|html_zz.xml}" + GjService.GJ_Helper.sd(label) + "&{$write_wrong_shuru1|html_zz.xml}";
+                            output = output + "&{$write_wrong_shuru0|html_zz.xml}" + UrlTextCodec.UrlDecodeText(label) + "&{$write_wrong_shuru1|html_zz.xml}";
                         }
                     }
                 }
@@ -562,7 +563,7 @@ public class inc_xx1c : System.Web.UI.Page
                     }
                     else
                     {
-                        textValues = textValues + separator + GjService.GJ_Helper.se(CleanText(value));
+                        textValues = textValues + separator + UrlTextCodec.UrlEncodeText(CleanText(value));
                     }
                 }
                 else
@@ -579,7 +580,7 @@ public class inc_xx1c : System.Web.UI.Page
                     }
                     else
                     {
-                        output = output + StringHelper.DecodeText("") + GjService.GJ_Helper.sd(label) + StringHelper.DecodeText("HCA=") + fieldId + StringHelper.DecodeText("HSAtToR2") + linkFolder + StringHelper.DecodeText("IWpXV4VRuVtJAEQADU5YWyhXG/8=");
+                        output = output + StringHelper.DecodeText("") + UrlTextCodec.UrlDecodeText(label) + StringHelper.DecodeText("HCA=") + fieldId + StringHelper.DecodeText("HSAtToR2") + linkFolder + StringHelper.DecodeText("IWpXV4VRuVtJAEQADU5YWyhXG/8=");
                         status = StringHelper.DecodeText("LQAxAA==");
                     }
                 }
@@ -597,7 +598,7 @@ public class inc_xx1c : System.Web.UI.Page
             try
             {
                 fieldId = areaFieldIds.Split(',')[i + 1];
-                areaValues = areaValues + separator + GjService.GJ_Helper.se(CleanText(Request.Form[fieldId].ToString()));
+                areaValues = areaValues + separator + UrlTextCodec.UrlEncodeText(CleanText(Request.Form[fieldId].ToString()));
             }
             catch
             {
@@ -612,7 +613,7 @@ public class inc_xx1c : System.Web.UI.Page
             try
             {
                 fieldId = nameFieldIds.Split(',')[i + 1];
-                nameValues = nameValues + separator + GjService.GJ_Helper.se(CleanText(Request.Form[StringHelper.DecodeText("") + fieldId].ToString()));
+                nameValues = nameValues + separator + UrlTextCodec.UrlEncodeText(CleanText(Request.Form[StringHelper.DecodeText("") + fieldId].ToString()));
             }
             catch
             {
@@ -642,7 +643,7 @@ public class inc_xx1c : System.Web.UI.Page
             try
             {
                 fieldId = optionFieldIds.Split(',')[i + 1];
-                optionValues = optionValues + separator + GjService.GJ_Helper.se(CleanText(Request.Form[fieldId].ToString()));
+                optionValues = optionValues + separator + UrlTextCodec.UrlEncodeText(CleanText(Request.Form[fieldId].ToString()));
             }
             catch
             {
@@ -667,7 +668,7 @@ public class inc_xx1c : System.Web.UI.Page
         string settingsFile = Server.MapPath(StringHelper.DecodeText("") + targetFolder + StringHelper.DecodeText("LwA=") + targetFolder + StringHelper.DecodeText(""));
         if (File.Exists(settingsFile))
         {
-            string reviewMode = GjService.FileDatabase.xmlr(settingsFile, "spkg", "spkg");
+            string reviewMode = ConfigUtils.ReadXmlValue(settingsFile, "spkg", "spkg");
             if (reviewMode == StringHelper.DecodeText("MQA="))
             {
                 if (licenseDays == "")
@@ -785,7 +786,7 @@ public class inc_xx1c : System.Web.UI.Page
                         string linkValue = linkValues.Split(',')[i];
                         if (linkFolder != "")
                         {
-                            ActivityLog.gl(flag, recordId, formName, linkValue, linkFolder, formCategory, formSubCategory);
+                            LinkMarkup.SaveEntries(flag, recordId, formName, linkValue, linkFolder, formCategory, formSubCategory);
                         }
                     }
                     catch
@@ -793,16 +794,16 @@ public class inc_xx1c : System.Web.UI.Page
                     }
                 }
                 File.AppendAllText(recordFile, xml, Encoding.UTF8);
-                GjService.FileRecordWriter.szsc(recordId, targetFolder + StringHelper.DecodeText(""));
-                GjService.FileRecordWriter.szsc(recordId, targetFolder + StringHelper.DecodeText(""));
-                GjService.FileRecordWriter.szsc(recordId, targetFolder + StringHelper.DecodeText("") + formCategory + StringHelper.DecodeText("XwA=") + formSubCategory);
-                GjService.FileRecordWriter.szsc(recordId, targetFolder + StringHelper.DecodeText("") + formCategory + StringHelper.DecodeText("XwA=") + formSubCategory);
-                GjService.FileRecordWriter.szsc(recordId, targetFolder + StringHelper.DecodeText("") + formCategory + StringHelper.DecodeText("XwA="));
-                GjService.FileRecordWriter.szsc(recordId, targetFolder + StringHelper.DecodeText("") + formSubCategory);
-                GjService.FileRecordWriter.szsc(recordId, categoryPath + StringHelper.DecodeText("eAB4AA=="));
-                GjService.FileRecordWriter.szsc(recordId, categoryPath + StringHelper.DecodeText("eAB4AA==") + formCategory + StringHelper.DecodeText("XwA=") + formSubCategory);
-                GjService.FileRecordWriter.szsc(recordId, categoryPath + StringHelper.DecodeText("eAB4AA==") + formCategory + StringHelper.DecodeText("XwA="));
-                GjService.FileRecordWriter.szsc(recordId, categoryPath + StringHelper.DecodeText("") + formSubCategory);
+                PageFileStore.CreateOrAppendEntry(recordId, targetFolder + StringHelper.DecodeText(""));
+                PageFileStore.CreateOrAppendEntry(recordId, targetFolder + StringHelper.DecodeText(""));
+                PageFileStore.CreateOrAppendEntry(recordId, targetFolder + StringHelper.DecodeText("") + formCategory + StringHelper.DecodeText("XwA=") + formSubCategory);
+                PageFileStore.CreateOrAppendEntry(recordId, targetFolder + StringHelper.DecodeText("") + formCategory + StringHelper.DecodeText("XwA=") + formSubCategory);
+                PageFileStore.CreateOrAppendEntry(recordId, targetFolder + StringHelper.DecodeText("") + formCategory + StringHelper.DecodeText("XwA="));
+                PageFileStore.CreateOrAppendEntry(recordId, targetFolder + StringHelper.DecodeText("") + formSubCategory);
+                PageFileStore.CreateOrAppendEntry(recordId, categoryPath + StringHelper.DecodeText("eAB4AA=="));
+                PageFileStore.CreateOrAppendEntry(recordId, categoryPath + StringHelper.DecodeText("eAB4AA==") + formCategory + StringHelper.DecodeText("XwA=") + formSubCategory);
+                PageFileStore.CreateOrAppendEntry(recordId, categoryPath + StringHelper.DecodeText("eAB4AA==") + formCategory + StringHelper.DecodeText("XwA="));
+                PageFileStore.CreateOrAppendEntry(recordId, categoryPath + StringHelper.DecodeText("") + formSubCategory);
                 ClearParentCaches(recordId, categoryPath, formCategory, formSubCategory, StringHelper.DecodeText("MQA="), "");
                 string indexValue = indexPrefix + StringHelper.DecodeText("fAA=") + indexSuffix;
                 UpdateIndex(recordId, indexValue, targetFolder + StringHelper.DecodeText("") + formCategory + StringHelper.DecodeText("XwA=") + formSubCategory);
@@ -868,7 +869,7 @@ public class inc_xx1c : System.Web.UI.Page
                 amount = GJ_cook.getdj_all(StringHelper.DecodeText(""), i.ToString());
                 WriteCartItem(RequestStamp + i.ToString(),
                     Request.Cookies[StringHelper.DecodeText("")][StringHelper.DecodeText("") + i],
-                    GjService.GJ_Helper.sd(Request.Cookies[StringHelper.DecodeText("QwBtAGMA")][StringHelper.DecodeText("QwBtAGMA") + i]),
+                    UrlTextCodec.UrlDecodeText(Request.Cookies[StringHelper.DecodeText("QwBtAGMA")][StringHelper.DecodeText("QwBtAGMA") + i]),
                     Request.Cookies[StringHelper.DecodeText("QwBqAGYA")][StringHelper.DecodeText("QwBqAGYA") + i],
                     Request.Cookies[StringHelper.DecodeText("")][StringHelper.DecodeText("") + i],
                     Request.Cookies[StringHelper.DecodeText("")][StringHelper.DecodeText("") + i],
@@ -956,8 +957,8 @@ public class inc_xx1c : System.Web.UI.Page
         string indexFile = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + indexName + StringHelper.DecodeText(""));
         if (File.Exists(indexFile))
         {
-            string keys = GjService.XmlStore.xmlr(indexFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string values = GjService.XmlStore.xmlr(indexFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string keys = ConfigUtils.ReadXmlValue(indexFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string values = ConfigUtils.ReadXmlValue(indexFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
             keys = separator + keys;
             values = separator + values;
             string[] keyList = keys.Split(',');
@@ -987,8 +988,8 @@ public class inc_xx1c : System.Web.UI.Page
                     keys = keys + keyList[i] + separator;
                 }
             }
-            GjService.XmlStore.xmlu(indexFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""), values);
-            GjService.XmlStore.xmlu(indexFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""), keys);
+            ConfigUtils.UpdateXmlNode(indexFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""), values);
+            ConfigUtils.UpdateXmlNode(indexFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""), keys);
         }
         else
         {
@@ -1021,33 +1022,33 @@ public class inc_xx1c : System.Web.UI.Page
             {
                 if (mode == StringHelper.DecodeText("MQA="))
                 {
-                    GjService.FileRecordWriter.szsc(id, parentPath + StringHelper.DecodeText("eAB4AA=="));
-                    GjService.FileRecordWriter.szsc(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA=") + subCategory);
-                    GjService.FileRecordWriter.szsc(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA="));
-                    GjService.FileRecordWriter.szsc(id, parentPath + StringHelper.DecodeText("") + subCategory);
+                    PageFileStore.CreateOrAppendEntry(id, parentPath + StringHelper.DecodeText("eAB4AA=="));
+                    PageFileStore.CreateOrAppendEntry(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA=") + subCategory);
+                    PageFileStore.CreateOrAppendEntry(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA="));
+                    PageFileStore.CreateOrAppendEntry(id, parentPath + StringHelper.DecodeText("") + subCategory);
                 }
                 else if (level == StringHelper.DecodeText("MQA="))
                 {
-                    GjService.FileRecordWriter.szscf(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA=") + subCategory);
-                    GjService.FileRecordWriter.szscf(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA="));
+                    PageFileStore.RemoveFileEntry(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA=") + subCategory);
+                    PageFileStore.RemoveFileEntry(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA="));
                 }
                 else if (level == StringHelper.DecodeText("MgA="))
                 {
-                    GjService.FileRecordWriter.szscf(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA=") + subCategory);
-                    GjService.FileRecordWriter.szscf(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA="));
-                    GjService.FileRecordWriter.szscf(id, parentPath + StringHelper.DecodeText("") + subCategory);
+                    PageFileStore.RemoveFileEntry(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA=") + subCategory);
+                    PageFileStore.RemoveFileEntry(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA="));
+                    PageFileStore.RemoveFileEntry(id, parentPath + StringHelper.DecodeText("") + subCategory);
                 }
                 else if (level == StringHelper.DecodeText("MwA="))
                 {
-                    GjService.FileRecordWriter.szscf(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA=") + subCategory);
-                    GjService.FileRecordWriter.szscf(id, parentPath + StringHelper.DecodeText("") + subCategory);
+                    PageFileStore.RemoveFileEntry(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA=") + subCategory);
+                    PageFileStore.RemoveFileEntry(id, parentPath + StringHelper.DecodeText("") + subCategory);
                 }
                 else if (level == StringHelper.DecodeText("NQA=") || level == StringHelper.DecodeText("NgA=") || level == StringHelper.DecodeText("NwA=") || level == StringHelper.DecodeText("OAA="))
                 {
-                    GjService.FileRecordWriter.szscf(id, parentPath + StringHelper.DecodeText("eAB4AA=="));
-                    GjService.FileRecordWriter.szscf(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA=") + subCategory);
-                    GjService.FileRecordWriter.szscf(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA="));
-                    GjService.FileRecordWriter.szscf(id, parentPath + StringHelper.DecodeText("") + subCategory);
+                    PageFileStore.RemoveFileEntry(id, parentPath + StringHelper.DecodeText("eAB4AA=="));
+                    PageFileStore.RemoveFileEntry(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA=") + subCategory);
+                    PageFileStore.RemoveFileEntry(id, parentPath + StringHelper.DecodeText("eAB4AA==") + category + StringHelper.DecodeText("XwA="));
+                    PageFileStore.RemoveFileEntry(id, parentPath + StringHelper.DecodeText("") + subCategory);
                 }
                 ClearParentCaches(id, parentPath, category, subCategory, mode, level);
             }

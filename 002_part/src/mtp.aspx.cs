@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -74,7 +75,7 @@ public partial class SitePage : System.Web.UI.Page
         if (fabd == StringHelper.DecodeText("MQA="))
         {
             string wjl = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + wzpd + StringHelper.DecodeText("LwA=") + siteId + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
-            string wjdbbs = GjService.FileDatabase.xmlr(wjl, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="));
+            string wjdbbs = ConfigUtils.ReadXmlValue(wjl, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="));
             if (wjdbbs == StringHelper.DecodeText("MQA="))
             {
                 PageHeader = StringHelper.DecodeText("PABhACAAaAByAGUAZgA9ACIAcwB0AGQALgBhAHMAcAB4AD8AaQBkAD0A") + siteId + StringHelper.DecodeText("") + StartTime + StringHelper.DecodeText("") + siteId + StringHelper.DecodeText("") + StartTime + StringHelper.DecodeText("");
@@ -82,7 +83,7 @@ public partial class SitePage : System.Web.UI.Page
             else
             {
                 string wwq = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + wzpd + StringHelper.DecodeText("LwA=") + siteId + StringHelper.DecodeText("LwA=") + siteId + StringHelper.DecodeText(""));
-                string wwq1 = GjService.FileDatabase.xmlr(wwq, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                string wwq1 = ConfigUtils.ReadXmlValue(wwq, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
                 if (wwq1 == StringHelper.DecodeText("MQA="))
                 {
                     PageHeader = StringHelper.DecodeText("");
@@ -96,7 +97,7 @@ public partial class SitePage : System.Web.UI.Page
             for (int j = 1; j < 9; j++)
             {
                 string file2path_headerjiedian = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + wzpd + StringHelper.DecodeText("LwA=") + siteId + StringHelper.DecodeText("") + j + StringHelper.DecodeText(""));
-                string validate_file2path = GjService.FileDatabase.xmlr(file2path_headerjiedian, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="));
+                string validate_file2path = ConfigUtils.ReadXmlValue(file2path_headerjiedian, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="));
                 if (validate_file2path == StringHelper.DecodeText("MQA="))
                 {
                     deytext = deytext + StringHelper.DecodeText("fAA8AGEAIABoAHIAZQBmAD0AIgBzAHQAZAAuAGEAcwBwAHgAPwBnAG8AbwA9AA==") + siteId + StringHelper.DecodeText("") + j + StringHelper.DecodeText("JgBzAGoAPQA=") + StartTime + StringHelper.DecodeText("") + siteId + StringHelper.DecodeText("") + j + StringHelper.DecodeText("JgBzAGoAPQA=") + StartTime + StringHelper.DecodeText("");

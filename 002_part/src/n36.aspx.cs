@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -7,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using GjService;
-using GJ_JZ;
 using System.IO;
 
 public partial class admin2_n36 : System.Web.UI.Page
@@ -81,17 +81,17 @@ public partial class admin2_n36 : System.Web.UI.Page
         {
             for (int i = 1; i < 11; i++)
             {
-                string value = FileDatabase.xmlr(path, StringHelper.DecodeText("AwBuAA==") + i + StringHelper.DecodeText("BgBzAQpYgoyXg1UFiA=="), StringHelper.DecodeText(""));
+                string value = ConfigUtils.ReadXmlValue(path, StringHelper.DecodeText("AwBuAA==") + i + StringHelper.DecodeText("BgBzAQpYgoyXg1UFiA=="), StringHelper.DecodeText(""));
                 if (value == StringHelper.DecodeText("MQA="))
                 {
                     if (n == 0)
                     {
-                        str = str + BuildRadioInput(i.ToString(), StringHelper.DecodeText("MQA=")) + StringHelper.DecodeText("IAA=") + GjService.GJ_Helper.sd(FileDatabase.xmlr(path, StringHelper.DecodeText("AwBuAA==") + i + StringHelper.DecodeText("BgBzAQpYgoyXg1UFiA=="), StringHelper.DecodeText("")));
+                        str = str + BuildRadioInput(i.ToString(), StringHelper.DecodeText("MQA=")) + StringHelper.DecodeText("IAA=") + UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(path, StringHelper.DecodeText("AwBuAA==") + i + StringHelper.DecodeText("BgBzAQpYgoyXg1UFiA=="), StringHelper.DecodeText("")));
                         n = n + 1;
                     }
                     else
                     {
-                        str = str + BuildRadioInput(i.ToString(), StringHelper.DecodeText("MAA=")) + StringHelper.DecodeText("IAA=") + GjService.GJ_Helper.sd(FileDatabase.xmlr(path, StringHelper.DecodeText("AwBuAA==") + i + StringHelper.DecodeText("BgBzAQpYgoyXg1UFiA=="), StringHelper.DecodeText("")));
+                        str = str + BuildRadioInput(i.ToString(), StringHelper.DecodeText("MAA=")) + StringHelper.DecodeText("IAA=") + UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(path, StringHelper.DecodeText("AwBuAA==") + i + StringHelper.DecodeText("BgBzAQpYgoyXg1UFiA=="), StringHelper.DecodeText("")));
                     }
                 }
             }

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.IO;
 using System.Text;
 using System.Web;
@@ -112,8 +113,8 @@ public class admin2_o2c : System.Web.UI.Page
         {
             content = Request[StringHelper.DecodeText("")].ToString().Trim();
             itemName = Request[StringHelper.DecodeText("bQBiAG0AYwA=")].ToString().Trim();
-            itemName = GjService.GJ_Helper.se(itemName);
-            content = GjService.GJ_Helper.se(content);
+            itemName = UrlTextCodec.UrlEncodeText(itemName);
+            content = UrlTextCodec.UrlEncodeText(content);
 
             if (content == "")
             {
@@ -138,7 +139,7 @@ public class admin2_o2c : System.Web.UI.Page
             try
             {
                 content = Request[StringHelper.DecodeText("")].ToString().Trim();
-                content = GjService.GJ_Helper.se(content);
+                content = UrlTextCodec.UrlEncodeText(content);
             }
             catch
             {
@@ -193,7 +194,7 @@ public class admin2_o2c : System.Web.UI.Page
         string filePath = Server.MapPath(StringHelper.DecodeText("") + Convert.ToInt32(moduleNo) + StringHelper.DecodeText(""));
         if (System.IO.File.Exists(filePath))
         {
-            GjService.XmlStore.xmlu(filePath, StringHelper.DecodeText("") + Convert.ToInt32(itemNo) + StringHelper.DecodeText(""), StringHelper.DecodeText(""), content);
+            ConfigUtils.UpdateXmlNode(filePath, StringHelper.DecodeText("") + Convert.ToInt32(itemNo) + StringHelper.DecodeText(""), StringHelper.DecodeText(""), content);
             exists = "1";
         }
 
@@ -214,7 +215,7 @@ public class admin2_o2c : System.Web.UI.Page
         string filePath = Server.MapPath(StringHelper.DecodeText(""));
         if (System.IO.File.Exists(filePath))
         {
-            GjService.XmlStore.xmlu(filePath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), content);
+            ConfigUtils.UpdateXmlNode(filePath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), content);
             exists = "1";
         }
 
@@ -235,7 +236,7 @@ public class admin2_o2c : System.Web.UI.Page
         string filePath = Server.MapPath(StringHelper.DecodeText("") + target + StringHelper.DecodeText("") + Convert.ToInt32(moduleNo) + StringHelper.DecodeText(""));
         if (IsUnderBase(filePath, StringHelper.DecodeText("")) && System.IO.File.Exists(filePath))
         {
-            GjService.XmlStore.xmlu(filePath, StringHelper.DecodeText("") + Convert.ToInt32(itemNo) + StringHelper.DecodeText(""), StringHelper.DecodeText(""), content);
+            ConfigUtils.UpdateXmlNode(filePath, StringHelper.DecodeText("") + Convert.ToInt32(itemNo) + StringHelper.DecodeText(""), StringHelper.DecodeText(""), content);
             exists = "1";
         }
 
@@ -282,23 +283,23 @@ public class admin2_o2c : System.Web.UI.Page
         plyTime += StringHelper.DecodeText("PAAvAGEAcABwAFMAZQB0AHQAaQBuAGcAcwA+AA0ACgA=");
 
         System.IO.File.AppendAllText(filePath, plyTime, Encoding.UTF8);
-        GjService.XmlStore.xmlu(filePath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), content);
-        GjService.XmlStore.xmlu(filePath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), itemName);
+        ConfigUtils.UpdateXmlNode(filePath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), content);
+        ConfigUtils.UpdateXmlNode(filePath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), itemName);
 
         message += StringHelper.DecodeText("DQAKABBin1KeWKBS");
 
         if (target == StringHelper.DecodeText("MAA="))
         {
-            GjService.FileRecordWriter.szsc(fileName, StringHelper.DecodeText("LwBiAGEAawA="));
+            PageFileStore.CreateOrAppendEntry(fileName, StringHelper.DecodeText("LwBiAGEAawA="));
         }
         else
             if (target == StringHelper.DecodeText("LQAxAA=="))
             {
-                GjService.FileRecordWriter.szsc(fileName, StringHelper.DecodeText("") + moduleNo);
+                PageFileStore.CreateOrAppendEntry(fileName, StringHelper.DecodeText("") + moduleNo);
             }
             else
             {
-                GjService.FileRecordWriter.szsc(fileName, target + StringHelper.DecodeText("") + moduleNo);
+                PageFileStore.CreateOrAppendEntry(fileName, target + StringHelper.DecodeText("") + moduleNo);
             }
 
         resultLink = StringHelper.DecodeText("") + target + StringHelper.DecodeText("JgB5AD0A") + itemNo + StringHelper.DecodeText("JgBtAGIAPQA=") + moduleNo + "";
@@ -322,13 +323,13 @@ public class admin2_o2c : System.Web.UI.Page
         if (folder == StringHelper.DecodeText("MAA="))
         {
             filePath = Server.MapPath(StringHelper.DecodeText("") + name + StringHelper.DecodeText(""));
-            GjService.FileRecordWriter.szscf(name, StringHelper.DecodeText("LwBiAGEAawA="));
+            PageFileStore.RemoveFileEntry(name, StringHelper.DecodeText("LwBiAGEAawA="));
         }
         else
             if (folder == StringHelper.DecodeText("LQAxAA=="))
             {
                 filePath = Server.MapPath(StringHelper.DecodeText("") + name + StringHelper.DecodeText(""));
-                GjService.FileRecordWriter.szscf(name, StringHelper.DecodeText("") + moduleNo);
+                PageFileStore.RemoveFileEntry(name, StringHelper.DecodeText("") + moduleNo);
             }
             else
             {
@@ -336,7 +337,7 @@ public class admin2_o2c : System.Web.UI.Page
                 {
                     return;
                 }
-                GjService.FileRecordWriter.szscf(name, folder + StringHelper.DecodeText("") + moduleNo);
+                PageFileStore.RemoveFileEntry(name, folder + StringHelper.DecodeText("") + moduleNo);
             }
 
         System.IO.File.Delete(filePath);

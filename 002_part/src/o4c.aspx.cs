@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.IO;
 using System.Web;
 using System.Web.Configuration;
@@ -83,7 +84,7 @@ public partial class admin2_o4c : System.Web.UI.Page
         if (CurrentPage == StringHelper.DecodeText("MAA=")) {
             Str2 = Str2.Trim();
             Str3 = Request[StringHelper.DecodeText("cAB4AA==") + Str2].ToString().Trim();
-            if (GjService.InputValidator.IsNumeric(Str3) == false) {
+            if (InputValidator.IsNumeric(Str3) == false) {
                 CurrentPage = StringHelper.DecodeText("MAA=");
                 Str += StringHelper.DecodeText("DQAKALNCAQMxKSRSww==");
             } else if (Convert.ToInt32(Str3) < 1) {
@@ -91,14 +92,14 @@ public partial class admin2_o4c : System.Web.UI.Page
                 Str += StringHelper.DecodeText("DQAKAPt5qFJNT3BllF4nWY5OMAA=");
             }
             if (CurrentPage == StringHelper.DecodeText("MAA=")) {
-                GjService.FileRecordWriter.szpx(Str2, StringHelper.DecodeText(""), StringHelper.DecodeText("MQA="), Convert.ToInt32(Str3));
+                PageFileStore.MoveFileEntry(Str2, StringHelper.DecodeText(""), StringHelper.DecodeText("MQA="), Convert.ToInt32(Str3));
             }
         }
 
         if (CurrentPage == StringHelper.DecodeText("cAB4ADIA")) {
             Str2 = Str2.Trim();
             Str3 = Request[StringHelper.DecodeText("cAB4AA==") + Str2].ToString().Trim();
-            if (GjService.InputValidator.IsNumeric(Str3) == false) {
+            if (InputValidator.IsNumeric(Str3) == false) {
                 CurrentPage = StringHelper.DecodeText("MAA=");
                 Str += StringHelper.DecodeText("DQAKALNCAQMxKSRSww==");
             } else if (Convert.ToInt32(Str3) < 1) {
@@ -106,7 +107,7 @@ public partial class admin2_o4c : System.Web.UI.Page
                 Str += StringHelper.DecodeText("DQAKAPt5qFJNT3BllF4nWY5OMAA=");
             }
             if (CurrentPage == StringHelper.DecodeText("cAB4ADIA")) {
-                GjService.FileRecordWriter.szpx(Str2, StringHelper.DecodeText(""), StringHelper.DecodeText("MAA="), Convert.ToInt32(Str3));
+                PageFileStore.MoveFileEntry(Str2, StringHelper.DecodeText(""), StringHelper.DecodeText("MAA="), Convert.ToInt32(Str3));
             }
         }
 
@@ -128,12 +129,12 @@ public partial class admin2_o4c : System.Web.UI.Page
                 CurrentPage = StringHelper.DecodeText("MAA=");
                 Str += StringHelper.DecodeText("DQAKAPeLk49lUQdosIsNVPB5AjA=");
             }
-            if (GjService.InputValidator.IsValidString(maxper) == false) {
+            if (InputValidator.IsValidString(maxper) == false) {
                 CurrentPage = StringHelper.DecodeText("MAA=");
                 Str += StringHelper.DecodeText("");
             }
-            selectid = GjService.GJ_Helper.se(selectid);
-            selectbh = GjService.GJ_Helper.se(selectbh);
+            selectid = UrlTextCodec.UrlEncodeText(selectid);
+            selectbh = UrlTextCodec.UrlEncodeText(selectbh);
             if (CurrentPage == StringHelper.DecodeText("NAA=")) {
                 AddRecord();
             }
@@ -160,10 +161,10 @@ public partial class admin2_o4c : System.Web.UI.Page
         string sendxmlchk = StringHelper.DecodeText("MAA=");
         string fileurl1 = Server.MapPath(StringHelper.DecodeText("") + Str2 + StringHelper.DecodeText(""));
         if (IsRecordName(Str2) && File.Exists(fileurl1)) {
-            GjService.XmlStore.xmlu(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectbh);
-            GjService.XmlStore.xmlu(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectid);
-            GjService.XmlStore.xmlu(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="), maxper);
-            GjService.XmlStore.xmlu(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="), Str3);
+            ConfigUtils.UpdateXmlNode(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectbh);
+            ConfigUtils.UpdateXmlNode(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectid);
+            ConfigUtils.UpdateXmlNode(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="), maxper);
+            ConfigUtils.UpdateXmlNode(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="), Str3);
             sendxmlchk = StringHelper.DecodeText("MQA=");
         }
         if (sendxmlchk == StringHelper.DecodeText("MQA=")) {
@@ -185,17 +186,17 @@ public partial class admin2_o4c : System.Web.UI.Page
         textdata += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAiACAAdgBhAGwAdQBlAD0AIgAiACAAbQBjAD0AIgAiACAAZABoAD0AIgAiACAAcQB5AD0AIgAiAC8APgANAAoA");
         textdata += StringHelper.DecodeText("PAAvAGEAcABwAFMAZQB0AHQAaQBuAGcAcwA+AA0ACgA=");
         string fileurl2 = Server.MapPath(StringHelper.DecodeText(""));
-        string queryaa = GjService.FileDatabase.xmlr(fileurl2, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+        string queryaa = ConfigUtils.ReadXmlValue(fileurl2, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
         string[] strlenarray22 = queryaa.Split(',');
         int strlenarray22n = strlenarray22.Length;
         if (strlenarray22n <= 21) {
             File.AppendAllText(fileurl1, textdata, System.Text.Encoding.UTF8);
-            GjService.XmlStore.xmlu(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectbh);
-            GjService.XmlStore.xmlu(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectid);
-            GjService.XmlStore.xmlu(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="), maxper);
-            GjService.XmlStore.xmlu(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="), Str3);
+            ConfigUtils.UpdateXmlNode(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectbh);
+            ConfigUtils.UpdateXmlNode(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectid);
+            ConfigUtils.UpdateXmlNode(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="), maxper);
+            ConfigUtils.UpdateXmlNode(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="), Str3);
             Str += StringHelper.DecodeText("DQAKABBin1KeWKBS");
-            GjService.FileRecordWriter.szsc(strcurrenttime, StringHelper.DecodeText(""));
+            PageFileStore.CreateOrAppendEntry(strcurrenttime, StringHelper.DecodeText(""));
         } else {
             Str += StringHelper.DecodeText("");
         }
@@ -210,7 +211,7 @@ public partial class admin2_o4c : System.Web.UI.Page
             return;
         }
         string fileurl1 = Server.MapPath(StringHelper.DecodeText("") + id + StringHelper.DecodeText(""));
-        GjService.FileRecordWriter.szscf(id, StringHelper.DecodeText(""));
+        PageFileStore.RemoveFileEntry(id, StringHelper.DecodeText(""));
         File.Delete(fileurl1);
         Str += id + StringHelper.DecodeText("8l0QYp9SIFJklgIwDQAKAA==");
         RemovedList = id + StringHelper.DecodeText("fAA=") + RemovedList;

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.IO;
 
@@ -138,7 +139,7 @@ public partial class admin2_o5c : System.Web.UI.Page
 
                 if (gjok == StringHelper.DecodeText("NAA="))
                 {
-                    lb_temp = GjService.GJ_Helper.sd(lb_temp);
+                    lb_temp = UrlTextCodec.UrlDecodeText(lb_temp);
                     makedir();
                 }
 
@@ -201,7 +202,7 @@ public partial class admin2_o5c : System.Web.UI.Page
     private void delAllpath(String path_field, String path_name)
     {
 
-        path_name = GjService.GJ_Helper.sd(path_name);
+        path_name = UrlTextCodec.UrlDecodeText(path_name);
         if (lb == StringHelper.DecodeText("MgA="))
         {
             path_name = StringHelper.DecodeText("LgAuAC8A") + path_name;

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.Profile;
 using System.Web.Security;
@@ -100,7 +101,7 @@ public class admin2_o1a : System.Web.UI.Page, System.Web.SessionState.IRequiresS
 
             if (!this.Page.IsPostBack)
             {
-                PageToken = FileRecordWriter.glx(GJ_id);
+                PageToken = PageFileStore.ReadFileContent(GJ_id);
                 Glxq(GJ_id);
             }
             StatusLabel.Text = StringHelper.DecodeText("");
@@ -204,21 +205,21 @@ public class admin2_o1a : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         string mapPath = Server.MapPath(StringHelper.DecodeText("T0RVJjhCLw==") + GJ_id + StringHelper.DecodeText("LwA=") + GJ_id + StringHelper.DecodeText("Pl9cTg=="));
         if (System.IO.File.Exists(mapPath))
         {
-            TitleTextBox.Text = GJ_Helper.sd(FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
-            string v2t = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            TitleTextBox.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+            string v2t = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
             NoteTextBox.Text = v2t;
-            RankSelect.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList1.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList2.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList3.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList4.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList5.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList6.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList7.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList8.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList9.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList10.Text = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            HiddenXmlValue.Value = FileDatabase.xmlr(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            RankSelect.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList1.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList2.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList3.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList4.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList5.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList6.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList7.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList8.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList9.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList10.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            HiddenXmlValue.Value = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
             sccg1 = StringHelper.DecodeText("MQA=");
             kcid = StringHelper.DecodeText("") + HttpUtility.JavaScriptStringEncode(v2t) + StringHelper.DecodeText("JwA7AA==");
         }

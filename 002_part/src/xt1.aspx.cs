@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -63,20 +64,20 @@ public partial class admin2_xt1 : System.Web.UI.Page
         private void LoadSettings()
          {
             
-             FirstSettingBox.Text = GjService.XmlStore.getsz(StringHelper.DecodeText("MQAwAA=="), StringHelper.DecodeText(""));
-             ThirdSettingBox.Text = GjService.XmlStore.getsz(StringHelper.DecodeText("MQA="), StringHelper.DecodeText(""));
-             SixthSettingBox.Text = GjService.XmlStore.getsz(StringHelper.DecodeText("MQAzAA=="), StringHelper.DecodeText(""));
-             SeventhSettingBox.Text = GjService.XmlStore.getsz(StringHelper.DecodeText("MQA5AA=="), StringHelper.DecodeText(""));
+             FirstSettingBox.Text = ConfigUtils.GetConfigValue(StringHelper.DecodeText("MQAwAA=="), StringHelper.DecodeText(""));
+             ThirdSettingBox.Text = ConfigUtils.GetConfigValue(StringHelper.DecodeText("MQA="), StringHelper.DecodeText(""));
+             SixthSettingBox.Text = ConfigUtils.GetConfigValue(StringHelper.DecodeText("MQAzAA=="), StringHelper.DecodeText(""));
+             SeventhSettingBox.Text = ConfigUtils.GetConfigValue(StringHelper.DecodeText("MQA5AA=="), StringHelper.DecodeText(""));
              string xmlpath = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText(""));//目标文件
-             TextBox1.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
-             TextBox2.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
-             TextBox3.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
-             TextBox4.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
-             TextBox5.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
-             TextBox6.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
-             TextBox7.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
-             DropDownList1.Text = GjService.XmlStore.xmlr(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-             SecondSettingBox.Text = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(xmlpath,StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+             TextBox1.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+             TextBox2.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+             TextBox3.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+             TextBox4.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+             TextBox5.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+             TextBox6.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+             TextBox7.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+             DropDownList1.Text = ConfigUtils.ReadXmlValue(xmlpath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+             SecondSettingBox.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath,StringHelper.DecodeText(""), StringHelper.DecodeText("")));
          }
 
          public string GetHelperHash()
@@ -89,14 +90,14 @@ public partial class admin2_xt1 : System.Web.UI.Page
              try
              {
                  string dzs = "";
-                 if (GjService.XmlStore.sz(StringHelper.DecodeText("")) == StringHelper.DecodeText("MQA="))
+                 if (ConfigUtils.ConfigFileExists(StringHelper.DecodeText("")) == StringHelper.DecodeText("MQA="))
                  { dzs = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("")); }
                  else
                  { dzs = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("")); }
                  if (url != StringHelper.DecodeText("MAA=")) { dzs = System.Web.HttpContext.Current.Server.MapPath(url); }
                  if (id == StringHelper.DecodeText("MgA="))
                  {
-                     return GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     return ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
                  }
                  else if (id == StringHelper.DecodeText("MwA="))
                  {
@@ -105,11 +106,11 @@ public partial class admin2_xt1 : System.Web.UI.Page
                  }
                  else if (id == StringHelper.DecodeText("NAA="))
                  {
-                     return GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     return ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
                  }
                  else if (id == StringHelper.DecodeText("NQA="))
                  {
-                     return GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     return ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
                  }
                  else if (id == StringHelper.DecodeText("NgA="))
                  {
@@ -119,85 +120,85 @@ public partial class admin2_xt1 : System.Web.UI.Page
                  }
                  else if (id == StringHelper.DecodeText("NwA="))
                  {
-                     return GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     return ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
 
                  }
                  else if (id == StringHelper.DecodeText("OAA="))
                  {
-                     return GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     return ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
 
                  }
                  else if (id == StringHelper.DecodeText("OQA="))
                  {
-                     return GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     return ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
 
                  }
                  else if (id == StringHelper.DecodeText("MQAwAA=="))
                  {
-                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-                     value = GjService.GJ_Helper.sd(value);
+                     string value = ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     value = UrlTextCodec.UrlDecodeText(value);
                      return value;
                  }
                  else if (id == StringHelper.DecodeText("MQAxAA=="))
                  {
-                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-                     value = GjService.GJ_Helper.sd(value);
+                     string value = ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     value = UrlTextCodec.UrlDecodeText(value);
                      return value;
                  }
                  else if (id == StringHelper.DecodeText("MQAyAA=="))
                  {
-                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-                     value = GjService.GJ_Helper.sd(value);
+                     string value = ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     value = UrlTextCodec.UrlDecodeText(value);
                      return value;
                  }
                  else if (id == StringHelper.DecodeText("MQAzAA=="))
                  {
-                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-                     value = GjService.GJ_Helper.sd(value);
+                     string value = ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     value = UrlTextCodec.UrlDecodeText(value);
                      return value;
                  }
                  else if (id == StringHelper.DecodeText("MQA4AA=="))
                  {
-                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-                     value = GjService.GJ_Helper.sd(value);
+                     string value = ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     value = UrlTextCodec.UrlDecodeText(value);
                      return value;
                  }
                  else if (id == StringHelper.DecodeText("MQA5AA=="))
                  {
-                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-                     value = GjService.GJ_Helper.sd(value);
+                     string value = ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     value = UrlTextCodec.UrlDecodeText(value);
                      return value;
                  }
                  else if (id == StringHelper.DecodeText("MgAwAA=="))
                  {
-                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     string value = ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
                      return value;
                  }
                  else if (id == StringHelper.DecodeText("MgAxAA=="))
                  {
-                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     string value = ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
                      return value;
                  }
                  else if (id == StringHelper.DecodeText("MwAxAA=="))
                  {
-                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     string value = ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
                      return value;
                  }
                  else if (id == StringHelper.DecodeText("MwAyAA=="))
                  {
-                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-                     value = GjService.GJ_Helper.sd(value);
+                     string value = ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     value = UrlTextCodec.UrlDecodeText(value);
                      return value;
                  }
                  else if (id == StringHelper.DecodeText("MwAzAA=="))
                  {
-                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     string value = ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
                      return value;
                  }
                  else
                  {
-                     string value = GjService.XmlStore.xmlr(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-                     value = GjService.GJ_Helper.sd(value);
+                     string value = ConfigUtils.ReadXmlValue(dzs, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                     value = UrlTextCodec.UrlDecodeText(value);
                      return value;
                  }
              }

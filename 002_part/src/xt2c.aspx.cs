@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Data.OleDb;
 using System.IO;
 using System.Text;
@@ -53,15 +54,15 @@ public partial class admin2_xt2c : System.Web.UI.Page
 
         if (action == StringHelper.DecodeText("")) {
             targetNames = targetNames.Trim(); sortValue = Request[StringHelper.DecodeText("cAB4AA==") + targetNames].ToString().Trim();
-            if (!GjService.InputValidator.IsNumeric(sortValue)) { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText(""); } else
+            if (!InputValidator.IsNumeric(sortValue)) { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText(""); } else
             if (Convert.ToInt32(sortValue) < 1) { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText("DQAKAPt5qFJNT3BllF4nWY5OMAA="); }
-            if (action == StringHelper.DecodeText("")) { GjService.FileRecordWriter.szpx(targetNames, modelRoot + StringHelper.DecodeText(""), StringHelper.DecodeText("MQA="), Convert.ToInt32(sortValue)); }
+            if (action == StringHelper.DecodeText("")) { PageFileStore.MoveFileEntry(targetNames, modelRoot + StringHelper.DecodeText(""), StringHelper.DecodeText("MQA="), Convert.ToInt32(sortValue)); }
         }
         if (action == StringHelper.DecodeText("cAB4ADIA")) {
             targetNames = targetNames.Trim(); sortValue = Request[StringHelper.DecodeText("cAB4AA==") + targetNames].ToString().Trim();
-            if (!GjService.InputValidator.IsNumeric(sortValue)) { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText(""); } else
+            if (!InputValidator.IsNumeric(sortValue)) { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText(""); } else
             if (Convert.ToInt32(sortValue) < 1) { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText("DQAKAPt5qFJNT3BllF4nWY5OMAA="); }
-            if (action == StringHelper.DecodeText("cAB4ADIA")) { GjService.FileRecordWriter.szpx(targetNames, modelRoot + StringHelper.DecodeText(""), StringHelper.DecodeText("MAA="), Convert.ToInt32(sortValue)); }
+            if (action == StringHelper.DecodeText("cAB4ADIA")) { PageFileStore.MoveFileEntry(targetNames, modelRoot + StringHelper.DecodeText(""), StringHelper.DecodeText("MAA="), Convert.ToInt32(sortValue)); }
         }
         if (action == StringHelper.DecodeText("MQA=")) {
             if (GjService.GJ_Helper.getlmqx(userName, StringHelper.DecodeText(""), 1) != StringHelper.DecodeText("MQA=")) { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText(""); }
@@ -98,7 +99,7 @@ public partial class admin2_xt2c : System.Web.UI.Page
             if (modelName == "") { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText("DQAKAPeLk49lURZ/91MCMA=="); }
             if (modelName == StringHelper.DecodeText("")) { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText(""); }
             if (modelName == StringHelper.DecodeText("eAB4AA==")) { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText(""); } else
-                if (!GjService.InputValidator.IsValidString(modelName)) { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText("DQAKABZ/91OUXjpOcGVXWxZiV1vNaxZixH4IVAIw"); }
+                if (!InputValidator.IsValidString(modelName)) { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText("DQAKABZ/91OUXjpOcGVXWxZiV1vNaxZixH4IVAIw"); }
             if (action == StringHelper.DecodeText("NAA=")) { CreateModel(); }
             if (action == StringHelper.DecodeText("NQA="))
             {
@@ -113,10 +114,10 @@ public partial class admin2_xt2c : System.Web.UI.Page
 
     private void SaveDefaultSettings()
     {
-        displayName = Server.UrlEncode(displayName);displayName = displayName.Replace(StringHelper.DecodeText("JQA="), StringHelper.DecodeText("fgA="));attribute2 = GjService.GJ_Helper.se(attribute2);attribute3 = GjService.GJ_Helper.se(attribute3);attribute4 = GjService.GJ_Helper.se(attribute4);attribute5 = GjService.GJ_Helper.se(attribute5);attribute6 = GjService.GJ_Helper.se(attribute6);attribute7 = GjService.GJ_Helper.se(attribute7);attribute8 = GjService.GJ_Helper.se(attribute8);attribute9 = GjService.GJ_Helper.se(attribute9);attribute10 = GjService.GJ_Helper.se(attribute10);string saved = StringHelper.DecodeText("MAA=");string settingsPath = Server.MapPath(StringHelper.DecodeText("") + basePath + StringHelper.DecodeText(""));
+        displayName = Server.UrlEncode(displayName);displayName = displayName.Replace(StringHelper.DecodeText("JQA="), StringHelper.DecodeText("fgA="));attribute2 = UrlTextCodec.UrlEncodeText(attribute2);attribute3 = UrlTextCodec.UrlEncodeText(attribute3);attribute4 = UrlTextCodec.UrlEncodeText(attribute4);attribute5 = UrlTextCodec.UrlEncodeText(attribute5);attribute6 = UrlTextCodec.UrlEncodeText(attribute6);attribute7 = UrlTextCodec.UrlEncodeText(attribute7);attribute8 = UrlTextCodec.UrlEncodeText(attribute8);attribute9 = UrlTextCodec.UrlEncodeText(attribute9);attribute10 = UrlTextCodec.UrlEncodeText(attribute10);string saved = StringHelper.DecodeText("MAA=");string settingsPath = Server.MapPath(StringHelper.DecodeText("") + basePath + StringHelper.DecodeText(""));
         if (File.Exists(settingsPath))
         {
-            GjService.XmlStore.xmlu(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), displayName);GjService.XmlStore.xmlu(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute2);GjService.XmlStore.xmlu(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute3);GjService.XmlStore.xmlu(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute4); GjService.XmlStore.xmlu(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute5); GjService.XmlStore.xmlu(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute6); GjService.XmlStore.xmlu(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute7); GjService.XmlStore.xmlu(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute8); GjService.XmlStore.xmlu(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute9); GjService.XmlStore.xmlu(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute10);GjService.XmlStore.xmlu(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), formSetting);saved = StringHelper.DecodeText("MQA=");}
+            ConfigUtils.UpdateXmlNode(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), displayName);ConfigUtils.UpdateXmlNode(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute2);ConfigUtils.UpdateXmlNode(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute3);ConfigUtils.UpdateXmlNode(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute4); ConfigUtils.UpdateXmlNode(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute5); ConfigUtils.UpdateXmlNode(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute6); ConfigUtils.UpdateXmlNode(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute7); ConfigUtils.UpdateXmlNode(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute8); ConfigUtils.UpdateXmlNode(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute9); ConfigUtils.UpdateXmlNode(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute10);ConfigUtils.UpdateXmlNode(settingsPath,StringHelper.DecodeText(""),StringHelper.DecodeText(""), formSetting);saved = StringHelper.DecodeText("MQA=");}
 
         if (saved == StringHelper.DecodeText("MQA=")) { message = message + StringHelper.DecodeText("DQAKAO5POWUQYp9S") + targetNames; }
         else { message += StringHelper.DecodeText(""); }
@@ -125,21 +126,21 @@ public partial class admin2_xt2c : System.Web.UI.Page
 
     private void SaveModelSettings()
     {
-        displayName = Server.UrlEncode(displayName);displayName = displayName.Replace(StringHelper.DecodeText("JQA="), StringHelper.DecodeText("fgA="));attribute2 = GjService.GJ_Helper.se(attribute2);attribute3 = GjService.GJ_Helper.se(attribute3);attribute4 = GjService.GJ_Helper.se(attribute4);attribute5 = GjService.GJ_Helper.se(attribute5);attribute6 = GjService.GJ_Helper.se(attribute6);attribute7 = GjService.GJ_Helper.se(attribute7);attribute8 = GjService.GJ_Helper.se(attribute8);attribute9 = GjService.GJ_Helper.se(attribute9);attribute10 = GjService.GJ_Helper.se(attribute10);string saved = StringHelper.DecodeText("MAA=");
+        displayName = Server.UrlEncode(displayName);displayName = displayName.Replace(StringHelper.DecodeText("JQA="), StringHelper.DecodeText("fgA="));attribute2 = UrlTextCodec.UrlEncodeText(attribute2);attribute3 = UrlTextCodec.UrlEncodeText(attribute3);attribute4 = UrlTextCodec.UrlEncodeText(attribute4);attribute5 = UrlTextCodec.UrlEncodeText(attribute5);attribute6 = UrlTextCodec.UrlEncodeText(attribute6);attribute7 = UrlTextCodec.UrlEncodeText(attribute7);attribute8 = UrlTextCodec.UrlEncodeText(attribute8);attribute9 = UrlTextCodec.UrlEncodeText(attribute9);attribute10 = UrlTextCodec.UrlEncodeText(attribute10);string saved = StringHelper.DecodeText("MAA=");
         string settingsPath = Server.MapPath(StringHelper.DecodeText("") + modelRoot + modelName + StringHelper.DecodeText("LwA=") + modelName + StringHelper.DecodeText(""));
 
         if (File.Exists(settingsPath))
         {
-            string locked = GjService.FileDatabase.xmlr(settingsPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")); if (locked == StringHelper.DecodeText("MQA=")) { }
-            else { GjService.XmlStore.xmlu(settingsPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), displayName); }
-            GjService.XmlStore.xmlu(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute2);GjService.XmlStore.xmlu(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute3);GjService.XmlStore.xmlu(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute4); GjService.XmlStore.xmlu(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute5);GjService.XmlStore.xmlu(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute6);GjService.XmlStore.xmlu(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute7);GjService.XmlStore.xmlu(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute8);GjService.XmlStore.xmlu(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute9);GjService.XmlStore.xmlu(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute10);GjService.XmlStore.xmlu(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), formSetting); saved = StringHelper.DecodeText("MQA=");}
+            string locked = ConfigUtils.ReadXmlValue(settingsPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")); if (locked == StringHelper.DecodeText("MQA=")) { }
+            else { ConfigUtils.UpdateXmlNode(settingsPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), displayName); }
+            ConfigUtils.UpdateXmlNode(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute2);ConfigUtils.UpdateXmlNode(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute3);ConfigUtils.UpdateXmlNode(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute4); ConfigUtils.UpdateXmlNode(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute5);ConfigUtils.UpdateXmlNode(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute6);ConfigUtils.UpdateXmlNode(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute7);ConfigUtils.UpdateXmlNode(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute8);ConfigUtils.UpdateXmlNode(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute9);ConfigUtils.UpdateXmlNode(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), attribute10);ConfigUtils.UpdateXmlNode(settingsPath, StringHelper.DecodeText(""),StringHelper.DecodeText(""), formSetting); saved = StringHelper.DecodeText("MQA=");}
         if (saved == StringHelper.DecodeText("MQA=")) { message = message + StringHelper.DecodeText("DQAKAO5POWUQYp9S") + targetNames; }
         else { message += StringHelper.DecodeText(""); }
 
     }
     private void CreateModel()
     {
-        displayName = Server.UrlEncode(displayName);displayName = displayName.Replace(StringHelper.DecodeText("JQA="), StringHelper.DecodeText("fgA="));attribute2 = GjService.GJ_Helper.se(attribute2);attribute3 = GjService.GJ_Helper.se(attribute3);attribute4 = GjService.GJ_Helper.se(attribute4);attribute5 = GjService.GJ_Helper.se(attribute5);attribute6 = GjService.GJ_Helper.se(attribute6);attribute7 = GjService.GJ_Helper.se(attribute7);attribute8 = GjService.GJ_Helper.se(attribute8);attribute9 = GjService.GJ_Helper.se(attribute9);attribute10 = GjService.GJ_Helper.se(attribute10);string exists = StringHelper.DecodeText("MAA=");
+        displayName = Server.UrlEncode(displayName);displayName = displayName.Replace(StringHelper.DecodeText("JQA="), StringHelper.DecodeText("fgA="));attribute2 = UrlTextCodec.UrlEncodeText(attribute2);attribute3 = UrlTextCodec.UrlEncodeText(attribute3);attribute4 = UrlTextCodec.UrlEncodeText(attribute4);attribute5 = UrlTextCodec.UrlEncodeText(attribute5);attribute6 = UrlTextCodec.UrlEncodeText(attribute6);attribute7 = UrlTextCodec.UrlEncodeText(attribute7);attribute8 = UrlTextCodec.UrlEncodeText(attribute8);attribute9 = UrlTextCodec.UrlEncodeText(attribute9);attribute10 = UrlTextCodec.UrlEncodeText(attribute10);string exists = StringHelper.DecodeText("MAA=");
         string settingsPath = Server.MapPath(StringHelper.DecodeText("") + modelRoot + modelName + StringHelper.DecodeText("LwA=") + modelName + StringHelper.DecodeText(""));
 
         if (File.Exists(settingsPath))
@@ -170,7 +171,7 @@ public partial class admin2_xt2c : System.Web.UI.Page
             {
                 File.AppendAllText(newSettingsPath, xml, Encoding.UTF8);
                 message += StringHelper.DecodeText("DQAKABBin1KeWKBS");
-                GjService.FileRecordWriter.szsc(modelName, modelRoot + StringHelper.DecodeText(""));
+                PageFileStore.CreateOrAppendEntry(modelName, modelRoot + StringHelper.DecodeText(""));
             }
         }
 
@@ -181,7 +182,7 @@ public partial class admin2_xt2c : System.Web.UI.Page
         string state = StringHelper.DecodeText("MAA=");string childNames = CollectEntryNames(modelRoot + name + StringHelper.DecodeText("LwA="));if (childNames != "") { state = StringHelper.DecodeText("MgA="); message = message + name + StringHelper.DecodeText("PAAvAC8APgA="); }string listPath = Server.MapPath(StringHelper.DecodeText("") + modelRoot + name + StringHelper.DecodeText(""));
         if (File.Exists(listPath))
         {
-            string entries = GjService.FileDatabase.xmlr(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")); string[] entryParts = entries.Split(',');int entryCount = entryParts.Length;int count = entryCount;
+            string entries = ConfigUtils.ReadXmlValue(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")); string[] entryParts = entries.Split(',');int entryCount = entryParts.Length;int count = entryCount;
             for (int i = 0; i < count; i++) { string entry = entries.Split(',')[i];if (entry != "") { state = StringHelper.DecodeText("MwA="); message = message + name + StringHelper.DecodeText("PAAvAC8APgA="); break; } }
         }
         string folderPath = Server.MapPath(StringHelper.DecodeText("") + modelRoot + name + StringHelper.DecodeText("LwA="));
@@ -189,13 +190,13 @@ public partial class admin2_xt2c : System.Web.UI.Page
         {
             if (IsInsideModelRoot(folderPath) && Directory.Exists(folderPath))
             {
-                string settingsPath = Server.MapPath(StringHelper.DecodeText("") + modelRoot + StringHelper.DecodeText("LwAvAA==") + name + StringHelper.DecodeText("LwA=") + name + StringHelper.DecodeText(""));string locked = GjService.FileDatabase.xmlr(settingsPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")); if (locked == StringHelper.DecodeText("MQA=")) { message = message + name + StringHelper.DecodeText("PAAvAC8APgA="); }
+                string settingsPath = Server.MapPath(StringHelper.DecodeText("") + modelRoot + StringHelper.DecodeText("LwAvAA==") + name + StringHelper.DecodeText("LwA=") + name + StringHelper.DecodeText(""));string locked = ConfigUtils.ReadXmlValue(settingsPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")); if (locked == StringHelper.DecodeText("MQA=")) { message = message + name + StringHelper.DecodeText("PAAvAC8APgA="); }
                 else
                 {
                     DirectoryInfo folder = new DirectoryInfo(folderPath); folder.Delete(true);state = StringHelper.DecodeText("MQA=");
                 }
             }
-            if (state == StringHelper.DecodeText("MQA=")) { message = message + name + StringHelper.DecodeText("8l0QYp9SIFJklgIwDQAKAA=="); GjService.FileRecordWriter.szscf(name, modelRoot + StringHelper.DecodeText("")); deletedNames = name + StringHelper.DecodeText("fAA=") + deletedNames; }
+            if (state == StringHelper.DecodeText("MQA=")) { message = message + name + StringHelper.DecodeText("8l0QYp9SIFJklgIwDQAKAA=="); PageFileStore.RemoveFileEntry(name, modelRoot + StringHelper.DecodeText("")); deletedNames = name + StringHelper.DecodeText("fAA=") + deletedNames; }
             else { message += StringHelper.DecodeText(""); }
         }
     }
@@ -207,7 +208,7 @@ public partial class admin2_xt2c : System.Web.UI.Page
     }
     private string CollectEntryNames(string folder)
     {
-        string listPath = Server.MapPath(StringHelper.DecodeText("") + folder + StringHelper.DecodeText(""));string entries = GjService.FileDatabase.xmlr(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")); string[] entryParts = entries.Split(',');int entryCount = entryParts.Length;int count = entryCount; if (count > 50) { count = 50; }string result = "";
+        string listPath = Server.MapPath(StringHelper.DecodeText("") + folder + StringHelper.DecodeText(""));string entries = ConfigUtils.ReadXmlValue(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")); string[] entryParts = entries.Split(',');int entryCount = entryParts.Length;int count = entryCount; if (count > 50) { count = 50; }string result = "";
         for (int i = 0; i < count; i++)
         {
             string entry = entries.Split(',')[i];if (entry != "") { string entryName = ReadEntryName(entry, i, folder); if (entryName != "") { result += entryName; } }
@@ -218,7 +219,7 @@ public partial class admin2_xt2c : System.Web.UI.Page
     {
         string result = "";string found = StringHelper.DecodeText("MAA=");string settingsPath = Server.MapPath(StringHelper.DecodeText("") + folder + entry + StringHelper.DecodeText("LwA=") + entry + StringHelper.DecodeText(""));if (File.Exists(settingsPath)) { found = StringHelper.DecodeText("MQA="); }if (found == StringHelper.DecodeText("MQA="))
         {
-            string entryName = "";entryName = GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(settingsPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));result = result + entryName + StringHelper.DecodeText("LAA=");
+            string entryName = "";entryName = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(settingsPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));result = result + entryName + StringHelper.DecodeText("LAA=");
         }return result;
     }
 

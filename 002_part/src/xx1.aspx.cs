@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.SessionState;
 using System.Web.Security;
@@ -125,8 +126,8 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
             urlmk = GjService.GJ_Helper.FunStr(urlmk);
             hiddenCode.Value = urlmk;
 
-            urlmk_name = GjService.FileRecordWriter.gmc(urlmk);
-            listKind = GjService.FileRecordWriter.glx(urlmk);
+            urlmk_name = PageFileStore.ReadWrappedFile(urlmk);
+            listKind = PageFileStore.ReadFileContent(urlmk);
             upname = urlmk + StringHelper.DecodeText("");
 
             //检测栏目权限
@@ -161,7 +162,7 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
                 string titlePath = Server.MapPath(StringHelper.DecodeText("") + upname + StringHelper.DecodeText("LwA=") + words1 + StringHelper.DecodeText(""));
                 if (System.IO.File.Exists(titlePath))
                 {
-                    titleLabel.Text = StringHelper.DecodeText("HCA=") + GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(titlePath, StringHelper.DecodeText(""), "")) + StringHelper.DecodeText("HSA=");
+                    titleLabel.Text = StringHelper.DecodeText("HCA=") + UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(titlePath, StringHelper.DecodeText(""), "")) + StringHelper.DecodeText("HSA=");
                 }
             }
             else
@@ -201,7 +202,7 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
             {
                 if (pageParam != "")
                 {
-                    DBWebURL = DBWebURL + StringHelper.DecodeText("DP88AGYAbwBuAHQAIABjAG8AbABvAHIAPQByAGUAZAA+AA==") + GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(TemplateDirectory, StringHelper.DecodeText("") + top_num + StringHelper.DecodeText(""), "")) + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgA=");
+                    DBWebURL = DBWebURL + StringHelper.DecodeText("DP88AGYAbwBuAHQAIABjAG8AbABvAHIAPQByAGUAZAA+AA==") + UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(TemplateDirectory, StringHelper.DecodeText("") + top_num + StringHelper.DecodeText(""), "")) + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgA=");
                 }
             }
 
@@ -248,11 +249,11 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
 
             if (keywordType == StringHelper.DecodeText("MQA="))
             {
-                titleLabel.Text = GjService.FileRecordWriter.gmc(keyword) + StringHelper.DecodeText("") + HttpUtility.HtmlEncode(glid) + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgCEdg==") + GjService.FileRecordWriter.gmc(urlmk);
+                titleLabel.Text = PageFileStore.ReadWrappedFile(keyword) + StringHelper.DecodeText("") + HttpUtility.HtmlEncode(glid) + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgCEdg==") + PageFileStore.ReadWrappedFile(urlmk);
             }
             else
             {
-                titleLabel.Text = StringHelper.DecodeText("KHU3YjwAZgBvAG4AdAAgAGMAbwBsAG8AcgA9AGIAbAB1AGUAIABzAHQAeQBsAGUAPQAnAGYAbwBuAHQALQBmAGEAbQBpAGwAeQA6AEEAcgBpAGEAbAAgAEIAYQBsAHQAaQBjADsAJwA+AA==") + HttpUtility.HtmlEncode(glid) + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgCEdg==") + GjService.FileRecordWriter.gmc(urlmk);
+                titleLabel.Text = StringHelper.DecodeText("KHU3YjwAZgBvAG4AdAAgAGMAbwBsAG8AcgA9AGIAbAB1AGUAIABzAHQAeQBsAGUAPQAnAGYAbwBuAHQALQBmAGEAbQBpAGwAeQA6AEEAcgBpAGEAbAAgAEIAYQBsAHQAaQBjADsAJwA+AA==") + HttpUtility.HtmlEncode(glid) + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgCEdg==") + PageFileStore.ReadWrappedFile(urlmk);
             }
 
         }
@@ -269,24 +270,24 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
     private void LoadFieldSettings(string fx)
     {
         string hexml1 = System.Web.HttpContext.Current.Server.MapPath("" + fx + "");
-        string aaa = GjService.FileDatabase.xmlr(hexml1, "", "");
-        string bbb = GjService.FileDatabase.xmlr(hexml1, "", "");
-        string ggg = GjService.FileDatabase.xmlr(hexml1, "", "");
-        string hhh = GjService.FileDatabase.xmlr(hexml1, "", "");
+        string aaa = ConfigUtils.ReadXmlValue(hexml1, "", "");
+        string bbb = ConfigUtils.ReadXmlValue(hexml1, "", "");
+        string ggg = ConfigUtils.ReadXmlValue(hexml1, "", "");
+        string hhh = ConfigUtils.ReadXmlValue(hexml1, "", "");
 
         if (hhh.Trim() == "")
         {
             hhh = StringHelper.DecodeText("LAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwAA==");
-            GjService.FileDatabase.xmli(hexml1, StringHelper.DecodeText("LwBhAHAAcABTAGUAdAB0AGkAbgBnAHMA"), StringHelper.DecodeText("YQBkAGQA"), "", StringHelper.DecodeText("cwB6ADQA"));
-            GjService.FileDatabase.xmli(hexml1, StringHelper.DecodeText(""), "", "", hhh);
+            ConfigUtils.InsertXmlNode(hexml1, StringHelper.DecodeText("LwBhAHAAcABTAGUAdAB0AGkAbgBnAHMA"), StringHelper.DecodeText("YQBkAGQA"), "", StringHelper.DecodeText("cwB6ADQA"));
+            ConfigUtils.InsertXmlNode(hexml1, StringHelper.DecodeText(""), "", "", hhh);
         }
 
-        string kkk = GjService.FileDatabase.xmlr(hexml1, StringHelper.DecodeText(""), "");
+        string kkk = ConfigUtils.ReadXmlValue(hexml1, StringHelper.DecodeText(""), "");
         if (kkk.Trim() == "")
         {
             kkk = StringHelper.DecodeText("LAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwAA==");
-            GjService.FileDatabase.xmli(hexml1, StringHelper.DecodeText("LwBhAHAAcABTAGUAdAB0AGkAbgBnAHMA"), StringHelper.DecodeText("YQBkAGQA"), "", StringHelper.DecodeText("cwB6ADYA"));
-            GjService.FileDatabase.xmli(hexml1, StringHelper.DecodeText(""), "", "", kkk);
+            ConfigUtils.InsertXmlNode(hexml1, StringHelper.DecodeText("LwBhAHAAcABTAGUAdAB0AGkAbgBnAHMA"), StringHelper.DecodeText("YQBkAGQA"), "", StringHelper.DecodeText("cwB6ADYA"));
+            ConfigUtils.InsertXmlNode(hexml1, StringHelper.DecodeText(""), "", "", kkk);
         }
 
         aaa = aaa.Replace(StringHelper.DecodeText("LAAsAA=="), StringHelper.DecodeText("LAA="));
@@ -325,7 +326,7 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         string fox = Server.MapPath("" + fx + lastPart + StringHelper.DecodeText(""));
         if (lastPart != StringHelper.DecodeText(""))
         {
-            if (System.IO.File.Exists(fox)) { hhg = hhg + StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AYgBsAHUAZQA+AA==") + GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(fox, StringHelper.DecodeText(""), StringHelper.DecodeText(""))) + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgA="); }
+            if (System.IO.File.Exists(fox)) { hhg = hhg + StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AYgBsAHUAZQA+AA==") + UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(fox, StringHelper.DecodeText(""), StringHelper.DecodeText(""))) + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgA="); }
             partCount = parentPath.Split('/').Length;
             lastPart = parentPath.Split('/')[partCount - 2];
             if (lastPart != StringHelper.DecodeText(""))
@@ -374,11 +375,11 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         {
             for (int year = 1; year < 11; year++)
             {
-                string enabled = GjService.FileDatabase.xmlr(yearFile, StringHelper.DecodeText("") + year + StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                string enabled = ConfigUtils.ReadXmlValue(yearFile, StringHelper.DecodeText("") + year + StringHelper.DecodeText(""), StringHelper.DecodeText(""));
                 if (enabled == StringHelper.DecodeText("MQA="))
                 {
                     links = links + StringHelper.DecodeText("") + urlmk + StringHelper.DecodeText("JgBzAGMAPQA=") + sectionCode + StringHelper.DecodeText("JgB5AD0A") + year.ToString() + StringHelper.DecodeText("JgBzAGIAPQA=") + HttpUtility.HtmlEncode(sortOrder) + StringHelper.DecodeText("")
-                        + GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(yearFile, StringHelper.DecodeText("") + year + StringHelper.DecodeText(""), StringHelper.DecodeText(""))) + StringHelper.DecodeText("PAAvAGEAPgAgAA==");
+                        + UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(yearFile, StringHelper.DecodeText("") + year + StringHelper.DecodeText(""), StringHelper.DecodeText(""))) + StringHelper.DecodeText("PAAvAGEAPgAgAA==");
                 }
             }
         }
@@ -393,7 +394,7 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
     private string BuildSectionLinks(string fx)
     {
         string fox = Server.MapPath(StringHelper.DecodeText("") + fx + StringHelper.DecodeText(""));
-        string fex = GjService.FileDatabase.xmlr(fox, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+        string fex = ConfigUtils.ReadXmlValue(fox, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
 
         int tqqaa = fex.Split(',').Length;
         if (tqqaa > 50) { tqqaa = 50; }
@@ -415,8 +416,8 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         if (System.IO.File.Exists(fyox1)) { fyy = StringHelper.DecodeText("MQA="); }
         if (fyy == StringHelper.DecodeText("MQA="))
         {
-            string fggg = GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(fyox1, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
-            string fggg2 = GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(fyox1, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+            string fggg = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(fyox1, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+            string fggg2 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(fyox1, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
             fggg2 = fggg2 + StringHelper.DecodeText("XwA=") + fx;
             ffg = ffg + StringHelper.DecodeText("") + urlmk + StringHelper.DecodeText("JgBzAGMAPQA=") + fggg2 + StringHelper.DecodeText("JgB5AD0A") + pageParam + StringHelper.DecodeText("JgBzAGIAPQA=") + HttpUtility.HtmlEncode(sortOrder) + StringHelper.DecodeText("") + fggg + StringHelper.DecodeText("PAAvAGEAPgAgAA==");
         }
@@ -438,7 +439,7 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
             string title = fieldTitles.Split(',')[i];
             if (title != "")
             {
-                tableHtml = tableHtml + StringHelper.DecodeText("PAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+ACAA") + GjService.GJ_Helper.sd(title) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+                tableHtml = tableHtml + StringHelper.DecodeText("PAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+ACAA") + UrlTextCodec.UrlDecodeText(title) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
             }
         }
         tableHtml += StringHelper.DecodeText("PAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+AEhyLGcvAKFbOGgvAL6LB1kvAHNRVIA8AC8AdABkAD4APAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+AJJjj14vANFTA172ZfSVLwAodTdiSQBEAC8ASQBQADwALwB0AGQAPgA=");
@@ -453,7 +454,7 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         {
             listPath = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + glid + StringHelper.DecodeText("LwA=") + urlmk + StringHelper.DecodeText(""));
         }
-        string ids = GjService.FileDatabase.xmlr(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+        string ids = ConfigUtils.ReadXmlValue(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
         ids = ids.Replace(StringHelper.DecodeText("LAAsAA=="), StringHelper.DecodeText("LAA="));
         int count = ids.Split(',').Length;
         total = count;
@@ -461,10 +462,10 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         {
             string[] idArray = ids.Split(',');
             ids = "";
-            string titles = GjService.FileDatabase.xmlr(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string titles = ConfigUtils.ReadXmlValue(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
             titles = titles.Replace(StringHelper.DecodeText("LAAsAA=="), StringHelper.DecodeText("LAA="));
             string[] titleArray = titles.Split(',');
-            searchKey = GjService.GJ_Helper.se(searchKey);
+            searchKey = UrlTextCodec.UrlEncodeText(searchKey);
             for (int i = 0; i < count; i++)
             {
                 if (titleArray[i].IndexOf(searchKey) != -1)
@@ -532,12 +533,12 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         if (exists == StringHelper.DecodeText("MQA="))
         {
             string id = recordId;
-            string title = GjService.FileDatabase.xmlr(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string title = ConfigUtils.ReadXmlValue(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
             string sectionValue = "";
             string sectionName = "";
             if (listKind == StringHelper.DecodeText("MgA="))
             {
-                string sectionInfo = GjService.FileDatabase.xmlr(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                string sectionInfo = ConfigUtils.ReadXmlValue(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
                 sectionValue = sectionInfo.Split(',')[2];
                 string sectionFile = sectionInfo.Split(',')[0];
                 string sectionDir = urlmk + StringHelper.DecodeText("");
@@ -554,27 +555,27 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
                 string sectionPath = Server.MapPath(StringHelper.DecodeText("") + sectionDir + sectionFile + StringHelper.DecodeText(""));
                 if (System.IO.File.Exists(sectionPath))
                 {
-                    sectionName = GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(sectionPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+                    sectionName = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(sectionPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
                 }
                 if (sectionName == "")
                 {
                     sectionName = StringHelper.DecodeText("") + sectionFile;
                 }
             }
-            string status = GjService.FileDatabase.xmlr(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string summary = GjService.FileDatabase.xmlr(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string htmlValue = GjService.FileDatabase.xmlr(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string status = ConfigUtils.ReadXmlValue(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string summary = ConfigUtils.ReadXmlValue(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string htmlValue = ConfigUtils.ReadXmlValue(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
             htmlValue = BuildHtmlLink(htmlValue, id);
-            string yearValue = GjService.FileDatabase.xmlr(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string yearValue = ConfigUtils.ReadXmlValue(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
             string rawYear = yearValue;
             yearValue = BuildYearLink(yearValue);
-            string sortValue = GjService.FileDatabase.xmlr(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string sortValue = ConfigUtils.ReadXmlValue(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
             string rawSort = sortValue;
             sortValue = BuildSortLink(sortValue);
-            title = GjService.GJ_Helper.sd(title);
-            string author = GjService.FileDatabase.xmlr(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText("ZgBiAA=="));
+            title = UrlTextCodec.UrlDecodeText(title);
+            string author = ConfigUtils.ReadXmlValue(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText("ZgBiAA=="));
             author = StringHelper.DecodeText("PABhACAAaAByAGUAZgA9ACIAeQBoADEALgBhAHMAcAB4AD8AawBlAHkAdwBvAHIAZAA9AA==") + author + StringHelper.DecodeText("IgAgAHQAYQByAGcAZQB0AD0AIgBfAGIAbABhAG4AawAiACAAPgA=") + author + StringHelper.DecodeText("PAAvAGEAPgA=");
-            string extra = GjService.FileDatabase.xmlr(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string extra = ConfigUtils.ReadXmlValue(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
             html = html + StringHelper.DecodeText("") + id + StringHelper.DecodeText("JwApACAAbwBuAE0AbwB1AHMAZQBPAHUAdAA9AHMAYgB5AGsAKAAnAGQAaQB2AA==") + id + StringHelper.DecodeText("") + id
                 + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAYwB1AHIAcwBvAHIAOgBwAG8AaQBuAHQAZQByADsAIgAgAD4A");
             html = html + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + xz(id) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
@@ -585,8 +586,8 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
                     + StringHelper.DecodeText("IgA+AA==") + sectionName + StringHelper.DecodeText("PAAvAGEAPgAgAF0A");
                 html += StringHelper.DecodeText("PAAvAHQAZAA+AA==");
             }
-            string fieldList = GjService.FileDatabase.xmlr(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText("awBqAGkAZAA="));
-            string valueList = GjService.FileDatabase.xmlr(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string fieldList = ConfigUtils.ReadXmlValue(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText("awBqAGkAZAA="));
+            string valueList = ConfigUtils.ReadXmlValue(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
             int fieldCount = fieldNames.Split(',').Length;
             for (int i = 0; i < fieldCount; i++)
             {
@@ -605,7 +606,7 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
                 }
             }
             html = html + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + yearValue + StringHelper.DecodeText("IAA=") + sj(status, id) + StringHelper.DecodeText("IAA=") + sortValue + StringHelper.DecodeText("PABiAHIALwA+AA==")
-                + ActivityLog.getglmk(StringHelper.DecodeText("MQA="), urlmk, id) + StringHelper.DecodeText("PABiAHIALwA+AEkARAAa/zwAZgBvAG4AdAAgAGMAbwBsAG8AcgA9AHIAZQBkAD4A") + id + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgA8AC8AdABkAD4A");
+                + LinkMarkup.BuildMarkupList(StringHelper.DecodeText("MQA="), urlmk, id) + StringHelper.DecodeText("PABiAHIALwA+AEkARAAa/zwAZgBvAG4AdAAgAGMAbwBsAG8AcgA9AHIAZQBkAD4A") + id + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgA8AC8AdABkAD4A");
             html = html + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4APABhACAAaAByAGUAZgA9ACIAagBhAHYAYQBzAGMAcgBpAHAAdAA6ADsAIgAgAG8AbgBjAGwAaQBjAGsAPQAiAGkAZgAoAGMAbwBuAGYAaQByAG0AKAAnAG54mluSY49egF9NUvt5F1Q/ACcAKQApAHsAagBzAHMAYwAoACcAcAB4ADEAJwAsACcA") + id
                 + StringHelper.DecodeText("JwApADsAfQAiAD4AgF9NUvt5PAAvAGEAPgAgADwAaQBuAHAAdQB0ACAAbgBhAG0AZQA9ACIAcAB4AA==") + id + StringHelper.DecodeText("IgAgAHQAeQBwAGUAPQAiAHQAZQB4AHQAIgAgAGkAZAA9ACIAcAB4AA==") + id + StringHelper.DecodeText("") + id + StringHelper.DecodeText("")
                 + summary + StringHelper.DecodeText("PABiAHIALwA+AA==") + author + extra + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
@@ -626,23 +627,23 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         {
             if (keywordType == StringHelper.DecodeText("MAA="))
             {
-                GjService.FileDatabase.szscf(recordId, StringHelper.DecodeText("ZwBqAHUAcwBlAHIAMQAvAA==") + glid + StringHelper.DecodeText("LwA=") + urlmk + StringHelper.DecodeText(""));
+                PageFileStore.RemoveFileEntry(recordId, StringHelper.DecodeText("ZwBqAHUAcwBlAHIAMQAvAA==") + glid + StringHelper.DecodeText("LwA=") + urlmk + StringHelper.DecodeText(""));
             }
             else
             {
-                GjService.FileRecordWriter.szscf(recordId, keyword + StringHelper.DecodeText("LwA=") + keyword + StringHelper.DecodeText("LwA=") + glid + StringHelper.DecodeText("LwA=") + urlmk + StringHelper.DecodeText(""));
-                GjService.FileRecordWriter.szscf(urlmk, keyword + StringHelper.DecodeText("LwA=") + keyword + StringHelper.DecodeText("LwA=") + glid + StringHelper.DecodeText(""));
+                PageFileStore.RemoveFileEntry(recordId, keyword + StringHelper.DecodeText("LwA=") + keyword + StringHelper.DecodeText("LwA=") + glid + StringHelper.DecodeText("LwA=") + urlmk + StringHelper.DecodeText(""));
+                PageFileStore.RemoveFileEntry(urlmk, keyword + StringHelper.DecodeText("LwA=") + keyword + StringHelper.DecodeText("LwA=") + glid + StringHelper.DecodeText(""));
             }
-            GjService.FileRecordWriter.szscf(recordId, urlmk + StringHelper.DecodeText(""));
-            GjService.FileRecordWriter.szscf(recordId, urlmk + StringHelper.DecodeText(""));
-            GjService.FileRecordWriter.szscf(recordId, urlmk + StringHelper.DecodeText("") + pageParam + StringHelper.DecodeText("XwA=") + sortOrder);
-            GjService.FileRecordWriter.szscf(recordId, urlmk + StringHelper.DecodeText("") + pageParam + StringHelper.DecodeText("XwA=") + sortOrder);
-            GjService.FileRecordWriter.szscf(recordId, urlmk + StringHelper.DecodeText("") + pageParam + StringHelper.DecodeText("XwA="));
-            GjService.FileRecordWriter.szscf(recordId, urlmk + StringHelper.DecodeText("") + sortOrder);
-            GjService.FileRecordWriter.szscf(recordId, upname + StringHelper.DecodeText("eAB4AA=="));
-            GjService.FileRecordWriter.szscf(recordId, upname + StringHelper.DecodeText("eAB4AA==") + pageParam + StringHelper.DecodeText("XwA=") + sortOrder);
-            GjService.FileRecordWriter.szscf(recordId, upname + StringHelper.DecodeText("eAB4AA==") + pageParam + StringHelper.DecodeText("XwA="));
-            GjService.FileRecordWriter.szscf(recordId, upname + StringHelper.DecodeText("") + sortOrder);
+            PageFileStore.RemoveFileEntry(recordId, urlmk + StringHelper.DecodeText(""));
+            PageFileStore.RemoveFileEntry(recordId, urlmk + StringHelper.DecodeText(""));
+            PageFileStore.RemoveFileEntry(recordId, urlmk + StringHelper.DecodeText("") + pageParam + StringHelper.DecodeText("XwA=") + sortOrder);
+            PageFileStore.RemoveFileEntry(recordId, urlmk + StringHelper.DecodeText("") + pageParam + StringHelper.DecodeText("XwA=") + sortOrder);
+            PageFileStore.RemoveFileEntry(recordId, urlmk + StringHelper.DecodeText("") + pageParam + StringHelper.DecodeText("XwA="));
+            PageFileStore.RemoveFileEntry(recordId, urlmk + StringHelper.DecodeText("") + sortOrder);
+            PageFileStore.RemoveFileEntry(recordId, upname + StringHelper.DecodeText("eAB4AA=="));
+            PageFileStore.RemoveFileEntry(recordId, upname + StringHelper.DecodeText("eAB4AA==") + pageParam + StringHelper.DecodeText("XwA=") + sortOrder);
+            PageFileStore.RemoveFileEntry(recordId, upname + StringHelper.DecodeText("eAB4AA==") + pageParam + StringHelper.DecodeText("XwA="));
+            PageFileStore.RemoveFileEntry(recordId, upname + StringHelper.DecodeText("") + sortOrder);
             RemoveFromIndex(recordId, urlmk + StringHelper.DecodeText("") + pageParam + StringHelper.DecodeText("XwA=") + sortOrder);
             RemoveFromIndex(recordId, urlmk + StringHelper.DecodeText("") + pageParam + StringHelper.DecodeText("XwA="));
             RemoveFromIndex(recordId, urlmk + StringHelper.DecodeText("") + sortOrder);
@@ -657,8 +658,8 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         string listPath = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + listName + StringHelper.DecodeText(""));
         if (System.IO.File.Exists(listPath))
         {
-            string ids = GjService.XmlStore.xmlr(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string titles = GjService.XmlStore.xmlr(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string ids = ConfigUtils.ReadXmlValue(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string titles = ConfigUtils.ReadXmlValue(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
             ids = StringHelper.DecodeText("LAA=") + ids;
             titles = StringHelper.DecodeText("LAA=") + titles;
             string[] idArray = ids.Split(',');
@@ -685,8 +686,8 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
                     ids = ids + idArray[i] + StringHelper.DecodeText("LAA=");
                 }
             }
-            GjService.XmlStore.xmlu(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), titles);
-            GjService.XmlStore.xmlu(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), ids);
+            ConfigUtils.UpdateXmlNode(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), titles);
+            ConfigUtils.UpdateXmlNode(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), ids);
         }
     }
 
@@ -713,11 +714,11 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
             {
                 if (fieldType == StringHelper.DecodeText("OQAwAA=="))
                 {
-                    result = StringHelper.DecodeText("PABhACAAaAByAGUAZgA9ACIAeQBoADEALgBhAHMAcAB4AD8AawBlAHkAdwBvAHIAZAA9AA==") + values[position] + StringHelper.DecodeText("IgA+AA==") + GjService.GJ_Helper.sd(values[position]) + StringHelper.DecodeText("PAAvAGEAPgA=");
+                    result = StringHelper.DecodeText("PABhACAAaAByAGUAZgA9ACIAeQBoADEALgBhAHMAcAB4AD8AawBlAHkAdwBvAHIAZAA9AA==") + values[position] + StringHelper.DecodeText("IgA+AA==") + UrlTextCodec.UrlDecodeText(values[position]) + StringHelper.DecodeText("PAAvAGEAPgA=");
                 }
                 else
                 {
-                    result = GjService.GJ_Helper.sd(values[position]);
+                    result = UrlTextCodec.UrlDecodeText(values[position]);
                 }
             }
             else
@@ -759,7 +760,7 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         if (System.IO.File.Exists(yearFile))
         {
             link = StringHelper.DecodeText("") + urlmk + StringHelper.DecodeText("JgBzAGMAPQA=") + sectionCode + StringHelper.DecodeText("JgB5AD0A") + year + StringHelper.DecodeText("JgBzAGIAPQA=") + HttpUtility.HtmlEncode(sortOrder) + StringHelper.DecodeText("")
-                + GjService.GJ_Helper.sd(GjService.XmlStore.xmlr(yearFile, StringHelper.DecodeText("") + year + StringHelper.DecodeText(""), StringHelper.DecodeText(""))) + StringHelper.DecodeText("PAAvAGEAPgA=");
+                + UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(yearFile, StringHelper.DecodeText("") + year + StringHelper.DecodeText(""), StringHelper.DecodeText(""))) + StringHelper.DecodeText("PAAvAGEAPgA=");
         }
         return link;
     }
@@ -838,7 +839,7 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
     }
     public string rsd(string s)
     {
-        return GjService.GJ_Helper.sd(s);
+        return UrlTextCodec.UrlDecodeText(s);
     }
 
     protected System.Web.Profile.DefaultProfile Profile

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -244,7 +245,7 @@ public partial class admin2_yh1 : System.Web.UI.Page
 
 
         string Js = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + tm + StringHelper.DecodeText(""));
-        string Stx = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+        string Stx = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
 
         int myplsl = Stx.Split(',').Length;
         fk = myplsl;
@@ -306,24 +307,24 @@ public partial class admin2_yh1 : System.Web.UI.Page
         {
             Js = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + i + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText(""));
             string wzid = id;
-            string xxnr = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string rqs = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string nr = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string wzs = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string lxr = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string ip = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string ml = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string dz = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string transjl = GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
-            string lxdh = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string lxfs = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string dzyx = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string cskj = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string dlcs = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string sbxx = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string dlip = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string zcsj = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string rc = GjService.FileDatabase.xmlr(Js, StringHelper.DecodeText(""), "hmd");
+            string xxnr = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string rqs = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string nr = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string wzs = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string lxr = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string ip = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string ml = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string dz = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string transjl = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+            string lxdh = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string lxfs = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string dzyx = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string cskj = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string dlcs = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string sbxx = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string dlip = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string zcsj = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string rc = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), "hmd");
             if (rc == StringHelper.DecodeText("MQA="))
             {
 
@@ -339,7 +340,7 @@ public partial class admin2_yh1 : System.Web.UI.Page
             JH = JH + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + wzs + StringHelper.DecodeText("") + lxr + StringHelper.DecodeText("") + BuildPageValue(wzid, ip) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
             JH = JH + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwACAAbgBvAHcAcgBhAHAAPQAiAG4AbwB3AHIAYQBwACIAPgA=") + ml + StringHelper.DecodeText("PABiAHIAIAAvAD4Ae3ZGliFrcGUa/w==") + dlcs + StringHelper.DecodeText("PABiAHIAIAAvAD4A") + sbxx + StringHelper.DecodeText("PABiAHIAIAAvAD4ASQBQAA==") + dlip + StringHelper.DecodeText("IAA8AGEAIABoAHIAZQBmAD0AIgB0AGoAeAB4AC4AYQBzAHAAeAA/AGkAZAA9AA==") + wzid + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAZABpAHMAcABsAGEAeQA6AG4AbwBuAGUAOwAiAD4Ae3ZGluVl1188AC8AYQA+ADwALwB0AGQAPgA=");
             JH = JH + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + zcsj + StringHelper.DecodeText("PABiAHIAIAAvAD4A") + transjl + StringHelper.DecodeText("PABiAHIAIAAvAD4A") + ToDisplayText(dzyx) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
-            JH = JH + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwACAAbgBvAHcAcgBhAHAAPQAiAG4AbwB3AHIAYQBwACIAPgA=") + ActivityLog.getglmk(StringHelper.DecodeText("MAA="), StringHelper.DecodeText(""), wzid) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+            JH = JH + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwACAAbgBvAHcAcgBhAHAAPQAiAG4AbwB3AHIAYQBwACIAPgA=") + LinkMarkup.BuildMarkupList(StringHelper.DecodeText("MAA="), StringHelper.DecodeText(""), wzid) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
             JH = JH + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwACAAbgBvAHcAcgBhAHAAPQAiAG4AbwB3AHIAYQBwACIAPgA=") + BuildPageNavigation(wzid, nr, rc) + BuildPageNumberCell(rc, wzid) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
             JH += StringHelper.DecodeText("PAAvAHQAcgA+AA==");
         }
@@ -489,7 +490,7 @@ public partial class admin2_yh1 : System.Web.UI.Page
     }
     public string ToDisplayText(string s)
     {
-        return GjService.GJ_Helper.sd(s);
+        return UrlTextCodec.UrlDecodeText(s);
     }
 
     private static bool IsRecordName(string name)

@@ -1,4 +1,5 @@
 using System;
+using FileStore;
 using System.Web;
 using System.Web.Profile;
 using System.Web.Security;
@@ -10,7 +11,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.IO;
 
 using GjService;
-using GJ_JZ;
 
 public partial class PageLoader : System.Web.UI.Page
 {
@@ -42,12 +42,12 @@ public partial class PageLoader : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        dzmc = GjService.XmlStore.getsz(StringHelper.DecodeText("MQAwAA=="), StringHelper.DecodeText("MAA="));
+        dzmc = ConfigUtils.GetConfigValue(StringHelper.DecodeText("MQAwAA=="), StringHelper.DecodeText("MAA="));
         string htdz = StringHelper.DecodeText("MAA=");
         string configPath = Server.MapPath(StringHelper.DecodeText(""));
         if (File.Exists(configPath))
         {
-            htdz = GjService.XmlStore.xmlr(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            htdz = ConfigUtils.ReadXmlValue(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
         }
         if (htdz == StringHelper.DecodeText("MAA="))
         {
@@ -263,7 +263,7 @@ public partial class PageLoader : System.Web.UI.Page
             string dataPath = HttpContext.Current.Server.MapPath("/" + folder + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwA=") + id + "");
             if (File.Exists(dataPath))
             {
-                countText = GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("ZgB3AGMAcwA="));
+                countText = ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("ZgB3AGMAcwA="));
                 int visits = 1;
                 try
                 {
@@ -274,13 +274,13 @@ public partial class PageLoader : System.Web.UI.Page
                 {
 
                 }
-                GjService.FileDatabase.xmlu(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("ZgB3AGMAcwA="), visits.ToString());
-                gj_mc_bt = GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("title")));
+                ConfigUtils.UpdateXmlNode(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("ZgB3AGMAcwA="), visits.ToString());
+                gj_mc_bt = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("title")));
                 this.Page.Title = gj_mc_bt + StringHelper.DecodeText("IAAtACAA") + dzmc;
-                string colorFlag = GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("gjwz"));
+                string colorFlag = ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("gjwz"));
                 string flagText = colorFlag;
-                string noteText = GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("xsgjzt"));
-                string visibility = GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("cQB4AA=="));
+                string noteText = ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("xsgjzt"));
+                string visibility = ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("cQB4AA=="));
                 if (colorFlag == StringHelper.DecodeText("MAA="))
                 {
                     colorFlag = StringHelper.DecodeText("cgBlAGQA");
@@ -308,7 +308,7 @@ public partial class PageLoader : System.Web.UI.Page
                 {
                     noteText = "";
                 }
-                string dateText = GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("gzsj"));
+                string dateText = ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("gzsj"));
                 string rawDate;
                 try
                 {
@@ -333,7 +333,7 @@ public partial class PageLoader : System.Web.UI.Page
 
                 string textConfigPath = HttpContext.Current.Server.MapPath("/" + folder + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
 
-                string showFlag = GjService.FileDatabase.xmlr(textConfigPath, StringHelper.DecodeText("main"), StringHelper.DecodeText("egB0AA=="));
+                string showFlag = ConfigUtils.ReadXmlValue(textConfigPath, StringHelper.DecodeText("main"), StringHelper.DecodeText("egB0AA=="));
 
                 if (showFlag == StringHelper.DecodeText("MQA="))
                 {
@@ -371,7 +371,7 @@ public partial class PageLoader : System.Web.UI.Page
                 str += StringHelper.DecodeText("");
                 str += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAIgA+AA==");
                 str += StringHelper.DecodeText("");
-                str = str + StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAIgA+AA==") + Convert.ToDateTime(GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""))).ToShortDateString() + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
+                str = str + StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAIgA+AA==") + Convert.ToDateTime(ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""))).ToShortDateString() + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
                 str += StringHelper.DecodeText("");
                 str += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAIgA+AA==");
                 str += StringHelper.DecodeText("提问专家：<div class=\"gj_bdl\" id=\"yhgx\">");
@@ -379,12 +379,12 @@ public partial class PageLoader : System.Web.UI.Page
                 str += StringHelper.DecodeText("");
                 str += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAIgA+AA==");
                 str += StringHelper.DecodeText("专家解答：<div class=\"gj_bdl\">");
-                str = str + StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAIgA+AA==") + GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(dataPath, "content", "txjd")) + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
+                str = str + StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAIgA+AA==") + UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(dataPath, "content", "txjd")) + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
                 str += StringHelper.DecodeText("");
 
                 string rootsHtml = "";
-                string rootsText = GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("zblsh")));
-                string rootsVisibility = GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("cQB4AA=="));
+                string rootsText = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("zblsh")));
+                string rootsVisibility = ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("cQB4AA=="));
                 if (rootsVisibility == StringHelper.DecodeText("MQA="))
                 {
                     if (relationType != StringHelper.DecodeText("MwA="))
@@ -412,8 +412,8 @@ public partial class PageLoader : System.Web.UI.Page
 
 
                 string sourceHtml = "";
-                string sourceText = GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("ziliao_laiyuan")));
-                string sourceVisibility = GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("cQB4AA=="));
+                string sourceText = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("ziliao_laiyuan")));
+                string sourceVisibility = ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("cQB4AA=="));
                 if (sourceVisibility == StringHelper.DecodeText("MQA="))
                 {
                     if (relationType != StringHelper.DecodeText("MwA="))
@@ -442,9 +442,9 @@ public partial class PageLoader : System.Web.UI.Page
 
 
                 string newsHtml = "";
-                string newsText = GjService.GJ_Helper.sd(
-                    GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("xwly")));
-                string newsVisibility = GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("cQB4AA=="));
+                string newsText = UrlTextCodec.UrlDecodeText(
+                    ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("xwly")));
+                string newsVisibility = ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("cQB4AA=="));
                 if (newsVisibility == StringHelper.DecodeText("MQA="))
                 {
                     if (relationType != StringHelper.DecodeText("MwA="))
@@ -476,7 +476,7 @@ public partial class PageLoader : System.Web.UI.Page
 
 
                 string linkHtml = "";
-                string linkText = GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("yuanwen")));
+                string linkText = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("yuanwen")));
 
                 linkHtml += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAIgA+AA==");
                 linkHtml += StringHelper.DecodeText("链接：");
@@ -493,11 +493,11 @@ public partial class PageLoader : System.Web.UI.Page
 
 
                 string operatorHtml = "";
-                string operatorText = GjService.GJ_Helper.sd(
-                    GjService.FileDatabase.xmlr(
+                string operatorText = UrlTextCodec.UrlDecodeText(
+                    ConfigUtils.ReadXmlValue(
                         dataPath, StringHelper.DecodeText("content"),
                         StringHelper.DecodeText("czy")));
-                string operatorVisibility = GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("cQB4AA=="));
+                string operatorVisibility = ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("cQB4AA=="));
                 if (operatorVisibility == StringHelper.DecodeText("MQA="))
                 {
                     if (relationType != StringHelper.DecodeText("MwA="))
@@ -524,8 +524,8 @@ public partial class PageLoader : System.Web.UI.Page
 
 
                 string extraHtml = "";
-                string extraText = GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
-                string extraVisibility = GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB4AA=="));
+                string extraText = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+                string extraVisibility = ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB4AA=="));
                 if (extraVisibility == StringHelper.DecodeText("MQA="))
                 {
                     if (relationType != StringHelper.DecodeText("MwA="))
@@ -552,7 +552,7 @@ public partial class PageLoader : System.Web.UI.Page
 
 
                 string remarkHtml = "";
-                string remarkText = GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+                string remarkText = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
                 remarkHtml += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAIgA+AA==");
                 remarkHtml += StringHelper.DecodeText("");
                 remarkHtml = remarkHtml + StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAIgA+AA==") + remarkText + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
@@ -568,7 +568,7 @@ public partial class PageLoader : System.Web.UI.Page
 
 
                 string commentHtml = "";
-                string commentText = GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+                string commentText = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
                 commentHtml += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAIgA+AA==");
                 commentHtml += StringHelper.DecodeText("");
                 commentHtml = commentHtml + StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAIgA+AA==") + commentText + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
@@ -638,13 +638,13 @@ public partial class PageLoader : System.Web.UI.Page
         {
             string listPath = "/" + folderIndex + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("/img/img_ak.jpg");
             string imagePath = HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + listPath + StringHelper.DecodeText(""));
-            string listText = GjService.FileDatabase.xmlr(imagePath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string listText = ConfigUtils.ReadXmlValue(imagePath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
             try
             {
                 imagePath = Server.MapPath("/" + folderIndex + StringHelper.DecodeText("LwA=") + id + "/" + listText.Split(',')[1] + StringHelper.DecodeText("/img/img_ak.jpg"));
                 if (File.Exists(imagePath))
                 {
-                    imageText = GjService.GJ_Helper.sd(GjService.FileDatabase.xmlr(imagePath, StringHelper.DecodeText("config"), StringHelper.DecodeText("img_tw")));
+                    imageText = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(imagePath, StringHelper.DecodeText("config"), StringHelper.DecodeText("img_tw")));
                 }
             }
             catch
@@ -681,7 +681,7 @@ public partial class PageLoader : System.Web.UI.Page
             for (int index = 1; index < 9; index++)
             {
                 string imageConfigPath = HttpContext.Current.Server.MapPath("/" + folderIndex + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("/img/") + index + StringHelper.DecodeText("/img.config"));
-                string showFlag = GjService.FileDatabase.xmlr(imageConfigPath, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="));
+                string showFlag = ConfigUtils.ReadXmlValue(imageConfigPath, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="));
                 if (showFlag == StringHelper.DecodeText("MQA="))
                 {
                     paths = paths + StringHelper.DecodeText("") + id + StringHelper.DecodeText("") + index + StringHelper.DecodeText("") + id + StringHelper.DecodeText("") + index + StringHelper.DecodeText("");

@@ -80,37 +80,37 @@ namespace FileStore
                 else if (id == StringDecoder.q("MQAwAA=="))
                 {
                     string a = ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
-                    a = GJ_Helper.UrlDecodeText(a);
+                    a = UrlTextCodec.UrlDecodeText(a);
                     return a;
                 }
                 else if (id == StringDecoder.q("MQAxAA=="))
                 {
                     string a = ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
-                    a = GJ_Helper.UrlDecodeText(a);
+                    a = UrlTextCodec.UrlDecodeText(a);
                     return a;
                 }
                 else if (id == StringDecoder.q("MQAyAA=="))
                 {
                     string a = ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
-                    a = GJ_Helper.UrlDecodeText(a);
+                    a = UrlTextCodec.UrlDecodeText(a);
                     return a;
                 }
                 else if (id == StringDecoder.q("MQAzAA=="))
                 {
                     string a = ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
-                    a = GJ_Helper.UrlDecodeText(a);
+                    a = UrlTextCodec.UrlDecodeText(a);
                     return a;
                 }
                 else if (id == StringDecoder.q("MQA4AA=="))
                 {
                     string a = ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
-                    a = GJ_Helper.UrlDecodeText(a);
+                    a = UrlTextCodec.UrlDecodeText(a);
                     return a;
                 }
                 else if (id == StringDecoder.q("MQA5AA=="))
                 {
                     string a = ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
-                    a = GJ_Helper.UrlDecodeText(a);
+                    a = UrlTextCodec.UrlDecodeText(a);
                     return a;
                 }
                 else if (id == StringDecoder.q("MgAwAA=="))
@@ -126,7 +126,7 @@ namespace FileStore
                 else
                 {
                     string a = ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
-                    a = GJ_Helper.UrlDecodeText(a);
+                    a = UrlTextCodec.UrlDecodeText(a);
                     return a;
 
                 }
@@ -379,7 +379,7 @@ namespace FileStore
                     a = StringDecoder.q("");
             }
 
-            a = GJ_Helper.UrlDecodeText(a);
+            a = UrlTextCodec.UrlDecodeText(a);
             return a;
 
 
@@ -520,7 +520,7 @@ namespace FileStore
             if (xs != StringDecoder.q("MAA=")) // Domain name input.
                 multipath1 = xs;
             multipath1 = rq + multipath1 + StringDecoder.q("");
-            multipath1 = GJ_Helper.UrlDecodeText(multipath1);
+            multipath1 = UrlTextCodec.UrlDecodeText(multipath1);
             multipath1 = System.Web.HttpContext.Current.Server.UrlEncode(multipath1);
             multipath1 = multipath1.Replace(StringDecoder.q("JQA="), "");
             multipath1 = NormalizeHashChars(multipath1).Replace(StringDecoder.q("KgA="), "").Replace(StringDecoder.q("IAA="), "").Replace(StringDecoder.q("LQA="), "").Replace(StringDecoder.q("LgA="), "");

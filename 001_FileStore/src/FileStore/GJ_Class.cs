@@ -5,7 +5,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
-using LitJSON;
+using LitJson;
 
 namespace FileStore
 {
@@ -132,7 +132,7 @@ namespace FileStore
             string szmk = HttpContext.Current.Server.MapPath(StringDecoder.q("") + mk + StringDecoder.q("LwA=") + mk + StringDecoder.q(""));
             if (IsInsideBase(szmk) && File.Exists(szmk))
             {
-                ret = StringDecoder.q("HCA=") + GJ_Helper.UrlDecodeText(ConfigUtils.ReadXmlValue(szmk, StringDecoder.q(""), StringDecoder.q(""))) + StringDecoder.q("HSA=");
+                ret = StringDecoder.q("HCA=") + UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(szmk, StringDecoder.q(""), StringDecoder.q(""))) + StringDecoder.q("HSA=");
             }
 
             return ret;

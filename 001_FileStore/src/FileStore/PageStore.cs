@@ -15,7 +15,7 @@ namespace FileStore
             string Mpath = HttpContext.Current.Server.MapPath(StringDecoder.q(""));
             if (File.Exists(Mpath))
             {
-                strDir = SiteDataHelper.ReadXmlValue(Mpath, StringDecoder.q(""), StringDecoder.q(""));
+                strDir = ConfigUtils.ReadXmlValue(Mpath, StringDecoder.q(""), StringDecoder.q(""));
                 int i = strDir.Split(',').Length;
                 string _code = "";
                 for (int j = 0; j < i; j++)
@@ -25,8 +25,8 @@ namespace FileStore
                     {
                         string xpath = HttpContext.Current.Server.MapPath(StringDecoder.q("") + dirname + StringDecoder.q("LwA=") + dirname + StringDecoder.q(""));
                         string kdmk = null; string kdcode = null;
-                        kdmk = SiteDataHelper.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q("awBqAGkAZAA="));
-                        kdcode = SiteDataHelper.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q(""));
+                        kdmk = ConfigUtils.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q("awBqAGkAZAA="));
+                        kdcode = ConfigUtils.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q(""));
                         int cc = kdmk.Split(',').Length;
                         for (int z = 0; z < cc; z++)
                         {
@@ -34,12 +34,12 @@ namespace FileStore
                             string kd_code = kdcode.Split(',')[z];
                             if (kd_mk == StringDecoder.q("") & kd_code == lx)
                             {
-                                string kdlmk = SiteDataHelper.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q("awBqAGkAZAA="));
-                                string kdlcode = SiteDataHelper.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q(""));
+                                string kdlmk = ConfigUtils.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q("awBqAGkAZAA="));
+                                string kdlcode = ConfigUtils.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q(""));
                                 if (cs == StringDecoder.q(""))
                                 {
-                                    kdlmk = SiteDataHelper.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q("awBqAGkAZAA="));
-                                    kdlcode = SiteDataHelper.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q(""));
+                                    kdlmk = ConfigUtils.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q("awBqAGkAZAA="));
+                                    kdlcode = ConfigUtils.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q(""));
                                 }
                                 int cch = kdlmk.Split(',').Length;
                                 for (int m = 0; m < cch; m++)
@@ -62,7 +62,7 @@ namespace FileStore
                 }
                 else
                 {
-                    strDir = GJ_Helper.UrlDecodeText(_code);
+                    strDir = UrlTextCodec.UrlDecodeText(_code);
                 }
             }
             return strDir;
@@ -81,8 +81,8 @@ namespace FileStore
             }
             if (File.Exists(Mpath))
             {
-                string info = SiteDataHelper.ReadXmlValue(Mpath, StringDecoder.q(""), StringDecoder.q("awBqAGkAZAA="));
-                string info2 = SiteDataHelper.ReadXmlValue(Mpath, StringDecoder.q(""), StringDecoder.q(""));
+                string info = ConfigUtils.ReadXmlValue(Mpath, StringDecoder.q(""), StringDecoder.q("awBqAGkAZAA="));
+                string info2 = ConfigUtils.ReadXmlValue(Mpath, StringDecoder.q(""), StringDecoder.q(""));
                 strnum = info2.Split(',');
                 int num = info.Split(',').Length;
                 int nums = 0;
