@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Specialized;
+using System.Web;
+
+/// <summary>
+/// 购物车 Cookie：每个 Cookie 存一组 键=值
+/// </summary>
+public class GJ_cook
+{
+    // Cookie 名中的 = + / 不能直接出现在 Cookie 头中
+    static string cm(string name) { return Uri.EscapeDataString(name); }
+
+    static NameValueCollection dq(string name)
+    {
+        HttpContext c = HttpContext.Current;
+        NameValueCollection v = c.Items["GJ_cook:" + name] as NameValueCollection;
+        if (v == null)
+        {
+            HttpCookie k = c.Request.Cookies[cm(name)];
+            v = HttpUtility.ParseQueryString(k == null ? "" : k.Value);
+            c.Items["GJ_cook:" + name] = v;
+        }
+        return v;
+    }
+
+    static void xr(string name, NameValueCollection v, bool sc)
+    {
+        HttpCookie k = new HttpCookie(cm(name), v.ToString());
+        k.Expires = sc ? DateTime.Now.AddDays(-1) : DateTime.Now.AddDays(30);
+        HttpContext.Current.Response.Cookies.Set(k);
+    }
+
+    /// <summary>Cookie 不存在时建立</summary>
+    public static void cookiedy(string name)
+    {
+        if (HttpContext.Current.Request.Cookies[cm(name)] == null) xr(name, dq(name), false);
+    }
+
+    public static void cookieadd(string name, string key, string value)
+    {
+        NameValueCollection v = dq(name);
+        v[key] = value;
+        xr(name, v, false);
+    }
+
+    public static void cookiemod(string name, string key, string value)
+    {
+        cookieadd(name, key, value);
+    }
+
+    public static void cookiedel(string name, string key)
+    {
+        NameValueCollection v = dq(name);
+        v.Remove(key);
+        xr(name, v, false);
+    }
+
+    /// <summary>删除整个 Cookie</summary>
+    public static void cookiedel2(string name)
+    {
+        NameValueCollection v = dq(name);
+        v.Clear();
+        xr(name, v, true);
+    }
+
+    /// <summary>计数器：1 加一，0 减一</summary>
+    public static void jsq(string name, string key, int lx)
+    {
+        int n = 0;
+        int.TryParse(dq(name)[key], out n);
+        n = lx == 1 ? n + 1 : Math.Max(0, n - 1);
+        cookieadd(name, key, n.ToString());
+    }
+
+    /// <summary>第 i 项的数值</summary>
+    public static string getdj_all(string name, string i)
+    {
+        double d;
+        string s = dq(name)[name + i];
+        return double.TryParse(s, out d) ? s : "0";
+    }
+}
