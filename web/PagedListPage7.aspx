@@ -1,0 +1,7 @@
+<%@ Page Language="C#" Inherits="PagedListPage7" %>
+<!DOCTYPE html>
+<html>
+<head><title></title></head>
+<body>
+</body>
+</html>
