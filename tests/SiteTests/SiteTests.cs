@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Security.Cryptography;
+using System.Text;
+using Xunit;
+
+// Drives the running site (tests/run starts it on 127.0.0.1:$PORT from a copy of web/ in $SITE).
+public class SiteTests
+{
+    static readonly string Base = "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("PORT") ?? "8090") + "/";
+    static readonly string Root = Environment.GetEnvironmentVariable("SITE") ?? "/tmp/site-test-root";
+
+    // A member record where sign-in reads it: public/1 + "LwA=" + name + "LwA=" + name + /index.ini
+    static void Member(string name, string password, int level, string rights = "")
+    {
+        string dir = Path.Combine(Root, "public", "1LwA=" + name + "LwA=" + name);
+        Directory.CreateDirectory(dir);
+        string md5 = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(password))).ToLower();
+        File.WriteAllText(Path.Combine(dir, "index.ini"), "<user mm=\"" + md5 + "\" dj=\"" + level + "\" mc=\"" + name + "\">" + rights + "</user>");
+    }
+
+    static HttpClient Client()
+    {
+        var c = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(Base) };
+        c.DefaultRequestHeaders.Referrer = new Uri(Base);
+        return c;
+    }
+
+    static string Post(HttpClient c, string page, string form)
+    {
+        var body = new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded");
+        return c.PostAsync(page, body).Result.Content.ReadAsStringAsync().Result;
+    }
+
+    static string Get(HttpClient c, string page) { return c.GetStringAsync(page).Result; }
+
+    static string SignIn(HttpClient c, string name, string password)
+    {
+        return Post(c, "inc/mzlc.aspx", "remoteaddr=OQAwADkAMQA%3D&gjym=MAA%3D&a=" + name + "&b=" + password);
+    }
+
+    [Fact]
+    public void AdminSignsInAndOpensThePermissionsPage()
+    {
+        Member("adm1", "pw1", 60, "<qx mk=\"aAB0AG0AbAA=\" lx=\"1\">MQA=</qx>");
+        var c = Client();
+        Assert.Contains("class=\"dll\"", Get(c, "admin2/n36.aspx"));
+        SignIn(c, "adm1", "pw1");
+        string page = Get(c, "admin2/n36.aspx");
+        Assert.DoesNotContain("class=\"dll\"", page);
+        Assert.Contains("login", page.Substring(page.IndexOf("id=\"Label2\"")));
+    }
+
+    [Fact]
+    public void SignInAndAdminPagesRefuseWhatTheyCheck()
+    {
+        Member("adm2", "pw2", 60);
+        Member("mem2", "pw2", 10, "<qx mk=\"aAB0AG0AbAA=\" lx=\"1\">MQA=</qx>");
+        var wrong = Client();
+        Assert.StartsWith("sWJJawz/", SignIn(wrong, "adm2", "bad"));
+        Assert.Contains("class=\"dll\"", Get(wrong, "admin2/n36.aspx"));
+        var unknown = Client();
+        SignIn(unknown, "nobody", "pw2");
+        Assert.Contains("class=\"dll\"", Get(unknown, "admin2/o4.aspx"));
+        foreach (string name in new[] { "adm2", "mem2" })
+        {   // no right on the module / below the admin level
+            var c = Client();
+            SignIn(c, name, "pw2");
+            string page = Get(c, "admin2/n36.aspx");
+            Assert.DoesNotContain("class=\"dll\"", page);
+            Assert.Contains("<span id=\"Label2\"></span>", page);
+        }
+    }
+
+    [Fact]
+    public void FollowUnfollowAndBlacklistRules()
+    {
+        Member("fa", "pw", 10);
+        Member("fb", "pw", 10);
+        var a = Client();
+        SignIn(a, "fa", "pw");
+        string follows = Path.Combine(Root, "App_Data", "gz", "fa.xml");
+        Post(a, "datapost.aspx", "uname=MAAxADEA&=fb");
+        Assert.Contains(",fb,", File.ReadAllText(follows));
+        Assert.Contains("YgBsAHUAZQA+", Post(a, "datapost.aspx", "uname=MAAxADUA&=fb"));
+        Post(a, "datapost.aspx", "uname=MAAxADIA&=fb");
+        Assert.DoesNotContain(",fb,", File.ReadAllText(follows));
+        var b = Client();
+        SignIn(b, "fb", "pw");
+        Post(b, "datapost.aspx", "uname=MAAxADMA&=fa");
+        Post(a, "datapost.aspx", "uname=MAAxADEA&=fb");
+        Assert.DoesNotContain(",fb,", File.ReadAllText(follows));
+        Post(b, "datapost.aspx", "uname=MAAxADQA&=fa");
+        Post(a, "datapost.aspx", "uname=MAAxADEA&=fb");
+        Assert.Contains(",fb,", File.ReadAllText(follows));
+    }
+
+    [Fact]
+    public void HomePageIsGeneratedFromItsTemplate()
+    {
+        Member("adm3", "pw3", 60, "<qx mk=\"html\" lx=\"1\">1</qx>");
+        Directory.CreateDirectory(Path.Combine(Root, "mb", "0"));
+        File.WriteAllText(Path.Combine(Root, "mb", "0", "0.htm"), "<p>home {page}</p>");
+        File.Delete(Path.Combine(Root, "index.html"));
+        var c = Client();
+        Get(c, "admin2/htmlsc1.aspx");
+        Assert.False(File.Exists(Path.Combine(Root, "index.html")));
+        SignIn(c, "adm3", "pw3");
+        Get(c, "admin2/htmlsc1.aspx");
+        Assert.Equal("<p>home </p>", File.ReadAllText(Path.Combine(Root, "index.html")).Trim('\uFEFF'));
+    }
+}
