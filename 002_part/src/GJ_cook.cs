@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Specialized;
+using System.Text;
 using System.Web;
 
 /// <summary>
@@ -17,7 +18,9 @@ public class GJ_cook
         if (v == null)
         {
             HttpCookie k = c.Request.Cookies[cm(name)];
-            v = HttpUtility.ParseQueryString(k == null ? "" : k.Value);
+            string z = "";
+            try { z = Encoding.UTF8.GetString(Convert.FromBase64String(k.Value)); } catch { }
+            v = HttpUtility.ParseQueryString(z);
             c.Items["GJ_cook:" + name] = v;
         }
         return v;
@@ -25,9 +28,14 @@ public class GJ_cook
 
     static void xr(string name, NameValueCollection v, bool sc)
     {
-        HttpCookie k = new HttpCookie(cm(name), v.ToString());
+        // 值以 Base64 保存：键名中的 = 不能出现在 Cookie 里
+        HttpCookie k = new HttpCookie(cm(name), Convert.ToBase64String(Encoding.UTF8.GetBytes(v.ToString())));
         k.Expires = sc ? DateTime.Now.AddDays(-1) : DateTime.Now.AddDays(30);
         HttpContext.Current.Response.Cookies.Set(k);
+        // 本次请求中页面直接读 Request.Cookies[名][键]
+        HttpCookie r = new HttpCookie(cm(name));
+        foreach (string key in v) r.Values[key] = v[key];
+        HttpContext.Current.Request.Cookies.Set(r);
     }
 
     /// <summary>Cookie 不存在时建立</summary>
