@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Specialized;
-using System.Text;
 using System.Web;
 
 /// <summary>
@@ -18,37 +17,34 @@ public class GJ_cook
         if (v == null)
         {
             HttpCookie k = c.Request.Cookies[cm(name)];
-            string z = "";
-            try { z = Encoding.UTF8.GetString(Convert.FromBase64String(k.Value)); } catch { }
-            v = HttpUtility.ParseQueryString(z);
+            v = new NameValueCollection();
+            if (k != null && k.HasKeys) v.Add(k.Values);
             c.Items["GJ_cook:" + name] = v;
         }
         return v;
     }
 
-    static void xr(string name, NameValueCollection v, bool sc)
+    static void xr(string name, NameValueCollection v)
     {
-        // 值以 Base64 保存：键名中的 = 不能出现在 Cookie 里
-        HttpCookie k = new HttpCookie(cm(name), Convert.ToBase64String(Encoding.UTF8.GetBytes(v.ToString())));
-        k.Expires = sc ? DateTime.Now.AddDays(-1) : DateTime.Now.AddDays(30);
+        HttpCookie k = new HttpCookie(cm(name));
+        foreach (string key in v) k.Values[key] = v[key];
+        k.Expires = DateTime.Now.AddDays(30);
         HttpContext.Current.Response.Cookies.Set(k);
         // 本次请求中页面直接读 Request.Cookies[名][键]
-        HttpCookie r = new HttpCookie(cm(name));
-        foreach (string key in v) r.Values[key] = v[key];
-        HttpContext.Current.Request.Cookies.Set(r);
+        HttpContext.Current.Request.Cookies.Set(k);
     }
 
     /// <summary>Cookie 不存在时建立</summary>
     public static void cookiedy(string name)
     {
-        if (HttpContext.Current.Request.Cookies[cm(name)] == null) xr(name, dq(name), false);
+        if (HttpContext.Current.Request.Cookies[cm(name)] == null) xr(name, dq(name));
     }
 
     public static void cookieadd(string name, string key, string value)
     {
         NameValueCollection v = dq(name);
         v[key] = value;
-        xr(name, v, false);
+        xr(name, v);
     }
 
     public static void cookiemod(string name, string key, string value)
@@ -60,15 +56,15 @@ public class GJ_cook
     {
         NameValueCollection v = dq(name);
         v.Remove(key);
-        xr(name, v, false);
+        xr(name, v);
     }
 
-    /// <summary>删除整个 Cookie</summary>
+    /// <summary>清空整个 Cookie</summary>
     public static void cookiedel2(string name)
     {
         NameValueCollection v = dq(name);
         v.Clear();
-        xr(name, v, true);
+        xr(name, v);
     }
 
     /// <summary>计数器：1 加一，0 减一</summary>
