@@ -5,6 +5,7 @@
 <head><title></title></head>
 <body>
 <uc:dhdb ID="Database" runat="server" />
+<asp:Label ID="Labeljs" runat="server" />
 <%= Segment1 %>
 <%= Segment2 %>
 <%= Segment3 %>

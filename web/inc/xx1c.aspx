@@ -3,6 +3,8 @@
 <html>
 <head><title></title></head>
 <body>
+<form id="form1" runat="server">
 <%= RequestStamp %>
+</form>
 </body>
 </html>
