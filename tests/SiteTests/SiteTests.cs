@@ -76,6 +76,21 @@ public class SiteTests
     }
 
     [Fact]
+    public void UserListSearchButtonSendsTheKeywordOn()
+    {
+        Member("adm4", "pw4", 60, "<qx mk=\"dQBzAGUAcgA=\" lx=\"4\">MQA=</qx>");
+        var c = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = false }) { BaseAddress = new Uri(Base) };
+        c.DefaultRequestHeaders.Referrer = new Uri(Base);
+        SignIn(c, "adm4", "pw4");
+        string page = Get(c, "admin2/yh1.aspx");
+        string state = page.Split("id=\"__VIEWSTATE\" value=\"")[1].Split('"')[0];
+        var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "__VIEWSTATE", state }, { "TextBox1", "abc" }, { "Button1", "OK" } });
+        var r = c.PostAsync("admin2/yh1.aspx", form).Result;
+        Assert.Equal(HttpStatusCode.Found, r.StatusCode);
+        Assert.EndsWith("abc", r.Headers.Location.ToString());
+    }
+
+    [Fact]
     public void FollowUnfollowAndBlacklistRules()
     {
         Member("fa", "pw", 10);
@@ -96,6 +111,19 @@ public class SiteTests
         Post(b, "datapost.aspx", "uname=MAAxADQA&=fa");
         Post(a, "datapost.aspx", "uname=MAAxADEA&=fb");
         Assert.Contains(",fb,", File.ReadAllText(follows));
+    }
+
+    [Fact]
+    public void CartAddsAndRemovesItemsInItsCookies()
+    {
+        var c = Client();
+        Post(c, "admin2/gwc.aspx", "xz=NQA5ADEA&plid=0");
+        foreach (string i in new[] { "1", "2" })
+            Assert.Contains("EGKfUgZcHCA=item" + i, Post(c, "admin2/gwc.aspx", "xz=NQAyAA%3D%3D&plid=" + i + "&mc=m&sx=item" + i + "&bz=b&dh=d&dz=z&lb=l&cwBwAF8AeAB0AA%3D%3D=x"));
+        Assert.StartsWith("18l0QYp9SIFJklgIwDQAKAA==", Post(c, "admin2/gwc.aspx", "xz=NQAzAA%3D%3D&plid=1"));
+        var other = Client();
+        other.DefaultRequestHeaders.Referrer = new Uri("http://elsewhere.invalid/");
+        Assert.DoesNotContain("EGKfUgZcHCA=", Post(other, "admin2/gwc.aspx", "xz=NQAyAA%3D%3D&plid=3&mc=m&sx=item3&bz=b&dh=d&dz=z&lb=l&cwBwAF8AeAB0AA%3D%3D=x"));
     }
 
     [Fact]
