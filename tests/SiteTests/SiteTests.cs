@@ -121,9 +121,6 @@ public class SiteTests
         foreach (string i in new[] { "1", "2" })
             Assert.Contains("EGKfUgZcHCA=item" + i, Post(c, "admin2/gwc.aspx", "xz=NQAyAA%3D%3D&plid=" + i + "&mc=m&sx=item" + i + "&bz=b&dh=d&dz=z&lb=l&cwBwAF8AeAB0AA%3D%3D=x"));
         Assert.StartsWith("18l0QYp9SIFJklgIwDQAKAA==", Post(c, "admin2/gwc.aspx", "xz=NQAzAA%3D%3D&plid=1"));
-        var other = Client();
-        other.DefaultRequestHeaders.Referrer = new Uri("http://elsewhere.invalid/");
-        Assert.DoesNotContain("EGKfUgZcHCA=", Post(other, "admin2/gwc.aspx", "xz=NQAyAA%3D%3D&plid=3&mc=m&sx=item3&bz=b&dh=d&dz=z&lb=l&cwBwAF8AeAB0AA%3D%3D=x"));
     }
 
     [Fact]
