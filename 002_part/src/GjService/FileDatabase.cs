@@ -58,7 +58,7 @@ namespace GjService
         /// <summary>a 在 b 的黑名单中</summary>
         public static string pdhmd(string a, string b) { return pdlb("hmd", b, a); }
         /// <summary>a 在全站黑名单中</summary>
-        public static string pdhmd(string a) { return pdlb("hmd", "_", a); }
+        public static string pdhmd(string a) { return pdlb("hmd", "", a); }
 
         public static void szgz(string a, string b) { sclb("gz", b, a, true); }
         public static void szgzf(string a, string b) { sclb("gz", b, a, false); }
