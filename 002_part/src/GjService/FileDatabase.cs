@@ -8,7 +8,7 @@ namespace GjService
     /// <summary>
     /// 会员数据：分表、关系、动态、消息与计数
     /// </summary>
-    public partial class FileDatabase
+    public class FileDatabase
     {
         /// <summary>
         /// 分表数（public/1..N）
@@ -80,24 +80,19 @@ namespace GjService
             ConfigUtils.InsertXmlNode(wj, "lb", "xx", "", xx);
         }
 
-        // 计数 App_Data/js/{lx}.xml
-        static int jsq(string lx, string id, int zl)
+        // 计数 App_Data/js/{lx}.xml 中 <js id="...">n</js>
+        static int js(string lx, string id)
         {
-            string wj = lbwj("js", lx);
-            string xp = "lb/js[@id='" + id.Replace("'", "") + "']";
             int n = 0;
-            int.TryParse(ConfigUtils.ReadXmlValue(wj, xp, ""), out n);
-            if (zl == 0) return n;
-            if (ConfigUtils.ReadXmlValue(wj, xp, "id") == "") ConfigUtils.InsertXmlNode(wj, "lb", "js", "id", id.Replace("'", ""));
-            ConfigUtils.UpdateXmlNode(wj, xp, "", (n + zl).ToString());
-            return n + zl;
+            int.TryParse(ConfigUtils.ReadXmlValue(lbwj("js", lx), "lb/js[@id='" + id.Replace("'", "") + "']", ""), out n);
+            return n;
         }
 
         /// <summary>回复数</summary>
-        public static int getplsm(string id, string ym) { return jsq("pl", id + "_" + ym, 0); }
+        public static int getplsm(string id, string ym) { return js("pl", id + "_" + ym); }
         /// <summary>未读数</summary>
-        public static int getplsmwd(string bd, string lb, string yh) { return jsq("wd", bd + "_" + lb + "_" + yh, 0); }
-        public static int getltsmwd(string bd, string yh) { return jsq("wd", bd + "_" + yh, 0); }
+        public static int getplsmwd(string bd, string lb, string yh) { return js("wd", bd + "_" + lb + "_" + yh); }
+        public static int getltsmwd(string bd, string yh) { return js("wd", bd + "_" + yh); }
 
         /// <summary>
         /// 时间显示
