@@ -17,6 +17,8 @@ public class CredentialChecker
         if (wj == "") return StringHelper.DecodeText("NAA=");
         if (ConfigUtils.ReadXmlValue(wj, "user", "mm") != GJ_Helper.md5(mm)) return StringHelper.DecodeText("MwA=");
         HttpContext.Current.Session["gj_yh"] = yh;
+        // 退出登录时 inc_mzlc 清空此 Cookie
+        GJ_cook.cookieadd(StringHelper.DecodeText("QwBvAG8AawBiAA=="), "yh", yh);
         int dj = 0;
         int.TryParse(ConfigUtils.ReadXmlValue(wj, "user", "dj"), out dj);
         return dj >= 60 ? StringHelper.DecodeText("MgA=") : StringHelper.DecodeText("MQA=");

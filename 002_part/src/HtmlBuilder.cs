@@ -8,9 +8,11 @@ using FileStore;
 /// </summary>
 public class HtmlBuilder
 {
+    // 模板编号与类型不能含路径分隔符或 ..
     static string mbwj(string mbid, string wj)
     {
-        if ((mbid + wj).IndexOfAny(new char[] { '/', '\\', '.' }) >= 0) return "";
+        string s = mbid + "|" + wj;
+        if (s.IndexOfAny(new char[] { '/', '\\' }) >= 0 || s.Contains("..")) return "";
         return HttpContext.Current.Server.MapPath("~/mb/" + mbid + "/" + wj);
     }
 

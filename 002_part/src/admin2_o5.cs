@@ -127,8 +127,8 @@ public class admin2_o5 : System.Web.UI.Page
 
     private static bool IsInsideFolder(string path, string baseDir)
     {
-        string full = System.IO.Path.GetFullPath(path).TrimEnd('\\', '/') + "\\";
-        string root = System.IO.Path.GetFullPath(baseDir).TrimEnd('\\', '/') + "\\";
+        string full = System.IO.Path.GetFullPath(path).TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
+        string root = System.IO.Path.GetFullPath(baseDir).TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
         return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
     }
 

@@ -13,18 +13,18 @@ public class SiteTests
     static readonly string Base = "http://127.0.0.1:" + (Environment.GetEnvironmentVariable("PORT") ?? "8090") + "/";
     static readonly string Root = Environment.GetEnvironmentVariable("SITE") ?? "/tmp/site-test-root";
 
-    // A member record where sign-in reads it: public/1 + "LwA=" + name + "LwA=" + name + /index.ini
+    // A member record where inc/mzlc.aspx reads it: inc/public/1 + "LwA=" + name + "LwA=" + name + /index.ini
     static void Member(string name, string password, int level, string rights = "")
     {
-        string dir = Path.Combine(Root, "public", "1LwA=" + name + "LwA=" + name);
+        string dir = Path.Combine(Root, "inc", "public", "1LwA=" + name + "LwA=" + name);
         Directory.CreateDirectory(dir);
         string md5 = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(password))).ToLower();
         File.WriteAllText(Path.Combine(dir, "index.ini"), "<user mm=\"" + md5 + "\" dj=\"" + level + "\" mc=\"" + name + "\">" + rights + "</user>");
     }
 
-    static HttpClient Client()
+    static HttpClient Client(CookieContainer jar = null)
     {
-        var c = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(Base) };
+        var c = new HttpClient(new HttpClientHandler { CookieContainer = jar ?? new CookieContainer() }) { BaseAddress = new Uri(Base) };
         c.DefaultRequestHeaders.Referrer = new Uri(Base);
         return c;
     }
@@ -52,6 +52,8 @@ public class SiteTests
         string page = Get(c, "admin2/n36.aspx");
         Assert.DoesNotContain("class=\"dll\"", page);
         Assert.Contains("login", page.Substring(page.IndexOf("id=\"Label2\"")));
+        Assert.StartsWith("e3b6URBin1INAAoA", Post(c, "inc/mzlc.aspx", "remoteaddr=0&gjym=0"));
+        Assert.Contains("class=\"dll\"", Get(c, "admin2/n36.aspx"));
     }
 
     [Fact]
@@ -114,13 +116,43 @@ public class SiteTests
     }
 
     [Fact]
-    public void CartAddsAndRemovesItemsInItsCookies()
+    public void CartItemsBuildUpAndAreRemovedAcrossRequests()
     {
-        var c = Client();
+        var jar = new CookieContainer();
+        var c = Client(jar);
         Post(c, "admin2/gwc.aspx", "xz=NQA5ADEA&plid=0");
-        foreach (string i in new[] { "1", "2" })
-            Assert.Contains("EGKfUgZcHCA=item" + i, Post(c, "admin2/gwc.aspx", "xz=NQAyAA%3D%3D&plid=" + i + "&mc=m&sx=item" + i + "&bz=b&dh=d&dz=z&lb=l&cwBwAF8AeAB0AA%3D%3D=x"));
-        Assert.StartsWith("18l0QYp9SIFJklgIwDQAKAA==", Post(c, "admin2/gwc.aspx", "xz=NQAzAA%3D%3D&plid=1"));
+        foreach (string i in new[] { "1", "2" })   // keys come from the counter under QwBqAHMAMAA=: "" then "0"
+            Assert.Contains("EGKfUgZcHCA=item" + i, Post(c, "admin2/gwc.aspx", "xz=NQAyAA%3D%3D&plid=" + i + "&mc=0&sx=item" + i + "&bz=b&dh=d&dz=z&lb=l&cwBwAF8AeAB0AA%3D%3D=x"));
+        Assert.StartsWith("08l0QYp9SIFJklgIwDQAKAA==", Post(c, "admin2/gwc.aspx", "xz=NQAzAA%3D%3D&plid=0"));
+        string items = jar.GetCookies(new Uri(Base))["QwBtAGMA"].Value;
+        Assert.Contains("QwBtAGMA=item1", items);
+        Assert.DoesNotContain("item2", items);
+    }
+
+    [Fact]
+    public void FolderPageListsSubFoldersOfItsSetUpFolderOnly()
+    {
+        Member("adm5", "pw5", 60, "<qx mk=\"bQBiAA==\" lx=\"3\">1</qx>");
+        File.WriteAllText(Path.Combine(Root, "admin2", "o2_sz.asp"), "<sz1>1</sz1>");
+        Directory.CreateDirectory(Path.Combine(Root, "admin2", "eQB5AA==1", "sub1", "inner1"));
+        Directory.CreateDirectory(Path.Combine(Root, "outside1", "inner2"));
+        var c = Client();
+        SignIn(c, "adm5", "pw5");
+        Assert.Contains("inner1", Get(c, "admin2/o5.aspx?eQA%3D=1&mulu=/admin2/eQB5AA%3D%3D1/sub1"));
+        Assert.DoesNotContain("inner2", Get(c, "admin2/o5.aspx?eQA%3D=1&mulu=/outside1"));
+    }
+
+    [Fact]
+    public void PagedGenerationReadsTheTemplateDetails()
+    {
+        Member("adm6", "pw6", 60, "<qx mk=\"html\" lx=\"1\">1</qx>");
+        Directory.CreateDirectory(Path.Combine(Root, "mb", "T1"));
+        File.WriteAllText(Path.Combine(Root, "mb", "T1", "mb.txt"), "0|1|0|0|0");
+        Directory.CreateDirectory(Path.Combine(Root, "hs"));
+        File.WriteAllText(Path.Combine(Root, "hs", "index.aspx"), "a,eQB5AD0A1,nxa=0,page=1,YwBtAGwAPQA=T1/x<br>rest");
+        var c = Client();
+        SignIn(c, "adm6", "pw6");
+        Assert.StartsWith("U19NUg==T1", Get(c, "admin2/htmlsc2.aspx?act=hs"));
     }
 
     [Fact]

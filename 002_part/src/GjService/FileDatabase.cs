@@ -11,12 +11,12 @@ namespace GjService
     public class FileDatabase
     {
         /// <summary>
-        /// 分表数（public/1..N）
+        /// 分表数（inc/public/1..N，inc/mzlc.aspx 的 public/ 目录）
         /// </summary>
         public static int mlgs()
         {
             int n = 1;
-            while (Directory.Exists(HttpContext.Current.Server.MapPath("~/public/" + (n + 1)))) n++;
+            while (Directory.Exists(HttpContext.Current.Server.MapPath("~/inc/public/" + (n + 1)))) n++;
             return n;
         }
 

@@ -12,27 +12,28 @@ namespace GjService
     public class GJ_Helper
     {
         /// <summary>
-        /// 会员资料文件（各分表中查找）
+        /// 会员资料文件（各分表中查找，inc/mzlc.aspx 的 public/ 目录）
         /// </summary>
         public static string yhwj(string yh)
         {
             if (yh == null || yh == "" || yh.IndexOfAny(new char[] { '/', '\\', '.' }) >= 0) return "";
             for (int i = 1; i < FileDatabase.mlgs() + 1; i++)
             {
-                string htm = HttpContext.Current.Server.MapPath("~/public/" + i + StringHelper.DecodeText("LwA=") + yh + StringHelper.DecodeText("LwA=") + yh + "/index.ini");
+                string htm = HttpContext.Current.Server.MapPath("~/inc/public/" + i + StringHelper.DecodeText("LwA=") + yh + StringHelper.DecodeText("LwA=") + yh + "/index.ini");
                 if (File.Exists(htm)) return htm;
             }
             return "";
         }
 
         /// <summary>
-        /// 当前登录会员：编号|名称|等级
+        /// 当前登录会员：编号|名称|等级（登录 Cookie 仍是同一会员时）
         /// </summary>
         public static string getgj()
         {
             string yh = HttpContext.Current.Session == null ? "" : Convert.ToString(HttpContext.Current.Session["gj_yh"]);
             string wj = yhwj(yh);
-            if (wj == "") return "";
+            HttpCookie k = HttpContext.Current.Request.Cookies[StringHelper.DecodeText("QwBvAG8AawBiAA==")];
+            if (wj == "" || k == null || k["yh"] != yh) return "";
             string dj = ConfigUtils.ReadXmlValue(wj, "user", "dj");
             return yh + "|" + ConfigUtils.ReadXmlValue(wj, "user", "mc") + "|" + (dj == "" ? "0" : dj);
         }
