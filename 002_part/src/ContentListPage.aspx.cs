@@ -100,7 +100,7 @@ public class ContentListPage : System.Web.UI.Page
     {
         string ljz = "";
         string jl=StringHelper.DecodeText("MAA=");
-        string shuj = Server.MapPath("/bbs/txt/" + directory + gid + StringHelper.DecodeText("LwA=") + gid + ".txt");
+        string shuj = Server.MapPath("/bbs/txt/" + directory + "/" + gid + StringHelper.DecodeText("LwA=") + gid + ".txt");
         if (IsUnderBase(shuj) && System.IO.File.Exists(shuj))
         {
             jl = StringHelper.DecodeText("MQA=");

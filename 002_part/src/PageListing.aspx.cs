@@ -283,7 +283,7 @@ public partial class PageListing : System.Web.UI.Page
             if (System.IO.File.Exists(GetP))
             {
                 string hg = ConfigUtils.ReadXmlValue(GetP, "", "");
-                string pos = hg.Split(',')[1];
+                string pos = hg.Split(',').Length > 1 ? hg.Split(',')[1] : "|";
                 if (!int.TryParse(pos.Split('|')[0], out lb))
                 {
                     lb = 1;
@@ -345,13 +345,13 @@ public partial class PageListing : System.Web.UI.Page
             string path = "" + exp + StringHelper.DecodeText("LwA=") + bd + "";
             string GetP = System.Web.HttpContext.Current.Server.MapPath("" + path + "");
             string hg = ConfigUtils.ReadXmlValue(GetP, "", "");
-            cat = hg.Split(',')[1];
+            cat = hg.Split(',').Length > 1 ? hg.Split(',')[1] : cat;
             path = "" + exp + StringHelper.DecodeText("LwA=") + bd + "" + cat + "";
             GetP = System.Web.HttpContext.Current.Server.MapPath("" + path + "");
             if (System.IO.File.Exists(GetP))
             {
                 hg = ConfigUtils.ReadXmlValue(GetP, "", "");
-                string pos = hg.Split(',')[1];
+                string pos = hg.Split(',').Length > 1 ? hg.Split(',')[1] : "|";
                 if (!int.TryParse(pos.Split('|')[0], out lb))
                 {
                     lb = 1;

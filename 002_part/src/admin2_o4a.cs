@@ -56,7 +56,7 @@ public class admin2_o4a : System.Web.UI.Page
         if (Request.QueryString[StringHelper.DecodeText("")] != null)
         {
             id = GjService.GJ_Helper.FunStr(Request.QueryString[StringHelper.DecodeText("")].ToString()).Trim();
-            LoadItem(id);
+            if (!this.Page.IsPostBack) { LoadItem(id); }
             StatusLabel.Text = StringHelper.DecodeText("");
         }
         else

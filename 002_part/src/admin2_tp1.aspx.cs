@@ -42,7 +42,7 @@ public partial class admin2_tp1 : System.Web.UI.Page
         }
         catch
         { }
-        if (Request.QueryString[LookupText(4)] != null)
+        if (Request.QueryString[LookupText(5)] != null)
         {
             string pint = Request.QueryString[LookupText(5)].ToString();
             if (!int.TryParse(pint, out cp) || cp < 1)

@@ -75,7 +75,7 @@ public partial class admin2_tp1c : System.Web.UI.Page
             for (int I = 1; I < (rootCount+1); I++)
             {
                 string path = HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + I + StringHelper.DecodeText("LwA=") + folderName + StringHelper.DecodeText("LwA="));
-                if (System.IO.Directory.Exists(path))
+                if (System.IO.Directory.Exists(path) && IsInsideRoot(I, path) && IsInsideRoot(I, Server.MapPath(StringHelper.DecodeText("") + I + StringHelper.DecodeText("LwA=") + folderName + StringHelper.DecodeText("") + fileKind + StringHelper.DecodeText(""))))
                 {
                     rootIndex = I;
                     found = StringHelper.DecodeText("MQA=");
@@ -113,7 +113,7 @@ public partial class admin2_tp1c : System.Web.UI.Page
             for (int I = 1; I < (rootCount + 1); I++)
             {
                 string path = HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + I + StringHelper.DecodeText("LwA=") + folderName + StringHelper.DecodeText("LwA="));
-                if (System.IO.Directory.Exists(path))
+                if (System.IO.Directory.Exists(path) && IsInsideRoot(I, path) && IsInsideRoot(I, Server.MapPath(StringHelper.DecodeText("") + I + StringHelper.DecodeText("LwA=") + folderName + StringHelper.DecodeText("") + fileKind + StringHelper.DecodeText(""))))
                 {
                     rootIndex = I;
                     found = StringHelper.DecodeText("MQA=");
@@ -152,7 +152,7 @@ public partial class admin2_tp1c : System.Web.UI.Page
             for (int I = 1; I < (rootCount + 1); I++)
             {
                 string path = HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + I + StringHelper.DecodeText("LwA=") + folderName + StringHelper.DecodeText("LwA="));
-                if (System.IO.Directory.Exists(path))
+                if (System.IO.Directory.Exists(path) && IsInsideRoot(I, path) && IsInsideRoot(I, Server.MapPath(StringHelper.DecodeText("") + I + StringHelper.DecodeText("LwA=") + folderName + StringHelper.DecodeText("") + fileKind + StringHelper.DecodeText(""))))
                 {
                     rootIndex = I;
                     found = StringHelper.DecodeText("MQA=");
@@ -272,6 +272,7 @@ public partial class admin2_tp1c : System.Web.UI.Page
         handledIds = handledIds.Trim();
         handledIds = handledIds.Replace(StringHelper.DecodeText("IAA="), StringHelper.DecodeText("fAA="));
         message = message + StringHelper.DecodeText("PQA9AA==") + handledIds + StringHelper.DecodeText("PQA9AA==") + action + StringHelper.DecodeText("PQA9AA==") + target;
+        Response.ContentType = "text/plain";
         Response.Write(message);
 
     }

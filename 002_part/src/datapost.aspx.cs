@@ -626,6 +626,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
         upload_reback = upload_reback + StringHelper.DecodeText("PQA9AA==") + guid1 + StringHelper.DecodeText("PQA9AA==") + gongneng + StringHelper.DecodeText("PQA9AA==") + upload_ysl;
 
+        Response.ContentType = "text/plain";
         Response.Write(upload_reback);
     }
 
@@ -660,7 +661,7 @@ public class SettingsPage2 : System.Web.UI.Page
             }
         }
 
-        if (jsaq_gongneng == StringHelper.DecodeText("MQA="))
+        if (jsaq_gongneng == StringHelper.DecodeText("MQA=") && (guid == StringHelper.DecodeText("OQA5AA==") || qqqq == reg_gg))
         {
             PageFileStore.RemoveFileEntry(csmc, StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + reg_gg + StringHelper.DecodeText(""));
 
@@ -718,7 +719,7 @@ public class SettingsPage2 : System.Web.UI.Page
             }
         }
 
-        if (asw == StringHelper.DecodeText("MQA="))
+        if (asw == StringHelper.DecodeText("MQA=") && (guid == StringHelper.DecodeText("OQA5AA==") || qqqq == aa || qqqq == logo_csmc))
         {
             wewew = caysk + StringHelper.DecodeText("fAA=") + qqqshuj;
 

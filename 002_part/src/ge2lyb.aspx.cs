@@ -46,7 +46,7 @@ public class PagedContentPage : System.Web.UI.Page
             if (Request.QueryString[""] != null)
             {
                 string mlgs = Request.QueryString[""].ToString();
-                if (!int.TryParse(mlgs, out dqym))
+                if (!int.TryParse(mlgs, out dqym) || dqym < 1)
                 {
                     dqym = 1;
                 }
@@ -256,8 +256,8 @@ public class PagedContentPage : System.Web.UI.Page
         string text = "";
         if (CurrentPage < PageCount)
         {
-            text = "<div class=\"gj_fg\"><a href='?page=" + CurrentPage + "'>首页</a><a href='?page=" + (CurrentPage + 1) + "'>下页</a>" +
-                    "<a href='?page=" + CurrentPage + "'>尾页</a></div>";
+            text = "<div class=\"gj_fg\"><a href='?page=1'>首页</a><a href='?page=" + (CurrentPage + 1) + "'>下页</a>" +
+                    "<a href='?page=" + PageCount + "'>尾页</a></div>";
         }
         return text;
     }

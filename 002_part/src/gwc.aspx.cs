@@ -200,12 +200,12 @@ public partial class admin2_gwc : System.Web.UI.Page
 
             try
             {
-                sl = Request.Form["xz"].ToString();
+                sl = Request.Form["sl"].ToString();
             }
             catch
             {
                 err_n = StringHelper.DecodeText("MAA=");
-                jxgj += "xz获取失败";
+                jxgj += "sl获取失败";
             }
 
 
@@ -259,12 +259,13 @@ public partial class admin2_gwc : System.Web.UI.Page
                 double heji = 0;
                 double jinqian = 0;
 
-
+                jinqian = Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), plid));
 
                 for (int i = 0; i < qtyb; i++)
                 {
                     if (Request.Cookies["idlb"]["idlb" + i] != "" & Request.Cookies["idlb"]["idlb" + i] != null)
                     {
+                        shuliang += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), i.ToString()));
                         heji += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("Qwk4aHIAawB5AA=="), i.ToString()));
                     }
 
@@ -765,7 +766,7 @@ public partial class admin2_gwc : System.Web.UI.Page
 
                     tiaoshu += 1;
                     jine = GJ_cook.getdj_all(StringHelper.DecodeText("QwBkAGQA"), i.ToString());
-                    shuliang += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBkAGQA"), i.ToString()));
+                    shuliang += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), i.ToString()));
                     jinqian += Convert.ToDouble(jine);
                     xuhao = tiaoshu.ToString();
                     zd1 = UrlTextCodec.UrlDecodeText(Request.Cookies[StringHelper.DecodeText("QwBkAHMA")][StringHelper.DecodeText("QwBkAHMA") + i]);

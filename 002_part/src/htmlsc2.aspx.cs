@@ -67,7 +67,7 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
         if (Request.QueryString["pageSize"] != null)
         {
             string PageIndex1 = Request.QueryString["pageSize"].ToString();
-            if (!int.TryParse(PageIndex1, out pageSize))
+            if (!int.TryParse(PageIndex1, out pageSize) || pageSize < 1)
             {
                 pageSize = 5;
             }
@@ -290,7 +290,7 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
                 {
                     via = via + a3;
                 }
-                via = via + a1 + StringHelper.DecodeText("LABzAGMAPQA=") + classid + StringHelper.DecodeText("LAB5AHkAPQA=") + classlevel + StringHelper.DecodeText("LABzAGoAPQA=") + ctname + ",ysj=" + path + StringHelper.DecodeText("PABiAHIAPgA=");//每次生成完毕打入标签到txt，更改页数和连接
+                via = via + HttpUtility.HtmlEncode(a1) + StringHelper.DecodeText("LABzAGMAPQA=") + HttpUtility.HtmlEncode(classid) + StringHelper.DecodeText("LAB5AHkAPQA=") + HttpUtility.HtmlEncode(classlevel) + StringHelper.DecodeText("LABzAGoAPQA=") + HttpUtility.HtmlEncode(ctname) + ",ysj=" + HttpUtility.HtmlEncode(path) + StringHelper.DecodeText("PABiAHIAPgA=");//每次生成完毕打入标签到txt，更改页数和连接
             }
         }
 
@@ -298,7 +298,7 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
         string[] d = files.Split('~');
         if (d[1] == "" && d[0] != "")
         {
-            via = via + d[0] + StringHelper.DecodeText("LABzAGMAPQAsAHkAeQA9AA==") + classlevel + StringHelper.DecodeText("LABzAGoAPQA=") + ctname + ",ysj=" + path + StringHelper.DecodeText("PABiAHIAPgA=");
+            via = via + HttpUtility.HtmlEncode(d[0]) + StringHelper.DecodeText("LABzAGMAPQAsAHkAeQA9AA==") + HttpUtility.HtmlEncode(classlevel) + StringHelper.DecodeText("LABzAGoAPQA=") + HttpUtility.HtmlEncode(ctname) + ",ysj=" + HttpUtility.HtmlEncode(path) + StringHelper.DecodeText("PABiAHIAPgA=");
         }
 
         return via;

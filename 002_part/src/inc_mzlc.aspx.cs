@@ -80,7 +80,7 @@ public partial class inc_mzlc : System.Web.UI.Page
         {
             string ozhmm = id;
             string[] zhmm2 = ozhmm.Split('|'); string zh2 = zhmm2[0];
-            string mm2 = zhmm2[1];
+            string mm2 = zhmm2.Length > 1 ? zhmm2[1] : "";
 
 
             string ykt = "";
@@ -386,6 +386,7 @@ public partial class inc_mzlc : System.Web.UI.Page
         fhxx = fhxx.Trim();
         fhxx = fhxx.Replace(StringHelper.DecodeText("IAA="), StringHelper.DecodeText("fAA="));
         xx = xx + StringHelper.DecodeText("PQA9AA==") + fhxx + StringHelper.DecodeText("PQA9AA==") + zzjg + StringHelper.DecodeText("PQA9AA==") + gsxx;
+        Response.ContentType = "text/plain";
         Response.Write(xx);
     }
 //end_page_load
@@ -393,11 +394,11 @@ public partial class inc_mzlc : System.Web.UI.Page
     private void DjXiaofeUidFbd(string a, string b, string e)
     {
 
-        int uid = suidw();
+        double uid = suidw();
         double kcz = 0;
         double txcz = 0;
-        kcz = Convert.ToDouble(uid); txcz = Convert.ToDouble(e);
-        if (kcz >= txcz)
+        kcz = uid; if (!double.TryParse(e, out txcz)) { txcz = -1; }
+        if (txcz >= 0 && kcz >= txcz)
         {
             string jg1 = StringHelper.DecodeText("MAA=");
             kcz = kcz - txcz;
@@ -461,16 +462,16 @@ public partial class inc_mzlc : System.Web.UI.Page
         }
     }
 
-    private int suidw()
+    private double suidw()
     {
-        int suw = 0;
+        double suw = 0;
         for (int zu = 1; zu < sjms + 1; zu++)
         {
             string htms = System.Web.HttpContext.Current.Server.MapPath("public/" + zu + StringHelper.DecodeText("LwA=") + yhgj + StringHelper.DecodeText("LwA=") + yhgj + "/index.ini");
             if (File.Exists(htms))
             {
                 string bl = ConfigUtils.ReadXmlValue(htms, "", "ye");
-                if (!(int.TryParse(bl, out suw)))
+                if (!(double.TryParse(bl, out suw)))
                 {
                     suw = 0;
                 }
@@ -534,7 +535,7 @@ public partial class inc_mzlc : System.Web.UI.Page
         ajm = UrlTextCodec.UrlEncodeText(ajm);
         js = UrlTextCodec.UrlEncodeText(js);
         zl6 = UrlTextCodec.UrlEncodeText(zl6);
-        zl7 = UrlTextCodec.UrlEncodeText(zl7);
+        yx = UrlTextCodec.UrlEncodeText(yx);
         zl11 = UrlTextCodec.UrlEncodeText(zl11);
         zl12 = UrlTextCodec.UrlEncodeText(zl12);
         zl13 = UrlTextCodec.UrlEncodeText(zl13);

@@ -162,6 +162,11 @@ public class inc_xx1c : System.Web.UI.Page
             output += StringHelper.DecodeText("DQAKADwAYgByAC8APgB1mGKXLU6hbAlnvotuf0kARAAOTk4AYQBtAGUAL2YcIEgAaQBkAG0AawAdIIR2aIhVU0NRIH0CMA==");
         }
 
+        if (!IsFolderName(formName))
+        {
+            status = StringHelper.DecodeText("MAA=");
+            output += "&{$write_wrong0|html_zz.xml}";
+        }
         folderMode = PageFileStore.ReadFileContent(formName);
         categoryPath = formName + "/";
         try
@@ -223,8 +228,8 @@ public class inc_xx1c : System.Web.UI.Page
                 status = StringHelper.DecodeText("MAA=");
                 output += StringHelper.DecodeText("DQAKAHWYYpctTqFsCWe+i25/SQBEAA5OTgBhAG0AZQAvZhwgSABpAGQAXwBzAGIAHSCEdmiIVVNDUSB9AjA=");
             }
-            targetFolder = (Request.Form["manage"]).ToString();
-            if (InputValidator.IsValidString(recordId) == false || !IsFolderName(targetFolder))
+            targetFolder = Request.Form["manage"];
+            if (InputValidator.IsValidString(recordId) == false || !IsFolderName(targetFolder) || !IsFolderName(formCategory) || !IsFolderName(formSubCategory))
             {
                 status = StringHelper.DecodeText("MAA=");
                 output += "&{$write_wrong0|html_zz.xml}";
@@ -259,7 +264,7 @@ public class inc_xx1c : System.Web.UI.Page
             else if (CountMatches(fieldNames, fieldValues, StringHelper.DecodeText("ZgBkAHMAYgAwAA=="), StringHelper.DecodeText("OQAxAHwA") + formName) == 0)
             {
                 status = StringHelper.DecodeText("MAA=");
-                output = output + StringHelper.DecodeText("DQAKADwAYgByAC8APgAhaldX") + shop + StringHelper.DecodeText("LU6EdmYAZABzAGIAMACnY/ZOAJeBiXNRVIAhaldX") + formName;
+                output = output + StringHelper.DecodeText("DQAKADwAYgByAC8APgAhaldX") + shop + StringHelper.DecodeText("LU6EdmYAZABzAGIAMACnY/ZOAJeBiXNRVIAhaldX") + HttpUtility.HtmlEncode(formName);
             }
             RequireShopField(shop, fieldNames, StringHelper.DecodeText("ZgBkAHMAYgAxAA=="), StringHelper.DecodeText("LU4Al4GJBVMrVKdj9k5JAEQAOk5mAGQAcwBiADEAhHYcIEZVwVQWf/dTHSCnY/ZOAjA="));
             RequireShopField(shop, fieldNames, StringHelper.DecodeText("ZgBkAHMAYgAyAA=="), StringHelper.DecodeText(""));
@@ -396,8 +401,8 @@ public class inc_xx1c : System.Web.UI.Page
             xml += StringHelper.DecodeText("");
             xml += StringHelper.DecodeText("");
             xml += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAOQAiACAAdgBhAGwAdQBlAD0AIgAwACIAIAAvAD4ADQAKAA==");
-            xml = xml + StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAwACIAIAB2AGEAbAB1AGUAPQAiAA==") + formCategory + StringHelper.DecodeText("IgAgAC8APgANAAoA");
-            xml = xml + StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAxACIAIAB2AGEAbAB1AGUAPQAiAA==") + formSubCategory + StringHelper.DecodeText("IgAgAC8APgANAAoA");
+            xml = xml + StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAwACIAIAB2AGEAbAB1AGUAPQAiAA==") + System.Security.SecurityElement.Escape(formCategory) + StringHelper.DecodeText("IgAgAC8APgANAAoA");
+            xml = xml + StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAxACIAIAB2AGEAbAB1AGUAPQAiAA==") + System.Security.SecurityElement.Escape(formSubCategory) + StringHelper.DecodeText("IgAgAC8APgANAAoA");
             xml = xml + StringHelper.DecodeText("") + itemCount + StringHelper.DecodeText("IgAgAHYAYQBsAHUAZQA9ACIA") + values + StringHelper.DecodeText("IgAgAGsAagBpAGQAPQAiAA==") + fieldIds + StringHelper.DecodeText("IgAvAD4ADQAKAA==");
             xml += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgB6AHcAMgAiACAAZwBzAD0AIgAiACAAdgBhAGwAdQBlAD0AIgAiACAAawBqAGkAZAA9ACIAIgAvAD4ADQAKAA==");
             xml += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgB6AHcAMwAiACAAZwBzAD0AIgAiACAAdgBhAGwAdQBlAD0AIgAiACAAawBqAGkAZAA9ACIAIgAvAD4ADQAKAA==");
@@ -744,8 +749,8 @@ public class inc_xx1c : System.Web.UI.Page
             xml += StringHelper.DecodeText("");
             xml += StringHelper.DecodeText("");
             xml += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAOQAiACAAdgBhAGwAdQBlAD0AIgAwACIAIAAvAD4ADQAKAA==");
-            xml = xml + StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAwACIAIAB2AGEAbAB1AGUAPQAiAA==") + formCategory + StringHelper.DecodeText("IgAgAC8APgANAAoA");
-            xml = xml + StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAxACIAIAB2AGEAbAB1AGUAPQAiAA==") + formSubCategory + StringHelper.DecodeText("IgAgAC8APgANAAoA");
+            xml = xml + StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAwACIAIAB2AGEAbAB1AGUAPQAiAA==") + System.Security.SecurityElement.Escape(formCategory) + StringHelper.DecodeText("IgAgAC8APgANAAoA");
+            xml = xml + StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAxACIAIAB2AGEAbAB1AGUAPQAiAA==") + System.Security.SecurityElement.Escape(formSubCategory) + StringHelper.DecodeText("IgAgAC8APgANAAoA");
             xml = xml + StringHelper.DecodeText("") + textFieldCount + StringHelper.DecodeText("IgAgAHYAYQBsAHUAZQA9ACIA") + textValues + StringHelper.DecodeText("IgAgAGsAagBpAGQAPQAiAA==") + textFieldIds + StringHelper.DecodeText("IgAvAD4ADQAKAA==");
             xml = xml + StringHelper.DecodeText("") + areaFieldCount + StringHelper.DecodeText("IgAgAHYAYQBsAHUAZQA9ACIA") + areaValues + StringHelper.DecodeText("IgAgAGsAagBpAGQAPQAiAA==") + areaFieldIds + StringHelper.DecodeText("IgAvAD4ADQAKAA==");
             xml = xml + StringHelper.DecodeText("") + nameFieldCount + StringHelper.DecodeText("IgAgAHYAYQBsAHUAZQA9ACIA") + nameValues + StringHelper.DecodeText("IgAgAGsAagBpAGQAPQAiAA==") + nameFieldIds + StringHelper.DecodeText("IgAvAD4ADQAKAA==");
@@ -853,7 +858,7 @@ public class inc_xx1c : System.Web.UI.Page
     private void WriteCartItems()
     {
         int itemCount = 0;
-        string countText = Request.Cookies[StringHelper.DecodeText("QwBqAHMA")][StringHelper.DecodeText("QwBqAHMAMAA=")];
+        string countText = Request.Cookies[StringHelper.DecodeText("QwBqAHMA")]?[StringHelper.DecodeText("QwBqAHMAMAA=")];
         try
         {
             itemCount = Convert.ToInt32(countText);
@@ -1017,7 +1022,7 @@ public class inc_xx1c : System.Web.UI.Page
             string folder = path.Split('/')[depth - 2];
             string parentPath = path.Replace(folder + StringHelper.DecodeText("LwA="), "");
             depth = parentPath.Split('/').Length;
-            folder = parentPath.Split('/')[depth - 2];
+            folder = depth > 1 ? parentPath.Split('/')[depth - 2] : "";
             if (folder != StringHelper.DecodeText(""))
             {
                 if (mode == StringHelper.DecodeText("MQA="))
@@ -1068,7 +1073,7 @@ public class inc_xx1c : System.Web.UI.Page
 
     private static bool IsFolderName(string name)
     {
-        return name != "." && name != ".." && name.IndexOfAny(Path.GetInvalidFileNameChars()) == -1;
+        return name != null && name != "." && name != ".." && name.IndexOfAny(Path.GetInvalidFileNameChars()) == -1;
     }
 
     public string GenerateRandomSuffix()

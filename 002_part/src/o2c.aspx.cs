@@ -102,6 +102,7 @@ public class admin2_o2c : System.Web.UI.Page
             for (i = 0; i < count; i++)
             {
                 string entry = target.Split(' ')[i];
+                if (entry.IndexOf('|') == -1) continue;
                 string name = entry.Split('|')[0];
                 string folder = entry.Split('|')[1];
                 DeleteItem(name, folder);

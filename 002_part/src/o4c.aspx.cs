@@ -81,7 +81,7 @@ public partial class admin2_o4c : System.Web.UI.Page
             }
         }
 
-        if (CurrentPage == StringHelper.DecodeText("MAA=")) {
+        if (CurrentPage == StringHelper.DecodeText("")) {
             Str2 = Str2.Trim();
             Str3 = Request[StringHelper.DecodeText("cAB4AA==") + Str2].ToString().Trim();
             if (InputValidator.IsNumeric(Str3) == false) {
@@ -91,7 +91,7 @@ public partial class admin2_o4c : System.Web.UI.Page
                 CurrentPage = StringHelper.DecodeText("MAA=");
                 Str += StringHelper.DecodeText("DQAKAPt5qFJNT3BllF4nWY5OMAA=");
             }
-            if (CurrentPage == StringHelper.DecodeText("MAA=")) {
+            if (CurrentPage == StringHelper.DecodeText("")) {
                 PageFileStore.MoveFileEntry(Str2, StringHelper.DecodeText(""), StringHelper.DecodeText("MQA="), Convert.ToInt32(Str3));
             }
         }

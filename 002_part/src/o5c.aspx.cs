@@ -100,6 +100,7 @@ public partial class admin2_o5c : System.Web.UI.Page
                 for (int k = 0; k < my_array; k++)
                 {
                     string page_str = path_all.Split(' ')[k];
+                    if (page_str.IndexOf('|') == -1) continue;
                     string tmp_wh = page_str.Split('|')[0];
                     string zl = page_str.Split('|')[1];
 

@@ -263,6 +263,7 @@ public partial class PageLoader : System.Web.UI.Page
             string dataPath = HttpContext.Current.Server.MapPath("/" + folder + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwA=") + id + "");
             if (File.Exists(dataPath))
             {
+                lock (VisitLock) {
                 countText = ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("ZgB3AGMAcwA="));
                 int visits = 1;
                 try
@@ -275,6 +276,7 @@ public partial class PageLoader : System.Web.UI.Page
 
                 }
                 ConfigUtils.UpdateXmlNode(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("ZgB3AGMAcwA="), visits.ToString());
+                }
                 gj_mc_bt = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("title")));
                 this.Page.Title = gj_mc_bt + StringHelper.DecodeText("IAAtACAA") + dzmc;
                 string colorFlag = ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText("content"), StringHelper.DecodeText("gjwz"));
@@ -692,6 +694,8 @@ public partial class PageLoader : System.Web.UI.Page
 
         return paths;
     }
+
+    private static readonly object VisitLock = new object();
 
     private static bool IsEntryName(string id)
     {

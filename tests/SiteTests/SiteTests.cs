@@ -37,6 +37,12 @@ public class SiteTests
 
     static string Get(HttpClient c, string page) { return c.GetStringAsync(page).Result; }
 
+    static string TypeOf(HttpClient c, string page, string form)
+    {
+        var body = new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded");
+        return c.PostAsync(page, body).Result.Content.Headers.ContentType.MediaType;
+    }
+
     static string SignIn(HttpClient c, string name, string password)
     {
         return Post(c, "inc/mzlc.aspx", "remoteaddr=OQAwADkAMQA%3D&gjym=MAA%3D&a=" + name + "&b=" + password);
@@ -52,6 +58,7 @@ public class SiteTests
         string page = Get(c, "admin2/n36.aspx");
         Assert.DoesNotContain("class=\"dll\"", page);
         Assert.Contains("login", page.Substring(page.IndexOf("id=\"Label2\"")));
+        Assert.Equal("text/plain", TypeOf(c, "inc/mzlc.aspx", "remoteaddr=OQAwADkA&gjym=0"));
         Assert.StartsWith("e3b6URBin1INAAoA", Post(c, "inc/mzlc.aspx", "remoteaddr=0&gjym=0"));
         Assert.Contains("class=\"dll\"", Get(c, "admin2/n36.aspx"));
     }
@@ -103,7 +110,7 @@ public class SiteTests
         Post(a, "datapost.aspx", "uname=MAAxADEA&=fb");
         Assert.Contains(",fb,", File.ReadAllText(follows));
         Assert.Contains("YgBsAHUAZQA+", Post(a, "datapost.aspx", "uname=MAAxADUA&=fb"));
-        Post(a, "datapost.aspx", "uname=MAAxADIA&=fb");
+        Assert.Equal("text/plain", TypeOf(a, "datapost.aspx", "uname=MAAxADIA&=fb"));
         Assert.DoesNotContain(",fb,", File.ReadAllText(follows));
         var b = Client();
         SignIn(b, "fb", "pw");
@@ -122,11 +129,12 @@ public class SiteTests
         var c = Client(jar);
         Post(c, "admin2/gwc.aspx", "xz=NQA5ADEA&plid=0");
         foreach (string i in new[] { "1", "2" })   // keys come from the counter under QwBqAHMAMAA=: "" then "0"
-            Assert.Contains("EGKfUgZcHCA=item" + i, Post(c, "admin2/gwc.aspx", "xz=NQAyAA%3D%3D&plid=" + i + "&mc=0&sx=item" + i + "&bz=b&dh=d&dz=z&lb=l&cwBwAF8AeAB0AA%3D%3D=x"));
+            Assert.Contains("EGKfUgZcHCA=item" + i, Post(c, "admin2/gwc.aspx", "xz=NQAyAA%3D%3D&plid=" + i + "&mc=0&sx=item" + i + "&bz=b&dh=d&dz=z&lb=l&sl=3&cwBwAF8AeAB0AA%3D%3D=x"));
         Assert.StartsWith("08l0QYp9SIFJklgIwDQAKAA==", Post(c, "admin2/gwc.aspx", "xz=NQAzAA%3D%3D&plid=0"));
         string items = jar.GetCookies(new Uri(Base))["QwBtAGMA"].Value;
         Assert.Contains("QwBtAGMA=item1", items);
         Assert.DoesNotContain("item2", items);
+        Assert.Contains("QwBxAHQAeQA%3D=3", jar.GetCookies(new Uri(Base))["QwBxAHQAeQA%3D"].Value);   // the posted quantity
     }
 
     [Fact]
@@ -140,6 +148,19 @@ public class SiteTests
         SignIn(c, "adm5", "pw5");
         Assert.Contains("inner1", Get(c, "admin2/o5.aspx?eQA%3D=1&mulu=/admin2/eQB5AA%3D%3D1/sub1"));
         Assert.DoesNotContain("inner2", Get(c, "admin2/o5.aspx?eQA%3D=1&mulu=/outside1"));
+    }
+
+    [Fact]
+    public void ContentListShowsItsRecordsAndSortPageAnswersWithoutParameters()
+    {
+        Member("adm7", "pw7", 60);
+        Directory.CreateDirectory(Path.Combine(Root, "bbs", "txt", "x0"));
+        File.WriteAllText(Path.Combine(Root, "bbs", "txt", "x0", "213.txt"), "<sj jl=\"r1,\"/>");
+        File.WriteAllText(Path.Combine(Root, "bbs", "txt", "x0", "r1LwA=r1.txt"), "<sj jl=\"hello1\"/>");
+        var c = Client();
+        SignIn(c, "adm7", "pw7");
+        Assert.Contains("hello1", Get(c, "ContentListPage.aspx?=x"));
+        Assert.Equal(HttpStatusCode.OK, c.GetAsync("admin2/o4c.aspx").Result.StatusCode);
     }
 
     [Fact]

@@ -237,7 +237,7 @@ namespace FileStore
             string cli = HttpContext.Current.Server.MapPath(StringDecoder.q("") + wj + StringDecoder.q(""));
             if (IsInsideBase(cli) && File.Exists(cli))
             {
-                int wz = 0, pz = 0;
+                int wz = -1, pz = 0;
                 string ll = ConfigUtils.ReadXmlValue(cli, StringDecoder.q(""), StringDecoder.q(""));
                 ll += StringDecoder.q("LAA=");
                 int ll1 = ll.Split(',').Length;
@@ -253,6 +253,11 @@ namespace FileStore
                             break;
                         }
                     }
+                }
+
+                if (wz < 0)
+                {
+                    return;
                 }
 
                 if (fx == StringDecoder.q("MQA="))
