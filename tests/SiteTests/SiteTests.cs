@@ -59,6 +59,7 @@ public class SiteTests
         Assert.DoesNotContain("class=\"dll\"", page);
         Assert.Contains("login", page.Substring(page.IndexOf("id=\"Label2\"")));
         Assert.Equal("text/plain", TypeOf(c, "inc/mzlc.aspx", "remoteaddr=OQAwADkA&gjym=0"));
+        Assert.Equal("text/plain", TypeOf(c, "admin2/tp1c.aspx", "=x"));
         Assert.StartsWith("e3b6URBin1INAAoA", Post(c, "inc/mzlc.aspx", "remoteaddr=0&gjym=0"));
         Assert.Contains("class=\"dll\"", Get(c, "admin2/n36.aspx"));
     }
