@@ -263,19 +263,20 @@ public partial class PageLoader : System.Web.UI.Page
             string dataPath = HttpContext.Current.Server.MapPath("/" + folder + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwA=") + id + "");
             if (File.Exists(dataPath))
             {
-                lock (VisitLock) {
-                countText = ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("ZgB3AGMAcwA="));
-                int visits = 1;
-                try
+                lock (VisitLock)
                 {
-                    visits = Convert.ToInt32(countText);
-                    visits++;
-                }
-                catch
-                {
+                    countText = ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("ZgB3AGMAcwA="));
+                    int visits = 1;
+                    try
+                    {
+                        visits = Convert.ToInt32(countText);
+                        visits++;
+                    }
+                    catch
+                    {
 
-                }
-                ConfigUtils.UpdateXmlNode(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("ZgB3AGMAcwA="), visits.ToString());
+                    }
+                    ConfigUtils.UpdateXmlNode(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("ZgB3AGMAcwA="), visits.ToString());
                 }
                 gj_mc_bt = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(dataPath, StringHelper.DecodeText(""), StringHelper.DecodeText("title")));
                 this.Page.Title = gj_mc_bt + StringHelper.DecodeText("IAAtACAA") + dzmc;

@@ -29,19 +29,17 @@ public class SiteTests
         return c;
     }
 
-    static string Post(HttpClient c, string page, string form)
+    static HttpContent Send(HttpClient c, string page, string form)
     {
         var body = new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded");
-        return c.PostAsync(page, body).Result.Content.ReadAsStringAsync().Result;
+        return c.PostAsync(page, body).Result.Content;
     }
+
+    static string Post(HttpClient c, string page, string form) { return Send(c, page, form).ReadAsStringAsync().Result; }
 
     static string Get(HttpClient c, string page) { return c.GetStringAsync(page).Result; }
 
-    static string TypeOf(HttpClient c, string page, string form)
-    {
-        var body = new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded");
-        return c.PostAsync(page, body).Result.Content.Headers.ContentType.MediaType;
-    }
+    static string TypeOf(HttpClient c, string page, string form) { return Send(c, page, form).Headers.ContentType.MediaType; }
 
     static string SignIn(HttpClient c, string name, string password)
     {
