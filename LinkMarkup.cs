@@ -4,51 +4,50 @@ using FileStore;
 using LitJson;
 public class LinkMarkup//关联词条处理
 {
-    public static void SaveEntries(string p,string id, string mk,string dfid,string dfmk,string y,string sb )
+    public static void SaveEntries(string type,string id, string moduleName,string targetId,string targetModule,string category,string subCategory )
     {
-        if ((p == StringCodec.q("MAA=")))
+        if ((type == StringCodec.q("MAA=")))
         {
-            PageFileStore.CreateOrAppendEntry(id, StringCodec.q("ZwBqAHUAcwBlAHIAMQAvAA==")+dfid+StringCodec.q("LwA=")+ mk + StringCodec.q(""));
-            PageFileStore.CreateOrAppendEntry(mk, StringCodec.q("ZwBqAHUAcwBlAHIAMQAvAA==") + dfid + StringCodec.q("")); 
+            PageFileStore.CreateOrAppendEntry(id, StringCodec.q("ZwBqAHUAcwBlAHIAMQAvAA==")+targetId+StringCodec.q("LwA=")+ moduleName + StringCodec.q(""));
+            PageFileStore.CreateOrAppendEntry(moduleName, StringCodec.q("ZwBqAHUAcwBlAHIAMQAvAA==") + targetId + StringCodec.q("")); 
      }
-        else if ((p == StringCodec.q("MgA=")))
+        else if ((type == StringCodec.q("MgA=")))
         {
-            PageFileStore.CreateOrAppendEntry(id, StringCodec.q("ZwBqAHUAcwBlAHIAMQAvAA==") + dfid + StringCodec.q("LwA=") + mk + StringCodec.q(""));
-            PageFileStore.CreateOrAppendEntry(mk, StringCodec.q("ZwBqAHUAcwBlAHIAMQAvAA==") + dfid + StringCodec.q(""));
+            PageFileStore.CreateOrAppendEntry(id, StringCodec.q("ZwBqAHUAcwBlAHIAMQAvAA==") + targetId + StringCodec.q("LwA=") + moduleName + StringCodec.q(""));
+            PageFileStore.CreateOrAppendEntry(moduleName, StringCodec.q("ZwBqAHUAcwBlAHIAMQAvAA==") + targetId + StringCodec.q(""));
         }
         else
         {
-            FileStore.PageFileStore.CreateOrAppendEntry(id, dfmk + StringCodec.q("LwA=") + dfmk + StringCodec.q("LwA=") + dfid + StringCodec.q("LwA=") + mk + StringCodec.q(""));
-            FileStore.PageFileStore.CreateOrAppendEntry(mk,dfmk + StringCodec.q("LwA=") + dfmk + StringCodec.q("LwA=") + dfid + StringCodec.q(""));
+            PageFileStore.CreateOrAppendEntry(id, targetModule + StringCodec.q("LwA=") + targetModule + StringCodec.q("LwA=") + targetId + StringCodec.q("LwA=") + moduleName + StringCodec.q(""));
+            PageFileStore.CreateOrAppendEntry(moduleName,targetModule + StringCodec.q("LwA=") + targetModule + StringCodec.q("LwA=") + targetId + StringCodec.q(""));
         }
     }
-    public static string BuildMarkupList(string lx,string mk,string fyid)//获取关联词条
+    public static string BuildMarkupList(string type,string moduleName,string pageId)//获取关联词条
     {
-        string zfc = "";
-        int a = 1;
-        string xmlfile = System.Web.HttpContext.Current.Server.MapPath(StringCodec.q("")+ mk + StringCodec.q("LwA=") + mk + StringCodec.q("LwA=") + fyid+ StringCodec.q(""));
-        if((lx==StringCodec.q("MAA=")))
+        string links = "";
+        string listFile = System.Web.HttpContext.Current.Server.MapPath(StringCodec.q("")+ moduleName + StringCodec.q("LwA=") + moduleName + StringCodec.q("LwA=") + pageId+ StringCodec.q(""));
+        if((type==StringCodec.q("MAA=")))
         {
-            xmlfile = System.Web.HttpContext.Current.Server.MapPath(StringCodec.q("") + fyid + StringCodec.q(""));
+            listFile = System.Web.HttpContext.Current.Server.MapPath(StringCodec.q("") + pageId + StringCodec.q(""));
         }
-        else if ((lx == StringCodec.q("MgA=")))
+        else if ((type == StringCodec.q("MgA=")))
         {
-            xmlfile = System.Web.HttpContext.Current.Server.MapPath(StringCodec.q("") + fyid + StringCodec.q(""));
+            listFile = System.Web.HttpContext.Current.Server.MapPath(StringCodec.q("") + pageId + StringCodec.q(""));
         }
-        string val = ConfigUtils.ReadXmlValue(xmlfile, StringCodec.q(""), StringCodec.q(""));
-        val = val.Replace(StringCodec.q("LAAsAA=="), StringCodec.q("LAA="));
-        a =val.Split(',').Length;//获取有多少条纪录
-        for (int i = 1; i <= a; i++)
+        string entries = ConfigUtils.ReadXmlValue(listFile, StringCodec.q(""), StringCodec.q(""));
+        entries = entries.Replace(StringCodec.q("LAAsAA=="), StringCodec.q("LAA="));
+        int count =entries.Split(',').Length;//获取有多少条纪录
+        for (int i = 1; i <= count; i++)
         {
             try
             {
-                string c = val.Split(',')[i];
-                if (c!="")
+                string entryId = entries.Split(',')[i];
+                if (entryId!="")
                 {
-                    string NrNrs = BuildEntryLink(lx,c,mk, fyid);
-                    if (NrNrs!="")
+                    string link = BuildEntryLink(type,entryId,moduleName, pageId);
+                    if (link!="")
                     {
-                        zfc += NrNrs;
+                        links += link;
                     }
                 }
             }
@@ -58,16 +57,14 @@ public class LinkMarkup//关联词条处理
             }
 
          }
-       return zfc;
+       return links;
     }
 
 
-   private static string BuildEntryLink(string a,string b, string c,string d)
+   private static string BuildEntryLink(string type,string entryId, string moduleName,string pageId)
         {
             //生成一个TAG链接  
-           string KKK = "";
-        KKK = StringCodec.q("PABhACAAaAByAGUAZgA9ACIAeAB4ADEALgBhAHMAcAB4AD8AbQBrAD0A") + b + StringCodec.q("") + c + StringCodec.q("") + d + StringCodec.q("") + a + StringCodec.q("IgA+AA==") + FileStore.PageFileStore.ReadWrappedFile(b) + StringCodec.q("PAAvAGEAPgA8AGIAcgAvAD4A");
-            return KKK;
+            return StringCodec.q("PABhACAAaAByAGUAZgA9ACIAeAB4ADEALgBhAHMAcAB4AD8AbQBrAD0A") + entryId + StringCodec.q("") + moduleName + StringCodec.q("") + pageId + StringCodec.q("") + type + StringCodec.q("IgA+AA==") + PageFileStore.ReadModuleName(entryId) + StringCodec.q("PAAvAGEAPgA8AGIAcgAvAD4A");
         }
 
 }

@@ -256,13 +256,13 @@ public partial class admin2_tp1c : System.Web.UI.Page
                 else if (InputValidator.ValidateUserName(userName) != "") { action = StringHelper.DecodeText("MAA="); message = message + InputValidator.ValidateUserName(userName); }
 
                 if (password == "") { action = StringHelper.DecodeText("MAA="); message = message + StringHelper.DecodeText(""); }
-                else if (InputValidator.ValidateLength(password) != "") { action = StringHelper.DecodeText("MAA="); message = message + InputValidator.ValidateLength(password); }
+                else if (InputValidator.ValidatePassword(password) != "") { action = StringHelper.DecodeText("MAA="); message = message + InputValidator.ValidatePassword(password); }
             }
             if (requestedAction == StringHelper.DecodeText("NQA="))
             {
                 if (password != "")
                 {
-                    if (InputValidator.ValidateLength(password) != "") { action = StringHelper.DecodeText("MAA="); message = message + InputValidator.ValidateLength(password); }
+                    if (InputValidator.ValidatePassword(password) != "") { action = StringHelper.DecodeText("MAA="); message = message + InputValidator.ValidatePassword(password); }
                 }
             }
             if (action == StringHelper.DecodeText("NAA=")) { CreateAccount(); }

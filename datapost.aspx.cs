@@ -470,7 +470,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
             if (csmc == StringHelper.DecodeText("MwA="))
             {
-                ys_wzwxxxyz = InputValidator.ValidateLength(rytm_mm1);
+                ys_wzwxxxyz = InputValidator.ValidatePassword(rytm_mm1);
 
                 if (ys_wzwxxxyz != "")
                 {
@@ -515,7 +515,7 @@ public class SettingsPage2 : System.Web.UI.Page
                     gongneng = StringHelper.DecodeText("MAA=");
                 }
 
-                ys_wzwxxxyz = InputValidator.ValidateLength(rytm_mm1);
+                ys_wzwxxxyz = InputValidator.ValidatePassword(rytm_mm1);
 
                 if (ys_wzwxxxyz != "")
                 {

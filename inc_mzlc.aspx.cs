@@ -252,7 +252,7 @@ public partial class inc_mzlc : System.Web.UI.Page
                 xx += da3; zzjg = StringHelper.DecodeText("MAA=");
             }
 
-            string da4 = InputValidator.ValidateLength(ajm);
+            string da4 = InputValidator.ValidatePassword(ajm);
             if (da4 != "")
             {
                 xx += da4; zzjg = StringHelper.DecodeText("MAA=");
@@ -368,10 +368,10 @@ public partial class inc_mzlc : System.Web.UI.Page
             {
                 if (zh != "")
                 {
-                    if (InputValidator.ValidateLength(zh) != "")
+                    if (InputValidator.ValidatePassword(zh) != "")
                     {
                         zzjg = StringHelper.DecodeText("MAA=");
-                        xx += InputValidator.ValidateLength(zh);
+                        xx += InputValidator.ValidatePassword(zh);
                     }
                 }
             }

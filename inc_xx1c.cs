@@ -167,7 +167,7 @@ public class inc_xx1c : System.Web.UI.Page
             status = StringHelper.DecodeText("MAA=");
             output += "&{$write_wrong0|html_zz.xml}";
         }
-        folderMode = PageFileStore.ReadFileContent(formName);
+        folderMode = PageFileStore.ReadModuleValue(formName);
         categoryPath = formName + "/";
         try
         {

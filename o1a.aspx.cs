@@ -101,7 +101,7 @@ public class admin2_o1a : System.Web.UI.Page, System.Web.SessionState.IRequiresS
 
             if (!this.Page.IsPostBack)
             {
-                PageToken = PageFileStore.ReadFileContent(GJ_id);
+                PageToken = PageFileStore.ReadModuleValue(GJ_id);
                 Glxq(GJ_id);
             }
             StatusLabel.Text = StringHelper.DecodeText("");

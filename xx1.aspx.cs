@@ -126,8 +126,8 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
             urlmk = GjService.GJ_Helper.FunStr(urlmk);
             hiddenCode.Value = urlmk;
 
-            urlmk_name = PageFileStore.ReadWrappedFile(urlmk);
-            listKind = PageFileStore.ReadFileContent(urlmk);
+            urlmk_name = PageFileStore.ReadModuleName(urlmk);
+            listKind = PageFileStore.ReadModuleValue(urlmk);
             upname = urlmk + StringHelper.DecodeText("");
 
             //检测栏目权限
@@ -249,11 +249,11 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
 
             if (keywordType == StringHelper.DecodeText("MQA="))
             {
-                titleLabel.Text = PageFileStore.ReadWrappedFile(keyword) + StringHelper.DecodeText("") + HttpUtility.HtmlEncode(glid) + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgCEdg==") + PageFileStore.ReadWrappedFile(urlmk);
+                titleLabel.Text = PageFileStore.ReadModuleName(keyword) + StringHelper.DecodeText("") + HttpUtility.HtmlEncode(glid) + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgCEdg==") + PageFileStore.ReadModuleName(urlmk);
             }
             else
             {
-                titleLabel.Text = StringHelper.DecodeText("KHU3YjwAZgBvAG4AdAAgAGMAbwBsAG8AcgA9AGIAbAB1AGUAIABzAHQAeQBsAGUAPQAnAGYAbwBuAHQALQBmAGEAbQBpAGwAeQA6AEEAcgBpAGEAbAAgAEIAYQBsAHQAaQBjADsAJwA+AA==") + HttpUtility.HtmlEncode(glid) + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgCEdg==") + PageFileStore.ReadWrappedFile(urlmk);
+                titleLabel.Text = StringHelper.DecodeText("KHU3YjwAZgBvAG4AdAAgAGMAbwBsAG8AcgA9AGIAbAB1AGUAIABzAHQAeQBsAGUAPQAnAGYAbwBuAHQALQBmAGEAbQBpAGwAeQA6AEEAcgBpAGEAbAAgAEIAYQBsAHQAaQBjADsAJwA+AA==") + HttpUtility.HtmlEncode(glid) + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgCEdg==") + PageFileStore.ReadModuleName(urlmk);
             }
 
         }

@@ -38,10 +38,10 @@ namespace FileStore
         }
         public static string ConfigFileExists(string url)
         {
-            string tmainPath = System.Web.HttpContext.Current.Server.MapPath(StringDecoder.q(""));
+            string configPath = System.Web.HttpContext.Current.Server.MapPath(StringDecoder.q(""));
             if (url != StringDecoder.q("MAA="))
-                tmainPath = System.Web.HttpContext.Current.Server.MapPath(url);
-            if (System.IO.File.Exists(tmainPath))
+                configPath = System.Web.HttpContext.Current.Server.MapPath(url);
+            if (System.IO.File.Exists(configPath))
                 return StringDecoder.q("MQA=");
             else
                 return StringDecoder.q("MAA=");
@@ -50,140 +50,94 @@ namespace FileStore
         {
             try
             {
-                string tmainPath = System.Web.HttpContext.Current.Server.MapPath(StringDecoder.q(""));
+                string configPath = System.Web.HttpContext.Current.Server.MapPath(StringDecoder.q(""));
                 if (url != StringDecoder.q("MAA="))
-                    tmainPath = System.Web.HttpContext.Current.Server.MapPath(url);
+                    configPath = System.Web.HttpContext.Current.Server.MapPath(url);
                 if (id == StringDecoder.q("MgA="))
-                    return ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
+                    return ReadXmlValue(configPath, StringDecoder.q(""), StringDecoder.q(""));
                 else if (id == StringDecoder.q("MwA="))
-                {
-                    string result = StringDecoder.q("VgAyAC4AMAA=");
-                    return result;
-
-                }
+                    return StringDecoder.q("VgAyAC4AMAA=");
                 else if (id == StringDecoder.q("NAA="))
-                    return ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
+                    return ReadXmlValue(configPath, StringDecoder.q(""), StringDecoder.q(""));
                 else if (id == StringDecoder.q("NQA="))
-                    return ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
+                    return ReadXmlValue(configPath, StringDecoder.q(""), StringDecoder.q(""));
                 else if (id == StringDecoder.q("NgA="))
-                {
-                    string result = StringDecoder.q("");
-                    return result;
-
-                }
+                    return StringDecoder.q("");
                 else if (id == StringDecoder.q("NwA="))
-                    return ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
+                    return ReadXmlValue(configPath, StringDecoder.q(""), StringDecoder.q(""));
                 else if (id == StringDecoder.q("OAA="))
-                    return ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
+                    return ReadXmlValue(configPath, StringDecoder.q(""), StringDecoder.q(""));
                 else if (id == StringDecoder.q("OQA="))
-                    return ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
+                    return ReadXmlValue(configPath, StringDecoder.q(""), StringDecoder.q(""));
                 else if (id == StringDecoder.q("MQAwAA=="))
-                {
-                    string a = ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
-                    a = UrlTextCodec.UrlDecodeText(a);
-                    return a;
-                }
+                    return UrlTextCodec.UrlDecodeText(ReadXmlValue(configPath, StringDecoder.q(""), StringDecoder.q("")));
                 else if (id == StringDecoder.q("MQAxAA=="))
-                {
-                    string a = ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
-                    a = UrlTextCodec.UrlDecodeText(a);
-                    return a;
-                }
+                    return UrlTextCodec.UrlDecodeText(ReadXmlValue(configPath, StringDecoder.q(""), StringDecoder.q("")));
                 else if (id == StringDecoder.q("MQAyAA=="))
-                {
-                    string a = ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
-                    a = UrlTextCodec.UrlDecodeText(a);
-                    return a;
-                }
+                    return UrlTextCodec.UrlDecodeText(ReadXmlValue(configPath, StringDecoder.q(""), StringDecoder.q("")));
                 else if (id == StringDecoder.q("MQAzAA=="))
-                {
-                    string a = ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
-                    a = UrlTextCodec.UrlDecodeText(a);
-                    return a;
-                }
+                    return UrlTextCodec.UrlDecodeText(ReadXmlValue(configPath, StringDecoder.q(""), StringDecoder.q("")));
                 else if (id == StringDecoder.q("MQA4AA=="))
-                {
-                    string a = ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
-                    a = UrlTextCodec.UrlDecodeText(a);
-                    return a;
-                }
+                    return UrlTextCodec.UrlDecodeText(ReadXmlValue(configPath, StringDecoder.q(""), StringDecoder.q("")));
                 else if (id == StringDecoder.q("MQA5AA=="))
-                {
-                    string a = ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
-                    a = UrlTextCodec.UrlDecodeText(a);
-                    return a;
-                }
+                    return UrlTextCodec.UrlDecodeText(ReadXmlValue(configPath, StringDecoder.q(""), StringDecoder.q("")));
                 else if (id == StringDecoder.q("MgAwAA=="))
-                {
-                    string a = ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
-                    return a;
-                }
+                    return ReadXmlValue(configPath, StringDecoder.q(""), StringDecoder.q(""));
                 else if (id == StringDecoder.q("MgAxAA=="))
-                {
-                    string a = ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
-                    return a;
-                }
+                    return ReadXmlValue(configPath, StringDecoder.q(""), StringDecoder.q(""));
                 else
-                {
-                    string a = ReadXmlValue(tmainPath, StringDecoder.q(""), StringDecoder.q(""));
-                    a = UrlTextCodec.UrlDecodeText(a);
-                    return a;
-
-                }
+                    return UrlTextCodec.UrlDecodeText(ReadXmlValue(configPath, StringDecoder.q(""), StringDecoder.q("")));
             }
             catch
             {
                 return StringDecoder.q("");
             }
-            finally
-            {
-            }
         }
         public static string ReadXmlValue(string path, string node, string attribute)
         {
-            string str = ""; // Declare the variable that will be the output value of this function.
+            string value = "";
             try
             {
-                System.Xml.XmlDocument xl = new System.Xml.XmlDocument();
-                xl.XmlResolver = null;
-                xl.Load(path);
-                System.Xml.XmlNode list2 = xl.SelectSingleNode(node);
+                System.Xml.XmlDocument document = new System.Xml.XmlDocument();
+                document.XmlResolver = null;
+                document.Load(path);
+                System.Xml.XmlNode selected = document.SelectSingleNode(node);
                 // Retrieving a string value from either the inner text of a node or an attribute of a node.
-                str = attribute.Equals("") ? list2.InnerText : list2.Attributes[attribute].Value;
+                value = attribute.Equals("") ? selected.InnerText : selected.Attributes[attribute].Value;
             }
             catch
             {
             }
-            return str;
+            return value;
         }
         public static void InsertXmlNode(string path, string node, string element, string attribute, string value)
         {
             try
             {
-                System.Xml.XmlDocument xlt = new System.Xml.XmlDocument();
-                xlt.XmlResolver = null;
-                xlt.Load(path);
-                System.Xml.XmlNode list = xlt.SelectSingleNode(node);
+                System.Xml.XmlDocument document = new System.Xml.XmlDocument();
+                document.XmlResolver = null;
+                document.Load(path);
+                System.Xml.XmlNode selected = document.SelectSingleNode(node);
                 System.Xml.XmlElement ele;
                 if (element.Equals(""))
                 {
                     if (!attribute.Equals(""))
                     {
-                        ele = (System.Xml.XmlElement)list;
+                        ele = (System.Xml.XmlElement)selected;
                         // Inserting a value as an attribute of an XML node.
                         ele.SetAttribute(attribute, value);
                     }
                 }
                 else
                 {
-                    ele = xlt.CreateElement(element);
+                    ele = document.CreateElement(element);
                     if (attribute.Equals(""))
                         ele.InnerText = value;
                     else
                         ele.SetAttribute(attribute, value);
-                    list.AppendChild(ele);
+                    selected.AppendChild(ele);
                 }
-                xlt.Save(path);
+                document.Save(path);
             }
             catch
             {
@@ -194,16 +148,16 @@ namespace FileStore
         {
             try
             {
-                System.Xml.XmlDocument xlt = new System.Xml.XmlDocument();
-                xlt.XmlResolver = null;
-                xlt.Load(path);
-                System.Xml.XmlNode list = xlt.SelectSingleNode(node);
-                System.Xml.XmlElement ele = (System.Xml.XmlElement)list;
+                System.Xml.XmlDocument document = new System.Xml.XmlDocument();
+                document.XmlResolver = null;
+                document.Load(path);
+                System.Xml.XmlNode selected = document.SelectSingleNode(node);
+                System.Xml.XmlElement ele = (System.Xml.XmlElement)selected;
                 if (attribute.Equals(""))
                     ele.InnerText = value;
                 else 
                     ele.SetAttribute(attribute, value);
-                xlt.Save(path);
+                document.Save(path);
             }
             catch
             {
@@ -214,16 +168,16 @@ namespace FileStore
         {
             try
             {
-                System.Xml.XmlDocument xlt = new System.Xml.XmlDocument();
-                xlt.XmlResolver = null;
-                xlt.Load(path);
-                System.Xml.XmlNode list = xlt.SelectSingleNode(node);
-                System.Xml.XmlElement ele = (System.Xml.XmlElement)list;
+                System.Xml.XmlDocument document = new System.Xml.XmlDocument();
+                document.XmlResolver = null;
+                document.Load(path);
+                System.Xml.XmlNode selected = document.SelectSingleNode(node);
+                System.Xml.XmlElement ele = (System.Xml.XmlElement)selected;
                 if (attribute.Equals(""))
-                    list.ParentNode.RemoveChild(list);
+                    selected.ParentNode.RemoveChild(selected);
                 else
                     ele.RemoveAttribute(attribute);
-                xlt.Save(path);
+                document.Save(path);
             }
             catch
             {

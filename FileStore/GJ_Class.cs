@@ -18,11 +18,9 @@ namespace FileStore
         /// <summary>
         /// 解码
         /// </summary>
-        public static string UrlDecodeText(string g)
+        public static string UrlDecodeText(string text)
         {
-            string temp = g.Replace(StringDecoder.q("fgA="), StringDecoder.q("JQA="));
-            g = HttpContext.Current.Server.UrlDecode(temp);
-            return g;
+            return HttpContext.Current.Server.UrlDecode(text.Replace(StringDecoder.q("fgA="), StringDecoder.q("JQA=")));
         }
 
         /// <summary>
@@ -30,8 +28,7 @@ namespace FileStore
         /// </summary>
         public static string UrlEncodeText(string s)
         {
-            string ret = "";
-            ret = HttpContext.Current.Server.UrlEncode(s);
+            string ret = HttpContext.Current.Server.UrlEncode(s);
             ret = ret.Replace(StringDecoder.q("JQA="), StringDecoder.q("fgA="));
             return ret;
         }
@@ -125,14 +122,14 @@ namespace FileStore
         /// <summary>
         /// 显示模块名称
         /// </summary>
-        /// <param name="mk">模块名</param>
-        public static string ReadWrappedFile(string mk)
+        /// <param name="moduleName">模块名</param>
+        public static string ReadModuleName(string moduleName)
         {
             string ret = "";
-            string szmk = HttpContext.Current.Server.MapPath(StringDecoder.q("") + mk + StringDecoder.q("LwA=") + mk + StringDecoder.q(""));
-            if (IsInsideBase(szmk) && File.Exists(szmk))
+            string moduleFile = HttpContext.Current.Server.MapPath(StringDecoder.q("") + moduleName + StringDecoder.q("LwA=") + moduleName + StringDecoder.q(""));
+            if (IsInsideBase(moduleFile) && File.Exists(moduleFile))
             {
-                ret = StringDecoder.q("HCA=") + UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(szmk, StringDecoder.q(""), StringDecoder.q(""))) + StringDecoder.q("HSA=");
+                ret = StringDecoder.q("HCA=") + UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(moduleFile, StringDecoder.q(""), StringDecoder.q(""))) + StringDecoder.q("HSA=");
             }
 
             return ret;
@@ -141,14 +138,14 @@ namespace FileStore
         /// <summary>
         /// 读取模块的值
         /// </summary>
-        /// <param name="mk">模块名</param>
-        public static string ReadFileContent(string mk)
+        /// <param name="moduleName">模块名</param>
+        public static string ReadModuleValue(string moduleName)
         {
             string ret = StringDecoder.q("MQA=");
-            string szmk = HttpContext.Current.Server.MapPath(StringDecoder.q("") + mk + StringDecoder.q("LwA=") + mk + StringDecoder.q(""));
-            if (IsInsideBase(szmk) && File.Exists(szmk))
+            string moduleFile = HttpContext.Current.Server.MapPath(StringDecoder.q("") + moduleName + StringDecoder.q("LwA=") + moduleName + StringDecoder.q(""));
+            if (IsInsideBase(moduleFile) && File.Exists(moduleFile))
             {
-                ret = ConfigUtils.ReadXmlValue(szmk, StringDecoder.q(""), StringDecoder.q(""));
+                ret = ConfigUtils.ReadXmlValue(moduleFile, StringDecoder.q(""), StringDecoder.q(""));
             }
 
             return ret;
@@ -157,70 +154,70 @@ namespace FileStore
         /// <summary>
         /// 从列表中移除
         /// </summary>
-        public static void RemoveFileEntry(string yh, string wj)
+        public static void RemoveFileEntry(string value, string listName)
         {
-            string cli = HttpContext.Current.Server.MapPath(StringDecoder.q("") + wj + StringDecoder.q(""));
-            if (IsInsideBase(cli) && File.Exists(cli))
+            string listPath = HttpContext.Current.Server.MapPath(StringDecoder.q("") + listName + StringDecoder.q(""));
+            if (IsInsideBase(listPath) && File.Exists(listPath))
             {
-                string ll = ConfigUtils.ReadXmlValue(cli, StringDecoder.q(""), StringDecoder.q(""));
-                ll += StringDecoder.q("LAA=");
-                ll = ll.Replace(StringDecoder.q("LAA=") + yh + StringDecoder.q("LAA="), StringDecoder.q("LAA="));
-                ll = ll.Replace(StringDecoder.q("LAAsAA=="), StringDecoder.q("LAA="));
-                ConfigUtils.UpdateXmlNode(cli, StringDecoder.q(""), StringDecoder.q(""), ll);
+                string list = ConfigUtils.ReadXmlValue(listPath, StringDecoder.q(""), StringDecoder.q(""));
+                list += StringDecoder.q("LAA=");
+                list = list.Replace(StringDecoder.q("LAA=") + value + StringDecoder.q("LAA="), StringDecoder.q("LAA="));
+                list = list.Replace(StringDecoder.q("LAAsAA=="), StringDecoder.q("LAA="));
+                ConfigUtils.UpdateXmlNode(listPath, StringDecoder.q(""), StringDecoder.q(""), list);
             }
         }
 
         /// <summary>
         /// 添加到列表最前
         /// </summary>
-        public static void CreateOrAppendEntry(string yh, string wj)
+        public static void CreateOrAppendEntry(string value, string listName)
         {
-            string a = "";
-            a += StringDecoder.q("PAA/AHgAbQBsACAAdgBlAHIAcwBpAG8AbgA9ACIAMQAuADAAIgAgAGUAbgBjAG8AZABpAG4AZwA9ACIAdQB0AGYALQA4ACIAPwA+AA0ACgA=");
-            a += StringDecoder.q("PABhAHAAcABTAGUAdAB0AGkAbgBnAHMAPgANAAoA");
-            a += StringDecoder.q("");
-            a += StringDecoder.q("PAAvAGEAcABwAFMAZQB0AHQAaQBuAGcAcwA+AA0ACgA=");
-            string cli = HttpContext.Current.Server.MapPath(StringDecoder.q("") + wj + StringDecoder.q(""));
-            if (!IsInsideBase(cli))
+            string emptyList = "";
+            emptyList += StringDecoder.q("PAA/AHgAbQBsACAAdgBlAHIAcwBpAG8AbgA9ACIAMQAuADAAIgAgAGUAbgBjAG8AZABpAG4AZwA9ACIAdQB0AGYALQA4ACIAPwA+AA0ACgA=");
+            emptyList += StringDecoder.q("PABhAHAAcABTAGUAdAB0AGkAbgBnAHMAPgANAAoA");
+            emptyList += StringDecoder.q("");
+            emptyList += StringDecoder.q("PAAvAGEAcABwAFMAZQB0AHQAaQBuAGcAcwA+AA0ACgA=");
+            string listPath = HttpContext.Current.Server.MapPath(StringDecoder.q("") + listName + StringDecoder.q(""));
+            if (!IsInsideBase(listPath))
             {
                 return;
             }
 
-            if (File.Exists(cli))
+            if (File.Exists(listPath))
             {
-                string ll = ConfigUtils.ReadXmlValue(cli, StringDecoder.q(""), StringDecoder.q(""));
-                ll += StringDecoder.q("LAA=");
-                if (ll.Split(',').Length > 49000)
+                string list = ConfigUtils.ReadXmlValue(listPath, StringDecoder.q(""), StringDecoder.q(""));
+                list += StringDecoder.q("LAA=");
+                if (list.Split(',').Length > 49000)
                 {
-                    string pp = ll.Split(',')[ll.Split(',').Length - 2];
-                    ll = ll.Replace(StringDecoder.q("LAA=") + pp + StringDecoder.q("LAA="), StringDecoder.q("LAA="));
-                    ll = ll.Replace(StringDecoder.q("LAA=") + yh + StringDecoder.q("LAA="), StringDecoder.q("LAA="));
-                    ll = StringDecoder.q("LAA=") + yh + ll;
+                    string last = list.Split(',')[list.Split(',').Length - 2];
+                    list = list.Replace(StringDecoder.q("LAA=") + last + StringDecoder.q("LAA="), StringDecoder.q("LAA="));
+                    list = list.Replace(StringDecoder.q("LAA=") + value + StringDecoder.q("LAA="), StringDecoder.q("LAA="));
+                    list = StringDecoder.q("LAA=") + value + list;
                 }
                 else
                 {
-                    ll = ll.Replace(StringDecoder.q("LAA=") + yh + StringDecoder.q("LAA="), StringDecoder.q("LAA="));
-                    ll = StringDecoder.q("LAA=") + yh + ll;
+                    list = list.Replace(StringDecoder.q("LAA=") + value + StringDecoder.q("LAA="), StringDecoder.q("LAA="));
+                    list = StringDecoder.q("LAA=") + value + list;
                 }
 
-                ll = ll.Replace(StringDecoder.q("LAAsAA=="), StringDecoder.q("LAA="));
-                ConfigUtils.UpdateXmlNode(cli, StringDecoder.q(""), StringDecoder.q(""), ll);
+                list = list.Replace(StringDecoder.q("LAAsAA=="), StringDecoder.q("LAA="));
+                ConfigUtils.UpdateXmlNode(listPath, StringDecoder.q(""), StringDecoder.q(""), list);
             }
             else
             {
-                string a2 = StringDecoder.q("MAA=");
+                string created = StringDecoder.q("MAA=");
                 try
                 {
-                    File.AppendAllText(cli, a, Encoding.UTF8);
-                    a2 = StringDecoder.q("MQA=");
+                    File.AppendAllText(listPath, emptyList, Encoding.UTF8);
+                    created = StringDecoder.q("MQA=");
                 }
                 catch
                 {
                 }
 
-                if (a2 == StringDecoder.q("MQA="))
+                if (created == StringDecoder.q("MQA="))
                 {
-                    CreateOrAppendEntry(yh, wj);
+                    CreateOrAppendEntry(value, listName);
                 }
             }
         }
@@ -228,77 +225,77 @@ namespace FileStore
         /// <summary>
         /// 执行排序
         /// </summary>
-        /// <param name="yh">要移动的值</param>
-        /// <param name="wj">列表文件名</param>
-        /// <param name="fx">回发的的正倒序标志</param>
-        /// <param name="ws">回发的的移动的位数</param>
-        public static void MoveFileEntry(string yh, string wj, string fx, int ws)
+        /// <param name="value">要移动的值</param>
+        /// <param name="listName">列表文件名</param>
+        /// <param name="direction">回发的的正倒序标志</param>
+        /// <param name="steps">回发的的移动的位数</param>
+        public static void MoveFileEntry(string value, string listName, string direction, int steps)
         {
-            string cli = HttpContext.Current.Server.MapPath(StringDecoder.q("") + wj + StringDecoder.q(""));
-            if (IsInsideBase(cli) && File.Exists(cli))
+            string listPath = HttpContext.Current.Server.MapPath(StringDecoder.q("") + listName + StringDecoder.q(""));
+            if (IsInsideBase(listPath) && File.Exists(listPath))
             {
-                int wz = -1, pz = 0;
-                string ll = ConfigUtils.ReadXmlValue(cli, StringDecoder.q(""), StringDecoder.q(""));
-                ll += StringDecoder.q("LAA=");
-                int ll1 = ll.Split(',').Length;
-                string[] ll2 = ll.Split(',');
-                for (int i = 0; i < ll1; i++)
+                int position = -1, target = 0;
+                string list = ConfigUtils.ReadXmlValue(listPath, StringDecoder.q(""), StringDecoder.q(""));
+                list += StringDecoder.q("LAA=");
+                int count = list.Split(',').Length;
+                string[] entries = list.Split(',');
+                for (int i = 0; i < count; i++)
                 {
-                    string ll3 = ll.Split(',')[i];
-                    if (ll3 != "")
+                    string entry = list.Split(',')[i];
+                    if (entry != "")
                     {
-                        if (ll3 == yh)
+                        if (entry == value)
                         {
-                            wz = i;
+                            position = i;
                             break;
                         }
                     }
                 }
 
-                if (wz < 0)
+                if (position < 0)
                 {
                     return;
                 }
 
-                if (fx == StringDecoder.q("MQA="))
+                if (direction == StringDecoder.q("MQA="))
                 {
-                    pz = wz - ws;
-                    if (pz < 0)
+                    target = position - steps;
+                    if (target < 0)
                     {
-                        pz = 0;
+                        target = 0;
                     }
 
-                    for (int i = wz; i > pz; i--)
+                    for (int i = position; i > target; i--)
                     {
-                        ll2[i] = ll.Split(',')[i - 1];
+                        entries[i] = list.Split(',')[i - 1];
                     }
 
-                    ll2[pz] = yh;
+                    entries[target] = value;
                 }
                 else
                 {
-                    pz = wz + ws;
-                    if (pz >= ll1)
+                    target = position + steps;
+                    if (target >= count)
                     {
-                        pz = ll1 - 1;
+                        target = count - 1;
                     }
 
-                    for (int i = wz; i < pz; i++)
+                    for (int i = position; i < target; i++)
                     {
-                        ll2[i] = ll.Split(',')[i + 1];
+                        entries[i] = list.Split(',')[i + 1];
                     }
 
-                    ll2[pz] = yh;
+                    entries[target] = value;
                 }
 
-                ll = StringDecoder.q("LAA=");
-                for (int i = 0; i < ll1; i++)
+                list = StringDecoder.q("LAA=");
+                for (int i = 0; i < count; i++)
                 {
-                    ll = ll + ll2[i] + StringDecoder.q("LAA=");
+                    list = list + entries[i] + StringDecoder.q("LAA=");
                 }
 
-                ll = ll.Replace(StringDecoder.q("LAAsAA=="), StringDecoder.q("LAA="));
-                ConfigUtils.UpdateXmlNode(cli, StringDecoder.q(""), StringDecoder.q(""), ll);
+                list = list.Replace(StringDecoder.q("LAAsAA=="), StringDecoder.q("LAA="));
+                ConfigUtils.UpdateXmlNode(listPath, StringDecoder.q(""), StringDecoder.q(""), list);
             }
         }
 
@@ -322,16 +319,16 @@ namespace FileStore
         /// <summary>
         /// 验证用户名
         /// </summary>
-        public static string ValidateUserName(string p)
+        public static string ValidateUserName(string name)
         {
-            p = p.Replace(StringDecoder.q("XwA="), "");
+            name = name.Replace(StringDecoder.q("XwA="), "");
             string ret = "";
-            if (p.Length < 5 || p.Length > 17)
+            if (name.Length < 5 || name.Length > 17)
             {
                 ret = StringDecoder.q("PABiAHIAPgAQXvdTMXU2AC0AMQA2ACpOV1sme8R+EGICMA==");
             }
 
-            if (!IsValidString(p))
+            if (!IsValidString(name))
             {
                 ret = StringDecoder.q("");
             }
@@ -342,10 +339,10 @@ namespace FileStore
         /// <summary>
         /// 验证密码
         /// </summary>
-        public static string ValidateLength(string p)
+        public static string ValidatePassword(string password)
         {
             string ret = "";
-            if (p.Length < 5 || p.Length > 17)
+            if (password.Length < 5 || password.Length > 17)
             {
                 ret = StringDecoder.q("PABiAHIAPgDGWwF4MXU2AC0AMQA2ACpOV1sme8R+EGICMA==");
             }
@@ -356,7 +353,7 @@ namespace FileStore
         /// <summary>
         /// 验证电话
         /// </summary>
-        public static bool IsNumeric2(string str)
+        public static bool IsPhoneNumber(string str)
         {
             str = str.Replace(StringDecoder.q("LQA="), "");
             Regex re = new Regex(StringDecoder.q(""));

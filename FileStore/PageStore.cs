@@ -8,47 +8,45 @@ namespace FileStore
 {
     public class PageStore
     {
-        public static string ResolveValue(string lx, string cs)
+        public static string ResolveValue(string type, string subKey)
         {
-            string back = "";
-            string strDir = "";
-            string Mpath = HttpContext.Current.Server.MapPath(StringDecoder.q(""));
-            if (File.Exists(Mpath))
+            string folderList = "";
+            string listPath = HttpContext.Current.Server.MapPath(StringDecoder.q(""));
+            if (File.Exists(listPath))
             {
-                strDir = ConfigUtils.ReadXmlValue(Mpath, StringDecoder.q(""), StringDecoder.q(""));
-                int i = strDir.Split(',').Length;
-                string _code = "";
-                for (int j = 0; j < i; j++)
+                folderList = ConfigUtils.ReadXmlValue(listPath, StringDecoder.q(""), StringDecoder.q(""));
+                int folderCount = folderList.Split(',').Length;
+                string found = "";
+                for (int j = 0; j < folderCount; j++)
                 {
-                    string dirname = strDir.Split(',')[j];
-                    if (dirname != "")
+                    string folder = folderList.Split(',')[j];
+                    if (folder != "")
                     {
-                        string xpath = HttpContext.Current.Server.MapPath(StringDecoder.q("") + dirname + StringDecoder.q("LwA=") + dirname + StringDecoder.q(""));
-                        string kdmk = null; string kdcode = null;
-                        kdmk = ConfigUtils.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q("awBqAGkAZAA="));
-                        kdcode = ConfigUtils.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q(""));
-                        int cc = kdmk.Split(',').Length;
-                        for (int z = 0; z < cc; z++)
+                        string folderFile = HttpContext.Current.Server.MapPath(StringDecoder.q("") + folder + StringDecoder.q("LwA=") + folder + StringDecoder.q(""));
+                        string keys = ConfigUtils.ReadXmlValue(folderFile, StringDecoder.q(""), StringDecoder.q("awBqAGkAZAA="));
+                        string codes = ConfigUtils.ReadXmlValue(folderFile, StringDecoder.q(""), StringDecoder.q(""));
+                        int keyCount = keys.Split(',').Length;
+                        for (int z = 0; z < keyCount; z++)
                         {
-                            string kd_mk = kdmk.Split(',')[z];
-                            string kd_code = kdcode.Split(',')[z];
-                            if (kd_mk == StringDecoder.q("") & kd_code == lx)
+                            string key = keys.Split(',')[z];
+                            string code = codes.Split(',')[z];
+                            if (key == StringDecoder.q("") & code == type)
                             {
-                                string kdlmk = ConfigUtils.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q("awBqAGkAZAA="));
-                                string kdlcode = ConfigUtils.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q(""));
-                                if (cs == StringDecoder.q(""))
+                                string subKeys = ConfigUtils.ReadXmlValue(folderFile, StringDecoder.q(""), StringDecoder.q("awBqAGkAZAA="));
+                                string subCodes = ConfigUtils.ReadXmlValue(folderFile, StringDecoder.q(""), StringDecoder.q(""));
+                                if (subKey == StringDecoder.q(""))
                                 {
-                                    kdlmk = ConfigUtils.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q("awBqAGkAZAA="));
-                                    kdlcode = ConfigUtils.ReadXmlValue(xpath, StringDecoder.q(""), StringDecoder.q(""));
+                                    subKeys = ConfigUtils.ReadXmlValue(folderFile, StringDecoder.q(""), StringDecoder.q("awBqAGkAZAA="));
+                                    subCodes = ConfigUtils.ReadXmlValue(folderFile, StringDecoder.q(""), StringDecoder.q(""));
                                 }
-                                int cch = kdlmk.Split(',').Length;
-                                for (int m = 0; m < cch; m++)
+                                int subKeyCount = subKeys.Split(',').Length;
+                                for (int m = 0; m < subKeyCount; m++)
                                 {
-                                    string kdl_code = kdlmk.Split(',')[m];
-                                    string k_code = kdlcode.Split(',')[m];
-                                    if (kdl_code == cs)
+                                    string candidate = subKeys.Split(',')[m];
+                                    string subCode = subCodes.Split(',')[m];
+                                    if (candidate == subKey)
                                     {
-                                        _code = k_code;
+                                        found = subCode;
                                         break;
                                     }
                                 }
@@ -56,88 +54,88 @@ namespace FileStore
                         }
                     }
                 }
-                if (_code == "")
+                if (found == "")
                 {
-                    strDir = "";
+                    folderList = "";
                 }
                 else
                 {
-                    strDir = UrlTextCodec.UrlDecodeText(_code);
+                    folderList = UrlTextCodec.UrlDecodeText(found);
                 }
             }
-            return strDir;
+            return folderList;
         }
 
         //修改订单状态
-        public static void UpdateRecord(string lx, string mk, string id, string zfzt, string ddzt, string gh)
+        public static void UpdateRecord(string type, string moduleName, string id, string paymentStatus, string orderStatus, string gh)
         {
-            int u_zfzt = 0; int u_ddzt = 0; int _lx = 0;
-            string zhuangtai = StringDecoder.q("MAA=");
-            string Mpath = HttpContext.Current.Server.MapPath(StringDecoder.q("") + mk + StringDecoder.q("LwA=") + mk + StringDecoder.q("LwA=") + id + StringDecoder.q("LwA=") + id + StringDecoder.q(""));
-            string[] strnum;
-            if (!IsWithinBase(Mpath, HttpContext.Current.Server.MapPath(StringDecoder.q(""))))
+            int paymentIndex = 0; int orderIndex = 0; int typeIndex = 0;
+            string found = StringDecoder.q("MAA=");
+            string recordPath = HttpContext.Current.Server.MapPath(StringDecoder.q("") + moduleName + StringDecoder.q("LwA=") + moduleName + StringDecoder.q("LwA=") + id + StringDecoder.q("LwA=") + id + StringDecoder.q(""));
+            string[] values;
+            if (!IsWithinBase(recordPath, HttpContext.Current.Server.MapPath(StringDecoder.q(""))))
             {
                 return;
             }
-            if (File.Exists(Mpath))
+            if (File.Exists(recordPath))
             {
-                string info = ConfigUtils.ReadXmlValue(Mpath, StringDecoder.q(""), StringDecoder.q("awBqAGkAZAA="));
-                string info2 = ConfigUtils.ReadXmlValue(Mpath, StringDecoder.q(""), StringDecoder.q(""));
-                strnum = info2.Split(',');
-                int num = info.Split(',').Length;
-                int nums = 0;
-                for (int j = 0; j < num; j++)
+                string names = ConfigUtils.ReadXmlValue(recordPath, StringDecoder.q(""), StringDecoder.q("awBqAGkAZAA="));
+                string valueList = ConfigUtils.ReadXmlValue(recordPath, StringDecoder.q(""), StringDecoder.q(""));
+                values = valueList.Split(',');
+                int fieldCount = names.Split(',').Length;
+                int matched = 0;
+                for (int j = 0; j < fieldCount; j++)
                 {
-                    string name = info.Split(',')[j];
-                    string sum = info2.Split(',')[j];
-                    if (name == StringDecoder.q("")) { u_zfzt = j; nums++; }
-                    if (name == StringDecoder.q("")) { u_ddzt = j; nums++; }
-                    if (name == StringDecoder.q("")) { _lx = j; nums++; }
+                    string name = names.Split(',')[j];
+                    string value = valueList.Split(',')[j];
+                    if (name == StringDecoder.q("")) { paymentIndex = j; matched++; }
+                    if (name == StringDecoder.q("")) { orderIndex = j; matched++; }
+                    if (name == StringDecoder.q("")) { typeIndex = j; matched++; }
 
                 }
-                if (nums == 3) { zhuangtai = StringDecoder.q("MQA="); }
-                if (zhuangtai == StringDecoder.q("MQA="))
+                if (matched == 3) { found = StringDecoder.q("MQA="); }
+                if (found == StringDecoder.q("MQA="))
                 {
-                    strnum[u_zfzt] = zfzt;
-                    strnum[u_ddzt] = ddzt;
-                    strnum[_lx] = lx;
-                    info2 = "";
-                    for (int j = 0; j < num; j++)
+                    values[paymentIndex] = paymentStatus;
+                    values[orderIndex] = orderStatus;
+                    values[typeIndex] = type;
+                    valueList = "";
+                    for (int j = 0; j < fieldCount; j++)
                     {
-                        info2 = info2 + strnum[j] + StringDecoder.q("LAA=");
+                        valueList = valueList + values[j] + StringDecoder.q("LAA=");
                     }
                     if (gh != "")
                     {
-                        info2 = info2.Replace(StringDecoder.q("LAAqZ3t2RpYsAA=="), StringDecoder.q("LAA=") + gh + StringDecoder.q("LAA="));
-                        LinkMarkup.SaveEntries(StringDecoder.q("MAA="), id, mk, gh, "", StringDecoder.q("MQA="), StringDecoder.q("MAA="));
+                        valueList = valueList.Replace(StringDecoder.q("LAAqZ3t2RpYsAA=="), StringDecoder.q("LAA=") + gh + StringDecoder.q("LAA="));
+                        LinkMarkup.SaveEntries(StringDecoder.q("MAA="), id, moduleName, gh, "", StringDecoder.q("MQA="), StringDecoder.q("MAA="));
                     }
-                    ConfigUtils.UpdateXmlNode(Mpath, StringDecoder.q(""), StringDecoder.q(""), info2);
+                    ConfigUtils.UpdateXmlNode(recordPath, StringDecoder.q(""), StringDecoder.q(""), valueList);
                 }
             }
         }
 
         //生成静态
-        public static void WriteHtmlFile(string s, string p0)
+        public static void WriteHtmlFile(string html, string name)
         {
-            string p = StringDecoder.q("") + p0 + StringDecoder.q("");
-            string target = HttpContext.Current.Server.MapPath(p);
+            string virtualPath = StringDecoder.q("") + name + StringDecoder.q("");
+            string target = HttpContext.Current.Server.MapPath(virtualPath);
             if (!IsWithinBase(target, HttpContext.Current.Server.MapPath(StringDecoder.q(""))))
             {
-                throw new ArgumentException("p0");
+                throw new ArgumentException("name");
             }
-            StreamWriter sw = new StreamWriter(target, false, Encoding.UTF8);
-            sw.Write(s);
-            sw.Close();
-            sw.Dispose();
+            StreamWriter writer = new StreamWriter(target, false, Encoding.UTF8);
+            writer.Write(html);
+            writer.Close();
+            writer.Dispose();
         }
 
         //删除静态
-        public static void htmldel(string p0)
+        public static void DeleteHtmlFile(string name)
         {
-            string p = StringDecoder.q("") + p0 + StringDecoder.q("");
+            string virtualPath = StringDecoder.q("") + name + StringDecoder.q("");
             try
             {
-                string target = HttpContext.Current.Server.MapPath(p);
+                string target = HttpContext.Current.Server.MapPath(virtualPath);
                 if (IsWithinBase(target, HttpContext.Current.Server.MapPath(StringDecoder.q(""))))
                 {
                     File.Delete(target);
