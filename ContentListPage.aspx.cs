@@ -22,7 +22,7 @@ public class ContentListPage : System.Web.UI.Page
     {
         try
         {
-            gz = GjService.GJ_Helper.getgj();
+            gz = GjService.GJ_Helper.CurrentMember();
             string gid = gz.Split('|')[0].ToString();
             string xlh = gz.Split('|')[1].ToString();
             string sj = gz.Split('|')[2].ToString();
@@ -36,14 +36,14 @@ public class ContentListPage : System.Web.UI.Page
         }
         catch
         {
-            string r = GjService.GJ_Helper.dll(StringHelper.DecodeText("MwA="));
+            string r = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
             Response.Write(r);
             return;
         }
         if (Request.QueryString[""] != null)
         {
             hb = Request.QueryString[""].ToString();
-            hb = GjService.GJ_Helper.FunStr(hb);
+            hb = GjService.GJ_Helper.EncodeHtml(hb);
             directory = hb + "0";
         }
         else

@@ -11,17 +11,17 @@ public class CredentialChecker
     /// <summary>
     /// 1 登录成功，2 管理员登录成功，3 密码错误，4 帐号不存在
     /// </summary>
-    public static string dl(string yh, string mm)
+    public static string SignIn(string member, string password)
     {
-        string wj = GJ_Helper.yhwj(yh);
-        if (wj == "") return StringHelper.DecodeText("NAA=");
-        if (ConfigUtils.ReadXmlValue(wj, "user", "mm") != GJ_Helper.md5(mm)) return StringHelper.DecodeText("MwA=");
-        HttpContext.Current.Session["gj_yh"] = yh;
+        string file = GJ_Helper.MemberFile(member);
+        if (file == "") return StringHelper.DecodeText("NAA=");
+        if (ConfigUtils.ReadXmlValue(file, "user", "mm") != GJ_Helper.md5(password)) return StringHelper.DecodeText("MwA=");
+        HttpContext.Current.Session["gj_yh"] = member;
         // 退出登录时 inc_mzlc 清空此 Cookie
-        GJ_cook.cookieadd(StringHelper.DecodeText("QwBvAG8AawBiAA=="), "yh", yh);
-        int dj = 0;
-        int.TryParse(ConfigUtils.ReadXmlValue(wj, "user", "dj"), out dj);
-        return dj >= 60 ? StringHelper.DecodeText("MgA=") : StringHelper.DecodeText("MQA=");
+        GJ_cook.AddValue(StringHelper.DecodeText("QwBvAG8AawBiAA=="), "yh", member);
+        int level = 0;
+        int.TryParse(ConfigUtils.ReadXmlValue(file, "user", "dj"), out level);
+        return level >= 60 ? StringHelper.DecodeText("MgA=") : StringHelper.DecodeText("MQA=");
     }
 }
 
@@ -30,13 +30,13 @@ public class CredentialChecker
 /// </summary>
 public class KeyProvider
 {
-    public static string getll()
+    public static string Referrer()
     {
-        Uri ll = HttpContext.Current.Request.UrlReferrer;
-        return ll == null ? "" : ll.ToString();
+        Uri referrer = HttpContext.Current.Request.UrlReferrer;
+        return referrer == null ? "" : referrer.ToString();
     }
 
-    public static string getym()
+    public static string CurrentUrl()
     {
         return UrlTextCodec.UrlEncodeText(HttpContext.Current.Request.Url.ToString());
     }

@@ -8,102 +8,102 @@ using System.Web;
 public class GJ_cook : IHttpModule
 {
     // Cookie 的名、键与值中的 = & ; 等不能直接出现在 Cookie 头中：转义后写入，请求开始时还原
-    static string cm(string name) { return Uri.EscapeDataString(name); }
+    static string Escape(string name) { return Uri.EscapeDataString(name); }
 
     /// <summary>请求开始时把转义的 Cookie 还原到 Request.Cookies，页面直接读 Request.Cookies[名][键]</summary>
     public void Init(HttpApplication app)
     {
         app.BeginRequest += delegate
         {
-            HttpCookieCollection r = HttpContext.Current.Request.Cookies;
-            foreach (string n in r.AllKeys)
+            HttpCookieCollection cookies = HttpContext.Current.Request.Cookies;
+            foreach (string n in cookies.AllKeys)
             {
-                if ((n + r[n].Value).IndexOf('%') < 0) continue;
-                HttpCookie k = new HttpCookie(Uri.UnescapeDataString(n));
-                k.Values.Add(HttpUtility.ParseQueryString(r[n].Value));
-                r.Remove(n);
-                r.Set(k);
+                if ((n + cookies[n].Value).IndexOf('%') < 0) continue;
+                HttpCookie cookie = new HttpCookie(Uri.UnescapeDataString(n));
+                cookie.Values.Add(HttpUtility.ParseQueryString(cookies[n].Value));
+                cookies.Remove(n);
+                cookies.Set(cookie);
             }
         };
     }
 
     public void Dispose() { }
 
-    static NameValueCollection dq(string name)
+    static NameValueCollection Read(string name)
     {
-        HttpContext c = HttpContext.Current;
-        NameValueCollection v = c.Items["GJ_cook:" + name] as NameValueCollection;
-        if (v == null)
+        HttpContext context = HttpContext.Current;
+        NameValueCollection values = context.Items["GJ_cook:" + name] as NameValueCollection;
+        if (values == null)
         {
-            HttpCookie k = c.Request.Cookies[name];
-            v = new NameValueCollection();
-            if (k != null && k.HasKeys) v.Add(k.Values);
-            c.Items["GJ_cook:" + name] = v;
+            HttpCookie cookie = context.Request.Cookies[name];
+            values = new NameValueCollection();
+            if (cookie != null && cookie.HasKeys) values.Add(cookie.Values);
+            context.Items["GJ_cook:" + name] = values;
         }
-        return v;
+        return values;
     }
 
-    static void xr(string name, NameValueCollection v)
+    static void Write(string name, NameValueCollection values)
     {
-        HttpCookie k = new HttpCookie(cm(name)), r = new HttpCookie(name);
-        foreach (string key in v)
+        HttpCookie cookie = new HttpCookie(Escape(name)), cookies = new HttpCookie(name);
+        foreach (string key in values)
         {
-            k.Values[cm(key)] = cm(v[key] ?? "");
-            r.Values[key] = v[key];
+            cookie.Values[Escape(key)] = Escape(values[key] ?? "");
+            cookies.Values[key] = values[key];
         }
-        k.Expires = DateTime.Now.AddDays(30);
-        HttpContext.Current.Response.Cookies.Set(k);
+        cookie.Expires = DateTime.Now.AddDays(30);
+        HttpContext.Current.Response.Cookies.Set(cookie);
         // 本次请求中页面直接读 Request.Cookies[名][键]
-        HttpContext.Current.Request.Cookies.Set(r);
+        HttpContext.Current.Request.Cookies.Set(cookies);
     }
 
     /// <summary>Cookie 不存在时建立</summary>
-    public static void cookiedy(string name)
+    public static void EnsureCookie(string name)
     {
-        if (HttpContext.Current.Request.Cookies[name] == null) xr(name, dq(name));
+        if (HttpContext.Current.Request.Cookies[name] == null) Write(name, Read(name));
     }
 
-    public static void cookieadd(string name, string key, string value)
+    public static void AddValue(string name, string key, string value)
     {
-        NameValueCollection v = dq(name);
-        v[key] = value;
-        xr(name, v);
+        NameValueCollection values = Read(name);
+        values[key] = value;
+        Write(name, values);
     }
 
-    public static void cookiemod(string name, string key, string value)
+    public static void ChangeValue(string name, string key, string value)
     {
-        cookieadd(name, key, value);
+        AddValue(name, key, value);
     }
 
-    public static void cookiedel(string name, string key)
+    public static void RemoveValue(string name, string key)
     {
-        NameValueCollection v = dq(name);
-        v.Remove(key);
-        xr(name, v);
+        NameValueCollection values = Read(name);
+        values.Remove(key);
+        Write(name, values);
     }
 
     /// <summary>清空整个 Cookie</summary>
-    public static void cookiedel2(string name)
+    public static void ClearCookie(string name)
     {
-        NameValueCollection v = dq(name);
-        v.Clear();
-        xr(name, v);
+        NameValueCollection values = Read(name);
+        values.Clear();
+        Write(name, values);
     }
 
     /// <summary>计数器：1 加一，0 减一</summary>
-    public static void jsq(string name, string key, int lx)
+    public static void StepCounter(string name, string key, int lx)
     {
         int n = 0;
-        int.TryParse(dq(name)[key], out n);
+        int.TryParse(Read(name)[key], out n);
         n = lx == 1 ? n + 1 : Math.Max(0, n - 1);
-        cookieadd(name, key, n.ToString());
+        AddValue(name, key, n.ToString());
     }
 
     /// <summary>第 i 项的数值</summary>
-    public static string getdj_all(string name, string i)
+    public static string ReadNumber(string name, string i)
     {
         double d;
-        string s = dq(name)[name + i];
+        string s = Read(name)[name + i];
         return double.TryParse(s, out d) ? s : "0";
     }
 }

@@ -9,35 +9,35 @@ using FileStore;
 public class HtmlBuilder
 {
     // 模板编号与类型不能含路径分隔符或 ..
-    static string mbwj(string mbid, string wj)
+    static string TemplateFile(string templateId, string file)
     {
-        string s = mbid + "|" + wj;
+        string s = templateId + "|" + file;
         if (s.IndexOfAny(new char[] { '/', '\\' }) >= 0 || s.Contains("..")) return "";
-        return HttpContext.Current.Server.MapPath("~/mb/" + mbid + "/" + wj);
+        return HttpContext.Current.Server.MapPath("~/mb/" + templateId + "/" + file);
     }
 
     /// <summary>
     /// 读取模板 mb/{模板}/{类型}.htm
     /// </summary>
-    public static string dqmb(string mbid, string lx, string yy, string bj)
+    public static string ReadTemplate(string templateId, string type, string yy, string bj)
     {
-        string wj = mbwj(mbid, lx) + ".htm";
-        return File.Exists(wj) ? File.ReadAllText(wj) : "";
+        string file = TemplateFile(templateId, type) + ".htm";
+        return File.Exists(file) ? File.ReadAllText(file) : "";
     }
 
     /// <summary>
     /// 替换模板标签
     /// </summary>
-    public static string mbth(string mb, string ym, string lj, string gjz, string ms, string sc, string yy, string id)
+    public static string FillTemplate(string template, string page, string path, string keyword, string pageSize, string sc, string yy, string id)
     {
-        return mb.Replace("{page}", ym).Replace("{path}", lj).Replace("{key}", gjz).Replace("{pagesize}", ms)
+        return template.Replace("{page}", page).Replace("{path}", path).Replace("{key}", keyword).Replace("{pagesize}", pageSize)
             .Replace("{sc}", sc).Replace("{yy}", yy).Replace("{id}", id);
     }
 
     /// <summary>
     /// 生成首页静态文件
     /// </summary>
-    public static void htmlscsy(string html)
+    public static void WriteHomePage(string html)
     {
         PageStore.WriteHtmlFile(html, "~/index.html");
     }
@@ -45,21 +45,21 @@ public class HtmlBuilder
     /// <summary>
     /// 模板状态 mb/{模板}/mb.txt：以 | 分隔
     /// </summary>
-    public static string mbzt(string mbid)
+    public static string TemplateDetails(string templateId)
     {
-        string wj = mbwj(mbid, "mb.txt");
-        return wj != "" && File.Exists(wj) ? File.ReadAllText(wj).Trim() : "0|0|0|0|0";
+        string file = TemplateFile(templateId, "mb.txt");
+        return file != "" && File.Exists(file) ? File.ReadAllText(file).Trim() : "0|0|0|0|0";
     }
 
     /// <summary>
     /// 模板中 开始标记 与 结束标记 之间的一段
     /// </summary>
-    public static string getgj(string mb, string ks, string js)
+    public static string Between(string template, string startMark, string endMark)
     {
-        int a = mb.IndexOf(ks);
-        if (a < 0) return "";
-        a += ks.Length;
-        int b = mb.IndexOf(js, a);
-        return b < 0 ? mb.Substring(a) : mb.Substring(a, b - a);
+        int start = template.IndexOf(startMark);
+        if (start < 0) return "";
+        start += startMark.Length;
+        int end = template.IndexOf(endMark, start);
+        return end < 0 ? template.Substring(start) : template.Substring(start, end - start);
     }
 }

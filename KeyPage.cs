@@ -22,7 +22,7 @@ public class KeyPage : System.Web.UI.Page, IRequiresSessionState
     {
         try
         {
-            gjCode = GJ_Helper.getgj();
+            gjCode = GJ_Helper.CurrentMember();
 
 
             string[] gjParts = gjCode.Split('|');

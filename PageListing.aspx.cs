@@ -22,7 +22,7 @@ public partial class PageListing : System.Web.UI.Page
     {
         try
         {
-            id = GJ_Helper.getgj();
+            id = GJ_Helper.CurrentMember();
             string band = id.Split('|')[0].ToString();
             string n = id.Split('|')[1].ToString();
             string uid = id.Split('|')[2].ToString();
@@ -31,7 +31,7 @@ public partial class PageListing : System.Web.UI.Page
         }
         catch
         {
-            String t = GJ_Helper.dll(StringHelper.DecodeText("MAA="));
+            String t = GJ_Helper.SignInPrompt(StringHelper.DecodeText("MAA="));
             Response.Write(t);
             return;
         }
@@ -55,7 +55,7 @@ public partial class PageListing : System.Web.UI.Page
 
         try
         {
-            GetPass = FileDatabase.mlgs();
+            GetPass = FileDatabase.ShardCount();
         }
         catch
         {
@@ -244,7 +244,7 @@ public partial class PageListing : System.Web.UI.Page
                 text = text + StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAIgAgAG8AbgBNAG8AdQBzAGUATwB2AGUAcgA9ACIAZwBqAHMAagBiAGoAKAAnAA==") + pr + "" + n1 + "" + n1 + StringHelper.DecodeText("JwApADsAIgAgAG8AbgBNAG8AdQBzAGUATwB1AHQAPQAiAHMAYgB5AGsAKAAnAGQAaQB2AA==") + n1 + "" + cont1 + StringHelper.DecodeText("IgAgAGkAZAA9ACIAZABpAHYA") + n1 + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAYwB1AHIAcwBvAHIAOgBwAG8AaQBuAHQAZQByADsAIgA+AA==");
                 text = text + StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADEAIgA+AA==") + jfhq + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
                 text += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAIgA+AA==");
-                text = text + "" + gj_zlm1 + StringHelper.DecodeText("PAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAXwBoADEAXwBsADIAIgAgAGkAZAA9ACIAcwBqAA==") + n1 + StringHelper.DecodeText("IgA+AA==") + FileDatabase.gjsjbj(pr) + StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4A");
+                text = text + "" + gj_zlm1 + StringHelper.DecodeText("PAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAXwBoADEAXwBsADIAIgAgAGkAZAA9ACIAcwBqAA==") + n1 + StringHelper.DecodeText("IgA+AA==") + FileDatabase.FormatTime(pr) + StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4A");
                 text = text + "" + nm + StringHelper.DecodeText("IAA=") + cont + StringHelper.DecodeText("PAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAXwBoADEAXwBsADIAIgAgAD4APABhACAAaAByAGUAZgA9ACIAagBhAHYAYQBzAGMAcgBpAHAAdAA6ADsAIgAgAG8AbgBjAGwAaQBjAGsAPQAiAGoAcwBzAGMAKAAnAHMAYwB0AGoAMAAxACcALAAnAA==") + n + StringHelper.DecodeText("fAA=") + t + StringHelper.DecodeText("fAA=") + n1 + "";
                 text += StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AYwBsAHIAIgA+ADwALwBkAGkAdgA+AA==");
                 break;
@@ -302,7 +302,7 @@ public partial class PageListing : System.Web.UI.Page
                 {
                     con1 = ConfigUtils.ReadXmlValue(path1, "" + row + "", "");
                     cont0 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(path1, "" + row + "", ""));
-                    mysql = FileDatabase.getltsmwd(bd, nn);
+                    mysql = FileDatabase.UnreadChatCount(bd, nn);
                 }
             }
         }
@@ -367,7 +367,7 @@ public partial class PageListing : System.Web.UI.Page
                 int row = sjk + 1;
                 con1 = ConfigUtils.ReadXmlValue(path1, "" + row + "", "");
                 cont0 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(path1, "" + row + "", ""));
-                mysql = FileDatabase.getplsmwd(bd, cat, nn);
+                mysql = FileDatabase.UnreadReplyCount(bd, cat, nn);
             }
         }
         if (mysql != 0)

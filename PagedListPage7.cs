@@ -24,7 +24,7 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
     {
         try
         {
-            gjInfo = GjService.GJ_Helper.getgj();
+            gjInfo = GjService.GJ_Helper.CurrentMember();
             string a0 = gjInfo.Split('|')[0].ToString();
             string c0 = gjInfo.Split('|')[1].ToString();
             string e6 = gjInfo.Split('|')[2].ToString();
@@ -50,7 +50,7 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
 
         try
         {
-            tableCount = GjService.FileDatabase.mlgs();
+            tableCount = GjService.FileDatabase.ShardCount();
         }
         catch { }
         if (gjInfo == "")
@@ -115,14 +115,14 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
     {
         string rel = StringHelper.DecodeText("MAA=");
         string found = StringHelper.DecodeText("MAA=");
-        if (GjService.FileDatabase.pdlxr(id_, userId) == StringHelper.DecodeText("MQA="))
+        if (GjService.FileDatabase.IsContact(id_, userId) == StringHelper.DecodeText("MQA="))
         {
             rel = StringHelper.DecodeText("MwA=");
             found = StringHelper.DecodeText("MQA=");
         }
         if (found == StringHelper.DecodeText("MAA="))
         {
-            if (GjService.FileDatabase.pdfs(id_, userId) == StringHelper.DecodeText("MQA="))
+            if (GjService.FileDatabase.IsFollowerOf(id_, userId) == StringHelper.DecodeText("MQA="))
             {
                 rel = StringHelper.DecodeText("MgA=");
                 found = StringHelper.DecodeText("MQA=");
@@ -130,7 +130,7 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
         }
         if (found == StringHelper.DecodeText("MAA="))
         {
-            if (GjService.FileDatabase.pdgz(id_, userId) == StringHelper.DecodeText("MQA="))
+            if (GjService.FileDatabase.IsFollowedBy(id_, userId) == StringHelper.DecodeText("MQA="))
             {
                 rel = StringHelper.DecodeText("MQA=");
                 found = StringHelper.DecodeText("MQA=");
@@ -138,7 +138,7 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
         }
         if (found == StringHelper.DecodeText("MAA="))
         {
-            if (GjService.FileDatabase.pdhmd(id_, userId) == StringHelper.DecodeText("MQA="))
+            if (GjService.FileDatabase.IsBlacklisted(id_, userId) == StringHelper.DecodeText("MQA="))
             {
                 rel = StringHelper.DecodeText("LQAxAA==");
                 found = StringHelper.DecodeText("MQA=");
@@ -250,7 +250,7 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
                     resultStr += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAIgA+AA==");
                     resultStr += "<div class=\"gj_lxr_l2_h1_l2\">" + Name1
                                     + StringHelper.DecodeText("PAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAXwBoADEAXwBsADIAIgAgAGkAZAA9ACIAcwBqAA==")
-                                    + id_ + StringHelper.DecodeText("IgA+AA==") + GjService.FileDatabase.gjsjbj(sjInfo)
+                                    + id_ + StringHelper.DecodeText("IgA+AA==") + GjService.FileDatabase.FormatTime(sjInfo)
                                     + StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4A");
                     resultStr += "";
                     resultStr += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAXwBoADIAIgA+AA==") + zdylj + StringHelper.DecodeText("IAA=") + sID + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");

@@ -32,7 +32,7 @@ public class ReportPage : System.Web.UI.Page, IRequiresSessionState
     {
         try
         {
-            gjCode = GJ_Helper.getgj();
+            gjCode = GJ_Helper.CurrentMember();
 
 
             string[] gjParts = gjCode.Split('|');
@@ -50,7 +50,7 @@ public class ReportPage : System.Web.UI.Page, IRequiresSessionState
         }
         try
         {
-            sycatID = FileDatabase.mlgs();
+            sycatID = FileDatabase.ShardCount();
         }
         catch
         {
@@ -151,7 +151,7 @@ public class ReportPage : System.Web.UI.Page, IRequiresSessionState
                 sf = sf + StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAMgAiACAAbwBuAE0AbwB1AHMAZQBPAHYAZQByAD0AIgBnAGoAcwBqAGIAagAoACcA") + nrdate + StringHelper.DecodeText("") + goo + StringHelper.DecodeText("") + goo + StringHelper.DecodeText("") + goo + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAIgA+AA==");
                 sf = sf + StringHelper.DecodeText("");
               
-                sf = sf + StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAZgBsAG8AYQB0ADoAbABlAGYAdAA7ACIAPgA8AGEAIABoAHIAZQBmAD0AIgBsAHkAYgAyAC4AYQBzAHAAeAA/AGkAZAA9AA==") + goo + StringHelper.DecodeText("IgA+AA==") + itemTitle + StringHelper.DecodeText("") + goo + StringHelper.DecodeText("IgA+AA==") + FileDatabase.gjsjbj(nrdate) + StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AYwBsAHIAIgA+ADwALwBkAGkAdgA+AA==") +StringHelper.DecodeText("") + goo + StringHelper.DecodeText("IgA+AA==") + userstr + StringHelper.DecodeText("");
+                sf = sf + StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAZgBsAG8AYQB0ADoAbABlAGYAdAA7ACIAPgA8AGEAIABoAHIAZQBmAD0AIgBsAHkAYgAyAC4AYQBzAHAAeAA/AGkAZAA9AA==") + goo + StringHelper.DecodeText("IgA+AA==") + itemTitle + StringHelper.DecodeText("") + goo + StringHelper.DecodeText("IgA+AA==") + FileDatabase.FormatTime(nrdate) + StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AYwBsAHIAIgA+ADwALwBkAGkAdgA+AA==") +StringHelper.DecodeText("") + goo + StringHelper.DecodeText("IgA+AA==") + userstr + StringHelper.DecodeText("");
                
                 sf = sf +StringHelper.DecodeText("");
                 sf = sf +StringHelper.DecodeText("");

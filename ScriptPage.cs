@@ -28,7 +28,7 @@ public class ScriptPage : System.Web.UI.Page, IRequiresSessionState
     {
         try
         {
-            gjCode = GJ_Helper.getgj();
+            gjCode = GJ_Helper.CurrentMember();
 
 
             string[] gjParts = gjCode.Split('|');
@@ -42,7 +42,7 @@ public class ScriptPage : System.Web.UI.Page, IRequiresSessionState
         }
         catch
         {
-            string strxerr = GJ_Helper.dll(StringHelper.DecodeText("MAA="));
+            string strxerr = GJ_Helper.SignInPrompt(StringHelper.DecodeText("MAA="));
             Response.Write(strxerr);
             return;
         }
@@ -51,7 +51,7 @@ public class ScriptPage : System.Web.UI.Page, IRequiresSessionState
         {
             try
             {
-                sycatID = FileDatabase.mlgs();
+                sycatID = FileDatabase.ShardCount();
             }
             catch
             {

@@ -26,7 +26,7 @@ public class admin2_o4 : System.Web.UI.Page
 
         try
         {
-            veropenflag = GjService.GJ_Helper.getgj();
+            veropenflag = GjService.GJ_Helper.CurrentMember();
             string s1 = veropenflag.Split('|')[0].ToString();
             string s2 = veropenflag.Split('|')[1].ToString();
             string s3 = veropenflag.Split('|')[2].ToString();
@@ -40,13 +40,13 @@ public class admin2_o4 : System.Web.UI.Page
         }
         catch
         {
-            string dlld = GjService.GJ_Helper.dll(StringHelper.DecodeText("MwA="));
+            string dlld = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
             Response.Write(dlld);
             return;
         }
         //版本检测结束
 
-        if (GjService.GJ_Helper.getlmqx(userid, StringHelper.DecodeText(""), 4) != StringHelper.DecodeText("MQA="))//权限查询
+        if (GjService.GJ_Helper.ModulePermission(userid, StringHelper.DecodeText(""), 4) != StringHelper.DecodeText("MQA="))//权限查询
         {
         Response.Write(StringHelper.DecodeText("PABzAGMAcgBpAHAAdAAgAGwAYQBuAGcAdQBhAGcAZQA9ACcASgBhAHYAYQBTAGMAcgBpAHAAdAAnAD4AYQBsAGUAcgB0ACgAJwCxYklrDP+oYFNfTVLgZWRrD2judoR25Wfii+VnC3dDZ1CWDP/3izBSHCAodTdioXsGdCAALQAgAO5POWUdIO5POWWoYIR2Q2dQlg5UjVHViwIwJwApADsAPAAvAHMAYwByAGkAcAB0AD4A"));
             return;
@@ -157,7 +157,7 @@ public class admin2_o4 : System.Web.UI.Page
     }
     public string GetFingerprint()
     {
-        return GjService.GJ_Helper.fh();
+        return GjService.GJ_Helper.QuerySeparator();
     }
     public string DecodeText(string s)
     {

@@ -24,7 +24,7 @@ public class admin2_o4a : System.Web.UI.Page
         //版本检测开始
         try
         {
-            veropenflag = GjService.GJ_Helper.getgj();
+            veropenflag = GjService.GJ_Helper.CurrentMember();
             string s1 = veropenflag.Split('|')[0].ToString();
             string s2 = veropenflag.Split('|')[1].ToString();
             string s3 = veropenflag.Split('|')[2].ToString();
@@ -38,13 +38,13 @@ public class admin2_o4a : System.Web.UI.Page
         }
         catch
         {
-            string dlld = GjService.GJ_Helper.dll(StringHelper.DecodeText("MwA="));
+            string dlld = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
             Response.Write(dlld);
             return;
         }
         //版本检测结束
 
-        if (GjService.GJ_Helper.getlmqx(userid, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))//权限查询
+        if (GjService.GJ_Helper.ModulePermission(userid, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))//权限查询
         {
             Response.Write(StringHelper.DecodeText(""));
             return;
@@ -55,7 +55,7 @@ public class admin2_o4a : System.Web.UI.Page
         }
         if (Request.QueryString[StringHelper.DecodeText("")] != null)
         {
-            id = GjService.GJ_Helper.FunStr(Request.QueryString[StringHelper.DecodeText("")].ToString()).Trim();
+            id = GjService.GJ_Helper.EncodeHtml(Request.QueryString[StringHelper.DecodeText("")].ToString()).Trim();
             if (!this.Page.IsPostBack) { LoadItem(id); }
             StatusLabel.Text = StringHelper.DecodeText("");
         }
@@ -109,6 +109,6 @@ public class admin2_o4a : System.Web.UI.Page
 
     public string GetFingerprint()
     {
-        return GjService.GJ_Helper.fh();
+        return GjService.GJ_Helper.QuerySeparator();
     }
 }

@@ -21,7 +21,7 @@ public class admin2_o5 : System.Web.UI.Page
         try
         {
             //读取GJ权限数据            
-            gj0 = GjService.GJ_Helper.getgj();
+            gj0 = GjService.GJ_Helper.CurrentMember();
            
             string gj_id = gj0.Split('|')[0].ToString();
             string gj_name = gj0.Split('|')[1].ToString();
@@ -39,14 +39,14 @@ public class admin2_o5 : System.Web.UI.Page
         }
         catch
         {
-            string ds = GjService.GJ_Helper.dll("3");
+            string ds = GjService.GJ_Helper.SignInPrompt("3");
             
             Response.Write(ds);
             return;  
         }
 
     //验证后台权限，如果没有查看权限，则不让访问       
-    if (GjService.GJ_Helper.getlmqx(gj, StringHelper.DecodeText("bQBiAA=="), 3) != "1")
+    if (GjService.GJ_Helper.ModulePermission(gj, StringHelper.DecodeText("bQBiAA=="), 3) != "1")
     {
         Response.Write("");
         return;
@@ -121,7 +121,7 @@ public class admin2_o5 : System.Web.UI.Page
 
     public string GetHash()
     {
-        return GjService.GJ_Helper.fh();
+        return GjService.GJ_Helper.QuerySeparator();
     }
 
 

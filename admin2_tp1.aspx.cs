@@ -18,7 +18,7 @@ public partial class admin2_tp1 : System.Web.UI.Page
     {
         try
         {
-            dayx = GJ_Helper.getgj();
+            dayx = GJ_Helper.CurrentMember();
             string gj_jz = dayx.Split('|')[0].ToString();
             string dj = dayx.Split('|')[1].ToString();
             string endtime = dayx.Split('|')[2].ToString();
@@ -32,13 +32,13 @@ public partial class admin2_tp1 : System.Web.UI.Page
         }
         catch
         {
-            string msg = GJ_Helper.dll(StringHelper.DecodeText("MwA="));
+            string msg = GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
             Response.Write(msg);
             return;
         }
         try
         {
-            folderCount = FileDatabase.mlgs();
+            folderCount = FileDatabase.ShardCount();
         }
         catch
         { }
@@ -233,7 +233,7 @@ public partial class admin2_tp1 : System.Web.UI.Page
     }
     public string GetHelperText()
     {
-        return GJ_Helper.fh();
+        return GJ_Helper.QuerySeparator();
     }
     public string ProcessHelperValue(string s)
     {

@@ -32,19 +32,19 @@ public partial class admin2_tp1c : System.Web.UI.Page
     {
         try
         {
-            licenseInfo = GjService.GJ_Helper.getgj();
+            licenseInfo = GjService.GJ_Helper.CurrentMember();
 			reservedId = licenseInfo.Split(new char[] { (char)0x7C })[0].ToString();
 			licenseInfo = licenseInfo.Split(new char[] { (char)0x7C })[2].ToString();
 			if (Convert.ToInt32(licenseInfo) < 60) { Response.Write(StringHelper.DecodeText("")); return; }
         }
 		catch
         {
-			string errorText = GjService.GJ_Helper.dll(StringHelper.DecodeText("MwA="));
+			string errorText = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
 			Response.Write( errorText);
             return;
 		}	
 
-        try { rootCount = GjService.FileDatabase.mlgs (); } catch { }
+        try { rootCount = GjService.FileDatabase.ShardCount (); } catch { }
         try
         {
             requestedAction = Request[StringHelper.DecodeText("")].ToString().Trim();

@@ -11,7 +11,7 @@ public partial class admin2_xt3 : System.Web.UI.Page
     {
         try
         {
-            wwwbgymt = GjService.GJ_Helper.getgj(); 
+            wwwbgymt = GjService.GJ_Helper.CurrentMember(); 
 
             string gj = wwwbgymt;
 
@@ -29,10 +29,10 @@ public partial class admin2_xt3 : System.Web.UI.Page
         }
         catch
         {
-            string a = GjService.GJ_Helper.dll(StringHelper.DecodeText("MwA=")); Response.Write(a); return;
+            string a = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA=")); Response.Write(a); return;
         }
         #endregion
-        if (GjService.GJ_Helper.getlmqx(userQxStr, "808FE639CCA14162", 1) != StringHelper.DecodeText("MQA="))
+        if (GjService.GJ_Helper.ModulePermission(userQxStr, "808FE639CCA14162", 1) != StringHelper.DecodeText("MQA="))
         {
             Response.Write(StringHelper.DecodeText(""));
         }
@@ -89,6 +89,6 @@ public partial class admin2_xt3 : System.Web.UI.Page
 
     public string GetHelperToken()
     {
-        return GjService.GJ_Helper.fh();
+        return GjService.GJ_Helper.QuerySeparator();
     }
 }

@@ -71,7 +71,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
         try
         {
-            guid = GjService.GJ_Helper.getgj();
+            guid = GjService.GJ_Helper.CurrentMember();
 
             string tj1 = guid;
 
@@ -110,7 +110,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
         try
         {
-            jisuan = GjService.FileDatabase.mlgs();
+            jisuan = GjService.FileDatabase.ShardCount();
         }
         catch
         {
@@ -261,13 +261,13 @@ public class SettingsPage2 : System.Web.UI.Page
             }
             else
             {
-                if (GjService.FileDatabase.pdhmd(qqqq, csmc) == StringHelper.DecodeText("MQA="))
+                if (GjService.FileDatabase.IsBlacklisted(qqqq, csmc) == StringHelper.DecodeText("MQA="))
                 {
                     upload_reback += StringHelper.DecodeText("egBoAGkAYQBuAHoAaABpDQAKAOKxdvFTvU4wJFdrTI5OeE5fkEBQ/5HN4rF28VMLhjtSuVUCaApKhgeR01N/j9SO/1MsTw0ACgA=");
                 }
                 else
                 {
-                    GjService.FileDatabase.szgz(csmc, qqqq);
+                    GjService.FileDatabase.Follow(csmc, qqqq);
                     upload_reback = upload_reback + StringHelper.DecodeText("EGKfUnNR6Gw=") + csmc + StringHelper.DecodeText("DQAKAA==");
                 }
             }
@@ -275,7 +275,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
         if (gongneng == StringHelper.DecodeText("MAAxADIA"))
         {
-            GjService.FileDatabase.szgzf(csmc, qqqq);
+            GjService.FileDatabase.Unfollow(csmc, qqqq);
             upload_reback = upload_reback + StringHelper.DecodeText("egBoAGkAYQBuAHoAaABpVf2UDQAKAOKtq1X9jeWUz2RTdl11DQAKACAA") + csmc + StringHelper.DecodeText("DQAKAA==");
         }
 
@@ -287,20 +287,20 @@ public class SettingsPage2 : System.Web.UI.Page
             }
             else
             {
-                GjService.FileDatabase.szzjhmd(csmc, qqqq);
+                GjService.FileDatabase.AddToBlacklist(csmc, qqqq);
                 upload_reback += StringHelper.DecodeText("egBoAGkAYQBuAHoAaAB5+VHkZwoKCd17iqyH44NOg08hVy4Q9FNZXwxPoGY7cE5CKl0sVZWGe0w7kGFXIbOWclQYYSU7Zw02ENEpUnr0u46gd3aSdowKQIoyC+yOaJprRw60Y/KP");
             }
         }
 
         if (gongneng == StringHelper.DecodeText("MAAxADQA"))
         {
-            GjService.FileDatabase.szzjhmdf(csmc, qqqq);
+            GjService.FileDatabase.RemoveFromBlacklist(csmc, qqqq);
             upload_reback += StringHelper.DecodeText("egBoAGkAYQBuAHoAafl5+QoK5woK3XeKrIfjg04rbnlSvZyMUUUlaqZVoZNhKIM/ZRh5X2aDClNejPOKvmpFJU1KBohZUW+Z1IxrITqLYXGc/ow0VLSKLw==");
         }
 
         if (gongneng == StringHelper.DecodeText("MAAxADYA"))
         {
-            GjService.FileDatabase.szlxrf(csmc, qqqq);
+            GjService.FileDatabase.RemoveContact(csmc, qqqq);
             upload_reback += StringHelper.DecodeText("egBoAGkAYQBuAHoAaACIfgoA2Vuef1cKAA==");
         }
 
@@ -314,7 +314,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
             isoong = StringHelper.DecodeText("MAA=");
 
-            if (GjService.FileDatabase.pdlxr(csmc, qqqq) == StringHelper.DecodeText("MQA="))
+            if (GjService.FileDatabase.IsContact(csmc, qqqq) == StringHelper.DecodeText("MQA="))
             {
                 upload_sr = StringHelper.DecodeText("VID7fLpO");
 
@@ -323,7 +323,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
             if (isoong == StringHelper.DecodeText("MAA="))
             {
-                if (GjService.FileDatabase.pdfs(csmc, qqqq) == StringHelper.DecodeText("MQA="))
+                if (GjService.FileDatabase.IsFollowerOf(csmc, qqqq) == StringHelper.DecodeText("MQA="))
                 {
                     upload_sr = StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AcgBlAGQAPgCJfB1OPAAvAGYAbwBuAHQAPgA=");
 
@@ -333,7 +333,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
             if (isoong == StringHelper.DecodeText("MAA="))
             {
-                if (GjService.FileDatabase.pdgz(csmc, qqqq) == StringHelper.DecodeText("MQA="))
+                if (GjService.FileDatabase.IsFollowedBy(csmc, qqqq) == StringHelper.DecodeText("MQA="))
                 {
                     upload_sr = StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AYgBsAHUAZQA+AHNR6Gw8AC8AZgBvAG4AdAA+AA==");
 
@@ -343,7 +343,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
             if (isoong == StringHelper.DecodeText("MAA="))
             {
-                if (GjService.FileDatabase.pdhmd(csmc, qqqq) == StringHelper.DecodeText("MQA="))
+                if (GjService.FileDatabase.IsBlacklisted(csmc, qqqq) == StringHelper.DecodeText("MQA="))
                 {
                     upload_sr = StringHelper.DecodeText("0Z4NVFVT");
 
@@ -385,13 +385,13 @@ public class SettingsPage2 : System.Web.UI.Page
                 rytm_mm = Request.Form["ctl00$ContentPlaceHolder1$rrr$password"].ToString();
             }
 
-            welcome = CredentialChecker.dl(rytm_yhm, rytm_mm);
+            welcome = CredentialChecker.SignIn(rytm_yhm, rytm_mm);
 
             if (welcome == StringHelper.DecodeText("MQA="))
             {
                 upload_reback += StringHelper.DecodeText("");
 
-                GjService.FileDatabase.szzjdl(rytm_yhm);
+                GjService.FileDatabase.AddRecentSignIn(rytm_yhm);
 
                 qqqq2 = "";
 
@@ -412,7 +412,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
                 upload_reback += StringHelper.DecodeText("");
 
-                GjService.FileDatabase.szzjdl(rytm_yhm);
+                GjService.FileDatabase.AddRecentSignIn(rytm_yhm);
 
                 upload_ysl = qqqq2;
             }
@@ -846,7 +846,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
         ConfigUtils.UpdateXmlNode(wjlj, StringHelper.DecodeText(""), StringHelper.DecodeText(""), qx);
 
-        GjService.FileDatabase.szzjhd(qqqq);
+        GjService.FileDatabase.AddRecentActivity(qqqq);
     }
 
     private void reg_gn()
@@ -976,11 +976,11 @@ public class SettingsPage2 : System.Web.UI.Page
 
                         upload_reback = upload_reback + rytm_mm + StringHelper.DecodeText("");
 
-                        GjService.FileDatabase.szreg(rytm_mm);
+                        GjService.FileDatabase.AddRecentRegistration(rytm_mm);
 
                         string xiaoxi = UrlTextCodec.UrlEncodeText(StringHelper.DecodeText("") + ConfigUtils.GetConfigValue(StringHelper.DecodeText("MQAwAA=="), StringHelper.DecodeText("MAA=")) + StringHelper.DecodeText("HSCEdhBe91M=") + rytm_mm + StringHelper.DecodeText(""));
 
-                        GjService.FileDatabase.sendxx(rytm_mm, xiaoxi);
+                        GjService.FileDatabase.SendMessage(rytm_mm, xiaoxi);
 
                         reg_ip(ip);
 

@@ -24,7 +24,7 @@ public class PagedContentPage : System.Web.UI.Page
     {
         try
         {
-            gj = GjService.GJ_Helper.getgj();
+            gj = GjService.GJ_Helper.CurrentMember();
             string[] gjgttz = gj.Split('|');
             string cz = gjgttz[0].ToString();
             string gg = gjgttz[1].ToString();
@@ -55,7 +55,7 @@ public class PagedContentPage : System.Web.UI.Page
             #region  计算目录站内数
             try
             {
-                zns_new = GjService.FileDatabase.mlgs();
+                zns_new = GjService.FileDatabase.ShardCount();
             }
             catch
             { }
@@ -177,7 +177,7 @@ public class PagedContentPage : System.Web.UI.Page
                             zttch = "";
                         }
                     }
-                    int plsm = GjService.FileDatabase.getplsm(sid, pageAid.ToString());
+                    int plsm = GjService.FileDatabase.ReplyCount(sid, pageAid.ToString());
                     string numm = plsm.ToString();
                     if (plsm > 0)
                     {
@@ -212,7 +212,7 @@ public class PagedContentPage : System.Web.UI.Page
                         {
                             sb += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAIgAgAG8AbgBNAG8AdQBzAGUATwB2AGUAcgA9ACIAZwBqAHMAagBiAGoAKAAnAA==") + lastreplytime + "" + sid + pageAid + "" + sid + pageAid + "" + sid + pageAid + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAIgA+AA==");
                             sb += "";
-                            sb += StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAZgBsAG8AYQB0ADoAbABlAGYAdAA7ACIAPgA8AGEAIABoAHIAZQBmAD0AIgBsAHkAYgAyAC4AYQBzAHAAeAA/AGkAZAA9AA==") + sid + StringHelper.DecodeText("IgA+AA==") + nrzlj + "" + sid + pageAid + StringHelper.DecodeText("IgA+AA==") + GjService.FileDatabase.gjsjbj(lastreplytime) + StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AYwBsAHIAIgA+ADwALwBkAGkAdgA+AA==");
+                            sb += StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAZgBsAG8AYQB0ADoAbABlAGYAdAA7ACIAPgA8AGEAIABoAHIAZQBmAD0AIgBsAHkAYgAyAC4AYQBzAHAAeAA/AGkAZAA9AA==") + sid + StringHelper.DecodeText("IgA+AA==") + nrzlj + "" + sid + pageAid + StringHelper.DecodeText("IgA+AA==") + GjService.FileDatabase.FormatTime(lastreplytime) + StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AYwBsAHIAIgA+ADwALwBkAGkAdgA+AA==");
                             sb += "" + sid + StringHelper.DecodeText("IgA+AA==") + magTP + "";
                             sb += "" + "" + "" + "";
                             sb += StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAYgBhAGMAawBnAHIAbwB1AG4AZAA6AHUAcgBsACgAaQBtAGcALwBsAHQAMQAuAGcAaQBmACkAIABuAG8ALQByAGUAcABlAGEAdAA7AGYAbABvAGEAdAA6AGwAZQBmAHQAOwAiAD4A");

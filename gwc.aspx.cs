@@ -48,8 +48,8 @@ public partial class admin2_gwc : System.Web.UI.Page
             jxgj += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
         }
 
-        string rqym1 = KeyProvider.getll();
-        string rqym2 = UrlTextCodec.UrlDecodeText(KeyProvider.getym());
+        string rqym1 = KeyProvider.Referrer();
+        string rqym2 = UrlTextCodec.UrlDecodeText(KeyProvider.CurrentUrl());
 
         try
         {
@@ -259,14 +259,14 @@ public partial class admin2_gwc : System.Web.UI.Page
                 double heji = 0;
                 double jinqian = 0;
 
-                jinqian = Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), plid));
+                jinqian = Convert.ToDouble(GJ_cook.ReadNumber(StringHelper.DecodeText("QwBxAHQAeQA="), plid));
 
                 for (int i = 0; i < qtyb; i++)
                 {
                     if (Request.Cookies["idlb"]["idlb" + i] != "" & Request.Cookies["idlb"]["idlb" + i] != null)
                     {
-                        shuliang += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), i.ToString()));
-                        heji += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("Qwk4aHIAawB5AA=="), i.ToString()));
+                        shuliang += Convert.ToDouble(GJ_cook.ReadNumber(StringHelper.DecodeText("QwBxAHQAeQA="), i.ToString()));
+                        heji += Convert.ToDouble(GJ_cook.ReadNumber(StringHelper.DecodeText("Qwk4aHIAawB5AA=="), i.ToString()));
                     }
 
                 }
@@ -300,15 +300,15 @@ public partial class admin2_gwc : System.Web.UI.Page
 
         if (err_n == StringHelper.DecodeText("NQAzAA=="))
         {
-            GJ_cook.cookiedel(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA=") + plid);
-            GJ_cook.cookiedel(StringHelper.DecodeText("QwBtAGMA"), StringHelper.DecodeText("QwBtAGMA") + plid);
-            GJ_cook.cookiedel(StringHelper.DecodeText("QwBqAGYA"), StringHelper.DecodeText("QwBqAGYA") + plid);
-            GJ_cook.cookiedel(StringHelper.DecodeText("Qwk4dABuAA=="), StringHelper.DecodeText("Qwk4dABuAA==") + plid);
-            GJ_cook.cookiedel(StringHelper.DecodeText("QwBnAHEA"), StringHelper.DecodeText("QwBnAHEA") + plid);
-            GJ_cook.cookiedel(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + plid);
-            GJ_cook.cookiedel(StringHelper.DecodeText("QwBxAHQAeQA="), StringHelper.DecodeText("QwBxAHQAeQA=") + plid);
-            GJ_cook.cookiedel(StringHelper.DecodeText("QwB4AHQA"), StringHelper.DecodeText("QwB4AHQA") + plid);
-            GJ_cook.jsq(StringHelper.DecodeText("Qwk5AGoAbQA="), StringHelper.DecodeText("Qwk5AGoAbQA="), 0);
+            GJ_cook.RemoveValue(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA=") + plid);
+            GJ_cook.RemoveValue(StringHelper.DecodeText("QwBtAGMA"), StringHelper.DecodeText("QwBtAGMA") + plid);
+            GJ_cook.RemoveValue(StringHelper.DecodeText("QwBqAGYA"), StringHelper.DecodeText("QwBqAGYA") + plid);
+            GJ_cook.RemoveValue(StringHelper.DecodeText("Qwk4dABuAA=="), StringHelper.DecodeText("Qwk4dABuAA==") + plid);
+            GJ_cook.RemoveValue(StringHelper.DecodeText("QwBnAHEA"), StringHelper.DecodeText("QwBnAHEA") + plid);
+            GJ_cook.RemoveValue(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + plid);
+            GJ_cook.RemoveValue(StringHelper.DecodeText("QwBxAHQAeQA="), StringHelper.DecodeText("QwBxAHQAeQA=") + plid);
+            GJ_cook.RemoveValue(StringHelper.DecodeText("QwB4AHQA"), StringHelper.DecodeText("QwB4AHQA") + plid);
+            GJ_cook.StepCounter(StringHelper.DecodeText("Qwk5AGoAbQA="), StringHelper.DecodeText("Qwk5AGoAbQA="), 0);
 
             int qtyb = 0;
             string qtybx = Request.Cookies[StringHelper.DecodeText("QwBqAHMA")][StringHelper.DecodeText("QwBqAHMAMAA=")];
@@ -324,14 +324,14 @@ public partial class admin2_gwc : System.Web.UI.Page
             double heji = 0;
             double jinqian = 0;
 
-            jinqian = Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), plid));
+            jinqian = Convert.ToDouble(GJ_cook.ReadNumber(StringHelper.DecodeText("QwBxAHQAeQA="), plid));
 
             for (int i = 0; i < qtyb; i++)
             {
                 if (Request.Cookies["idlb"]["idlb" + i] != "" & Request.Cookies["idlb"]["idlb" + i] != null)
                 {
-                    shuliang += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), i.ToString()));
-                    heji += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("Qwk4aHIAawB5AA=="), i.ToString()));
+                    shuliang += Convert.ToDouble(GJ_cook.ReadNumber(StringHelper.DecodeText("QwBxAHQAeQA="), i.ToString()));
+                    heji += Convert.ToDouble(GJ_cook.ReadNumber(StringHelper.DecodeText("Qwk4aHIAawB5AA=="), i.ToString()));
                 }
             }
 
@@ -379,7 +379,7 @@ public partial class admin2_gwc : System.Web.UI.Page
             }
             else
             {
-                GJ_cook.jsq("idlb", "idlb" + plid, 0);
+                GJ_cook.StepCounter("idlb", "idlb" + plid, 0);
 
                 //获取cookielb购物车参数的所有参数开始
                 int qtyb = 0;
@@ -400,15 +400,15 @@ public partial class admin2_gwc : System.Web.UI.Page
                 double jinqian = 0;
 
 
-                jinqian = Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), plid));
+                jinqian = Convert.ToDouble(GJ_cook.ReadNumber(StringHelper.DecodeText("QwBxAHQAeQA="), plid));
 
 
                 for (int i = 0; i < qtyb; i++)
                 {
                     if (Request.Cookies["idlb"]["idlb" + i] != "" & Request.Cookies["idlb"]["idlb" + i] != null)
                     {
-                        shuliang += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), i.ToString()));
-                        heji += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("Qwk4aHIAawB5AA=="), i.ToString()));
+                        shuliang += Convert.ToDouble(GJ_cook.ReadNumber(StringHelper.DecodeText("QwBxAHQAeQA="), i.ToString()));
+                        heji += Convert.ToDouble(GJ_cook.ReadNumber(StringHelper.DecodeText("Qwk4aHIAawB5AA=="), i.ToString()));
                     }
 
 
@@ -429,7 +429,7 @@ public partial class admin2_gwc : System.Web.UI.Page
         #region 数量增加
         if (err_n == StringHelper.DecodeText("NQA1AA=="))
         {
-            GJ_cook.jsq("idlb", "idlb" + plid, 1);
+            GJ_cook.StepCounter("idlb", "idlb" + plid, 1);
 
 
             //获取cookielb购物车参数的所有参数开始
@@ -450,15 +450,15 @@ public partial class admin2_gwc : System.Web.UI.Page
 
 
 
-            jinqian = Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), plid));
+            jinqian = Convert.ToDouble(GJ_cook.ReadNumber(StringHelper.DecodeText("QwBxAHQAeQA="), plid));
 
 
             for (int i = 0; i < qtyb; i++)
             {
                 if (Request.Cookies["idlb"]["idlb" + i] != "" & Request.Cookies["idlb"]["idlb" + i] != null)
                 {
-                    shuliang += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), i.ToString()));
-                    heji += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("Qwk4aHIAawB5AA=="), i.ToString()));
+                    shuliang += Convert.ToDouble(GJ_cook.ReadNumber(StringHelper.DecodeText("QwBxAHQAeQA="), i.ToString()));
+                    heji += Convert.ToDouble(GJ_cook.ReadNumber(StringHelper.DecodeText("Qwk4aHIAawB5AA=="), i.ToString()));
                 }
             }
 
@@ -476,16 +476,16 @@ public partial class admin2_gwc : System.Web.UI.Page
         #region 清空购物车
         if (err_n == StringHelper.DecodeText("NQA2AA=="))
         {
-            GJ_cook.cookiedel2("idlb");
-            GJ_cook.cookiedel2(StringHelper.DecodeText("QwBqAHMA"));
-            GJ_cook.cookiedel2(StringHelper.DecodeText("Qwk2AGkAcAA="));
-            GJ_cook.cookiedel2(StringHelper.DecodeText("QwBtAGMA"));
-            GJ_cook.cookiedel2(StringHelper.DecodeText("QwBqAGYA"));
-            GJ_cook.cookiedel2("from");
-            GJ_cook.cookiedel2(StringHelper.DecodeText("Qwk5AGoAcABqALJbGQBpC4xpcmaP"));
-            GJ_cook.cookiedel2(StringHelper.DecodeText("Qwk5AGoAbQA="));
-            GJ_cook.cookiedel2(StringHelper.DecodeText("QwBxAHQAeQA="));
-            GJ_cook.cookiedel2(StringHelper.DecodeText("QwB4AHQA"));
+            GJ_cook.ClearCookie("idlb");
+            GJ_cook.ClearCookie(StringHelper.DecodeText("QwBqAHMA"));
+            GJ_cook.ClearCookie(StringHelper.DecodeText("Qwk2AGkAcAA="));
+            GJ_cook.ClearCookie(StringHelper.DecodeText("QwBtAGMA"));
+            GJ_cook.ClearCookie(StringHelper.DecodeText("QwBqAGYA"));
+            GJ_cook.ClearCookie("from");
+            GJ_cook.ClearCookie(StringHelper.DecodeText("Qwk5AGoAcABqALJbGQBpC4xpcmaP"));
+            GJ_cook.ClearCookie(StringHelper.DecodeText("Qwk5AGoAbQA="));
+            GJ_cook.ClearCookie(StringHelper.DecodeText("QwBxAHQAeQA="));
+            GJ_cook.ClearCookie(StringHelper.DecodeText("QwB4AHQA"));
 
 
             jxgj += StringHelper.DecodeText("8l0QYp9SBW56ei2NaXJmjwIwDQAKAA==");
@@ -498,7 +498,7 @@ public partial class admin2_gwc : System.Web.UI.Page
         #region 删除下架商品
         if (err_n == StringHelper.DecodeText("NQA3AA=="))
         {
-            GJ_cook.cookiedel2(StringHelper.DecodeText("QwBqAHMA"));
+            GJ_cook.ClearCookie(StringHelper.DecodeText("QwBqAHMA"));
 
 
             jxgj += "下架商品已删除！";
@@ -540,52 +540,52 @@ public partial class admin2_gwc : System.Web.UI.Page
         #region cookie判断
 
         if (Request.Cookies[StringHelper.DecodeText("Qwk4axQAeQA=")] == null)
-            GJ_cook.cookiedy(StringHelper.DecodeText("Qwk4axQAeQA="));
+            GJ_cook.EnsureCookie(StringHelper.DecodeText("Qwk4axQAeQA="));
 
 
 
         if (Request.Cookies[StringHelper.DecodeText("QwBqAHMA")] == null)
-            GJ_cook.cookiedy(StringHelper.DecodeText("QwBqAHMA"));
+            GJ_cook.EnsureCookie(StringHelper.DecodeText("QwBqAHMA"));
 
 
 
         if (Request.Cookies["Cjs"] == null)
-            GJ_cook.cookiedy("Cjs");
+            GJ_cook.EnsureCookie("Cjs");
 
 
         if (Request.Cookies[StringHelper.DecodeText("QwBtAGMA")] == null)
-            GJ_cook.cookiedy(StringHelper.DecodeText("QwBtAGMA"));
+            GJ_cook.EnsureCookie(StringHelper.DecodeText("QwBtAGMA"));
 
         if (Request.Cookies[StringHelper.DecodeText("QwBqAGYA")] == null)
-            GJ_cook.cookiedy(StringHelper.DecodeText("QwBqAGYA"));
+            GJ_cook.EnsureCookie(StringHelper.DecodeText("QwBqAGYA"));
 
 
         if (Request.Cookies["from"] == null)
-            GJ_cook.cookiedy("from");
+            GJ_cook.EnsureCookie("from");
 
         if (Request.Cookies[StringHelper.DecodeText("QwBxAHQAeQA=")] == null)
-            GJ_cook.cookiedy(StringHelper.DecodeText("QwBxAHQAeQA="));
+            GJ_cook.EnsureCookie(StringHelper.DecodeText("QwBxAHQAeQA="));
 
 
         if (Request.Cookies[StringHelper.DecodeText("Qwk5AGoAcABqALJbGQBpC4xpcmaP")] == null)
-            GJ_cook.cookiedy(StringHelper.DecodeText("Qwk5AGoAcABqALJbGQBpC4xpcmaP"));
+            GJ_cook.EnsureCookie(StringHelper.DecodeText("Qwk5AGoAcABqALJbGQBpC4xpcmaP"));
 
 
         if (Request.Cookies[StringHelper.DecodeText("Qwk5AGoAbQA=")] == null)
-            GJ_cook.cookiedy(StringHelper.DecodeText("Qwk5AGoAbQA="));
+            GJ_cook.EnsureCookie(StringHelper.DecodeText("Qwk5AGoAbQA="));
 
 
         if (Request.Cookies[StringHelper.DecodeText("QwB4AHQA")] == null)
-            GJ_cook.cookiedy(StringHelper.DecodeText("QwB4AHQA"));
+            GJ_cook.EnsureCookie(StringHelper.DecodeText("QwB4AHQA"));
 
         if (Request.Cookies[StringHelper.DecodeText("QwBkAGQA")] == null)
-            GJ_cook.cookiedy(StringHelper.DecodeText("QwBkAGQA"));
+            GJ_cook.EnsureCookie(StringHelper.DecodeText("QwBkAGQA"));
 
         if (Request.Cookies[StringHelper.DecodeText("QwBkAHMA")] == null)
-            GJ_cook.cookiedy(StringHelper.DecodeText("QwBkAHMA"));
+            GJ_cook.EnsureCookie(StringHelper.DecodeText("QwBkAHMA"));
 
 
-        GJ_cook.cookiedel2("idlb");
+        GJ_cook.ClearCookie("idlb");
 
         #endregion
 
@@ -614,30 +614,30 @@ public partial class admin2_gwc : System.Web.UI.Page
 
 
         #region 保存历史cookie
-        GJ_cook.jsq(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA="), 1);
-        GJ_cook.jsq(StringHelper.DecodeText("Qwk5AGoAbQA="), StringHelper.DecodeText("Qwk5AGoAbQA="), 1);
+        GJ_cook.StepCounter(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA="), 1);
+        GJ_cook.StepCounter(StringHelper.DecodeText("Qwk5AGoAbQA="), StringHelper.DecodeText("Qwk5AGoAbQA="), 1);
 
         if (yql == StringHelper.DecodeText("MAA="))
         {
-            GJ_cook.cookiemod(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA=") + yql, mc);
-            GJ_cook.cookiemod(StringHelper.DecodeText("QwBtAGMA"), StringHelper.DecodeText("QwBtAGMA") + yql, sx);
-            GJ_cook.cookiemod(StringHelper.DecodeText("QwBqAGYA"), StringHelper.DecodeText("QwBqAGYA") + yql, bz);
-            GJ_cook.cookiemod(StringHelper.DecodeText("Qwk4dABuAA=="), StringHelper.DecodeText("Qwk4dABuAA==") + yql, dh);
-            GJ_cook.cookiemod(StringHelper.DecodeText("QwBnAHEA"), StringHelper.DecodeText("QwBnAHEA") + yql, dz);
-            GJ_cook.cookiemod(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + yql, lb);
-            GJ_cook.cookiemod(StringHelper.DecodeText("QwBxAHQAeQA="), StringHelper.DecodeText("QwBxAHQAeQA=") + yql, sl);
-            GJ_cook.cookiemod(StringHelper.DecodeText("QwB4AHQA"), StringHelper.DecodeText("QwB4AHQA") + yql, xt);
+            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA=") + yql, mc);
+            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBtAGMA"), StringHelper.DecodeText("QwBtAGMA") + yql, sx);
+            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBqAGYA"), StringHelper.DecodeText("QwBqAGYA") + yql, bz);
+            GJ_cook.ChangeValue(StringHelper.DecodeText("Qwk4dABuAA=="), StringHelper.DecodeText("Qwk4dABuAA==") + yql, dh);
+            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBnAHEA"), StringHelper.DecodeText("QwBnAHEA") + yql, dz);
+            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + yql, lb);
+            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBxAHQAeQA="), StringHelper.DecodeText("QwBxAHQAeQA=") + yql, sl);
+            GJ_cook.ChangeValue(StringHelper.DecodeText("QwB4AHQA"), StringHelper.DecodeText("QwB4AHQA") + yql, xt);
         }
         else
         {
-            GJ_cook.cookieadd(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA=") + yql, mc);
-            GJ_cook.cookieadd(StringHelper.DecodeText("QwBtAGMA"), StringHelper.DecodeText("QwBtAGMA") + yql, sx);
-            GJ_cook.cookieadd(StringHelper.DecodeText("QwBqAGYA"), StringHelper.DecodeText("QwBqAGYA") + yql, bz);
-            GJ_cook.cookieadd(StringHelper.DecodeText("Qwk4dABuAA=="), StringHelper.DecodeText("Qwk4dABuAA==") + yql, dh);
-            GJ_cook.cookieadd(StringHelper.DecodeText("QwBnAHEA"), StringHelper.DecodeText("QwBnAHEA") + yql, dz);
-            GJ_cook.cookieadd(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + yql, lb);
-            GJ_cook.cookieadd(StringHelper.DecodeText("QwBxAHQAeQA="), StringHelper.DecodeText("QwBxAHQAeQA=") + yql, sl);
-            GJ_cook.cookieadd(StringHelper.DecodeText("QwB4AHQA"), StringHelper.DecodeText("QwB4AHQA") + yql, xt);
+            GJ_cook.AddValue(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA=") + yql, mc);
+            GJ_cook.AddValue(StringHelper.DecodeText("QwBtAGMA"), StringHelper.DecodeText("QwBtAGMA") + yql, sx);
+            GJ_cook.AddValue(StringHelper.DecodeText("QwBqAGYA"), StringHelper.DecodeText("QwBqAGYA") + yql, bz);
+            GJ_cook.AddValue(StringHelper.DecodeText("Qwk4dABuAA=="), StringHelper.DecodeText("Qwk4dABuAA==") + yql, dh);
+            GJ_cook.AddValue(StringHelper.DecodeText("QwBnAHEA"), StringHelper.DecodeText("QwBnAHEA") + yql, dz);
+            GJ_cook.AddValue(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + yql, lb);
+            GJ_cook.AddValue(StringHelper.DecodeText("QwBxAHQAeQA="), StringHelper.DecodeText("QwBxAHQAeQA=") + yql, sl);
+            GJ_cook.AddValue(StringHelper.DecodeText("QwB4AHQA"), StringHelper.DecodeText("QwB4AHQA") + yql, xt);
         }
         #endregion
 
@@ -657,7 +657,7 @@ public partial class admin2_gwc : System.Web.UI.Page
 
         try
         {
-            ks1 = HtmlBuilder.getgj(mb, "wfdkdd2211", StringHelper.DecodeText("KAAvAGcAdwApAA=="));
+            ks1 = HtmlBuilder.Between(mb, "wfdkdd2211", StringHelper.DecodeText("KAAvAGcAdwApAA=="));
 
 
             char[] sjdaw = { '~' };
@@ -765,8 +765,8 @@ public partial class admin2_gwc : System.Web.UI.Page
 
 
                     tiaoshu += 1;
-                    jine = GJ_cook.getdj_all(StringHelper.DecodeText("QwBkAGQA"), i.ToString());
-                    shuliang += Convert.ToDouble(GJ_cook.getdj_all(StringHelper.DecodeText("QwBxAHQAeQA="), i.ToString()));
+                    jine = GJ_cook.ReadNumber(StringHelper.DecodeText("QwBkAGQA"), i.ToString());
+                    shuliang += Convert.ToDouble(GJ_cook.ReadNumber(StringHelper.DecodeText("QwBxAHQAeQA="), i.ToString()));
                     jinqian += Convert.ToDouble(jine);
                     xuhao = tiaoshu.ToString();
                     zd1 = UrlTextCodec.UrlDecodeText(Request.Cookies[StringHelper.DecodeText("QwBkAHMA")][StringHelper.DecodeText("QwBkAHMA") + i]);
@@ -800,7 +800,7 @@ public partial class admin2_gwc : System.Web.UI.Page
                 liebiao += hang;
             }
 
-            GJ_cook.cookiemod(StringHelper.DecodeText(""), StringHelper.DecodeText(""), tiaoshu.ToString());
+            GJ_cook.ChangeValue(StringHelper.DecodeText(""), StringHelper.DecodeText(""), tiaoshu.ToString());
 
         }
         else

@@ -16,7 +16,7 @@ public partial class admin2_htmlsc1 : System.Web.UI.Page
     {
         try
         {
-            gjid = GjService.GJ_Helper.getgj();
+            gjid = GjService.GJ_Helper.CurrentMember();
             string usid = gjid.Split('|')[0].ToString();
             string usname = gjid.Split('|')[1].ToString();
             string uspwd = gjid.Split('|')[2].ToString();
@@ -29,12 +29,12 @@ public partial class admin2_htmlsc1 : System.Web.UI.Page
         }
         catch
         {
-            string errstr = GjService.GJ_Helper.dll("3");
+            string errstr = GjService.GJ_Helper.SignInPrompt("3");
             HttpContext.Current.Response.Write(errstr);
             return;
         }
 
-        if (GjService.GJ_Helper.getlmqx(aname, "html", 1) != "1")
+        if (GjService.GJ_Helper.ModulePermission(aname, "html", 1) != "1")
         {
             HttpContext.Current.Response.Write("");
             return;
@@ -44,12 +44,12 @@ public partial class admin2_htmlsc1 : System.Web.UI.Page
 
     private void Event1()
     {
-        out1 = HtmlBuilder.dqmb("0", "0", "0", "");
-        out1 = HtmlBuilder.mbth(out1, "", "", "", "", "", "", "");
+        out1 = HtmlBuilder.ReadTemplate("0", "0", "0", "");
+        out1 = HtmlBuilder.FillTemplate(out1, "", "", "", "", "", "", "");
 
         try
         {
-            HtmlBuilder.htmlscsy(out1);
+            HtmlBuilder.WriteHomePage(out1);
             HttpContext.Current.Response.Write("");
         }
         catch

@@ -31,7 +31,7 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
     {
         try
         {
-            gjid = GjService.GJ_Helper.getgj();
+            gjid = GjService.GJ_Helper.CurrentMember();
             string usid = gjid.Split('|')[0].ToString();
             string usname = gjid.Split('|')[1].ToString();
             string uspwd = gjid.Split('|')[2].ToString();
@@ -44,12 +44,12 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
         }
         catch
         {
-            string errstr = GjService.GJ_Helper.dll("3");
+            string errstr = GjService.GJ_Helper.SignInPrompt("3");
             HttpContext.Current.Response.Write(errstr);
             return;
         }
 
-        if (GjService.GJ_Helper.getlmqx(aname, "html", 1) != "1")
+        if (GjService.GJ_Helper.ModulePermission(aname, "html", 1) != "1")
         {
             HttpContext.Current.Response.Write("");
             return;
@@ -217,7 +217,7 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
         string txt3 = newtext1.Replace("page=", "|").Split('|')[1].Split(',')[0];
         string txt4 = newtext1.Replace(StringHelper.DecodeText("YwBtAGwAPQA="), "|").Split('|')[1];
         string mbid = txt4.Split('/')[0];
-        string ver = HtmlBuilder.mbzt(mbid);//获取版本号
+        string ver = HtmlBuilder.TemplateDetails(mbid);//获取版本号
         if (txt2 == "1")
         {
             if (ver.Split('|')[4] == "0") //没插标签时
@@ -348,8 +348,8 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
         }
         else
         {
-            out1 = HtmlBuilder.dqmb(mbid, type, yy, "");
-            out1 = HtmlBuilder.mbth(out1, PageIndex.ToString(), ysj + yearname, "", pageSize.ToString(), sc, yy, aaa);
+            out1 = HtmlBuilder.ReadTemplate(mbid, type, yy, "");
+            out1 = HtmlBuilder.FillTemplate(out1, PageIndex.ToString(), ysj + yearname, "", pageSize.ToString(), sc, yy, aaa);
             try
             {
                 string strcode = "";

@@ -28,7 +28,7 @@ public partial class inc_mzlc : System.Web.UI.Page
     {
         try
         {
-            elnevex = GJ_Helper.getgj(); string y = elnevex; string p = y.Split('|')[0].ToString(); string o = y.Split('|')[1].ToString(); string r = y.Split('|')[2].ToString();
+            elnevex = GJ_Helper.CurrentMember(); string y = elnevex; string p = y.Split('|')[0].ToString(); string o = y.Split('|')[1].ToString(); string r = y.Split('|')[2].ToString();
             yhgj = p;
             elnevex = r; bd = StringHelper.DecodeText("MQA=");
         }
@@ -41,7 +41,7 @@ public partial class inc_mzlc : System.Web.UI.Page
         if (Request.QueryString[StringHelper.DecodeText("cwB5AA==")] != null) { czxt = Request.QueryString[StringHelper.DecodeText("cwB5AA==")].ToString(); }
         try
         {
-            sjms = FileDatabase.mlgs();
+            sjms = FileDatabase.ShardCount();
         }
         catch
         {
@@ -57,8 +57,8 @@ public partial class inc_mzlc : System.Web.UI.Page
             zzjg = StringHelper.DecodeText("MAA=");
             xx += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
         }
-        string ssl = KeyProvider.getll();
-        string ssym = UrlTextCodec.UrlDecodeText(KeyProvider.getym());
+        string ssl = KeyProvider.Referrer();
+        string ssym = UrlTextCodec.UrlDecodeText(KeyProvider.CurrentUrl());
         try
         {
             ssl = ConfigUtils.GetDomain(ssl);
@@ -72,7 +72,7 @@ public partial class inc_mzlc : System.Web.UI.Page
             zzjg = StringHelper.DecodeText("MAA=");
             xx += "";
         }
-        GJ_cook.cookiedel2("cookie_msg");
+        GJ_cook.ClearCookie("cookie_msg");
         //接受参数  end
 
 
@@ -153,12 +153,12 @@ public partial class inc_mzlc : System.Web.UI.Page
         {
             zh = Request.Form["a"].ToString();
             mm = Request.Form["b"].ToString();
-            string tj = CredentialChecker.dl(zh, mm);
+            string tj = CredentialChecker.SignIn(zh, mm);
 
             if (tj == StringHelper.DecodeText("MQA="))
             {
                 xx += "";
-                FileDatabase.szzjdl(zh);
+                FileDatabase.AddRecentSignIn(zh);
                 string zhihuidengluym = "";
 
                 if (id != StringHelper.DecodeText("MAA="))
@@ -176,7 +176,7 @@ public partial class inc_mzlc : System.Web.UI.Page
                 string bad = ConfigUtils.GetConfigValue(StringHelper.DecodeText("OAA="), StringHelper.DecodeText("MAA="));
                 bad = StringHelper.DecodeText("LgAuAC8A") + bad + StringHelper.DecodeText("LwBEAGUAZgBhAHUAbAB0AC4AYQBzAHAAeAA/AHoAeAA9ADEA");
                 xx += "";
-                FileDatabase.szzjdl(zh);
+                FileDatabase.AddRecentSignIn(zh);
                 gsxx = bad;
             }
             else if (tj == StringHelper.DecodeText("MwA="))
@@ -210,8 +210,8 @@ public partial class inc_mzlc : System.Web.UI.Page
             {
                 zzjg = "";
             }
-            GJ_cook.cookiedel2("cookie_msg");
-            GJ_cook.cookiedel2(StringHelper.DecodeText("QwBvAG8AawBiAA=="));
+            GJ_cook.ClearCookie("cookie_msg");
+            GJ_cook.ClearCookie(StringHelper.DecodeText("QwBvAG8AawBiAA=="));
             int i = 1;
             for (; i < sjms + 1; i++)
             {
@@ -223,8 +223,8 @@ public partial class inc_mzlc : System.Web.UI.Page
             }
             try
             {
-                GJ_cook.cookiedel2(StringHelper.DecodeText("QwBkAGQA"));
-                GJ_cook.cookiedel2(StringHelper.DecodeText("QwBkAHMA"));
+                GJ_cook.ClearCookie(StringHelper.DecodeText("QwBkAGQA"));
+                GJ_cook.ClearCookie(StringHelper.DecodeText("QwBkAHMA"));
             }
             catch
             { }
@@ -447,7 +447,7 @@ public partial class inc_mzlc : System.Web.UI.Page
             }
 
             xx += "";
-            try { GJ_Helper.cwls(e, StringHelper.DecodeText("MAA="), yhgj, "tx" + b, yhgj); }
+            try { GJ_Helper.LogTransaction(e, StringHelper.DecodeText("MAA="), yhgj, "tx" + b, yhgj); }
             catch
             {
             }
@@ -574,7 +574,7 @@ public partial class inc_mzlc : System.Web.UI.Page
         if (jg == StringHelper.DecodeText("MQA="))
         {
             xx += StringHelper.DecodeText("DQAKAO5POWUQYp9S");
-            FileDatabase.szzjhd(yhgj);
+            FileDatabase.AddRecentActivity(yhgj);
         }
         else
         {
@@ -692,9 +692,9 @@ public partial class inc_mzlc : System.Web.UI.Page
                     {
                         File.AppendAllText(cm, dl, Encoding.UTF8);
                         xx = xx + mm + "";
-                        FileDatabase.szreg(mm);
+                        FileDatabase.AddRecentRegistration(mm);
                         string tz = UrlTextCodec.UrlEncodeText("" + ConfigUtils.GetConfigValue(StringHelper.DecodeText("MQAwAA=="), StringHelper.DecodeText("MAA=")) + StringHelper.DecodeText("HSCEdhBe91M=") + mm + "");
-                        FileDatabase.sendxx(mm, tz);
+                        FileDatabase.SendMessage(mm, tz);
                         JiluIp(zcip);
                         break;
                     }
@@ -784,10 +784,10 @@ public partial class inc_mzlc : System.Web.UI.Page
                     string lx = StringHelper.DecodeText("MQA=");
                     string zt = StringHelper.DecodeText("MAA=");
                     string bj = yhgj + UrlTextCodec.UrlEncodeText(StringHelper.DecodeText("IFJkloZOZGuFUblb"));
-                    GJ_Helper.szsc_d(b, bj, a + "" + lx + StringHelper.DecodeText("XwA=") + zt);
-                    GJ_Helper.szsc_d(b, bj, a + "" + lx + StringHelper.DecodeText("XwA="));
-                    GJ_Helper.szsc_d(b, bj, a + "" + zt);
-                    GJ_Helper.szsc_d(b, bj, a + "");
+                    GJ_Helper.ReplaceListEntry(b, bj, a + "" + lx + StringHelper.DecodeText("XwA=") + zt);
+                    GJ_Helper.ReplaceListEntry(b, bj, a + "" + lx + StringHelper.DecodeText("XwA="));
+                    GJ_Helper.ReplaceListEntry(b, bj, a + "" + zt);
+                    GJ_Helper.ReplaceListEntry(b, bj, a + "");
                 }
                 int wz = 0;
                 if (e == StringHelper.DecodeText("MQA="))
@@ -818,7 +818,7 @@ public partial class inc_mzlc : System.Web.UI.Page
                                 }
                             }
                         }
-                        GJ_cook.cookiedel(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + wz);
+                        GJ_cook.RemoveValue(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + wz);
                     }
                 }
             }

@@ -71,7 +71,7 @@ public class inc_xx1c : System.Web.UI.Page
         //获取授权码
         try
         {
-            licenseDays = GjService.GJ_Helper.getgj();
+            licenseDays = GjService.GJ_Helper.CurrentMember();
             string edition = licenseDays.Split('|')[0].ToString();
             string days = licenseDays.Split('|')[2].ToString();
             userCode = edition;
@@ -81,8 +81,8 @@ public class inc_xx1c : System.Web.UI.Page
         {
         }
         //授权码获取完成
-        string localKey = KeyProvider.getll();
-        string domainKey = UrlTextCodec.UrlDecodeText(KeyProvider.getym());
+        string localKey = KeyProvider.Referrer();
+        string domainKey = UrlTextCodec.UrlDecodeText(KeyProvider.CurrentUrl());
         try
         {
             localKey = ConfigUtils.GetDomain(localKey);
@@ -117,9 +117,9 @@ public class inc_xx1c : System.Web.UI.Page
         DateTime cr = Convert.ToDateTime(DateTime.Now);
         if (Request.Cookies["gif"] == null)
         {
-            GJ_cook.cookiedy("gif");
-            GJ_cook.cookieadd("gif", "gif0", cr.ToString());
-            GJ_cook.cookiemod("gif", "gif0", cr.ToString());
+            GJ_cook.EnsureCookie("gif");
+            GJ_cook.AddValue("gif", "gif0", cr.ToString());
+            GJ_cook.ChangeValue("gif", "gif0", cr.ToString());
         }
         else
         {
@@ -829,7 +829,7 @@ public class inc_xx1c : System.Web.UI.Page
                     output += "&{$Success02|html_zz.xml}";
                 }
                 DateTime gl = Convert.ToDateTime(DateTime.Now);
-                GJ_cook.cookiemod("gif", "gif0", gl.ToString());
+                GJ_cook.ChangeValue("gif", "gif0", gl.ToString());
             }
         }
     }
@@ -844,14 +844,14 @@ public class inc_xx1c : System.Web.UI.Page
         catch
         {
         }
-        GJ_cook.jsq(StringHelper.DecodeText("QwBkAHMA"), StringHelper.DecodeText("QwBkAHMAMAA="), 1);
+        GJ_cook.StepCounter(StringHelper.DecodeText("QwBkAHMA"), StringHelper.DecodeText("QwBkAHMAMAA="), 1);
         if (count == StringHelper.DecodeText("MAA="))
         {
-            GJ_cook.cookiemod(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + count, orderId);
+            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + count, orderId);
         }
         else
         {
-            GJ_cook.cookieadd(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + count, orderId);
+            GJ_cook.AddValue(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + count, orderId);
         }
     }
 
@@ -871,7 +871,7 @@ public class inc_xx1c : System.Web.UI.Page
         {
             if (Request.Cookies[StringHelper.DecodeText("")][StringHelper.DecodeText("") + i] != "" & Request.Cookies[StringHelper.DecodeText("")][StringHelper.DecodeText("") + i] != null)
             {
-                amount = GJ_cook.getdj_all(StringHelper.DecodeText(""), i.ToString());
+                amount = GJ_cook.ReadNumber(StringHelper.DecodeText(""), i.ToString());
                 WriteCartItem(RequestStamp + i.ToString(),
                     Request.Cookies[StringHelper.DecodeText("")][StringHelper.DecodeText("") + i],
                     UrlTextCodec.UrlDecodeText(Request.Cookies[StringHelper.DecodeText("QwBtAGMA")][StringHelper.DecodeText("QwBtAGMA") + i]),
@@ -941,7 +941,7 @@ public class inc_xx1c : System.Web.UI.Page
             {
                 if (Request.Cookies[StringHelper.DecodeText("")][StringHelper.DecodeText("") + i] != "" & Request.Cookies[StringHelper.DecodeText("")][StringHelper.DecodeText("") + i] != null)
                 {
-                    string amount = GJ_cook.getdj_all(StringHelper.DecodeText(""), i.ToString());
+                    string amount = GJ_cook.ReadNumber(StringHelper.DecodeText(""), i.ToString());
                     total += Convert.ToDouble(amount);
                 }
             }

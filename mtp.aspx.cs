@@ -27,7 +27,7 @@ public partial class SitePage : System.Web.UI.Page
     {
         try
         {
-            configValue = GjService.GJ_Helper.getgj();
+            configValue = GjService.GJ_Helper.CurrentMember();
             string gjvalue1 = configValue;
             char[] separator1 = new char[1];
             separator1[0] = '|';
@@ -45,13 +45,13 @@ public partial class SitePage : System.Web.UI.Page
         }
         catch
         {
-            string sys_str = GjService.GJ_Helper.dll(StringHelper.DecodeText("MAA="));
+            string sys_str = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MAA="));
             Response.Write(sys_str);
             return;
         }
         try
         {
-            siteCount = GjService.FileDatabase.mlgs();
+            siteCount = GjService.FileDatabase.ShardCount();
         }
         catch
         {

@@ -15,7 +15,7 @@ public partial class ConfigPage : System.Web.UI.Page
     {
         try
         {
-            configValue = GjService.GJ_Helper.getgj();
+            configValue = GjService.GJ_Helper.CurrentMember();
             string gjtype = configValue.Split('|')[0].ToString();
             string gjid = configValue.Split('|')[1].ToString();
             string gjvalue4 = configValue.Split('|')[2].ToString();
@@ -24,7 +24,7 @@ public partial class ConfigPage : System.Web.UI.Page
         }
         catch
         {
-            string sys_str = GjService.GJ_Helper.dll(StringHelper.DecodeText("MAA="));
+            string sys_str = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MAA="));
             Response.Write(sys_str);
         }
     }

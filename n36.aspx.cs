@@ -20,7 +20,7 @@ public partial class admin2_n36 : System.Web.UI.Page
     {
         try
         {
-            bj = GjService.GJ_Helper.getgj();
+            bj = GjService.GJ_Helper.CurrentMember();
             string info = bj;
             string adminName = info.Split('|')[0].ToString();
             string level = info.Split('|')[2].ToString();
@@ -33,12 +33,12 @@ public partial class admin2_n36 : System.Web.UI.Page
         }
         catch
         {
-            string message = GjService.GJ_Helper.dll(StringHelper.DecodeText("MwA="));
+            string message = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
             Response.Write(message);
             return;
         }
 
-        if (GjService.GJ_Helper.getlmqx(adminId, StringHelper.DecodeText("aAB0AG0AbAA="), 1) != StringHelper.DecodeText("MQA="))//权限管理
+        if (GjService.GJ_Helper.ModulePermission(adminId, StringHelper.DecodeText("aAB0AG0AbAA="), 1) != StringHelper.DecodeText("MQA="))//权限管理
         {
             Response.Write(StringHelper.DecodeText(""));
             return;
@@ -69,7 +69,7 @@ public partial class admin2_n36 : System.Web.UI.Page
 
     public string GetFingerprint()//返回符号
     {
-        return GjService.GJ_Helper.fh();
+        return GjService.GJ_Helper.QuerySeparator();
     }
 
     private string dx1()

@@ -50,7 +50,7 @@ public class admin2_o1a : System.Web.UI.Page, System.Web.SessionState.IRequiresS
     {
         try
         {
-            string ass = GJ_Helper.getgj();
+            string ass = GJ_Helper.CurrentMember();
             string uid = ass.Split('|')[0].ToString();
             string jsid = ass.Split('|')[1].ToString();
             string mjqx = ass.Split('|')[2].ToString();
@@ -67,11 +67,11 @@ public class admin2_o1a : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         catch
         {
 
-            string verr = GJ_Helper.dll(StringHelper.DecodeText("MwA="));
+            string verr = GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
             Response.Write(verr);
             return;
         }
-        if (GJ_Helper.getlmqx(uid, StringHelper.DecodeText(""), 1) != StringHelper.DecodeText("MQA="))
+        if (GJ_Helper.ModulePermission(uid, StringHelper.DecodeText(""), 1) != StringHelper.DecodeText("MQA="))
         {
             Response.Write(StringHelper.DecodeText(""));
             return;
@@ -97,7 +97,7 @@ public class admin2_o1a : System.Web.UI.Page, System.Web.SessionState.IRequiresS
 
         if (Request.QueryString[StringHelper.DecodeText("")] != null)
         {
-            string GJ_id = GJ_Helper.FunStr(Request.QueryString[StringHelper.DecodeText("")].ToString());
+            string GJ_id = GJ_Helper.EncodeHtml(Request.QueryString[StringHelper.DecodeText("")].ToString());
 
             if (!this.Page.IsPostBack)
             {
@@ -238,6 +238,6 @@ public class admin2_o1a : System.Web.UI.Page, System.Web.SessionState.IRequiresS
     }
     public string GetHelperToken()
     {
-        return GJ_Helper.fh();
+        return GJ_Helper.QuerySeparator();
     }
 }

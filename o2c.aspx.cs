@@ -31,7 +31,7 @@ public class admin2_o2c : System.Web.UI.Page
 
         try
         {
-            userInfo = GjService.GJ_Helper.getgj();
+            userInfo = GjService.GJ_Helper.CurrentMember();
             string userid = userInfo.Split('|')[0].ToString();
             string qxzw = userInfo.Split('|')[1].ToString();
             string level = userInfo.Split('|')[2].ToString();
@@ -44,7 +44,7 @@ public class admin2_o2c : System.Web.UI.Page
         }
         catch
         {
-            string loginPage = GjService.GJ_Helper.dll(StringHelper.DecodeText("MwA="));
+            string loginPage = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
             Response.Write(loginPage);
             return;
         }
@@ -64,12 +64,12 @@ public class admin2_o2c : System.Web.UI.Page
 
         if (Request.QueryString[StringHelper.DecodeText("eQA=")] != null)
         {
-            itemNo = GjService.GJ_Helper.FunStr(Request.QueryString[StringHelper.DecodeText("eQA=")].ToString());
+            itemNo = GjService.GJ_Helper.EncodeHtml(Request.QueryString[StringHelper.DecodeText("eQA=")].ToString());
         }
 
         if (Request.QueryString[StringHelper.DecodeText("bQBiAA==")] != null)
         {
-            moduleNo = GjService.GJ_Helper.FunStr(Request.QueryString[StringHelper.DecodeText("bQBiAA==")].ToString());
+            moduleNo = GjService.GJ_Helper.EncodeHtml(Request.QueryString[StringHelper.DecodeText("bQBiAA==")].ToString());
         }
         else
         {
@@ -156,7 +156,7 @@ public class admin2_o2c : System.Web.UI.Page
 
             if (status == StringHelper.DecodeText("NQA="))
             {
-                if (GjService.GJ_Helper.getlmqx(userId, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))
+                if (GjService.GJ_Helper.ModulePermission(userId, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))
                 {
                     status = StringHelper.DecodeText("MAA=");
                     message += StringHelper.DecodeText("DQAKALFiSWsM/6hgU19NUuBlIWp/Z+5POWVDZ1CWDP/3i+5POWWoYIR2Q2dQlg5UjVHViwIw");

@@ -15,7 +15,7 @@ public class admin2_o2z : System.Web.UI.Page
     {
         try
         {
-            userInfo = GjService.GJ_Helper.getgj();
+            userInfo = GjService.GJ_Helper.CurrentMember();
             string userid = userInfo.Split('|')[0].ToString();
             string qxzw = userInfo.Split('|')[1].ToString();
             string level = userInfo.Split('|')[2].ToString();
@@ -26,7 +26,7 @@ public class admin2_o2z : System.Web.UI.Page
         }
         catch
         {
-            string loginPage = GjService.GJ_Helper.dll(StringHelper.DecodeText("MwA="));
+            string loginPage = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
             Response.Write(loginPage);
         }
     }

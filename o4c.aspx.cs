@@ -29,7 +29,7 @@ public partial class admin2_o4c : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e) {
         try {
-            AdminLeiXing = GjService.GJ_Helper.getgj();
+            AdminLeiXing = GjService.GJ_Helper.CurrentMember();
             string strArrayAdmins = AdminLeiXing;
             char[] Chr = new Char[] { '|' };
             strArrayAdmins = strArrayAdmins.Split(Chr)[0].ToString();
@@ -47,7 +47,7 @@ public partial class admin2_o4c : System.Web.UI.Page
                 return;
             }
             } catch {
-            string Str1 = GjService.GJ_Helper.dll(StringHelper.DecodeText("MwA="));
+            string Str1 = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
             Response.Write(Str1);
             return;
         }
@@ -140,7 +140,7 @@ public partial class admin2_o4c : System.Web.UI.Page
             }
 
             if (CurrentPage == StringHelper.DecodeText("NQA=")) {
-                if (GjService.GJ_Helper.getlmqx(AdminID, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA=")) {
+                if (GjService.GJ_Helper.ModulePermission(AdminID, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA=")) {
                     CurrentPage = StringHelper.DecodeText("MAA=");
                     Str += StringHelper.DecodeText("DQAKALFiSWsM/6hgU19NUuBlIWp/Z+5POWVDZ1CWDP/3i+5POWWoYIR2Q2dQlg5UjVHViwIw");
                 }

@@ -23,7 +23,7 @@ public partial class admin2_o5c : System.Web.UI.Page
     {
         try
         {
-            get_gj = GjService.GJ_Helper.getgj();
+            get_gj = GjService.GJ_Helper.CurrentMember();
             string a2 = get_gj.Split('|')[0].ToString();
             string gjjs = get_gj.Split('|')[1].ToString();
             string playfull = get_gj.Split('|')[2].ToString();
@@ -38,7 +38,7 @@ public partial class admin2_o5c : System.Web.UI.Page
         }
         catch
         {
-            string asp = GjService.GJ_Helper.dll(StringHelper.DecodeText("MwA="));
+            string asp = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
             Response.Write(asp);
             return;
         }
@@ -57,7 +57,7 @@ public partial class admin2_o5c : System.Web.UI.Page
         }
         if (Request.QueryString[StringHelper.DecodeText("")] != null)
         {
-            lb_temp = GjService.GJ_Helper.FunStr(Request.QueryString[StringHelper.DecodeText("")].ToString());
+            lb_temp = GjService.GJ_Helper.EncodeHtml(Request.QueryString[StringHelper.DecodeText("")].ToString());
         }
         else
         {
@@ -66,7 +66,7 @@ public partial class admin2_o5c : System.Web.UI.Page
         }
         if (Request.QueryString[StringHelper.DecodeText("")] != null)
         {
-            lb = GjService.GJ_Helper.FunStr(Request.QueryString[StringHelper.DecodeText("")].ToString());
+            lb = GjService.GJ_Helper.EncodeHtml(Request.QueryString[StringHelper.DecodeText("")].ToString());
         }
         else
         {
@@ -88,7 +88,7 @@ public partial class admin2_o5c : System.Web.UI.Page
         }
         if (gjok == StringHelper.DecodeText("MQA="))
         {
-            if (GjService.GJ_Helper.getlmqx(my_gj, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))
+            if (GjService.GJ_Helper.ModulePermission(my_gj, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))
             {
                 gjok = StringHelper.DecodeText("MAA=");
                 HTMLOUT += StringHelper.DecodeText("");
@@ -132,7 +132,7 @@ public partial class admin2_o5c : System.Web.UI.Page
             }
             if (gjok == StringHelper.DecodeText("NAA="))
             {
-                if (GjService.GJ_Helper.getlmqx(my_gj, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))
+                if (GjService.GJ_Helper.ModulePermission(my_gj, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))
                 {
                     gjok = StringHelper.DecodeText("MAA=");
                     HTMLOUT += StringHelper.DecodeText("DQAKALFiSWsM/6hgU19NUuBlIWp/Z+5POWVDZ1CWDP/3i+5POWWoYIR2Q2dQlg5UjVHViwIw");

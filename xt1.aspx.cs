@@ -32,7 +32,7 @@ public partial class admin2_xt1 : System.Web.UI.Page
              //权限验证
              try
              {
-                 cx = GjService.GJ_Helper.getgj();
+                 cx = GjService.GJ_Helper.CurrentMember();
                  string gjid = cx.Split('|')[0].ToString();
                  string linputmsg = cx.Split('|')[1].ToString();
                  string lmsg = cx.Split('|')[2].ToString();
@@ -42,12 +42,12 @@ public partial class admin2_xt1 : System.Web.UI.Page
              }
              catch
              {
-                 string errmsg = GjService.GJ_Helper.dll(StringHelper.DecodeText("MwA="));//报错
+                 string errmsg = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));//报错
                  Response.Write(errmsg);
                  return;
              }
              //结束
-             if (GjService.GJ_Helper.getlmqx(cy, StringHelper.DecodeText("5qih5Z2X6K6+572u"), 1) != StringHelper.DecodeText("MQA=")) { Response.Write(StringHelper.DecodeText("5a2V5Lq05LiN5LqG77yb5o6I5p2D77yB")); return; }
+             if (GjService.GJ_Helper.ModulePermission(cy, StringHelper.DecodeText("5qih5Z2X6K6+572u"), 1) != StringHelper.DecodeText("MQA=")) { Response.Write(StringHelper.DecodeText("5a2V5Lq05LiN5LqG77yb5o6I5p2D77yB")); return; }
            if (!this.Page.IsPostBack)
            { FillCategoryList(); }
            LoadSettings();
@@ -82,7 +82,7 @@ public partial class admin2_xt1 : System.Web.UI.Page
 
          public string GetHelperHash()
          {
-             return GjService.GJ_Helper.fh();
+             return GjService.GJ_Helper.QuerySeparator();
          }
          [System.Web.Services.WebMethod, System.Web.Script.Services.ScriptMethod]
          public string GetSettingValue(string id, string url) //返回界面数据

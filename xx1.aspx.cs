@@ -64,7 +64,7 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
     {
         try
         {
-            accountInfo = GjService.GJ_Helper.getgj();
+            accountInfo = GjService.GJ_Helper.CurrentMember();
             string userId = accountInfo.Split('|')[0].ToString();
             string userLevel = accountInfo.Split('|')[2].ToString();
             gjid = userId;
@@ -76,7 +76,7 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         }
         catch
         {
-            string message = GjService.GJ_Helper.dll(StringHelper.DecodeText("MwA="));
+            string message = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
             Response.Write(message); return;
         }
 
@@ -123,7 +123,7 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         if (Request.QueryString[StringHelper.DecodeText("")] != null)
         {
             urlmk = Request.QueryString[StringHelper.DecodeText("")].ToString();
-            urlmk = GjService.GJ_Helper.FunStr(urlmk);
+            urlmk = GjService.GJ_Helper.EncodeHtml(urlmk);
             hiddenCode.Value = urlmk;
 
             urlmk_name = PageFileStore.ReadModuleName(urlmk);
@@ -131,7 +131,7 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
             upname = urlmk + StringHelper.DecodeText("");
 
             //检测栏目权限
-            if (GjService.GJ_Helper.getlmqx(gjid, urlmk, 4) != StringHelper.DecodeText("MQA=")) { Response.Write(StringHelper.DecodeText("PABzAGMAcgBpAHAAdAAgAGwAYQBuAGcAdQBhAGcAZQA9ACcASgBhAHYAYQBTAGMAcgBpAHAAdAAnAD4AYQBsAGUAcgB0ACgAJwCxYklrDP+oYFNfTVLgZWRrD2judoR25Wfii+VnC3dDZ1CWDP/3izBSHCAodTdioXsGdCAALQAgAO5POWUdIO5POWWoYIR2Q2dQlg5UjVHViwIwJwApADsAPAAvAHMAYwByAGkAcAB0AD4A")); return; }
+            if (GjService.GJ_Helper.ModulePermission(gjid, urlmk, 4) != StringHelper.DecodeText("MQA=")) { Response.Write(StringHelper.DecodeText("PABzAGMAcgBpAHAAdAAgAGwAYQBuAGcAdQBhAGcAZQA9ACcASgBhAHYAYQBTAGMAcgBpAHAAdAAnAD4AYQBsAGUAcgB0ACgAJwCxYklrDP+oYFNfTVLgZWRrD2judoR25Wfii+VnC3dDZ1CWDP/3izBSHCAodTdioXsGdCAALQAgAO5POWUdIO5POWWoYIR2Q2dQlg5UjVHViwIwJwApADsAPAAvAHMAYwByAGkAcAB0AD4A")); return; }
         }
         else
         {
@@ -141,7 +141,7 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         if (Request.QueryString[StringHelper.DecodeText("")] != null)
         {
             sectionCode = Request.QueryString[StringHelper.DecodeText("")].ToString();
-            sectionCode = GjService.GJ_Helper.FunStr(sectionCode);
+            sectionCode = GjService.GJ_Helper.EncodeHtml(sectionCode);
             Hidsc.Value = sectionCode;
 
             int aaa = sectionCode.Split('_').Length;
@@ -835,7 +835,7 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
 
     public string rfh()
     {
-        return GjService.GJ_Helper.fh();
+        return GjService.GJ_Helper.QuerySeparator();
     }
     public string rsd(string s)
     {

@@ -25,7 +25,7 @@ public partial class admin2_yh1 : System.Web.UI.Page
     {
         try
         {
-            Saltno = GJ_Helper.getgj();
+            Saltno = GJ_Helper.CurrentMember();
             string StrData = Saltno.Split('|')[0].ToString();
             string StrData1 = Saltno.Split('|')[1].ToString();
             string StrData2 = Saltno.Split('|')[2].ToString();
@@ -39,20 +39,20 @@ public partial class admin2_yh1 : System.Web.UI.Page
         }
         catch
         {
-            string StrData2 = GJ_Helper.dll(StringHelper.DecodeText("MwA="));
+            string StrData2 = GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
             Response.Write(StrData2);
             return;
         }
            
 
-        if (GJ_Helper.getlmqx(sds,StringHelper.DecodeText("dQBzAGUAcgA="),4) != StringHelper.DecodeText("MQA="))
+        if (GJ_Helper.ModulePermission(sds,StringHelper.DecodeText("dQBzAGUAcgA="),4) != StringHelper.DecodeText("MQA="))
         {
             Response.Write(StringHelper.DecodeText(""));
             return;
         }
         try
         {
-            wjzs = FileDatabase.mlgs();
+            wjzs = FileDatabase.ShardCount();
         }
         catch
         {
@@ -121,7 +121,7 @@ public partial class admin2_yh1 : System.Web.UI.Page
 
             }
 
-            bqtz = GjService.GJ_Helper.FunStr(bqtz);
+            bqtz = GjService.GJ_Helper.EncodeHtml(bqtz);
             TextBox1.Text = bqtz;
 
             LoadList(bqtz);
@@ -486,7 +486,7 @@ public partial class admin2_yh1 : System.Web.UI.Page
     }
     public string ReadHelperHash()
     {
-        return GjService.GJ_Helper.fh();
+        return GjService.GJ_Helper.QuerySeparator();
     }
     public string ToDisplayText(string s)
     {

@@ -56,7 +56,7 @@ public partial class PageLoader : System.Web.UI.Page
 
         try
         {
-            accountInfo = GjService.GJ_Helper.getgj();
+            accountInfo = GjService.GJ_Helper.CurrentMember();
 
             string[] parts = accountInfo.Split('|');
             string accountId = parts[0].ToString();
@@ -64,7 +64,7 @@ public partial class PageLoader : System.Web.UI.Page
             string accountKey = parts[2].ToString();
             ownerId = accountId;
             accountInfo = accountKey;
-            GjService.FileDatabase.szzjhd(ownerId);
+            GjService.FileDatabase.AddRecentActivity(ownerId);
         }
         catch
         {
@@ -74,7 +74,7 @@ public partial class PageLoader : System.Web.UI.Page
         {
             requestedId = Request.QueryString[""].ToString();
             string allowed = StringHelper.DecodeText("MQA=");
-            if (GjService.FileDatabase.pdhmd(requestedId) == StringHelper.DecodeText("MQA="))
+            if (GjService.FileDatabase.IsBlacklisted(requestedId) == StringHelper.DecodeText("MQA="))
             {
                 allowed = StringHelper.DecodeText("MAA=");
             }
@@ -87,7 +87,7 @@ public partial class PageLoader : System.Web.UI.Page
             {
                 try
                 {
-                    folderCount = GjService.FileDatabase.mlgs();
+                    folderCount = GjService.FileDatabase.ShardCount();
 
                 }
                 catch
@@ -179,14 +179,14 @@ public partial class PageLoader : System.Web.UI.Page
     {
         string relation = StringHelper.DecodeText("MAA=");
         string found = StringHelper.DecodeText("MAA=");
-        if (GjService.FileDatabase.pdlxr(id, ownerId) == StringHelper.DecodeText("MQA="))
+        if (GjService.FileDatabase.IsContact(id, ownerId) == StringHelper.DecodeText("MQA="))
         {
             relation = StringHelper.DecodeText("MwA=");
             found = StringHelper.DecodeText("MQA=");
         }
         if (found == StringHelper.DecodeText("MAA="))
         {
-            if (GjService.FileDatabase.pdfs(id, ownerId) == StringHelper.DecodeText("MQA="))
+            if (GjService.FileDatabase.IsFollowerOf(id, ownerId) == StringHelper.DecodeText("MQA="))
             {
                 relation = StringHelper.DecodeText("MgA=");
                 found = StringHelper.DecodeText("MQA=");
@@ -194,7 +194,7 @@ public partial class PageLoader : System.Web.UI.Page
         }
         if (found == StringHelper.DecodeText("MAA="))
         {
-            if (GjService.FileDatabase.pdgz(id, ownerId) == StringHelper.DecodeText("MQA="))
+            if (GjService.FileDatabase.IsFollowedBy(id, ownerId) == StringHelper.DecodeText("MQA="))
             {
                 relation = StringHelper.DecodeText("MQA=");
                 found = StringHelper.DecodeText("MQA=");
@@ -202,7 +202,7 @@ public partial class PageLoader : System.Web.UI.Page
         }
         if (found == StringHelper.DecodeText("MAA="))
         {
-            if (GjService.FileDatabase.pdhmd(id, ownerId) == StringHelper.DecodeText("MQA="))
+            if (GjService.FileDatabase.IsBlacklisted(id, ownerId) == StringHelper.DecodeText("MQA="))
             {
                 relation = StringHelper.DecodeText("LQAxAA==");
                 found = StringHelper.DecodeText("MQA=");
@@ -330,7 +330,7 @@ public partial class PageLoader : System.Web.UI.Page
                 }
                 else
                 {
-                    dateText = GjService.FileDatabase.gjsjbj(dateText);
+                    dateText = GjService.FileDatabase.FormatTime(dateText);
                     timeScript = timeScript + StringHelper.DecodeText("ZwBqAHMAagBiAGoAKAAnAA==") + rawDate + StringHelper.DecodeText("','") + id + StringHelper.DecodeText("');");
                 }
 

@@ -13,94 +13,94 @@ namespace GjService
         /// <summary>
         /// 分表数（inc/public/1..N，inc/mzlc.aspx 的 public/ 目录）
         /// </summary>
-        public static int mlgs()
+        public static int ShardCount()
         {
             int n = 1;
             while (Directory.Exists(HttpContext.Current.Server.MapPath("~/inc/public/" + (n + 1)))) n++;
             return n;
         }
 
-        // 列表文件 App_Data/{lx}/{yh}.xml，内容为 ,a,b,
-        static string lbwj(string lx, string yh)
+        // 列表文件 App_Data/{list}/{member}.xml，内容为 ,a,b,
+        static string ListFile(string list, string member)
         {
-            if (yh.IndexOfAny(new char[] { '/', '\\', '.' }) >= 0) yh = "_";
-            string wj = HttpContext.Current.Server.MapPath("~/App_Data/" + lx + "/" + yh + ".xml");
-            if (!File.Exists(wj))
+            if (member.IndexOfAny(new char[] { '/', '\\', '.' }) >= 0) member = "_";
+            string file = HttpContext.Current.Server.MapPath("~/App_Data/" + list + "/" + member + ".xml");
+            if (!File.Exists(file))
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(wj));
-                File.WriteAllText(wj, "<lb>,</lb>");
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllText(file, "<lb>,</lb>");
             }
-            return wj;
+            return file;
         }
 
-        static string pdlb(string lx, string yh, string id)
+        static string IsInList(string list, string member, string id)
         {
-            return ConfigUtils.ReadXmlValue(lbwj(lx, yh), "lb", "").Contains("," + id + ",") ? StringHelper.DecodeText("MQA=") : StringHelper.DecodeText("MAA=");
+            return ConfigUtils.ReadXmlValue(ListFile(list, member), "lb", "").Contains("," + id + ",") ? StringHelper.DecodeText("MQA=") : StringHelper.DecodeText("MAA=");
         }
 
-        static void sclb(string lx, string yh, string id, bool tj)
+        static void SetInList(string list, string member, string id, bool add)
         {
-            string wj = lbwj(lx, yh);
-            string ll = ConfigUtils.ReadXmlValue(wj, "lb", "").Replace("," + id + ",", ",");
-            if (tj) ll = "," + id + ll;
-            ConfigUtils.UpdateXmlNode(wj, "lb", "", ll);
+            string file = ListFile(list, member);
+            string entries = ConfigUtils.ReadXmlValue(file, "lb", "").Replace("," + id + ",", ",");
+            if (add) entries = "," + id + entries;
+            ConfigUtils.UpdateXmlNode(file, "lb", "", entries);
         }
 
         /// <summary>b 关注了 a</summary>
-        public static string pdgz(string a, string b) { return pdlb("gz", b, a); }
+        public static string IsFollowedBy(string a, string b) { return IsInList("gz", b, a); }
         /// <summary>a 是 b 的粉丝</summary>
-        public static string pdfs(string a, string b) { return pdlb("gz", a, b); }
+        public static string IsFollowerOf(string a, string b) { return IsInList("gz", a, b); }
         /// <summary>互相关注即联系人</summary>
-        public static string pdlxr(string a, string b)
+        public static string IsContact(string a, string b)
         {
-            return pdgz(a, b) == StringHelper.DecodeText("MQA=") && pdfs(a, b) == StringHelper.DecodeText("MQA=") ? StringHelper.DecodeText("MQA=") : StringHelper.DecodeText("MAA=");
+            return IsFollowedBy(a, b) == StringHelper.DecodeText("MQA=") && IsFollowerOf(a, b) == StringHelper.DecodeText("MQA=") ? StringHelper.DecodeText("MQA=") : StringHelper.DecodeText("MAA=");
         }
         /// <summary>a 在 b 的黑名单中</summary>
-        public static string pdhmd(string a, string b) { return pdlb("hmd", b, a); }
+        public static string IsBlacklisted(string a, string b) { return IsInList("hmd", b, a); }
         /// <summary>a 在全站黑名单中</summary>
-        public static string pdhmd(string a) { return pdlb("hmd", "", a); }
+        public static string IsBlacklisted(string a) { return IsInList("hmd", "", a); }
 
-        public static void szgz(string a, string b) { sclb("gz", b, a, true); }
-        public static void szgzf(string a, string b) { sclb("gz", b, a, false); }
-        public static void szzjhmd(string a, string b) { sclb("hmd", b, a, true); szgzf(b, a); }
-        public static void szzjhmdf(string a, string b) { sclb("hmd", b, a, false); }
-        public static void szlxrf(string a, string b) { szgzf(a, b); }
+        public static void Follow(string a, string b) { SetInList("gz", b, a, true); }
+        public static void Unfollow(string a, string b) { SetInList("gz", b, a, false); }
+        public static void AddToBlacklist(string a, string b) { SetInList("hmd", b, a, true); Unfollow(b, a); }
+        public static void RemoveFromBlacklist(string a, string b) { SetInList("hmd", b, a, false); }
+        public static void RemoveContact(string a, string b) { Unfollow(a, b); }
 
         /// <summary>最近登录、最近活动、最新注册</summary>
-        public static void szzjdl(string yh) { sclb("zj", "dl", yh, true); }
-        public static void szzjhd(string yh) { sclb("zj", "hd", yh, true); }
-        public static void szreg(string yh) { sclb("zj", "reg", yh, true); }
+        public static void AddRecentSignIn(string member) { SetInList("zj", "dl", member, true); }
+        public static void AddRecentActivity(string member) { SetInList("zj", "hd", member, true); }
+        public static void AddRecentRegistration(string member) { SetInList("zj", "reg", member, true); }
 
         /// <summary>
         /// 给会员发站内消息
         /// </summary>
-        public static void sendxx(string yh, string xx)
+        public static void SendMessage(string member, string message)
         {
-            string wj = lbwj("xx", yh);
-            ConfigUtils.InsertXmlNode(wj, "lb", "xx", "", xx);
+            string file = ListFile("xx", member);
+            ConfigUtils.InsertXmlNode(file, "lb", "xx", "", message);
         }
 
-        // 计数 App_Data/js/{lx}.xml 中 <js id="...">n</js>
-        static int js(string lx, string id)
+        // 计数 App_Data/js/{list}.xml 中 <js id="...">n</js>
+        static int Count(string list, string id)
         {
             int n = 0;
-            int.TryParse(ConfigUtils.ReadXmlValue(lbwj("js", lx), "lb/js[@id='" + id.Replace("'", "") + "']", ""), out n);
+            int.TryParse(ConfigUtils.ReadXmlValue(ListFile("js", list), "lb/js[@id='" + id.Replace("'", "") + "']", ""), out n);
             return n;
         }
 
         /// <summary>回复数</summary>
-        public static int getplsm(string id, string ym) { return js("pl", id + "_" + ym); }
+        public static int ReplyCount(string id, string page) { return Count("pl", id + "_" + page); }
         /// <summary>未读数</summary>
-        public static int getplsmwd(string bd, string lb, string yh) { return js("wd", bd + "_" + lb + "_" + yh); }
-        public static int getltsmwd(string bd, string yh) { return js("wd", bd + "_" + yh); }
+        public static int UnreadReplyCount(string board, string section, string member) { return Count("wd", board + "_" + section + "_" + member); }
+        public static int UnreadChatCount(string board, string member) { return Count("wd", board + "_" + member); }
 
         /// <summary>
         /// 时间显示
         /// </summary>
-        public static string gjsjbj(string sj)
+        public static string FormatTime(string time)
         {
             DateTime t;
-            return DateTime.TryParse(sj, out t) ? t.ToString("yyyy-MM-dd HH:mm") : sj;
+            return DateTime.TryParse(time, out t) ? t.ToString("yyyy-MM-dd HH:mm") : time;
         }
     }
 }

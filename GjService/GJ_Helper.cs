@@ -14,13 +14,13 @@ namespace GjService
         /// <summary>
         /// 会员资料文件（各分表中查找，inc/mzlc.aspx 的 public/ 目录）
         /// </summary>
-        public static string yhwj(string yh)
+        public static string MemberFile(string member)
         {
-            if (yh == null || yh == "" || yh.IndexOfAny(new char[] { '/', '\\', '.' }) >= 0) return "";
-            for (int i = 1; i < FileDatabase.mlgs() + 1; i++)
+            if (member == null || member == "" || member.IndexOfAny(new char[] { '/', '\\', '.' }) >= 0) return "";
+            for (int i = 1; i < FileDatabase.ShardCount() + 1; i++)
             {
-                string htm = HttpContext.Current.Server.MapPath("~/inc/public/" + i + StringHelper.DecodeText("LwA=") + yh + StringHelper.DecodeText("LwA=") + yh + "/index.ini");
-                if (File.Exists(htm)) return htm;
+                string path = HttpContext.Current.Server.MapPath("~/inc/public/" + i + StringHelper.DecodeText("LwA=") + member + StringHelper.DecodeText("LwA=") + member + "/index.ini");
+                if (File.Exists(path)) return path;
             }
             return "";
         }
@@ -28,44 +28,44 @@ namespace GjService
         /// <summary>
         /// 当前登录会员：编号|名称|等级（登录 Cookie 仍是同一会员时）
         /// </summary>
-        public static string getgj()
+        public static string CurrentMember()
         {
-            string yh = HttpContext.Current.Session == null ? "" : Convert.ToString(HttpContext.Current.Session["gj_yh"]);
-            string wj = yhwj(yh);
-            HttpCookie k = HttpContext.Current.Request.Cookies[StringHelper.DecodeText("QwBvAG8AawBiAA==")];
-            if (wj == "" || k == null || k["yh"] != yh) return "";
-            string dj = ConfigUtils.ReadXmlValue(wj, "user", "dj");
-            return yh + "|" + ConfigUtils.ReadXmlValue(wj, "user", "mc") + "|" + (dj == "" ? "0" : dj);
+            string member = HttpContext.Current.Session == null ? "" : Convert.ToString(HttpContext.Current.Session["gj_yh"]);
+            string file = MemberFile(member);
+            HttpCookie cookie = HttpContext.Current.Request.Cookies[StringHelper.DecodeText("QwBvAG8AawBiAA==")];
+            if (file == "" || cookie == null || cookie["yh"] != member) return "";
+            string level = ConfigUtils.ReadXmlValue(file, "user", "dj");
+            return member + "|" + ConfigUtils.ReadXmlValue(file, "user", "mc") + "|" + (level == "" ? "0" : level);
         }
 
         /// <summary>
         /// 未登录时的提示
         /// </summary>
-        public static string dll(string lx)
+        public static string SignInPrompt(string type)
         {
-            return "<div class=\"dll\" data-lx=\"" + HttpUtility.HtmlAttributeEncode(lx) + "\"><a href=\"" + VirtualPathUtility.ToAbsolute("~/inc/mzlc.aspx") + "\">login</a></div>";
+            return "<div class=\"dll\" data-lx=\"" + HttpUtility.HtmlAttributeEncode(type) + "\"><a href=\"" + VirtualPathUtility.ToAbsolute("~/inc/mzlc.aspx") + "\">login</a></div>";
         }
 
         /// <summary>
         /// 会员某模块的权限标记
         /// </summary>
-        public static string getlmqx(string yh, string mk, int lx)
+        public static string ModulePermission(string member, string module, int type)
         {
-            string wj = yhwj(yh);
-            if (wj == "") return "0";
-            string qx = ConfigUtils.ReadXmlValue(wj, "user/qx[@mk='" + mk.Replace("'", "") + "'][@lx='" + lx + "']", "");
-            return qx == "" ? "0" : qx;
+            string file = MemberFile(member);
+            if (file == "") return "0";
+            string flag = ConfigUtils.ReadXmlValue(file, "user/qx[@mk='" + module.Replace("'", "") + "'][@lx='" + type + "']", "");
+            return flag == "" ? "0" : flag;
         }
 
         /// <summary>
         /// 地址参数分隔符号
         /// </summary>
-        public static string fh()
+        public static string QuerySeparator()
         {
             return HttpContext.Current.Request.Url.Query == "" ? "?" : "&";
         }
 
-        public static string FunStr(string s)
+        public static string EncodeHtml(string s)
         {
             return HttpUtility.HtmlEncode(s).Replace("'", "&#39;");
         }
@@ -84,25 +84,25 @@ namespace GjService
         /// <summary>
         /// 资金流水记录
         /// </summary>
-        public static void cwls(string je, string lx, string yh, string xm, string czr)
+        public static void LogTransaction(string amount, string type, string member, string item, string operatorName)
         {
-            string wj = HttpContext.Current.Server.MapPath("~/App_Data/cwls/" + yh + ".xml");
-            Directory.CreateDirectory(Path.GetDirectoryName(wj));
-            if (!File.Exists(wj)) File.WriteAllText(wj, "<cwls></cwls>");
-            ConfigUtils.InsertXmlNode(wj, "cwls", "ls", "", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "|" + je + "|" + lx + "|" + xm + "|" + czr);
+            string file = HttpContext.Current.Server.MapPath("~/App_Data/cwls/" + member + ".xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            if (!File.Exists(file)) File.WriteAllText(file, "<cwls></cwls>");
+            ConfigUtils.InsertXmlNode(file, "cwls", "ls", "", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "|" + amount + "|" + type + "|" + item + "|" + operatorName);
         }
 
         /// <summary>
         /// 把列表中的编号换成标记
         /// </summary>
-        public static void szsc_d(string id, string bj, string wj)
+        public static void ReplaceListEntry(string id, string mark, string file)
         {
-            string cli = HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + wj + StringHelper.DecodeText(""));
-            if (File.Exists(cli))
+            string listPath = HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + file + StringHelper.DecodeText(""));
+            if (File.Exists(listPath))
             {
-                string ll = "," + ConfigUtils.ReadXmlValue(cli, StringHelper.DecodeText(""), StringHelper.DecodeText("")) + ",";
-                ll = ll.Replace("," + id + ",", "," + bj + ",").Trim(',');
-                ConfigUtils.UpdateXmlNode(cli, StringHelper.DecodeText(""), StringHelper.DecodeText(""), ll);
+                string list = "," + ConfigUtils.ReadXmlValue(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")) + ",";
+                list = list.Replace("," + id + ",", "," + mark + ",").Trim(',');
+                ConfigUtils.UpdateXmlNode(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), list);
             }
         }
     }

@@ -11,17 +11,17 @@ namespace GjService
         /// <summary>
         /// 总数、当前页、起始页、地址（页码接在后面）、每页数
         /// </summary>
-        public static string BuildPagers(int zs, int ym, int qs, string url, int ms)
+        public static string BuildPagers(int total, int page, int first, string url, int pageSize)
         {
-            int ys = ms > 0 ? (zs + ms - 1) / ms : 1;
-            if (ys <= 1) return "";
-            StringBuilder sb = new StringBuilder("<div class=\"pager\">");
-            for (int i = qs; i <= ys; i++)
+            int pageCount = pageSize > 0 ? (total + pageSize - 1) / pageSize : 1;
+            if (pageCount <= 1) return "";
+            StringBuilder html = new StringBuilder("<div class=\"pager\">");
+            for (int i = first; i <= pageCount; i++)
             {
-                if (i == ym) sb.Append("<span>" + i + "</span> ");
-                else sb.Append("<a href=\"" + url + i + "\">" + i + "</a> ");
+                if (i == page) html.Append("<span>" + i + "</span> ");
+                else html.Append("<a href=\"" + url + i + "\">" + i + "</a> ");
             }
-            return sb.Append("</div>").ToString();
+            return html.Append("</div>").ToString();
         }
     }
 }
