@@ -12,8 +12,8 @@ public class ContentListPage : System.Web.UI.Page
     protected System.Web.UI.WebControls.Label Label1;
     protected System.Web.UI.HtmlControls.HtmlForm form1;
 
-    string gz = StringHelper.DecodeText("MAA=");
-    string ha = "";
+    string memberLevel = StringHelper.DecodeText("MAA=");
+    string memberId = "";
     string hb = "";//目录
     string directory = "";//目录
     int recordCount = 1;
@@ -22,13 +22,13 @@ public class ContentListPage : System.Web.UI.Page
     {
         try
         {
-            gz = GjService.GJ_Helper.CurrentMember();
-            string gid = gz.Split('|')[0].ToString();
-            string xlh = gz.Split('|')[1].ToString();
-            string sj = gz.Split('|')[2].ToString();
-            ha = gid;
-            gz = sj;
-            if (System.Convert.ToInt32(sj) < 60)
+            memberLevel = GjService.GJ_Helper.CurrentMember();
+            string signedInId = memberLevel.Split('|')[0];
+            string signedInName = memberLevel.Split('|')[1];
+            string signedInLevel = memberLevel.Split('|')[2];
+            memberId = signedInId;
+            memberLevel = signedInLevel;
+            if (System.Convert.ToInt32(signedInLevel) < 60)
             {
                 Response.Write("");
                 return;

@@ -15,19 +15,19 @@ public partial class PageListing : System.Web.UI.Page
     private int exNum;
     private int pageSize = 12;        //页显示的记录数
     private int CurrentPage = 1;      //页码
-    private string id = StringHelper.DecodeText("MAA=");
-    private string bd = "";
+    private string memberLevel = StringHelper.DecodeText("MAA=");
+    private string memberId = "";
     private int GetPass = 1;
     protected void Page_Load(object sender, EventArgs e)
     {
         try
         {
-            id = GJ_Helper.CurrentMember();
-            string band = id.Split('|')[0].ToString();
-            string n = id.Split('|')[1].ToString();
-            string uid = id.Split('|')[2].ToString();
-            bd = band;
-            id = uid;
+            memberLevel = GJ_Helper.CurrentMember();
+            string signedInId = memberLevel.Split('|')[0];
+            string signedInName = memberLevel.Split('|')[1];
+            string signedInLevel = memberLevel.Split('|')[2];
+            memberId = signedInId;
+            memberLevel = signedInLevel;
         }
         catch
         {
@@ -65,7 +65,7 @@ public partial class PageListing : System.Web.UI.Page
         int rr = 1;
         for (int t = 1; t < GetPass + 1; t++)
         {
-            string path1 = System.Web.HttpContext.Current.Server.MapPath("" + t + StringHelper.DecodeText("LwA=") + bd + StringHelper.DecodeText("LwA=") + bd + "");
+            string path1 = System.Web.HttpContext.Current.Server.MapPath("" + t + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId + "");
             if(System.IO.File.Exists(path1))
             {
                 rr = t;
@@ -75,7 +75,7 @@ public partial class PageListing : System.Web.UI.Page
         }
         if (path3 == StringHelper.DecodeText("MQA="))
         {
-            string path2 = "" + rr + StringHelper.DecodeText("LwA=") + bd + "/";
+            string path2 = "" + rr + StringHelper.DecodeText("LwA=") + memberId + "/";
             GetFNr(path2);
         }
     }
@@ -179,7 +179,7 @@ public partial class PageListing : System.Web.UI.Page
                 nm = StringHelper.DecodeText("WwA8AGYAbwBuAHQAIABjAG8AbABvAHIAPQAnAGIAbAB1AGUAJwA+APJd+4veVg1ZPAAvAGYAbwBuAHQAPgBdAA==");
             }
             //拼装连接数据
-            cont1 = StringHelper.DecodeText("bAB5AGIAaABmAC4AYQBzAHAAeAA/AGkAZAA9AA==") + bd + "" + title1;
+            cont1 = StringHelper.DecodeText("bAB5AGIAaABmAC4AYQBzAHAAeAA/AGkAZAA9AA==") + memberId + "" + title1;
             n1 = n + StringHelper.DecodeText("YgA=");
             cont1 = "<a href=\"" + cont1 + "\" target=\"_blank\">" + n1 + StringHelper.DecodeText("JwApAA==");
         }
@@ -207,7 +207,7 @@ public partial class PageListing : System.Web.UI.Page
 
         //读取子栏目名称
         bool isProduct = t == StringHelper.DecodeText("MwA=");
-        string dir = isProduct ? bd : n;
+        string dir = isProduct ? memberId : n;
         for (int i = 1; i < GetPass + 1; i++)
         {
             System.Web.HttpServerUtility server4 = System.Web.HttpContext.Current.Server;
@@ -268,7 +268,7 @@ public partial class PageListing : System.Web.UI.Page
 
         for (int t = 1; t < GetPass + 1; t++)
         {
-            string GetP = System.Web.HttpContext.Current.Server.MapPath("" + t + StringHelper.DecodeText("LwA=") + bd + StringHelper.DecodeText("LwA=") + bd + ".config");
+            string GetP = System.Web.HttpContext.Current.Server.MapPath("" + t + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId + ".config");
             if (System.IO.File.Exists(GetP))
             {
                 exp = t;
@@ -278,7 +278,7 @@ public partial class PageListing : System.Web.UI.Page
         }
         if (tt == StringHelper.DecodeText("MQA="))
         {
-            string path = "" + exp + StringHelper.DecodeText("LwA=") + bd + "/" + nn + "_JL.config";
+            string path = "" + exp + StringHelper.DecodeText("LwA=") + memberId + "/" + nn + "_JL.config";
             string GetP = System.Web.HttpContext.Current.Server.MapPath("" + path + "");
             if (System.IO.File.Exists(GetP))
             {
@@ -293,16 +293,16 @@ public partial class PageListing : System.Web.UI.Page
                     sjk = 0;
                 }
             }
-            string path1 = Server.MapPath("" + exp + StringHelper.DecodeText("LwA=") + bd + "/data/data10_" + nn + StringHelper.DecodeText("LwA=") + lb + StringHelper.DecodeText("LwA=") + lb + "/Digest.asp");
+            string path1 = Server.MapPath("" + exp + StringHelper.DecodeText("LwA=") + memberId + "/data/data10_" + nn + StringHelper.DecodeText("LwA=") + lb + StringHelper.DecodeText("LwA=") + lb + "/Digest.asp");
             if (System.IO.File.Exists(path1))
             {
                 int row = sjk + 1;
                 string owner = ConfigUtils.ReadXmlValue(path1, "" + row + "", StringHelper.DecodeText("egBoAA=="));
-                if (owner != bd)
+                if (owner != memberId)
                 {
                     con1 = ConfigUtils.ReadXmlValue(path1, "" + row + "", "");
                     cont0 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(path1, "" + row + "", ""));
-                    mysql = FileDatabase.UnreadChatCount(bd, nn);
+                    mysql = FileDatabase.UnreadChatCount(memberId, nn);
                 }
             }
         }
@@ -332,7 +332,7 @@ public partial class PageListing : System.Web.UI.Page
 
         for (int t = 1; t < GetPass + 1; t++)
         {
-            string GetP = System.Web.HttpContext.Current.Server.MapPath("" + t + StringHelper.DecodeText("LwA=") + bd + StringHelper.DecodeText("LwA=") + bd + ".config");
+            string GetP = System.Web.HttpContext.Current.Server.MapPath("" + t + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId + ".config");
             if (System.IO.File.Exists(GetP))
             {
                 exp = t;
@@ -342,11 +342,11 @@ public partial class PageListing : System.Web.UI.Page
         }
         if (tt == StringHelper.DecodeText("MQA="))
         {
-            string path = "" + exp + StringHelper.DecodeText("LwA=") + bd + "";
+            string path = "" + exp + StringHelper.DecodeText("LwA=") + memberId + "";
             string GetP = System.Web.HttpContext.Current.Server.MapPath("" + path + "");
             string hg = ConfigUtils.ReadXmlValue(GetP, "", "");
             cat = hg.Split(',').Length > 1 ? hg.Split(',')[1] : cat;
-            path = "" + exp + StringHelper.DecodeText("LwA=") + bd + "" + cat + "";
+            path = "" + exp + StringHelper.DecodeText("LwA=") + memberId + "" + cat + "";
             GetP = System.Web.HttpContext.Current.Server.MapPath("" + path + "");
             if (System.IO.File.Exists(GetP))
             {
@@ -361,13 +361,13 @@ public partial class PageListing : System.Web.UI.Page
                     sjk = 0;
                 }
             }
-            string path1 = Server.MapPath("" + exp + StringHelper.DecodeText("LwA=") + bd + "" + cat + StringHelper.DecodeText("LwA=") + lb + "");
+            string path1 = Server.MapPath("" + exp + StringHelper.DecodeText("LwA=") + memberId + "" + cat + StringHelper.DecodeText("LwA=") + lb + "");
             if (System.IO.File.Exists(path1))
             {
                 int row = sjk + 1;
                 con1 = ConfigUtils.ReadXmlValue(path1, "" + row + "", "");
                 cont0 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(path1, "" + row + "", ""));
-                mysql = FileDatabase.UnreadReplyCount(bd, cat, nn);
+                mysql = FileDatabase.UnreadReplyCount(memberId, cat, nn);
             }
         }
         if (mysql != 0)
@@ -395,7 +395,7 @@ public partial class PageListing : System.Web.UI.Page
 
         for (int t = 1; t < GetPass + 1; t++)
         {
-            string GetP = System.Web.HttpContext.Current.Server.MapPath("" + t + StringHelper.DecodeText("LwA=") + bd + StringHelper.DecodeText("LwA=") + bd + ".config");
+            string GetP = System.Web.HttpContext.Current.Server.MapPath("" + t + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId + ".config");
             if (System.IO.File.Exists(GetP))
             {
                 exp = t;
@@ -406,7 +406,7 @@ public partial class PageListing : System.Web.UI.Page
         if (tt == StringHelper.DecodeText("MQA="))
         {
             part = nn.Split('~')[1];
-            string path = Server.MapPath("" + exp + StringHelper.DecodeText("LwA=") + bd + "" + part + "");
+            string path = Server.MapPath("" + exp + StringHelper.DecodeText("LwA=") + memberId + "" + part + "");
             if (System.IO.File.Exists(path))
             {
                 int row = 1;

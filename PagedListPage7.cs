@@ -15,8 +15,8 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
     string listMode = StringHelper.DecodeText("MQA=");
     int pageSize = 12;
     int currentPage = 1;
-    string gjInfo = "";
-    string userId = "";
+    string memberLevel = "";
+    string memberId = "";
     int tableCount = 1;
     string relation = StringHelper.DecodeText("MAA=");
 
@@ -24,12 +24,12 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
     {
         try
         {
-            gjInfo = GjService.GJ_Helper.CurrentMember();
-            string a0 = gjInfo.Split('|')[0].ToString();
-            string c0 = gjInfo.Split('|')[1].ToString();
-            string e6 = gjInfo.Split('|')[2].ToString();
-            userId = a0;
-            gjInfo = e6;
+            memberLevel = GjService.GJ_Helper.CurrentMember();
+            string signedInId = memberLevel.Split('|')[0];
+            string signedInName = memberLevel.Split('|')[1];
+            string signedInLevel = memberLevel.Split('|')[2];
+            memberId = signedInId;
+            memberLevel = signedInLevel;
         }
         catch { ; }
 
@@ -53,7 +53,7 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
             tableCount = GjService.FileDatabase.ShardCount();
         }
         catch { }
-        if (gjInfo == "")
+        if (memberLevel == "")
         {
             listMode = StringHelper.DecodeText("MAA=");
             Response.Write("\r\n");
@@ -66,7 +66,7 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
             for (int i = 1; i < tableCount + 1; i++)
             {
                 //判断分表
-                string spath2 = System.Web.HttpContext.Current.Server.MapPath("~/fdb/" + i + StringHelper.DecodeText("LwA=") + userId + StringHelper.DecodeText("LwA=") + userId);
+                string spath2 = System.Web.HttpContext.Current.Server.MapPath("~/fdb/" + i + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId);
                 if (File.Exists(spath2))
                 {
                     fcpwz = i;
@@ -77,7 +77,7 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
             }
             if (fjset == StringHelper.DecodeText("MQA="))
             {
-                string spathfcp = "~/fdb/" + fcpwz + StringHelper.DecodeText("LwA=") + userId + StringHelper.DecodeText("LwBmAHMA");
+                string spathfcp = "~/fdb/" + fcpwz + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwBmAHMA");
                 ShowList(spathfcp);
             }
         }
@@ -115,14 +115,14 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
     {
         string rel = StringHelper.DecodeText("MAA=");
         string found = StringHelper.DecodeText("MAA=");
-        if (GjService.FileDatabase.IsContact(id_, userId) == StringHelper.DecodeText("MQA="))
+        if (GjService.FileDatabase.IsContact(id_, memberId) == StringHelper.DecodeText("MQA="))
         {
             rel = StringHelper.DecodeText("MwA=");
             found = StringHelper.DecodeText("MQA=");
         }
         if (found == StringHelper.DecodeText("MAA="))
         {
-            if (GjService.FileDatabase.IsFollowerOf(id_, userId) == StringHelper.DecodeText("MQA="))
+            if (GjService.FileDatabase.IsFollowerOf(id_, memberId) == StringHelper.DecodeText("MQA="))
             {
                 rel = StringHelper.DecodeText("MgA=");
                 found = StringHelper.DecodeText("MQA=");
@@ -130,7 +130,7 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
         }
         if (found == StringHelper.DecodeText("MAA="))
         {
-            if (GjService.FileDatabase.IsFollowedBy(id_, userId) == StringHelper.DecodeText("MQA="))
+            if (GjService.FileDatabase.IsFollowedBy(id_, memberId) == StringHelper.DecodeText("MQA="))
             {
                 rel = StringHelper.DecodeText("MQA=");
                 found = StringHelper.DecodeText("MQA=");
@@ -138,7 +138,7 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
         }
         if (found == StringHelper.DecodeText("MAA="))
         {
-            if (GjService.FileDatabase.IsBlacklisted(id_, userId) == StringHelper.DecodeText("MQA="))
+            if (GjService.FileDatabase.IsBlacklisted(id_, memberId) == StringHelper.DecodeText("MQA="))
             {
                 rel = StringHelper.DecodeText("LQAxAA==");
                 found = StringHelper.DecodeText("MQA=");
@@ -146,7 +146,7 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
         }
         if (found == StringHelper.DecodeText("MAA="))
         {
-            if (userId == id_)
+            if (memberId == id_)
             {
                 rel = StringHelper.DecodeText("OQA=");
                 found = StringHelper.DecodeText("MQA=");

@@ -20,8 +20,8 @@ public class ReportPage : System.Web.UI.Page, IRequiresSessionState
  
   
     protected System.Web.UI.WebControls.Label Labeljs;
-    private string gjCode = StringHelper.DecodeText("MAA=");
-    private string xtid = "";
+    private string memberLevel = StringHelper.DecodeText("MAA=");
+    private string memberId = "";
     private int sycatID = 1;
     public string PageNumberText = "";
     public string ItemId = "";
@@ -32,15 +32,15 @@ public class ReportPage : System.Web.UI.Page, IRequiresSessionState
     {
         try
         {
-            gjCode = GJ_Helper.CurrentMember();
+            memberLevel = GJ_Helper.CurrentMember();
 
 
-            string[] gjParts = gjCode.Split('|');
-            string GJ = gjParts[0].ToString();
-            string GJ1 = gjParts[1].ToString();
-            string GJ2 = gjParts[2].ToString();
-            xtid = GJ;
-            gjCode = GJ2;
+            string[] memberParts = memberLevel.Split('|');
+            string signedInId = memberParts[0];
+            string signedInName = memberParts[1];
+            string signedInLevel = memberParts[2];
+            memberId = signedInId;
+            memberLevel = signedInLevel;
 
 
         }
@@ -124,7 +124,7 @@ public class ReportPage : System.Web.UI.Page, IRequiresSessionState
                     nrdate = "";
                 }
              }
-            if(gjCode==StringHelper.DecodeText("OQA5AA==")){
+            if(memberLevel==StringHelper.DecodeText("OQA5AA==")){
                 cjddss = StringHelper.DecodeText("MAA=");
             }
             string userstr = "";

@@ -16,8 +16,8 @@ public class ScriptPage : System.Web.UI.Page, IRequiresSessionState
     protected control_dhdb DbPanel;
 
     protected System.Web.UI.WebControls.Label Labeljs;
-    private string gjCode = StringHelper.DecodeText("MAA=");
-    private string xtid = "";
+    private string memberLevel = StringHelper.DecodeText("MAA=");
+    private string memberId = "";
     private int sycatID = 1;
     private string version = StringHelper.DecodeText("MAA=");
     public ScriptPage()
@@ -28,15 +28,15 @@ public class ScriptPage : System.Web.UI.Page, IRequiresSessionState
     {
         try
         {
-            gjCode = GJ_Helper.CurrentMember();
+            memberLevel = GJ_Helper.CurrentMember();
 
 
-            string[] gjParts = gjCode.Split('|');
-            string GJ = gjParts[0].ToString();
-            string GJ1 = gjParts[1].ToString();
-            string GJ2 = gjParts[2].ToString();
-            xtid = GJ;
-            gjCode = GJ2;
+            string[] memberParts = memberLevel.Split('|');
+            string signedInId = memberParts[0];
+            string signedInName = memberParts[1];
+            string signedInLevel = memberParts[2];
+            memberId = signedInId;
+            memberLevel = signedInLevel;
 
 
         }
@@ -57,7 +57,7 @@ public class ScriptPage : System.Web.UI.Page, IRequiresSessionState
             {
 
             }
-            sdsxkj(xtid);
+            sdsxkj(memberId);
         }
     }
     private void sdsxkj(string goo)
@@ -88,7 +88,7 @@ public class ScriptPage : System.Web.UI.Page, IRequiresSessionState
    
     public string GetPageId()
     {
-        string pageId = xtid;
+        string pageId = memberId;
         return pageId;
     }
 }

@@ -13,8 +13,8 @@ using GjService;
 public class SegmentPage : System.Web.UI.Page, IRequiresSessionState
 {
     protected control_dhdb DbPanel;
-    private string gjCode = StringHelper.DecodeText("MAA=");
-    private string xtid = "";
+    private string memberLevel = StringHelper.DecodeText("MAA=");
+    private string memberId = "";
     public SegmentPage()
     {
     }
@@ -22,15 +22,15 @@ public class SegmentPage : System.Web.UI.Page, IRequiresSessionState
     {
         try
         {
-            gjCode = GJ_Helper.CurrentMember();
+            memberLevel = GJ_Helper.CurrentMember();
 
 
-            string[] gjParts = gjCode.Split('|');
-            string GJ = gjParts[0].ToString();
-            string GJ1 = gjParts[1].ToString();
-            string GJ2 = gjParts[2].ToString();
-            xtid = GJ;
-            gjCode = GJ2;
+            string[] memberParts = memberLevel.Split('|');
+            string signedInId = memberParts[0];
+            string signedInName = memberParts[1];
+            string signedInLevel = memberParts[2];
+            memberId = signedInId;
+            memberLevel = signedInLevel;
 
 
         }

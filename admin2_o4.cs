@@ -17,22 +17,22 @@ public class admin2_o4 : System.Web.UI.Page
     int tc = 20;//每页行数
     int sid = 1;
     string mh = StringHelper.DecodeText("");
-    string veropenflag = StringHelper.DecodeText("MAA=");
+    string memberLevel = StringHelper.DecodeText("MAA=");
     string str = "";
-    string userid = "";
+    string memberId = "";
     protected void Page_Load(object sender, EventArgs e)
     {
         //版本检测开始
 
         try
         {
-            veropenflag = GjService.GJ_Helper.CurrentMember();
-            string s1 = veropenflag.Split('|')[0].ToString();
-            string s2 = veropenflag.Split('|')[1].ToString();
-            string s3 = veropenflag.Split('|')[2].ToString();
-            userid = s1;
-            veropenflag = s3;
-            if (Convert.ToInt32(s3) < 60)
+            memberLevel = GjService.GJ_Helper.CurrentMember();
+            string signedInId = memberLevel.Split('|')[0];
+            string signedInName = memberLevel.Split('|')[1];
+            string signedInLevel = memberLevel.Split('|')[2];
+            memberId = signedInId;
+            memberLevel = signedInLevel;
+            if (Convert.ToInt32(signedInLevel) < 60)
             {
                 Response.Write(StringHelper.DecodeText(""));
                 return;
@@ -46,7 +46,7 @@ public class admin2_o4 : System.Web.UI.Page
         }
         //版本检测结束
 
-        if (GjService.GJ_Helper.ModulePermission(userid, StringHelper.DecodeText(""), 4) != StringHelper.DecodeText("MQA="))//权限查询
+        if (GjService.GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText(""), 4) != StringHelper.DecodeText("MQA="))//权限查询
         {
         Response.Write(StringHelper.DecodeText("PABzAGMAcgBpAHAAdAAgAGwAYQBuAGcAdQBhAGcAZQA9ACcASgBhAHYAYQBTAGMAcgBpAHAAdAAnAD4AYQBsAGUAcgB0ACgAJwCxYklrDP+oYFNfTVLgZWRrD2judoR25Wfii+VnC3dDZ1CWDP/3izBSHCAodTdioXsGdCAALQAgAO5POWUdIO5POWWoYIR2Q2dQlg5UjVHViwIwJwApADsAPAAvAHMAYwByAGkAcAB0AD4A"));
             return;

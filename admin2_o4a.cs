@@ -14,8 +14,8 @@ public class admin2_o4a : System.Web.UI.Page
     protected System.Web.UI.WebControls.Label Label1;
     protected System.Web.UI.HtmlControls.HtmlForm form1;
 
-    string veropenflag = "";
-    string userid = "";
+    string memberLevel = "";
+    string memberId = "";
     string id = "";
     public string DefaultText = StringHelper.DecodeText("");
     public string Notice = "";
@@ -24,13 +24,13 @@ public class admin2_o4a : System.Web.UI.Page
         //版本检测开始
         try
         {
-            veropenflag = GjService.GJ_Helper.CurrentMember();
-            string s1 = veropenflag.Split('|')[0].ToString();
-            string s2 = veropenflag.Split('|')[1].ToString();
-            string s3 = veropenflag.Split('|')[2].ToString();
-            userid = s1;
-            veropenflag = s3;
-            if (Convert.ToInt32(s3) < 60)
+            memberLevel = GjService.GJ_Helper.CurrentMember();
+            string signedInId = memberLevel.Split('|')[0];
+            string signedInName = memberLevel.Split('|')[1];
+            string signedInLevel = memberLevel.Split('|')[2];
+            memberId = signedInId;
+            memberLevel = signedInLevel;
+            if (Convert.ToInt32(signedInLevel) < 60)
             {
                 Response.Write(StringHelper.DecodeText(""));
                 return;
@@ -44,7 +44,7 @@ public class admin2_o4a : System.Web.UI.Page
         }
         //版本检测结束
 
-        if (GjService.GJ_Helper.ModulePermission(userid, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))//权限查询
+        if (GjService.GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))//权限查询
         {
             Response.Write(StringHelper.DecodeText(""));
             return;

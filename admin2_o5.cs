@@ -21,17 +21,17 @@ public class admin2_o5 : System.Web.UI.Page
         try
         {
             //读取GJ权限数据            
-            gj0 = GjService.GJ_Helper.CurrentMember();
+            memberLevel = GjService.GJ_Helper.CurrentMember();
            
-            string gj_id = gj0.Split('|')[0].ToString();
-            string gj_name = gj0.Split('|')[1].ToString();
-            string gj_qx = gj0.Split('|')[2].ToString();
+            string signedInId = memberLevel.Split('|')[0];
+            string signedInName = memberLevel.Split('|')[1];
+            string signedInLevel = memberLevel.Split('|')[2];
 
        
-            gj0 = gj_qx;
-            gj = gj_id;
+            memberLevel = signedInLevel;
+            memberId = signedInId;
             
-            if (System.Convert.ToInt32(gj0) < 60)
+            if (System.Convert.ToInt32(memberLevel) < 60)
             {
                 Response.Write("");
                 return;
@@ -46,7 +46,7 @@ public class admin2_o5 : System.Web.UI.Page
         }
 
     //验证后台权限，如果没有查看权限，则不让访问       
-    if (GjService.GJ_Helper.ModulePermission(gj, StringHelper.DecodeText("bQBiAA=="), 3) != "1")
+    if (GjService.GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText("bQBiAA=="), 3) != "1")
     {
         Response.Write("");
         return;
@@ -181,13 +181,13 @@ private string gd = StringHelper.DecodeText("");
 private string guanjianzi = StringHelper.DecodeText("KgAuACoA");
 private int geshu = 0;
 private System.Collections.ArrayList tuxiangid = new System.Collections.ArrayList();
-private string gj0 = StringHelper.DecodeText("MAA=");
+private string memberLevel = StringHelper.DecodeText("MAA=");
 private string DisID = StringHelper.DecodeText("MQA=");
 private string mulu = StringHelper.DecodeText("eQB5AA==");
 private string ur1 = "";
 public string encodedContent = StringHelper.DecodeText("");
 public string pageQuery = "";
-private string gj = "";
+private string memberId = "";
 
 
 private void ga(string path1, string dataclass01)

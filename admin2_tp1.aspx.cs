@@ -10,7 +10,7 @@ public partial class admin2_tp1 : System.Web.UI.Page
 {
     int co = 20;
     int cp = 1;
-    string dayx = StringHelper.DecodeText("MAA=");
+    string memberLevel = StringHelper.DecodeText("MAA=");
 
     int folderCount = 1;
 
@@ -18,12 +18,12 @@ public partial class admin2_tp1 : System.Web.UI.Page
     {
         try
         {
-            dayx = GJ_Helper.CurrentMember();
-            string gj_jz = dayx.Split('|')[0].ToString();
-            string dj = dayx.Split('|')[1].ToString();
-            string endtime = dayx.Split('|')[2].ToString();
-            dayx = endtime;
-            if (Convert.ToInt32(endtime) < 60)
+            memberLevel = GJ_Helper.CurrentMember();
+            string signedInId = memberLevel.Split('|')[0];
+            string signedInName = memberLevel.Split('|')[1];
+            string signedInLevel = memberLevel.Split('|')[2];
+            memberLevel = signedInLevel;
+            if (Convert.ToInt32(signedInLevel) < 60)
             {
                 Response.Write(LookupText(0));
                 return;

@@ -14,8 +14,8 @@ public partial class admin2_tp1c : System.Web.UI.Page
     private string message = "";
     private string handledIds = "";
     private string target = "";
-    private string licenseInfo = "";
-    private string reservedId = "";
+    private string memberLevel = "";
+    private string memberId = "";
     private string parameter = "";
     string requestedAction = "";
     string userName = "";
@@ -32,10 +32,10 @@ public partial class admin2_tp1c : System.Web.UI.Page
     {
         try
         {
-            licenseInfo = GjService.GJ_Helper.CurrentMember();
-			reservedId = licenseInfo.Split(new char[] { (char)0x7C })[0].ToString();
-			licenseInfo = licenseInfo.Split(new char[] { (char)0x7C })[2].ToString();
-			if (Convert.ToInt32(licenseInfo) < 60) { Response.Write(StringHelper.DecodeText("")); return; }
+            memberLevel = GjService.GJ_Helper.CurrentMember();
+			memberId = memberLevel.Split('|')[0];
+			memberLevel = memberLevel.Split('|')[2];
+			if (Convert.ToInt32(memberLevel) < 60) { Response.Write(StringHelper.DecodeText("")); return; }
         }
 		catch
         {
@@ -296,7 +296,7 @@ public partial class admin2_tp1c : System.Web.UI.Page
         }
         else
         {
-            if (reservedId == id) { message = message + id + StringHelper.DecodeText(""); }
+            if (memberId == id) { message = message + id + StringHelper.DecodeText(""); }
             else
             {
                 for (int I = 1; I < (rootCount + 1); I++)
@@ -443,7 +443,7 @@ public partial class admin2_tp1c : System.Web.UI.Page
     private void DeleteAccount(string id)
     {
         string done = StringHelper.DecodeText("MAA=");
-        if (reservedId == id) { message = message + id + StringHelper.DecodeText(""); }
+        if (memberId == id) { message = message + id + StringHelper.DecodeText(""); }
         else
         {
             for (int I = 1; I < (rootCount + 1); I++)

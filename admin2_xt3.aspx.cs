@@ -4,23 +4,21 @@ using FileStore;
 
 public partial class admin2_xt3 : System.Web.UI.Page
 {
-    string wwwbgymt = StringHelper.DecodeText("MAA=");
+    string memberLevel = StringHelper.DecodeText("MAA=");
 
-    string userQxStr = "";
+    string memberId = "";
     protected void Page_Load(object sender, EventArgs e)
     {
         try
         {
-            wwwbgymt = GjService.GJ_Helper.CurrentMember(); 
+            memberLevel = GjService.GJ_Helper.CurrentMember(); 
 
-            string gj = wwwbgymt;
+            var signedInId = memberLevel.Split('|')[0];var signedInName = memberLevel.Split('|')[1];
+            var signedInLevel = memberLevel.Split('|')[2];
 
-            var fName2 = gj.Split('|')[0].ToString();var adid = gj.Split('|')[1].ToString();
-            var ivci = gj.Split('|')[2].ToString();
+            memberId = signedInId; memberLevel = signedInLevel;
 
-            userQxStr = fName2; wwwbgymt = ivci;
-
-            if (System.Convert.ToInt32(ivci) < 60)
+            if (System.Convert.ToInt32(signedInLevel) < 60)
             {
                 Response.Write(StringHelper.DecodeText(""));
                 return;
@@ -32,7 +30,7 @@ public partial class admin2_xt3 : System.Web.UI.Page
             string a = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA=")); Response.Write(a); return;
         }
         #endregion
-        if (GjService.GJ_Helper.ModulePermission(userQxStr, "808FE639CCA14162", 1) != StringHelper.DecodeText("MQA="))
+        if (GjService.GJ_Helper.ModulePermission(memberId, "808FE639CCA14162", 1) != StringHelper.DecodeText("MQA="))
         {
             Response.Write(StringHelper.DecodeText(""));
         }

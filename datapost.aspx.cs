@@ -21,9 +21,9 @@ public class SettingsPage2 : System.Web.UI.Page
 
     private string upload_ysl = "";
 
-    private string guid = "";
+    private string memberLevel = "";
 
-    private string qqqq = "";
+    private string currentMemberId = "";
 
     private string logo_csmc = "";
 
@@ -65,39 +65,19 @@ public class SettingsPage2 : System.Web.UI.Page
             upload_reback += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
         }
 
-        string logo;
+        string memberId;
 
-        string logo_mc;
+        string memberName;
 
         try
         {
-            guid = GjService.GJ_Helper.CurrentMember();
+            memberLevel = GjService.GJ_Helper.CurrentMember();
 
-            string tj1 = guid;
+            memberId = memberLevel.Split('|')[0];
+            memberName = memberLevel.Split('|')[1];
+            memberLevel = memberLevel.Split('|')[2];
 
-            char[] fgtj1 = new Char[1];
-
-            fgtj1[0] = '|';
-
-            logo = tj1.Split(fgtj1)[0].ToString();
-
-            string tj3 = guid;
-
-            char[] fgtj3 = new Char[1];
-
-            fgtj3[0] = '|';
-
-            logo_mc = tj3.Split(fgtj3)[1].ToString();
-
-            string tj2 = guid;
-
-            char[] fgtj2 = new Char[1];
-
-            fgtj2[0] = '|';
-
-            guid = tj2.Split(fgtj2)[2].ToString();
-
-            qqqq = logo;
+            currentMemberId = memberId;
         }
         catch
         {
@@ -147,7 +127,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
             for (welcome1 = 1; welcome1 < jisuan + 1; welcome1++)
             {
-                axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+                axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
 
                 if (System.IO.File.Exists(axpd))
                 {
@@ -167,7 +147,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
                 if (IsPathSegment(upload_ysl))
                 {
-                    axpd = Server.MapPath(StringHelper.DecodeText("") + foundIndex + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText("") + upload_ysl + StringHelper.DecodeText(""));
+                    axpd = Server.MapPath(StringHelper.DecodeText("") + foundIndex + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText("") + upload_ysl + StringHelper.DecodeText(""));
 
                     if (System.IO.File.Exists(axpd))
                     {
@@ -211,7 +191,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
             for (welcome1 = 1; welcome1 < jisuan + 1; welcome1++)
             {
-                axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+                axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
 
                 if (System.IO.File.Exists(axpd))
                 {
@@ -229,7 +209,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
                 csmc = csmc.Split('|')[0] + StringHelper.DecodeText("fAA=") + csmc.Split('|')[1];
 
-                PageFileStore.RemoveFileEntry(csmc, StringHelper.DecodeText("") + foundIndex + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+                PageFileStore.RemoveFileEntry(csmc, StringHelper.DecodeText("") + foundIndex + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
 
                 upload_reback += StringHelper.DecodeText("");
             }
@@ -255,19 +235,19 @@ public class SettingsPage2 : System.Web.UI.Page
 
         if (gongneng == StringHelper.DecodeText("MAAxADEA"))
         {
-            if (csmc == qqqq)
+            if (csmc == currentMemberId)
             {
                 upload_reback += StringHelper.DecodeText("egBoAGkAYQBuAHoAaABpDQAKAOKxdvFTvU4pV+KxdvFT+Y1nfC1PFlIAZQBkAHUAbQDssIR/5IxTCgAAAAAKAH8A");
             }
             else
             {
-                if (GjService.FileDatabase.IsBlacklisted(qqqq, csmc) == StringHelper.DecodeText("MQA="))
+                if (GjService.FileDatabase.IsBlacklisted(currentMemberId, csmc) == StringHelper.DecodeText("MQA="))
                 {
                     upload_reback += StringHelper.DecodeText("egBoAGkAYQBuAHoAaABpDQAKAOKxdvFTvU4wJFdrTI5OeE5fkEBQ/5HN4rF28VMLhjtSuVUCaApKhgeR01N/j9SO/1MsTw0ACgA=");
                 }
                 else
                 {
-                    GjService.FileDatabase.Follow(csmc, qqqq);
+                    GjService.FileDatabase.Follow(csmc, currentMemberId);
                     upload_reback = upload_reback + StringHelper.DecodeText("EGKfUnNR6Gw=") + csmc + StringHelper.DecodeText("DQAKAA==");
                 }
             }
@@ -275,32 +255,32 @@ public class SettingsPage2 : System.Web.UI.Page
 
         if (gongneng == StringHelper.DecodeText("MAAxADIA"))
         {
-            GjService.FileDatabase.Unfollow(csmc, qqqq);
+            GjService.FileDatabase.Unfollow(csmc, currentMemberId);
             upload_reback = upload_reback + StringHelper.DecodeText("egBoAGkAYQBuAHoAaABpVf2UDQAKAOKtq1X9jeWUz2RTdl11DQAKACAA") + csmc + StringHelper.DecodeText("DQAKAA==");
         }
 
         if (gongneng == StringHelper.DecodeText("MAAxADMA"))
         {
-            if (csmc == qqqq)
+            if (csmc == currentMemberId)
             {
                 upload_reback += StringHelper.DecodeText("sWJJawz/6oHxXQ1O/YDJYtGe6oHxXQIwDQAKAA==");
             }
             else
             {
-                GjService.FileDatabase.AddToBlacklist(csmc, qqqq);
+                GjService.FileDatabase.AddToBlacklist(csmc, currentMemberId);
                 upload_reback += StringHelper.DecodeText("egBoAGkAYQBuAHoAaAB5+VHkZwoKCd17iqyH44NOg08hVy4Q9FNZXwxPoGY7cE5CKl0sVZWGe0w7kGFXIbOWclQYYSU7Zw02ENEpUnr0u46gd3aSdowKQIoyC+yOaJprRw60Y/KP");
             }
         }
 
         if (gongneng == StringHelper.DecodeText("MAAxADQA"))
         {
-            GjService.FileDatabase.RemoveFromBlacklist(csmc, qqqq);
+            GjService.FileDatabase.RemoveFromBlacklist(csmc, currentMemberId);
             upload_reback += StringHelper.DecodeText("egBoAGkAYQBuAHoAafl5+QoK5woK3XeKrIfjg04rbnlSvZyMUUUlaqZVoZNhKIM/ZRh5X2aDClNejPOKvmpFJU1KBohZUW+Z1IxrITqLYXGc/ow0VLSKLw==");
         }
 
         if (gongneng == StringHelper.DecodeText("MAAxADYA"))
         {
-            GjService.FileDatabase.RemoveContact(csmc, qqqq);
+            GjService.FileDatabase.RemoveContact(csmc, currentMemberId);
             upload_reback += StringHelper.DecodeText("egBoAGkAYQBuAHoAaACIfgoA2Vuef1cKAA==");
         }
 
@@ -314,7 +294,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
             isoong = StringHelper.DecodeText("MAA=");
 
-            if (GjService.FileDatabase.IsContact(csmc, qqqq) == StringHelper.DecodeText("MQA="))
+            if (GjService.FileDatabase.IsContact(csmc, currentMemberId) == StringHelper.DecodeText("MQA="))
             {
                 upload_sr = StringHelper.DecodeText("VID7fLpO");
 
@@ -323,7 +303,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
             if (isoong == StringHelper.DecodeText("MAA="))
             {
-                if (GjService.FileDatabase.IsFollowerOf(csmc, qqqq) == StringHelper.DecodeText("MQA="))
+                if (GjService.FileDatabase.IsFollowerOf(csmc, currentMemberId) == StringHelper.DecodeText("MQA="))
                 {
                     upload_sr = StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AcgBlAGQAPgCJfB1OPAAvAGYAbwBuAHQAPgA=");
 
@@ -333,7 +313,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
             if (isoong == StringHelper.DecodeText("MAA="))
             {
-                if (GjService.FileDatabase.IsFollowedBy(csmc, qqqq) == StringHelper.DecodeText("MQA="))
+                if (GjService.FileDatabase.IsFollowedBy(csmc, currentMemberId) == StringHelper.DecodeText("MQA="))
                 {
                     upload_sr = StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AYgBsAHUAZQA+AHNR6Gw8AC8AZgBvAG4AdAA+AA==");
 
@@ -343,7 +323,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
             if (isoong == StringHelper.DecodeText("MAA="))
             {
-                if (GjService.FileDatabase.IsBlacklisted(csmc, qqqq) == StringHelper.DecodeText("MQA="))
+                if (GjService.FileDatabase.IsBlacklisted(csmc, currentMemberId) == StringHelper.DecodeText("MQA="))
                 {
                     upload_sr = StringHelper.DecodeText("0Z4NVFVT");
 
@@ -353,7 +333,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
             if (isoong == StringHelper.DecodeText("MAA="))
             {
-                if (qqqq == csmc)
+                if (currentMemberId == csmc)
                 {
                     upload_sr = StringHelper.DecodeText("6oHxXQ==");
 
@@ -661,7 +641,7 @@ public class SettingsPage2 : System.Web.UI.Page
             }
         }
 
-        if (jsaq_gongneng == StringHelper.DecodeText("MQA=") && (guid == StringHelper.DecodeText("OQA5AA==") || qqqq == reg_gg))
+        if (jsaq_gongneng == StringHelper.DecodeText("MQA=") && (memberLevel == StringHelper.DecodeText("OQA5AA==") || currentMemberId == reg_gg))
         {
             PageFileStore.RemoveFileEntry(csmc, StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + reg_gg + StringHelper.DecodeText(""));
 
@@ -669,13 +649,13 @@ public class SettingsPage2 : System.Web.UI.Page
 
             PageFileStore.CreateOrAppendEntry(csmc, StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + reg_gg + StringHelper.DecodeText(""));
 
-            if (guid == StringHelper.DecodeText("OQA5AA=="))
+            if (memberLevel == StringHelper.DecodeText("OQA5AA=="))
             {
                 System.IO.DirectoryInfo scml = new System.IO.DirectoryInfo(Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + reg_gg + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText("LwA=")));
 
                 scml.Delete(true);
             }
-            else if (qqqq == reg_gg)
+            else if (currentMemberId == reg_gg)
             {
                 ConfigUtils.UpdateXmlNode(axpd, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
             }
@@ -719,21 +699,21 @@ public class SettingsPage2 : System.Web.UI.Page
             }
         }
 
-        if (asw == StringHelper.DecodeText("MQA=") && (guid == StringHelper.DecodeText("OQA5AA==") || qqqq == aa || qqqq == logo_csmc))
+        if (asw == StringHelper.DecodeText("MQA=") && (memberLevel == StringHelper.DecodeText("OQA5AA==") || currentMemberId == aa || currentMemberId == logo_csmc))
         {
             wewew = caysk + StringHelper.DecodeText("fAA=") + qqqshuj;
 
             PageFileStore.RemoveFileEntry(wewew, StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + aa + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText(""));
 
-            if (guid == StringHelper.DecodeText("OQA5AA=="))
+            if (memberLevel == StringHelper.DecodeText("OQA5AA=="))
             {
                 ConfigUtils.UpdateXmlNode(axpd, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText(""), "");
             }
-            else if (qqqq == aa)
+            else if (currentMemberId == aa)
             {
                 ConfigUtils.UpdateXmlNode(axpd, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
             }
-            else if (qqqq == logo_csmc)
+            else if (currentMemberId == logo_csmc)
             {
                 ConfigUtils.UpdateXmlNode(axpd, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
             }
@@ -772,7 +752,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
         for (welcome1 = 1; welcome1 < jisuan + 1; welcome1++)
         {
-            axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+            axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
 
             if (System.IO.File.Exists(axpd))
             {
@@ -793,46 +773,46 @@ public class SettingsPage2 : System.Web.UI.Page
         xmlnr += StringHelper.DecodeText("");
         xmlnr += StringHelper.DecodeText("PAAvAGEAcABwAFMAZQB0AHQAaQBuAGcAcwA+AA0ACgA=");
 
-        string mulu = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+        string mulu = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
 
         if (!System.IO.Directory.Exists(mulu))
         {
             System.IO.Directory.CreateDirectory(mulu);
         }
 
-        string wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
+        string wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
 
         if (ms == StringHelper.DecodeText("MgA="))
         {
-            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
         }
         else if (ms == StringHelper.DecodeText("MwA="))
         {
-            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
         }
         else if (ms == StringHelper.DecodeText("NAA="))
         {
-            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
         }
         else if (ms == StringHelper.DecodeText("NQA="))
         {
-            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
         }
         else if (ms == StringHelper.DecodeText("NgA="))
         {
-            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
         }
         else if (ms == StringHelper.DecodeText("NwA="))
         {
-            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
         }
         else if (ms == StringHelper.DecodeText("OAA="))
         {
-            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
         }
         else if (ms == StringHelper.DecodeText("OQA="))
         {
-            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + qqqq + StringHelper.DecodeText(""));
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
         }
 
         if (!System.IO.File.Exists(wjlj))
@@ -846,7 +826,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
         ConfigUtils.UpdateXmlNode(wjlj, StringHelper.DecodeText(""), StringHelper.DecodeText(""), qx);
 
-        GjService.FileDatabase.AddRecentActivity(qqqq);
+        GjService.FileDatabase.AddRecentActivity(currentMemberId);
     }
 
     private void reg_gn()

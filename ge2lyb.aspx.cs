@@ -15,8 +15,8 @@ public class PagedContentPage : System.Web.UI.Page
     int dqym = 1;
     int zns_new = 1;
     #endregion
-    string gj = "0";
-    string lx = "";
+    string memberLevel = "0";
+    string memberId = "";
     /// <summary>
     /// 页面加载(此加载方式是System.Web.UI.Page默认的加载模式)
     /// </summary>
@@ -24,13 +24,13 @@ public class PagedContentPage : System.Web.UI.Page
     {
         try
         {
-            gj = GjService.GJ_Helper.CurrentMember();
-            string[] gjgttz = gj.Split('|');
-            string cz = gjgttz[0].ToString();
-            string gg = gjgttz[1].ToString();
-            string gjf = gjgttz[2].ToString();
-            lx = cz;
-            gj = gjf;
+            memberLevel = GjService.GJ_Helper.CurrentMember();
+            string[] memberParts = memberLevel.Split('|');
+            string signedInId = memberParts[0];
+            string signedInName = memberParts[1];
+            string signedInLevel = memberParts[2];
+            memberId = signedInId;
+            memberLevel = signedInLevel;
         }
         catch
         { }
@@ -124,7 +124,7 @@ public class PagedContentPage : System.Web.UI.Page
                 {
                     zt = "0";
                 }
-                if (lx == sid || gj == StringHelper.DecodeText("OQA5AA=="))
+                if (memberId == sid || memberLevel == StringHelper.DecodeText("OQA5AA=="))
                 {
                     zt = "1";
                 }
@@ -166,9 +166,9 @@ public class PagedContentPage : System.Web.UI.Page
                     }
 
                     string zttch = "" + sid + StringHelper.DecodeText("fAA=") + pageAid + "";
-                    if (lx != sid)
+                    if (memberId != sid)
                     {
-                        if (gj == StringHelper.DecodeText("OQA5AA=="))
+                        if (memberLevel == StringHelper.DecodeText("OQA5AA=="))
                         {
                             zttch = "" + sid + StringHelper.DecodeText("fAA=") + pageAid + StringHelper.DecodeText("JwApADsAfQAiAD4Ae1+VXiBSZJY8AC8AYQA+AA==");
                         }

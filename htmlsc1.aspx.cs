@@ -9,19 +9,19 @@ using System.Web.Script.Serialization;
 
 public partial class admin2_htmlsc1 : System.Web.UI.Page
 {
-    string gjid = "0";
+    string member = "0";
     string out1 = "";
-    string aname = "";
+    string memberId = "";
     protected void Page_Load(object sender, EventArgs e)
     {
         try
         {
-            gjid = GjService.GJ_Helper.CurrentMember();
-            string usid = gjid.Split('|')[0].ToString();
-            string usname = gjid.Split('|')[1].ToString();
-            string uspwd = gjid.Split('|')[2].ToString();
-            aname = usid;
-            if (Convert.ToInt32(uspwd) < 60)
+            member = GjService.GJ_Helper.CurrentMember();
+            string signedInId = member.Split('|')[0];
+            string signedInName = member.Split('|')[1];
+            string signedInLevel = member.Split('|')[2];
+            memberId = signedInId;
+            if (Convert.ToInt32(signedInLevel) < 60)
             {
                 HttpContext.Current.Response.Write("");
                 return;
@@ -34,7 +34,7 @@ public partial class admin2_htmlsc1 : System.Web.UI.Page
             return;
         }
 
-        if (GjService.GJ_Helper.ModulePermission(aname, "html", 1) != "1")
+        if (GjService.GJ_Helper.ModulePermission(memberId, "html", 1) != "1")
         {
             HttpContext.Current.Response.Write("");
             return;

@@ -16,7 +16,7 @@ public partial class inc_mzlc : System.Web.UI.Page
     string bd = StringHelper.DecodeText("MAA=");
     //公共数据字段
     string xx = "", fhxx = "", gsxx = "";
-    string elnevex = "", yhgj = "";
+    string memberLevel = "", memberId = "";
     string id = "", bh = "";
     string zh = "", mm = "", ajm = "", js = "", yx = "";
     string zl6 = "", zl7 = "", zl8 = "", zl9 = "", zl10 = "", zl11 = "", zl12 = "", zl13 = "", zl14 = "", zl15 = "", zl16 = "", zl17 = "";
@@ -28,9 +28,9 @@ public partial class inc_mzlc : System.Web.UI.Page
     {
         try
         {
-            elnevex = GJ_Helper.CurrentMember(); string y = elnevex; string p = y.Split('|')[0].ToString(); string o = y.Split('|')[1].ToString(); string r = y.Split('|')[2].ToString();
-            yhgj = p;
-            elnevex = r; bd = StringHelper.DecodeText("MQA=");
+            memberLevel = GJ_Helper.CurrentMember(); string signedInId = memberLevel.Split('|')[0]; string signedInName = memberLevel.Split('|')[1]; string signedInLevel = memberLevel.Split('|')[2];
+            memberId = signedInId;
+            memberLevel = signedInLevel; bd = StringHelper.DecodeText("MQA=");
         }
         catch
         {
@@ -112,7 +112,7 @@ public partial class inc_mzlc : System.Web.UI.Page
             }
             if (zzjg == StringHelper.DecodeText("egBmAA=="))
             {
-                if (yhgj == "")
+                if (memberId == "")
                 {
                     zzjg = StringHelper.DecodeText("MAA="); xx += "";
                 }
@@ -127,7 +127,7 @@ public partial class inc_mzlc : System.Web.UI.Page
         {
             if (bd == StringHelper.DecodeText("MQA="))
             {
-                gsxx = ym.Replace(StringHelper.DecodeText("WwAtACQAeQBoAG0AJAAtAF0A"), yhgj);
+                gsxx = ym.Replace(StringHelper.DecodeText("WwAtACQAeQBoAG0AJAAtAF0A"), memberId);
             }
             else
             {
@@ -137,7 +137,7 @@ public partial class inc_mzlc : System.Web.UI.Page
 
         if (zzjg == StringHelper.DecodeText("OQAxADIAMwA="))
         {
-            if (yhgj != "")
+            if (memberId != "")
             {
                 DuZiliao();
             }
@@ -215,7 +215,7 @@ public partial class inc_mzlc : System.Web.UI.Page
             int i = 1;
             for (; i < sjms + 1; i++)
             {
-                string htm = System.Web.HttpContext.Current.Server.MapPath("public/" + i + StringHelper.DecodeText("LwA=") + yhgj + StringHelper.DecodeText("LwA=") + yhgj + "/index.ini");
+                string htm = System.Web.HttpContext.Current.Server.MapPath("public/" + i + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId + "/index.ini");
                 if (File.Exists(htm))
                 {
                     ConfigUtils.UpdateXmlNode(htm, "", StringHelper.DecodeText("agBtAGYA"), ""); break;
@@ -404,7 +404,7 @@ public partial class inc_mzlc : System.Web.UI.Page
             kcz = kcz - txcz;
             for (int i = 1; i < sjms + 1; i++)
             {
-                string Htm = Server.MapPath("public/" + i + StringHelper.DecodeText("LwA=") + yhgj + StringHelper.DecodeText("LwA=") + yhgj + "/index.ini");
+                string Htm = Server.MapPath("public/" + i + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId + "/index.ini");
                 if (File.Exists(Htm))
                 {
                     ConfigUtils.UpdateXmlNode(Htm, "", "ye", kcz.ToString());
@@ -438,8 +438,8 @@ public partial class inc_mzlc : System.Web.UI.Page
                         {
                             sc = sc + sci[j] + StringHelper.DecodeText("LAA=");
                         }
-                        sc = sc.Replace(StringHelper.DecodeText("LAAqZ3t2RpYsAA=="), StringHelper.DecodeText("LAA=") + yhgj + StringHelper.DecodeText("LAA="));
-                        LinkMarkup.SaveEntries(StringHelper.DecodeText("MAA="), b, a, yhgj, "", StringHelper.DecodeText("MQA="), StringHelper.DecodeText("MAA="));
+                        sc = sc.Replace(StringHelper.DecodeText("LAAqZ3t2RpYsAA=="), StringHelper.DecodeText("LAA=") + memberId + StringHelper.DecodeText("LAA="));
+                        LinkMarkup.SaveEntries(StringHelper.DecodeText("MAA="), b, a, memberId, "", StringHelper.DecodeText("MQA="), StringHelper.DecodeText("MAA="));
                         ConfigUtils.UpdateXmlNode(htmj, "", "wdsid", sc);
                     }
                 }
@@ -447,7 +447,7 @@ public partial class inc_mzlc : System.Web.UI.Page
             }
 
             xx += "";
-            try { GJ_Helper.LogTransaction(e, StringHelper.DecodeText("MAA="), yhgj, "tx" + b, yhgj); }
+            try { GJ_Helper.LogTransaction(e, StringHelper.DecodeText("MAA="), memberId, "tx" + b, memberId); }
             catch
             {
             }
@@ -467,7 +467,7 @@ public partial class inc_mzlc : System.Web.UI.Page
         double suw = 0;
         for (int zu = 1; zu < sjms + 1; zu++)
         {
-            string htms = System.Web.HttpContext.Current.Server.MapPath("public/" + zu + StringHelper.DecodeText("LwA=") + yhgj + StringHelper.DecodeText("LwA=") + yhgj + "/index.ini");
+            string htms = System.Web.HttpContext.Current.Server.MapPath("public/" + zu + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId + "/index.ini");
             if (File.Exists(htms))
             {
                 string bl = ConfigUtils.ReadXmlValue(htms, "", "ye");
@@ -485,7 +485,7 @@ public partial class inc_mzlc : System.Web.UI.Page
     {
         for (int zu = 1; zu < sjms + 1; zu++)
         {
-            string htm = System.Web.HttpContext.Current.Server.MapPath("public/" + zu + StringHelper.DecodeText("LwA=") + yhgj + StringHelper.DecodeText("LwA=") + yhgj + "/index.ini");
+            string htm = System.Web.HttpContext.Current.Server.MapPath("public/" + zu + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId + "/index.ini");
             if (File.Exists(htm))
             {
                 mm = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(htm, "", "shz"));
@@ -547,7 +547,7 @@ public partial class inc_mzlc : System.Web.UI.Page
         string jg = StringHelper.DecodeText("MAA=");
         for (int i = 1; i < sjms + 1; i++)
         {
-            string htm = System.Web.HttpContext.Current.Server.MapPath("public/" + i + StringHelper.DecodeText("LwA=") + yhgj + StringHelper.DecodeText("LwA=") + yhgj + "/index.ini");
+            string htm = System.Web.HttpContext.Current.Server.MapPath("public/" + i + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId + "/index.ini");
             if (File.Exists(htm))
             {
                 ConfigUtils.UpdateXmlNode(htm, "", StringHelper.DecodeText("egBsAGcAeAA="), StringHelper.DecodeText("MQA="));
@@ -574,11 +574,11 @@ public partial class inc_mzlc : System.Web.UI.Page
         if (jg == StringHelper.DecodeText("MQA="))
         {
             xx += StringHelper.DecodeText("DQAKAO5POWUQYp9S");
-            FileDatabase.AddRecentActivity(yhgj);
+            FileDatabase.AddRecentActivity(memberId);
         }
         else
         {
-            if (yhgj == "")
+            if (memberId == "")
             {
                 xx += "";
             }
@@ -768,9 +768,9 @@ public partial class inc_mzlc : System.Web.UI.Page
                         break;
                     }
                 }
-                if (sci[s] == yhgj & yhgj != "")
+                if (sci[s] == memberId & memberId != "")
                 {
-                    sci[s] = yhgj + StringHelper.DecodeText("IFJkloZOZGuFUblb");
+                    sci[s] = memberId + StringHelper.DecodeText("IFJkloZOZGuFUblb");
                     sa = StringHelper.DecodeText("LAA=");
                     sc = StringHelper.DecodeText("LAA=");
                     for (int j = 0; j < jl; j++)
@@ -780,10 +780,10 @@ public partial class inc_mzlc : System.Web.UI.Page
                     }
                     ConfigUtils.UpdateXmlNode(htm, "", StringHelper.DecodeText("awBqAGkAZAA="), sa);
                     ConfigUtils.UpdateXmlNode(htm, "", "htcout", sc);
-                    PageFileStore.RemoveFileEntry(b, StringHelper.DecodeText("ZwBqAHUAcwBlAHIAMQAvAA==") + yhgj + StringHelper.DecodeText("LwA=") + a + "");
+                    PageFileStore.RemoveFileEntry(b, StringHelper.DecodeText("ZwBqAHUAcwBlAHIAMQAvAA==") + memberId + StringHelper.DecodeText("LwA=") + a + "");
                     string lx = StringHelper.DecodeText("MQA=");
                     string zt = StringHelper.DecodeText("MAA=");
-                    string bj = yhgj + UrlTextCodec.UrlEncodeText(StringHelper.DecodeText("IFJkloZOZGuFUblb"));
+                    string bj = memberId + UrlTextCodec.UrlEncodeText(StringHelper.DecodeText("IFJkloZOZGuFUblb"));
                     GJ_Helper.ReplaceListEntry(b, bj, a + "" + lx + StringHelper.DecodeText("XwA=") + zt);
                     GJ_Helper.ReplaceListEntry(b, bj, a + "" + lx + StringHelper.DecodeText("XwA="));
                     GJ_Helper.ReplaceListEntry(b, bj, a + "" + zt);

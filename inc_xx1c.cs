@@ -29,8 +29,8 @@ public class inc_xx1c : System.Web.UI.Page
     private string output = "";
     private string tagText = "";
     private string extraText = "";
-    private string licenseDays = "";
-    private string userCode = "";
+    private string memberLevel = "";
+    private string memberId = "";
     private string requestClass = "";
     private string formValue = "";
     private string formCategory = "";
@@ -68,19 +68,19 @@ public class inc_xx1c : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        //获取授权码
+        //当前登录会员
         try
         {
-            licenseDays = GjService.GJ_Helper.CurrentMember();
-            string edition = licenseDays.Split('|')[0].ToString();
-            string days = licenseDays.Split('|')[2].ToString();
-            userCode = edition;
-            licenseDays = days;
+            memberLevel = GjService.GJ_Helper.CurrentMember();
+            string signedInId = memberLevel.Split('|')[0];
+            string signedInLevel = memberLevel.Split('|')[2];
+            memberId = signedInId;
+            memberLevel = signedInLevel;
         }
         catch
         {
         }
-        //授权码获取完成
+        //当前登录会员获取完成
         string localKey = KeyProvider.Referrer();
         string domainKey = UrlTextCodec.UrlDecodeText(KeyProvider.CurrentUrl());
         try
@@ -357,11 +357,11 @@ public class inc_xx1c : System.Web.UI.Page
             + separator + UrlTextCodec.UrlEncodeText(option4)
             + separator + UrlTextCodec.UrlEncodeText(remark)
             + separator + UrlTextCodec.UrlEncodeText(amount);
-        values = values + separator + userCode;
+        values = values + separator + memberId;
         string folder = StringHelper.DecodeText("");
         itemFolders = itemFolders + folder + separator;
         itemFlags += StringHelper.DecodeText("MAAsAA==");
-        itemValues = itemValues + userCode + separator;
+        itemValues = itemValues + memberId + separator;
         string stamp = RequestStamp;
         folder = formName;
         values = values + separator + stamp;
@@ -395,8 +395,8 @@ public class inc_xx1c : System.Web.UI.Page
             xml = xml + StringHelper.DecodeText("") + itemId + StringHelper.DecodeText("IgAgAC8APgANAAoA");
             xml += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgAiACAAdgBhAGwAdQBlAD0AIgAiACAAYgB0ADIAPQAiACIAIABiAHQAMwA9ACIAIgAgAGIAdAA0AD0AIgAiACAAYgB0ADUAPQAiACIAIABiAHQANgA9ACIAIgAgAGIAdAA3AD0AIgAiACAAYgB0ADgAPQAiACIAIABiAHQAOQA9ACIAIgAgAGIAdAAxADAAPQAiACIAIAAvAD4ADQAKAA==");
             xml += StringHelper.DecodeText("");
-            xml = xml + StringHelper.DecodeText("") + time + StringHelper.DecodeText("IgAgAGYAYgA9ACIA") + userCode + StringHelper.DecodeText("IgAgAGkAcAA9ACIA") + ip + StringHelper.DecodeText("IgAvAD4ADQAKAA==");
-            xml = xml + StringHelper.DecodeText("") + time + StringHelper.DecodeText("IgAgAGYAYgA9ACIA") + userCode + StringHelper.DecodeText("IgAgACAAaQBwAD0AIgA=") + ip + StringHelper.DecodeText("IgAvAD4ADQAKAA==");
+            xml = xml + StringHelper.DecodeText("") + time + StringHelper.DecodeText("IgAgAGYAYgA9ACIA") + memberId + StringHelper.DecodeText("IgAgAGkAcAA9ACIA") + ip + StringHelper.DecodeText("IgAvAD4ADQAKAA==");
+            xml = xml + StringHelper.DecodeText("") + time + StringHelper.DecodeText("IgAgAGYAYgA9ACIA") + memberId + StringHelper.DecodeText("IgAgACAAaQBwAD0AIgA=") + ip + StringHelper.DecodeText("IgAvAD4ADQAKAA==");
             xml = xml + StringHelper.DecodeText("") + recordTitle + StringHelper.DecodeText("IgAgAC8APgANAAoA");
             xml += StringHelper.DecodeText("");
             xml += StringHelper.DecodeText("");
@@ -544,9 +544,9 @@ public class inc_xx1c : System.Web.UI.Page
                     }
                 }
                 string value = Request.Form[fieldId].ToString();
-                if (userCode != "")
+                if (memberId != "")
                 {
-                    value = value.Replace(StringHelper.DecodeText("WwAtACQAeQBoAG0AJAAtAF0A"), userCode);
+                    value = value.Replace(StringHelper.DecodeText("WwAtACQAeQBoAG0AJAAtAF0A"), memberId);
                 }
                 else
                 {
@@ -676,7 +676,7 @@ public class inc_xx1c : System.Web.UI.Page
             string reviewMode = ConfigUtils.ReadXmlValue(settingsFile, "spkg", "spkg");
             if (reviewMode == StringHelper.DecodeText("MQA="))
             {
-                if (licenseDays == "")
+                if (memberLevel == "")
                 {
                     status = StringHelper.DecodeText("MAA=");
                     output += "<tr><td nowrap bgcolor=#333333 height=30 align=center><b><font color=#fff>{$shuju_cuowu|html_zz.xml}</font></b></td></tr>";
@@ -685,7 +685,7 @@ public class inc_xx1c : System.Web.UI.Page
             }
             else if (reviewMode == StringHelper.DecodeText("MgA="))
             {
-                if (licenseDays == "")
+                if (memberLevel == "")
                 {
                     status = StringHelper.DecodeText("MAA=");
                     output += "<tr><td nowrap bgcolor=#333333 height=30 align=center><b><font color=#fff>{$shuju_cuowu|html_zz.xml}</font></b></td></tr>";
@@ -696,7 +696,7 @@ public class inc_xx1c : System.Web.UI.Page
                     int days = 0;
                     try
                     {
-                        days = Convert.ToInt32(licenseDays);
+                        days = Convert.ToInt32(memberLevel);
                         if (days < 60)
                         {
                             output += "<tr><td nowrap bgcolor=#333333 height=30 align=center><b><font color=#fff>{$shuju_cuowu|html_zz.xml}</font></b></td></tr>";
@@ -743,8 +743,8 @@ public class inc_xx1c : System.Web.UI.Page
             xml = xml + StringHelper.DecodeText("") + recordId + StringHelper.DecodeText("IgAgAC8APgANAAoA");
             xml += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMgAiACAAdgBhAGwAdQBlAD0AIgAiACAAYgB0ADIAPQAiACIAIABiAHQAMwA9ACIAIgAgAGIAdAA0AD0AIgAiACAAYgB0ADUAPQAiACIAIABiAHQANgA9ACIAIgAgAGIAdAA3AD0AIgAiACAAYgB0ADgAPQAiACIAIABiAHQAOQA9ACIAIgAgAGIAdAAxADAAPQAiACIAIAAvAD4ADQAKAA==");
             xml += StringHelper.DecodeText("");
-            xml = xml + StringHelper.DecodeText("") + time + StringHelper.DecodeText("IgAgAGYAYgA9ACIA") + userCode + StringHelper.DecodeText("IgAgAGkAcAA9ACIA") + ip + StringHelper.DecodeText("IgAvAD4ADQAKAA==");
-            xml = xml + StringHelper.DecodeText("") + time + StringHelper.DecodeText("IgAgAGYAYgA9ACIA") + userCode + StringHelper.DecodeText("IgAgACAAaQBwAD0AIgA=") + ip + StringHelper.DecodeText("IgAvAD4ADQAKAA==");
+            xml = xml + StringHelper.DecodeText("") + time + StringHelper.DecodeText("IgAgAGYAYgA9ACIA") + memberId + StringHelper.DecodeText("IgAgAGkAcAA9ACIA") + ip + StringHelper.DecodeText("IgAvAD4ADQAKAA==");
+            xml = xml + StringHelper.DecodeText("") + time + StringHelper.DecodeText("IgAgAGYAYgA9ACIA") + memberId + StringHelper.DecodeText("IgAgACAAaQBwAD0AIgA=") + ip + StringHelper.DecodeText("IgAvAD4ADQAKAA==");
             xml = xml + StringHelper.DecodeText("") + recordTitle + StringHelper.DecodeText("IgAgAC8APgANAAoA");
             xml += StringHelper.DecodeText("");
             xml += StringHelper.DecodeText("");

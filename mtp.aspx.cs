@@ -8,10 +8,10 @@ using System.Web.UI.WebControls;
 
 public partial class SitePage : System.Web.UI.Page
 {
-    private string configValue = StringHelper.DecodeText("MAA=");
+    private string memberLevel = StringHelper.DecodeText("MAA=");
     protected control_dhdb Database;
     protected Label Labeljs;
-    private string siteId = "";
+    private string memberId = "";
     public string Segment1 = "";
     public string Segment2 = "";
     public string Segment3 = "";
@@ -27,21 +27,12 @@ public partial class SitePage : System.Web.UI.Page
     {
         try
         {
-            configValue = GjService.GJ_Helper.CurrentMember();
-            string gjvalue1 = configValue;
-            char[] separator1 = new char[1];
-            separator1[0] = '|';
-            string gjtype = gjvalue1.Split(separator1)[0].ToString();
-            string gjvalue2 = configValue;
-            char[] separator2 = new char[1];
-            separator2[0] = '|';
-            string gjid = gjvalue2.Split(separator2)[1].ToString();
-            string gjvalue3 = configValue;
-            char[] separator3 = new char[1];
-            separator3[0] = '|';
-            string gjvalue4 = gjvalue3.Split(separator3)[2].ToString();
-            siteId = gjtype;
-            configValue = gjvalue4;
+            memberLevel = GjService.GJ_Helper.CurrentMember();
+            string signedInId = memberLevel.Split('|')[0];
+            string signedInName = memberLevel.Split('|')[1];
+            string signedInLevel = memberLevel.Split('|')[2];
+            memberId = signedInId;
+            memberLevel = signedInLevel;
         }
         catch
         {
@@ -64,7 +55,7 @@ public partial class SitePage : System.Web.UI.Page
         string fabd = StringHelper.DecodeText("MAA=");
         for (int i = 1; i < siteCount + 1; i++)
         {
-            string file1path = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + i + StringHelper.DecodeText("LwA=") + siteId + StringHelper.DecodeText("LwA="));
+            string file1path = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + i + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA="));
             if (System.IO.Directory.Exists(file1path))
             {
                 wzpd = i;
@@ -74,15 +65,15 @@ public partial class SitePage : System.Web.UI.Page
         }
         if (fabd == StringHelper.DecodeText("MQA="))
         {
-            string wjl = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + wzpd + StringHelper.DecodeText("LwA=") + siteId + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
+            string wjl = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + wzpd + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
             string wjdbbs = ConfigUtils.ReadXmlValue(wjl, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="));
             if (wjdbbs == StringHelper.DecodeText("MQA="))
             {
-                PageHeader = StringHelper.DecodeText("PABhACAAaAByAGUAZgA9ACIAcwB0AGQALgBhAHMAcAB4AD8AaQBkAD0A") + siteId + StringHelper.DecodeText("") + StartTime + StringHelper.DecodeText("") + siteId + StringHelper.DecodeText("") + StartTime + StringHelper.DecodeText("");
+                PageHeader = StringHelper.DecodeText("PABhACAAaAByAGUAZgA9ACIAcwB0AGQALgBhAHMAcAB4AD8AaQBkAD0A") + memberId + StringHelper.DecodeText("") + StartTime + StringHelper.DecodeText("") + memberId + StringHelper.DecodeText("") + StartTime + StringHelper.DecodeText("");
             }
             else
             {
-                string wwq = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + wzpd + StringHelper.DecodeText("LwA=") + siteId + StringHelper.DecodeText("LwA=") + siteId + StringHelper.DecodeText(""));
+                string wwq = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + wzpd + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText(""));
                 string wwq1 = ConfigUtils.ReadXmlValue(wwq, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
                 if (wwq1 == StringHelper.DecodeText("MQA="))
                 {
@@ -96,11 +87,11 @@ public partial class SitePage : System.Web.UI.Page
             string deytext = "";
             for (int j = 1; j < 9; j++)
             {
-                string file2path_headerjiedian = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + wzpd + StringHelper.DecodeText("LwA=") + siteId + StringHelper.DecodeText("") + j + StringHelper.DecodeText(""));
+                string file2path_headerjiedian = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + wzpd + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("") + j + StringHelper.DecodeText(""));
                 string validate_file2path = ConfigUtils.ReadXmlValue(file2path_headerjiedian, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="));
                 if (validate_file2path == StringHelper.DecodeText("MQA="))
                 {
-                    deytext = deytext + StringHelper.DecodeText("fAA8AGEAIABoAHIAZQBmAD0AIgBzAHQAZAAuAGEAcwBwAHgAPwBnAG8AbwA9AA==") + siteId + StringHelper.DecodeText("") + j + StringHelper.DecodeText("JgBzAGoAPQA=") + StartTime + StringHelper.DecodeText("") + siteId + StringHelper.DecodeText("") + j + StringHelper.DecodeText("JgBzAGoAPQA=") + StartTime + StringHelper.DecodeText("");
+                    deytext = deytext + StringHelper.DecodeText("fAA8AGEAIABoAHIAZQBmAD0AIgBzAHQAZAAuAGEAcwBwAHgAPwBnAG8AbwA9AA==") + memberId + StringHelper.DecodeText("") + j + StringHelper.DecodeText("JgBzAGoAPQA=") + StartTime + StringHelper.DecodeText("") + memberId + StringHelper.DecodeText("") + j + StringHelper.DecodeText("JgBzAGoAPQA=") + StartTime + StringHelper.DecodeText("");
                 }
                 else
                 {
@@ -120,6 +111,6 @@ public partial class SitePage : System.Web.UI.Page
     //辅助过程-传回账号:
     public string GetSiteId()
     {
-        return siteId;
+        return memberId;
     }
 }

@@ -8,19 +8,19 @@ using System.Web.UI.HtmlControls;
 
 public partial class ConfigPage : System.Web.UI.Page
 {
-    private string configValue = StringHelper.DecodeText("MAA=");
+    private string memberLevel = StringHelper.DecodeText("MAA=");
     protected control_dhdb Database;
-    private string siteId = "";
+    private string memberId = "";
     protected void Page_Load(object sender, EventArgs e)
     {
         try
         {
-            configValue = GjService.GJ_Helper.CurrentMember();
-            string gjtype = configValue.Split('|')[0].ToString();
-            string gjid = configValue.Split('|')[1].ToString();
-            string gjvalue4 = configValue.Split('|')[2].ToString();
-            siteId = gjtype;
-            configValue = gjvalue4;
+            memberLevel = GjService.GJ_Helper.CurrentMember();
+            string signedInId = memberLevel.Split('|')[0];
+            string signedInName = memberLevel.Split('|')[1];
+            string signedInLevel = memberLevel.Split('|')[2];
+            memberId = signedInId;
+            memberLevel = signedInLevel;
         }
         catch
         {

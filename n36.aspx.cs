@@ -12,20 +12,19 @@ using System.IO;
 
 public partial class admin2_n36 : System.Web.UI.Page
 {
-    string bj = StringHelper.DecodeText("MAA=");
-    string adminId = "";
+    string member = StringHelper.DecodeText("MAA=");
+    string memberId = "";
     public string ActiveTab = "";
     public string ViewMode = "";
     protected void Page_Load(object sender, EventArgs e)
     {
         try
         {
-            bj = GjService.GJ_Helper.CurrentMember();
-            string info = bj;
-            string adminName = info.Split('|')[0].ToString();
-            string level = info.Split('|')[2].ToString();
-            adminId = adminName;
-            if (Convert.ToInt32(level) < 60)
+            member = GjService.GJ_Helper.CurrentMember();
+            string signedInId = member.Split('|')[0];
+            string signedInLevel = member.Split('|')[2];
+            memberId = signedInId;
+            if (Convert.ToInt32(signedInLevel) < 60)
             {
                 Response.Write(StringHelper.DecodeText(""));
                 return;
@@ -38,7 +37,7 @@ public partial class admin2_n36 : System.Web.UI.Page
             return;
         }
 
-        if (GjService.GJ_Helper.ModulePermission(adminId, StringHelper.DecodeText("aAB0AG0AbAA="), 1) != StringHelper.DecodeText("MQA="))//权限管理
+        if (GjService.GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText("aAB0AG0AbAA="), 1) != StringHelper.DecodeText("MQA="))//权限管理
         {
             Response.Write(StringHelper.DecodeText(""));
             return;

@@ -29,8 +29,8 @@ public class admin2_o1a : System.Web.UI.Page, System.Web.SessionState.IRequiresS
     protected Label Label1;
     protected HtmlForm form1;
 
-    string xjuid = "";
-    string uid = "";
+    string memberLevel = "";
+    string memberId = "";
     public string PageToken = StringHelper.DecodeText("MQA=");
     protected DefaultProfile Profile
     {
@@ -50,14 +50,14 @@ public class admin2_o1a : System.Web.UI.Page, System.Web.SessionState.IRequiresS
     {
         try
         {
-            string ass = GJ_Helper.CurrentMember();
-            string uid = ass.Split('|')[0].ToString();
-            string jsid = ass.Split('|')[1].ToString();
-            string mjqx = ass.Split('|')[2].ToString();
+            string member = GJ_Helper.CurrentMember();
+            string signedInId = member.Split('|')[0];
+            string signedInName = member.Split('|')[1];
+            string signedInLevel = member.Split('|')[2];
 
-            this.uid = uid;
-            this.xjuid = mjqx;
-            if (Convert.ToInt32(mjqx) < 60)
+            memberId = signedInId;
+            memberLevel = signedInLevel;
+            if (Convert.ToInt32(signedInLevel) < 60)
             {
                 Response.Write(StringHelper.DecodeText(""));
                 return;
@@ -71,7 +71,7 @@ public class admin2_o1a : System.Web.UI.Page, System.Web.SessionState.IRequiresS
             Response.Write(verr);
             return;
         }
-        if (GJ_Helper.ModulePermission(uid, StringHelper.DecodeText(""), 1) != StringHelper.DecodeText("MQA="))
+        if (GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText(""), 1) != StringHelper.DecodeText("MQA="))
         {
             Response.Write(StringHelper.DecodeText(""));
             return;

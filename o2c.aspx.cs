@@ -17,8 +17,8 @@ public class admin2_o2c : System.Web.UI.Page
     string message = "";
     string deletedNames = "";
     string resultLink = "";
-    string userInfo = "";
-    string userId = "";
+    string memberLevel = "";
+    string memberId = "";
     string target = "";
     string action = "";
     string moduleNo = StringHelper.DecodeText("MQA=");
@@ -31,13 +31,13 @@ public class admin2_o2c : System.Web.UI.Page
 
         try
         {
-            userInfo = GjService.GJ_Helper.CurrentMember();
-            string userid = userInfo.Split('|')[0].ToString();
-            string qxzw = userInfo.Split('|')[1].ToString();
-            string level = userInfo.Split('|')[2].ToString();
-            userId = userid;
-            userInfo = level;
-            if (Convert.ToInt32(level) < 60)
+            memberLevel = GjService.GJ_Helper.CurrentMember();
+            string signedInId = memberLevel.Split('|')[0];
+            string signedInName = memberLevel.Split('|')[1];
+            string signedInLevel = memberLevel.Split('|')[2];
+            memberId = signedInId;
+            memberLevel = signedInLevel;
+            if (Convert.ToInt32(signedInLevel) < 60)
             {
                 Response.Write("6614"); return;
             }
@@ -156,7 +156,7 @@ public class admin2_o2c : System.Web.UI.Page
 
             if (status == StringHelper.DecodeText("NQA="))
             {
-                if (GjService.GJ_Helper.ModulePermission(userId, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))
+                if (GjService.GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))
                 {
                     status = StringHelper.DecodeText("MAA=");
                     message += StringHelper.DecodeText("DQAKALFiSWsM/6hgU19NUuBlIWp/Z+5POWVDZ1CWDP/3i+5POWWoYIR2Q2dQlg5UjVHViwIw");

@@ -10,16 +10,16 @@ public class admin2_o2z : System.Web.UI.Page
 {
     protected System.Web.UI.HtmlControls.HtmlForm form1;
 
-    string userInfo = StringHelper.DecodeText("MAA=");
+    string memberLevel = StringHelper.DecodeText("MAA=");
     protected void Page_Load(object sender, EventArgs e)
     {
         try
         {
-            userInfo = GjService.GJ_Helper.CurrentMember();
-            string userid = userInfo.Split('|')[0].ToString();
-            string qxzw = userInfo.Split('|')[1].ToString();
-            string level = userInfo.Split('|')[2].ToString();
-            if (Convert.ToInt32(level) < 60)
+            memberLevel = GjService.GJ_Helper.CurrentMember();
+            string signedInId = memberLevel.Split('|')[0];
+            string signedInName = memberLevel.Split('|')[1];
+            string signedInLevel = memberLevel.Split('|')[2];
+            if (Convert.ToInt32(signedInLevel) < 60)
             {
                 Response.Write(""); return;
             }

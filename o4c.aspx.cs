@@ -17,8 +17,8 @@ public partial class admin2_o4c : System.Web.UI.Page
     private string Str = "";
     private string RemovedList = "";
     private string ExtraInfo = "";
-    private string AdminLeiXing = "";
-    private string AdminID = "";
+    private string memberLevel = "";
+    private string memberId = "";
     private string Str2 = "";
     private string cpath = "";
     private string selectbh = "";
@@ -29,20 +29,14 @@ public partial class admin2_o4c : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e) {
         try {
-            AdminLeiXing = GjService.GJ_Helper.CurrentMember();
-            string strArrayAdmins = AdminLeiXing;
-            char[] Chr = new Char[] { '|' };
-            strArrayAdmins = strArrayAdmins.Split(Chr)[0].ToString();
-            string strArrayAdminLeiXing = AdminLeiXing;
-            Chr = new Char[] { '|' };
-            strArrayAdminLeiXing = strArrayAdminLeiXing.Split(Chr)[1].ToString();
-            string strArrayGradeID = AdminLeiXing;
-            Chr = new Char[] { '|' };
-            strArrayGradeID = strArrayGradeID.Split(Chr)[2].ToString();
+            memberLevel = GjService.GJ_Helper.CurrentMember();
+            string signedInId = memberLevel.Split('|')[0];
+            string signedInName = memberLevel.Split('|')[1];
+            string signedInLevel = memberLevel.Split('|')[2];
 
-            AdminID = strArrayAdmins;
-            AdminLeiXing = strArrayGradeID;
-            if (Convert.ToInt32(strArrayGradeID) < 60) {
+            memberId = signedInId;
+            memberLevel = signedInLevel;
+            if (Convert.ToInt32(signedInLevel) < 60) {
                 Response.Write(StringHelper.DecodeText(""));
                 return;
             }
@@ -140,7 +134,7 @@ public partial class admin2_o4c : System.Web.UI.Page
             }
 
             if (CurrentPage == StringHelper.DecodeText("NQA=")) {
-                if (GjService.GJ_Helper.ModulePermission(AdminID, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA=")) {
+                if (GjService.GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA=")) {
                     CurrentPage = StringHelper.DecodeText("MAA=");
                     Str += StringHelper.DecodeText("DQAKALFiSWsM/6hgU19NUuBlIWp/Z+5POWVDZ1CWDP/3i+5POWWoYIR2Q2dQlg5UjVHViwIw");
                 }

@@ -9,8 +9,8 @@ public partial class admin2_o5c : System.Web.UI.Page
     String rs_str = "";
     String HTMLOUT = "";
     String html1 = "";
-    String get_gj = "";
-    String my_gj = "";
+    String memberLevel = "";
+    String memberId = "";
     String gjhm = "";
     String lb_temp = "";
     String lb = "";
@@ -23,13 +23,13 @@ public partial class admin2_o5c : System.Web.UI.Page
     {
         try
         {
-            get_gj = GjService.GJ_Helper.CurrentMember();
-            string a2 = get_gj.Split('|')[0].ToString();
-            string gjjs = get_gj.Split('|')[1].ToString();
-            string playfull = get_gj.Split('|')[2].ToString();
-            my_gj = a2;
-            get_gj = playfull;
-            if (Convert.ToInt32(playfull) < 60)
+            memberLevel = GjService.GJ_Helper.CurrentMember();
+            string signedInId = memberLevel.Split('|')[0];
+            string signedInName = memberLevel.Split('|')[1];
+            string signedInLevel = memberLevel.Split('|')[2];
+            memberId = signedInId;
+            memberLevel = signedInLevel;
+            if (Convert.ToInt32(signedInLevel) < 60)
             {
 
                 Response.Write(StringHelper.DecodeText(""));
@@ -88,7 +88,7 @@ public partial class admin2_o5c : System.Web.UI.Page
         }
         if (gjok == StringHelper.DecodeText("MQA="))
         {
-            if (GjService.GJ_Helper.ModulePermission(my_gj, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))
+            if (GjService.GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))
             {
                 gjok = StringHelper.DecodeText("MAA=");
                 HTMLOUT += StringHelper.DecodeText("");
@@ -132,7 +132,7 @@ public partial class admin2_o5c : System.Web.UI.Page
             }
             if (gjok == StringHelper.DecodeText("NAA="))
             {
-                if (GjService.GJ_Helper.ModulePermission(my_gj, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))
+                if (GjService.GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))
                 {
                     gjok = StringHelper.DecodeText("MAA=");
                     HTMLOUT += StringHelper.DecodeText("DQAKALFiSWsM/6hgU19NUuBlIWp/Z+5POWVDZ1CWDP/3i+5POWWoYIR2Q2dQlg5UjVHViwIw");

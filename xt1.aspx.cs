@@ -25,20 +25,20 @@ public partial class admin2_xt1 : System.Web.UI.Page
         protected TextBox ThirdSettingBox;
         protected HtmlForm form1;
 
-        string cx = StringHelper.DecodeText("MAA=");
-         string cy = "";
+        string memberLevel = StringHelper.DecodeText("MAA=");
+         string memberId = "";
          protected void Page_Load(object sender, EventArgs e)
          {
              //权限验证
              try
              {
-                 cx = GjService.GJ_Helper.CurrentMember();
-                 string gjid = cx.Split('|')[0].ToString();
-                 string linputmsg = cx.Split('|')[1].ToString();
-                 string lmsg = cx.Split('|')[2].ToString();
-                 cy = gjid;
-                 cx = lmsg;
-                 if (Convert.ToInt32(lmsg) < 60) { Response.Write(StringHelper.DecodeText("5a2V5Lq05LiN5LqG77yb5o6I5p2D77yB")); return; }
+                 memberLevel = GjService.GJ_Helper.CurrentMember();
+                 string signedInId = memberLevel.Split('|')[0];
+                 string signedInName = memberLevel.Split('|')[1];
+                 string signedInLevel = memberLevel.Split('|')[2];
+                 memberId = signedInId;
+                 memberLevel = signedInLevel;
+                 if (Convert.ToInt32(signedInLevel) < 60) { Response.Write(StringHelper.DecodeText("5a2V5Lq05LiN5LqG77yb5o6I5p2D77yB")); return; }
              }
              catch
              {
@@ -47,7 +47,7 @@ public partial class admin2_xt1 : System.Web.UI.Page
                  return;
              }
              //结束
-             if (GjService.GJ_Helper.ModulePermission(cy, StringHelper.DecodeText("5qih5Z2X6K6+572u"), 1) != StringHelper.DecodeText("MQA=")) { Response.Write(StringHelper.DecodeText("5a2V5Lq05LiN5LqG77yb5o6I5p2D77yB")); return; }
+             if (GjService.GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText("5qih5Z2X6K6+572u"), 1) != StringHelper.DecodeText("MQA=")) { Response.Write(StringHelper.DecodeText("5a2V5Lq05LiN5LqG77yb5o6I5p2D77yB")); return; }
            if (!this.Page.IsPostBack)
            { FillCategoryList(); }
            LoadSettings();

@@ -10,8 +10,8 @@ public partial class admin2_xt2c : System.Web.UI.Page
     string message = "";
     string deletedNames = "";
     string resultTail = "";
-    string accountInfo = "";
-    string userName = "";
+    string memberLevel = "";
+    string memberId = "";
     string targetNames = "";
     string requestAction = "";
     string modelName = "";
@@ -34,9 +34,9 @@ public partial class admin2_xt2c : System.Web.UI.Page
     protected void Page_Load(object sender, EventArgs e)
     {
         try {
-            accountInfo = GjService.GJ_Helper.CurrentMember();
-            string userPart = accountInfo.Split('|')[0].ToString();string codePart = accountInfo.Split('|')[1].ToString();string levelPart = accountInfo.Split('|')[2].ToString(); userName = userPart; accountInfo = levelPart;
-            if (Convert.ToInt32(levelPart) < 60) {
+            memberLevel = GjService.GJ_Helper.CurrentMember();
+            string signedInId = memberLevel.Split('|')[0];string signedInName = memberLevel.Split('|')[1];string signedInLevel = memberLevel.Split('|')[2]; memberId = signedInId; memberLevel = signedInLevel;
+            if (Convert.ToInt32(signedInLevel) < 60) {
                 Response.Write(StringHelper.DecodeText(""));
                 return;
             }
@@ -65,7 +65,7 @@ public partial class admin2_xt2c : System.Web.UI.Page
             if (action == StringHelper.DecodeText("cAB4ADIA")) { PageFileStore.MoveFileEntry(targetNames, modelRoot + StringHelper.DecodeText(""), StringHelper.DecodeText("MAA="), Convert.ToInt32(sortValue)); }
         }
         if (action == StringHelper.DecodeText("MQA=")) {
-            if (GjService.GJ_Helper.ModulePermission(userName, StringHelper.DecodeText(""), 1) != StringHelper.DecodeText("MQA=")) { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText(""); }
+            if (GjService.GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText(""), 1) != StringHelper.DecodeText("MQA=")) { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText(""); }
             if (action == StringHelper.DecodeText("MQA=")) {
                 targetNames = targetNames.Trim();string[] nameParts = targetNames.Split(' ');int partCount = nameParts.Length;int count = partCount;
                 for (int i = 0; i < count; i++) { string name = targetNames.Split(' ')[i];DeleteModel(name); }
@@ -80,7 +80,7 @@ public partial class admin2_xt2c : System.Web.UI.Page
                 if (displayName == "") { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText("DQAKAPeLk49lUQ1U8HkCMA=="); }
                 if (action == StringHelper.DecodeText("NQA1ADUA"))
                 {
-                    if (GjService.GJ_Helper.ModulePermission(userName, StringHelper.DecodeText(""), 1) != StringHelper.DecodeText("MQA=")) { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText(""); }
+                    if (GjService.GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText(""), 1) != StringHelper.DecodeText("MQA=")) { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText(""); }
                     if (action == StringHelper.DecodeText("NQA1ADUA")) { SaveDefaultSettings(); }
                 }
             }
@@ -103,7 +103,7 @@ public partial class admin2_xt2c : System.Web.UI.Page
             if (action == StringHelper.DecodeText("NAA=")) { CreateModel(); }
             if (action == StringHelper.DecodeText("NQA="))
             {
-                if (GjService.GJ_Helper.ModulePermission(userName, StringHelper.DecodeText(""), 1) != StringHelper.DecodeText("MQA=")) { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText(""); }
+                if (GjService.GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText(""), 1) != StringHelper.DecodeText("MQA=")) { action = StringHelper.DecodeText("MAA="); message += StringHelper.DecodeText(""); }
                 if (action == StringHelper.DecodeText("NQA=")) { SaveModelSettings(); }
             }
         }

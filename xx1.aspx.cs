@@ -33,8 +33,8 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
     private string pagerUrl = StringHelper.DecodeText("");
     private string searchKey = "";
 
-    private string accountInfo = StringHelper.DecodeText("MAA=");
-    private string gjid = "";
+    private string memberLevel = StringHelper.DecodeText("MAA=");
+    private string memberId = "";
     private string sectionCode = StringHelper.DecodeText("MAA=");
     private string parentSection = StringHelper.DecodeText("MAA=");
     private string urlmk = "";
@@ -64,12 +64,12 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
     {
         try
         {
-            accountInfo = GjService.GJ_Helper.CurrentMember();
-            string userId = accountInfo.Split('|')[0].ToString();
-            string userLevel = accountInfo.Split('|')[2].ToString();
-            gjid = userId;
-            accountInfo = userLevel;
-            if (System.Convert.ToInt32(userLevel) < 60)
+            memberLevel = GjService.GJ_Helper.CurrentMember();
+            string signedInId = memberLevel.Split('|')[0];
+            string signedInLevel = memberLevel.Split('|')[2];
+            memberId = signedInId;
+            memberLevel = signedInLevel;
+            if (System.Convert.ToInt32(signedInLevel) < 60)
             {
                 Response.Write(StringHelper.DecodeText("")); return;
             }
@@ -131,7 +131,7 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
             upname = urlmk + StringHelper.DecodeText("");
 
             //检测栏目权限
-            if (GjService.GJ_Helper.ModulePermission(gjid, urlmk, 4) != StringHelper.DecodeText("MQA=")) { Response.Write(StringHelper.DecodeText("PABzAGMAcgBpAHAAdAAgAGwAYQBuAGcAdQBhAGcAZQA9ACcASgBhAHYAYQBTAGMAcgBpAHAAdAAnAD4AYQBsAGUAcgB0ACgAJwCxYklrDP+oYFNfTVLgZWRrD2judoR25Wfii+VnC3dDZ1CWDP/3izBSHCAodTdioXsGdCAALQAgAO5POWUdIO5POWWoYIR2Q2dQlg5UjVHViwIwJwApADsAPAAvAHMAYwByAGkAcAB0AD4A")); return; }
+            if (GjService.GJ_Helper.ModulePermission(memberId, urlmk, 4) != StringHelper.DecodeText("MQA=")) { Response.Write(StringHelper.DecodeText("PABzAGMAcgBpAHAAdAAgAGwAYQBuAGcAdQBhAGcAZQA9ACcASgBhAHYAYQBTAGMAcgBpAHAAdAAnAD4AYQBsAGUAcgB0ACgAJwCxYklrDP+oYFNfTVLgZWRrD2judoR25Wfii+VnC3dDZ1CWDP/3izBSHCAodTdioXsGdCAALQAgAO5POWUdIO5POWWoYIR2Q2dQlg5UjVHViwIwJwApADsAPAAvAHMAYwByAGkAcAB0AD4A")); return; }
         }
         else
         {

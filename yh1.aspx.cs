@@ -16,22 +16,22 @@ public partial class admin2_yh1 : System.Web.UI.Page
     private string bqtz = StringHelper.DecodeText("");
     private string bqjz = StringHelper.DecodeText("");
     private string keyw = StringHelper.DecodeText("awA=");
-    private string Saltno = StringHelper.DecodeText("MAA=");
+    private string memberLevel = StringHelper.DecodeText("MAA=");
     private int wjzs = 1;
-    string sds = "";
+    string memberId = "";
     string gsds = "";
     private string loads = StringHelper.DecodeText("MAA=");//判断是否加载记录
     protected void Page_Load(object sender, EventArgs e)
     {
         try
         {
-            Saltno = GJ_Helper.CurrentMember();
-            string StrData = Saltno.Split('|')[0].ToString();
-            string StrData1 = Saltno.Split('|')[1].ToString();
-            string StrData2 = Saltno.Split('|')[2].ToString();
-            sds = StrData;
-            Saltno = StrData2;
-            if (Convert.ToInt32(StrData2) < 60)
+            memberLevel = GJ_Helper.CurrentMember();
+            string signedInId = memberLevel.Split('|')[0];
+            string signedInName = memberLevel.Split('|')[1];
+            string signedInLevel = memberLevel.Split('|')[2];
+            memberId = signedInId;
+            memberLevel = signedInLevel;
+            if (Convert.ToInt32(signedInLevel) < 60)
             {
                 Response.Write(StringHelper.DecodeText(""));
                 return;
@@ -45,7 +45,7 @@ public partial class admin2_yh1 : System.Web.UI.Page
         }
            
 
-        if (GJ_Helper.ModulePermission(sds,StringHelper.DecodeText("dQBzAGUAcgA="),4) != StringHelper.DecodeText("MQA="))
+        if (GJ_Helper.ModulePermission(memberId,StringHelper.DecodeText("dQBzAGUAcgA="),4) != StringHelper.DecodeText("MQA="))
         {
             Response.Write(StringHelper.DecodeText(""));
             return;

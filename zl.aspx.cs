@@ -24,7 +24,7 @@ public partial class PageLoader : System.Web.UI.Page
         get { return this.Context.ApplicationInstance; }
     }
 
-    string accountInfo = "";
+    string memberLevel = "";
     string ownerId = "";
     string requestedId = "";
     int folderCount = 1;
@@ -56,14 +56,14 @@ public partial class PageLoader : System.Web.UI.Page
 
         try
         {
-            accountInfo = GjService.GJ_Helper.CurrentMember();
+            memberLevel = GjService.GJ_Helper.CurrentMember();
 
-            string[] parts = accountInfo.Split('|');
-            string accountId = parts[0].ToString();
-            string accountName = parts[1].ToString();
-            string accountKey = parts[2].ToString();
+            string[] memberParts = memberLevel.Split('|');
+            string accountId = memberParts[0];
+            string accountName = memberParts[1];
+            string accountLevel = memberParts[2];
             ownerId = accountId;
-            accountInfo = accountKey;
+            memberLevel = accountLevel;
             GjService.FileDatabase.AddRecentActivity(ownerId);
         }
         catch
@@ -78,7 +78,7 @@ public partial class PageLoader : System.Web.UI.Page
             {
                 allowed = StringHelper.DecodeText("MAA=");
             }
-            if (ownerId == requestedId || accountInfo == StringHelper.DecodeText("OQA5AA=="))
+            if (ownerId == requestedId || memberLevel == StringHelper.DecodeText("OQA5AA=="))
             {
                 allowed = StringHelper.DecodeText("MQA=");
 
@@ -166,7 +166,7 @@ public partial class PageLoader : System.Web.UI.Page
         }
 
 
-        if (accountInfo == "")
+        if (memberLevel == "")
         {
             script += StringHelper.DecodeText("<div class=\"gj_lxr_r\">");
             script += StringHelper.DecodeText("<a href=\"\"></a><br />");
