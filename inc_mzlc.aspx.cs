@@ -119,7 +119,7 @@ public partial class inc_mzlc : System.Web.UI.Page
                 else
                 {
 
-                    DjXiaofeUidFbd(zh2, mm2, ykt);
+                    PayOrder(zh2, mm2, ykt);
                 }
             }
         }
@@ -139,7 +139,7 @@ public partial class inc_mzlc : System.Web.UI.Page
         {
             if (memberId != "")
             {
-                DuZiliao();
+                ReadProfile();
             }
             else
             {
@@ -266,7 +266,7 @@ public partial class inc_mzlc : System.Web.UI.Page
 
             if (zzjg == "zh")
             {
-                XinZhanghao();
+                CreateAccount();
             }
         }
         //新账户  end//
@@ -333,26 +333,26 @@ public partial class inc_mzlc : System.Web.UI.Page
 
             try
             {
-                zh = Guolv(zh);
-                mm = Guolv(mm);
-                ajm = Guolv(ajm);
-                js = Guolv(js);
-                yx = Guolv(yx);
-                zl6 = Guolv(zl6);
-                zl7 = Guolv(zl7);
-                zl8 = Guolv(zl8);
-                zl9 = Guolv(zl9);
-                zl10 = Guolv(zl10);
-                zl11 = Guolv(zl11);
-                zl12 = Guolv(zl12);
-                zl13 = Guolv(zl13);
-                zl14 = Guolv(zl14);
-                zl15 = Guolv(zl15);
-                zl16 = Guolv(zl16);
-                zl17 = Guolv(zl17);
+                zh = CleanField(zh);
+                mm = CleanField(mm);
+                ajm = CleanField(ajm);
+                js = CleanField(js);
+                yx = CleanField(yx);
+                zl6 = CleanField(zl6);
+                zl7 = CleanField(zl7);
+                zl8 = CleanField(zl8);
+                zl9 = CleanField(zl9);
+                zl10 = CleanField(zl10);
+                zl11 = CleanField(zl11);
+                zl12 = CleanField(zl12);
+                zl13 = CleanField(zl13);
+                zl14 = CleanField(zl14);
+                zl15 = CleanField(zl15);
+                zl16 = CleanField(zl16);
+                zl17 = CleanField(zl17);
                 if (zl8 != "")
                 {
-                    zl8 = Guolv(zl8);
+                    zl8 = CleanField(zl8);
                     zl8 = zl8.ToLower();
                     zl8 = zl8.Replace(StringHelper.DecodeText("aAB0AHQAcAA6AC8ALwA="), "");
                     zl8 = StringHelper.DecodeText("aAB0AHQAcAA6AC8ALwA=") + zl8;
@@ -379,7 +379,7 @@ public partial class inc_mzlc : System.Web.UI.Page
 
         if (zzjg == StringHelper.DecodeText("NQA="))
         {
-            XiugaiZiliao();
+            UpdateProfile();
         }
 
         fhxx = fhxx.Replace(StringHelper.DecodeText("fAA="), StringHelper.DecodeText("IAA="));
@@ -391,63 +391,63 @@ public partial class inc_mzlc : System.Web.UI.Page
     }
 //end_page_load
 
-    private void DjXiaofeUidFbd(string a, string b, string e)
+    private void PayOrder(string folder, string orderId, string amount)
     {
 
-        double uid = suidw();
-        double kcz = 0;
-        double txcz = 0;
-        kcz = uid; if (!double.TryParse(e, out txcz)) { txcz = -1; }
-        if (txcz >= 0 && kcz >= txcz)
+        double balance = ReadBalance();
+        double remaining = balance;
+        double price = 0;
+        if (!double.TryParse(amount, out price)) { price = -1; }
+        if (price >= 0 && remaining >= price)
         {
-            string jg1 = StringHelper.DecodeText("MAA=");
-            kcz = kcz - txcz;
+            string saved = StringHelper.DecodeText("MAA=");
+            remaining = remaining - price;
             for (int i = 1; i < sjms + 1; i++)
             {
-                string Htm = Server.MapPath("public/" + i + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId + "/index.ini");
-                if (File.Exists(Htm))
+                string memberFile = Server.MapPath("public/" + i + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId + "/index.ini");
+                if (File.Exists(memberFile))
                 {
-                    ConfigUtils.UpdateXmlNode(Htm, "", "ye", kcz.ToString());
-                    jg1 = StringHelper.DecodeText("MQA="); break;
+                    ConfigUtils.UpdateXmlNode(memberFile, "", "ye", remaining.ToString());
+                    saved = StringHelper.DecodeText("MQA="); break;
                 }
             }
-            if (jg1 == StringHelper.DecodeText("MQA="))
+            if (saved == StringHelper.DecodeText("MQA="))
             {
 
 
-                int jgc = 0;
-                int jgs = 0;
-                string jgcx = StringHelper.DecodeText("MAA=");
-                string htmj = Server.MapPath("public/" + a + StringHelper.DecodeText("LwA=") + a + StringHelper.DecodeText("LwA=") + b + StringHelper.DecodeText("LwA=") + b + "/index.ini");
-                if (IsPathSegment(a) && IsPathSegment(b) && File.Exists(htmj))
+                int paidIndex = 0;
+                int noticeIndex = 0;
+                string found = StringHelper.DecodeText("MAA=");
+                string orderFile = Server.MapPath("public/" + folder + StringHelper.DecodeText("LwA=") + folder + StringHelper.DecodeText("LwA=") + orderId + StringHelper.DecodeText("LwA=") + orderId + "/index.ini");
+                if (IsPathSegment(folder) && IsPathSegment(orderId) && File.Exists(orderFile))
                 {
-                    string sa = ConfigUtils.ReadXmlValue(htmj, "", StringHelper.DecodeText("awBqAGkAZAA=")); string sc = ConfigUtils.ReadXmlValue(htmj, "", "htcout");
-                    string[] sai = sa.Split(','); string[] sci = sc.Split(',');
-                    int jk = (sa.Split(',')).Length;
-                    for (int j = 0; j < jk; j++)
+                    string names = ConfigUtils.ReadXmlValue(orderFile, "", StringHelper.DecodeText("awBqAGkAZAA=")); string values = ConfigUtils.ReadXmlValue(orderFile, "", "htcout");
+                    string[] nameList = names.Split(','); string[] valueList = values.Split(',');
+                    int fieldCount = (names.Split(',')).Length;
+                    for (int j = 0; j < fieldCount; j++)
                     {
-                        string sai1 = sa.Split(',')[j]; string sci1 = sc.Split(',')[j];
-                        if (sai1 == "zd") { jgc = j; jgcx = StringHelper.DecodeText("MQA="); }
-                        if (sai1 == "zdtx") { jgs = j; jgcx = StringHelper.DecodeText("MQA="); }
+                        string name = names.Split(',')[j]; string value = values.Split(',')[j];
+                        if (name == "zd") { paidIndex = j; found = StringHelper.DecodeText("MQA="); }
+                        if (name == "zdtx") { noticeIndex = j; found = StringHelper.DecodeText("MQA="); }
                     }
-                    if (jgcx == StringHelper.DecodeText("MQA="))
+                    if (found == StringHelper.DecodeText("MQA="))
                     {
-                        sci[jgc] = StringHelper.DecodeText("MQA=");
-                        sc = "";
-                        for (int j = 0; j < jk; j++)
+                        valueList[paidIndex] = StringHelper.DecodeText("MQA=");
+                        values = "";
+                        for (int j = 0; j < fieldCount; j++)
                         {
-                            sc = sc + sci[j] + StringHelper.DecodeText("LAA=");
+                            values = values + valueList[j] + StringHelper.DecodeText("LAA=");
                         }
-                        sc = sc.Replace(StringHelper.DecodeText("LAAqZ3t2RpYsAA=="), StringHelper.DecodeText("LAA=") + memberId + StringHelper.DecodeText("LAA="));
-                        LinkMarkup.SaveEntries(StringHelper.DecodeText("MAA="), b, a, memberId, "", StringHelper.DecodeText("MQA="), StringHelper.DecodeText("MAA="));
-                        ConfigUtils.UpdateXmlNode(htmj, "", "wdsid", sc);
+                        values = values.Replace(StringHelper.DecodeText("LAAqZ3t2RpYsAA=="), StringHelper.DecodeText("LAA=") + memberId + StringHelper.DecodeText("LAA="));
+                        LinkMarkup.SaveEntries(StringHelper.DecodeText("MAA="), orderId, folder, memberId, "", StringHelper.DecodeText("MQA="), StringHelper.DecodeText("MAA="));
+                        ConfigUtils.UpdateXmlNode(orderFile, "", "wdsid", values);
                     }
                 }
 
             }
 
             xx += "";
-            try { GJ_Helper.LogTransaction(e, StringHelper.DecodeText("MAA="), memberId, "tx" + b, memberId); }
+            try { GJ_Helper.LogTransaction(amount, StringHelper.DecodeText("MAA="), memberId, "tx" + orderId, memberId); }
             catch
             {
             }
@@ -456,32 +456,32 @@ public partial class inc_mzlc : System.Web.UI.Page
         {
             zzjg = StringHelper.DecodeText("MAA=");
             xx += "";
-            xx = xx + e + uid + StringHelper.DecodeText("DP8=");
+            xx = xx + amount + balance + StringHelper.DecodeText("DP8=");
             xx += StringHelper.DecodeText("DQAKADwAYgByAC8APgD3izpOqGCEdhBeN2JFUTxQDP8WYn9PKHV2UYNbL2XYTrllD18CMA==");
             xx += "";
         }
     }
 
-    private double suidw()
+    private double ReadBalance()
     {
-        double suw = 0;
-        for (int zu = 1; zu < sjms + 1; zu++)
+        double balance = 0;
+        for (int shard = 1; shard < sjms + 1; shard++)
         {
-            string htms = System.Web.HttpContext.Current.Server.MapPath("public/" + zu + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId + "/index.ini");
-            if (File.Exists(htms))
+            string memberFile = System.Web.HttpContext.Current.Server.MapPath("public/" + shard + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId + "/index.ini");
+            if (File.Exists(memberFile))
             {
-                string bl = ConfigUtils.ReadXmlValue(htms, "", "ye");
-                if (!(double.TryParse(bl, out suw)))
+                string stored = ConfigUtils.ReadXmlValue(memberFile, "", "ye");
+                if (!(double.TryParse(stored, out balance)))
                 {
-                    suw = 0;
+                    balance = 0;
                 }
                 break;
             }
         }
-        return suw;
+        return balance;
     }
 
-    private void DuZiliao()
+    private void ReadProfile()
     {
         for (int zu = 1; zu < sjms + 1; zu++)
         {
@@ -517,19 +517,19 @@ public partial class inc_mzlc : System.Web.UI.Page
             + StringHelper.DecodeText("fAB8AA==") + zl18 + fg + zl19 + fg + zl20 + fg + zl21 + fg;
     }
 
-    private string Guolv(string a)
+    private string CleanField(string text)
     {
-        a = a.Replace(StringHelper.DecodeText("fAA="), "");
-        a = a.Replace(StringHelper.DecodeText("DQA="), "");
-        a = a.Replace(StringHelper.DecodeText("CgA="), "");
-        a = a.Replace(StringHelper.DecodeText("DQAKAA=="), "");
-        a = a.Replace(StringHelper.DecodeText("JwA="), "");
-        a = a.Replace(StringHelper.DecodeText("PAA="), StringHelper.DecodeText("JgBsAHQAOwA="));
-        a = a.Replace(StringHelper.DecodeText("PgA="), StringHelper.DecodeText("JgBnAHQA"));
-        return a;
+        text = text.Replace(StringHelper.DecodeText("fAA="), "");
+        text = text.Replace(StringHelper.DecodeText("DQA="), "");
+        text = text.Replace(StringHelper.DecodeText("CgA="), "");
+        text = text.Replace(StringHelper.DecodeText("DQAKAA=="), "");
+        text = text.Replace(StringHelper.DecodeText("JwA="), "");
+        text = text.Replace(StringHelper.DecodeText("PAA="), StringHelper.DecodeText("JgBsAHQAOwA="));
+        text = text.Replace(StringHelper.DecodeText("PgA="), StringHelper.DecodeText("JgBnAHQA"));
+        return text;
     }
 
-    private void XiugaiZiliao()
+    private void UpdateProfile()
     {
         mm = UrlTextCodec.UrlEncodeText(mm);
         ajm = UrlTextCodec.UrlEncodeText(ajm);
@@ -590,7 +590,7 @@ public partial class inc_mzlc : System.Web.UI.Page
         }
     }
 
-    private void XinZhanghao()
+    private void CreateAccount()
     {
         ajm = GJ_Helper.md5(ajm);
         DateTime a = DateTime.Now;
@@ -695,7 +695,7 @@ public partial class inc_mzlc : System.Web.UI.Page
                         FileDatabase.AddRecentRegistration(mm);
                         string tz = UrlTextCodec.UrlEncodeText("" + ConfigUtils.GetConfigValue(StringHelper.DecodeText("MQAwAA=="), StringHelper.DecodeText("MAA=")) + StringHelper.DecodeText("HSCEdhBe91M=") + mm + "");
                         FileDatabase.SendMessage(mm, tz);
-                        JiluIp(zcip);
+                        RecordIp(zcip);
                         break;
                     }
                 }
@@ -703,36 +703,36 @@ public partial class inc_mzlc : System.Web.UI.Page
         }
     }
 
-    private void JiluIp(string a)
+    private void RecordIp(string ip)
     {
-        string nr = "";
-        nr += StringHelper.DecodeText("PAA/AHgAbQBsACAAdgBlAHIAcwBpAG8AbgA9ACIAMQAuADAAIgAgAGUAbgBjAG8AZABpAG4AZwA9ACIAdQB0AGYALQA4ACIAPwA+AA0ACgA=");
-        nr += StringHelper.DecodeText("PABhAHAAcABTAGUAdAB0AGkAbgBnAHMAPgANAAoA");
-        nr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAiACAAdgBhAGwAdQBlAD0AIgAxACIAIAAvAD4ADQAKAA==");
-        nr += StringHelper.DecodeText("PAAvAGEAcABwAFMAZQB0AHQAaQBuAGcAcwA+AA0ACgA=");
-        string ml = Server.MapPath("ipjl/");
-        if (!Directory.Exists(ml))
+        string emptyRecord = "";
+        emptyRecord += StringHelper.DecodeText("PAA/AHgAbQBsACAAdgBlAHIAcwBpAG8AbgA9ACIAMQAuADAAIgAgAGUAbgBjAG8AZABpAG4AZwA9ACIAdQB0AGYALQA4ACIAPwA+AA0ACgA=");
+        emptyRecord += StringHelper.DecodeText("PABhAHAAcABTAGUAdAB0AGkAbgBnAHMAPgANAAoA");
+        emptyRecord += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAiACAAdgBhAGwAdQBlAD0AIgAxACIAIAAvAD4ADQAKAA==");
+        emptyRecord += StringHelper.DecodeText("PAAvAGEAcABwAFMAZQB0AHQAaQBuAGcAcwA+AA0ACgA=");
+        string folder = Server.MapPath("ipjl/");
+        if (!Directory.Exists(folder))
         {
-            Directory.CreateDirectory(ml);
+            Directory.CreateDirectory(folder);
         }
-        string wj = Server.MapPath("ipjl/" + a + ".xml");
-        if (File.Exists(wj))
+        string file = Server.MapPath("ipjl/" + ip + ".xml");
+        if (File.Exists(file))
         {
-            string cs = ConfigUtils.ReadXmlValue(wj, "", "cs");
-            int y = 1;
+            string stored = ConfigUtils.ReadXmlValue(file, "", "cs");
+            int count = 1;
             try
             {
-                y = Convert.ToInt32(cs);
-                y++;
+                count = Convert.ToInt32(stored);
+                count++;
             }
             catch
             {
             }
-            ConfigUtils.UpdateXmlNode(wj, "", "cs", y.ToString());
+            ConfigUtils.UpdateXmlNode(file, "", "cs", count.ToString());
         }
         else
         {
-            File.AppendAllText(wj, nr, Encoding.UTF8);
+            File.AppendAllText(file, emptyRecord, Encoding.UTF8);
         }
     }
 
