@@ -45,7 +45,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
     private string yzzhaq = StringHelper.DecodeText("MAA=");
 
-    private int jisuan = 1;
+    private int shardCount = 1;
 
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -90,7 +90,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
         try
         {
-            jisuan = GjService.FileDatabase.ShardCount();
+            shardCount = GjService.FileDatabase.ShardCount();
         }
         catch
         {
@@ -111,35 +111,35 @@ public class SettingsPage2 : System.Web.UI.Page
             upload_reback += StringHelper.DecodeText("egB4AG0AbDcCCgAKKQAKAH8AUgANAAoA");
         }
 
-        string isok;
+        string found;
 
-        int foundIndex;
+        int foundShard;
 
-        int welcome1;
+        int shard;
 
-        string axpd;
+        string recordPath;
 
         if (gongneng == StringHelper.DecodeText(""))
         {
-            isok = StringHelper.DecodeText("MAA=");
+            found = StringHelper.DecodeText("MAA=");
 
-            foundIndex = 1;
+            foundShard = 1;
 
-            for (welcome1 = 1; welcome1 < jisuan + 1; welcome1++)
+            for (shard = 1; shard < shardCount + 1; shard++)
             {
-                axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
+                recordPath = Server.MapPath(StringHelper.DecodeText("") + shard + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
 
-                if (System.IO.File.Exists(axpd))
+                if (System.IO.File.Exists(recordPath))
                 {
-                    foundIndex = welcome1;
+                    foundShard = shard;
 
-                    isok = StringHelper.DecodeText("MQA=");
+                    found = StringHelper.DecodeText("MQA=");
 
                     break;
                 }
             }
 
-            if (isok == StringHelper.DecodeText("MQA="))
+            if (found == StringHelper.DecodeText("MQA="))
             {
                 upload_ysl = csmc.Split('|')[2];
 
@@ -147,30 +147,30 @@ public class SettingsPage2 : System.Web.UI.Page
 
                 if (IsPathSegment(upload_ysl))
                 {
-                    axpd = Server.MapPath(StringHelper.DecodeText("") + foundIndex + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText("") + upload_ysl + StringHelper.DecodeText(""));
+                    recordPath = Server.MapPath(StringHelper.DecodeText("") + foundShard + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText("") + upload_ysl + StringHelper.DecodeText(""));
 
-                    if (System.IO.File.Exists(axpd))
+                    if (System.IO.File.Exists(recordPath))
                     {
-                        ConfigUtils.UpdateXmlNode(axpd, StringHelper.DecodeText(""), StringHelper.DecodeText(""), StringHelper.DecodeText("MQA="));
+                        ConfigUtils.UpdateXmlNode(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""), StringHelper.DecodeText("MQA="));
                     }
                 }
             }
         }
 
-        string lyb;
+        string board;
 
         if (gongneng == StringHelper.DecodeText("bAB5AGIAMAAxAA=="))
         {
-            lyb = csmc.Split('|')[0];
+            board = csmc.Split('|')[0];
 
             csmc = csmc.Split('|')[1];
 
-            datayouxi(lyb);
+            DeleteEntry(board);
         }
 
         if (gongneng == StringHelper.DecodeText("bAB5AGIAMAAyAA=="))
         {
-            lyb = csmc.Split('|')[0];
+            board = csmc.Split('|')[0];
 
             caysk = csmc.Split('|')[2];
 
@@ -180,36 +180,36 @@ public class SettingsPage2 : System.Web.UI.Page
 
             csmc = csmc.Split('|')[1];
 
-            qyzyka(lyb);
+            DeleteSubEntry(board);
         }
 
         if (gongneng == StringHelper.DecodeText("cwBjAHQAagAwADEA"))
         {
-            isok = StringHelper.DecodeText("MAA=");
+            found = StringHelper.DecodeText("MAA=");
 
-            foundIndex = 1;
+            foundShard = 1;
 
-            for (welcome1 = 1; welcome1 < jisuan + 1; welcome1++)
+            for (shard = 1; shard < shardCount + 1; shard++)
             {
-                axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
+                recordPath = Server.MapPath(StringHelper.DecodeText("") + shard + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
 
-                if (System.IO.File.Exists(axpd))
+                if (System.IO.File.Exists(recordPath))
                 {
-                    foundIndex = welcome1;
+                    foundShard = shard;
 
-                    isok = StringHelper.DecodeText("MQA=");
+                    found = StringHelper.DecodeText("MQA=");
 
                     break;
                 }
             }
 
-            if (isok == StringHelper.DecodeText("MQA="))
+            if (found == StringHelper.DecodeText("MQA="))
             {
                 upload_ysl = csmc.Split('|')[2];
 
                 csmc = csmc.Split('|')[0] + StringHelper.DecodeText("fAA=") + csmc.Split('|')[1];
 
-                PageFileStore.RemoveFileEntry(csmc, StringHelper.DecodeText("") + foundIndex + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
+                PageFileStore.RemoveFileEntry(csmc, StringHelper.DecodeText("") + foundShard + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
 
                 upload_reback += StringHelper.DecodeText("");
             }
@@ -520,7 +520,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
                 if (gongneng == StringHelper.DecodeText("NQA5AA=="))
                 {
-                    reg_gn();
+                    Register();
                 }
             }
         }
@@ -610,121 +610,121 @@ public class SettingsPage2 : System.Web.UI.Page
         Response.Write(upload_reback);
     }
 
-    private void datayouxi(string reg_gg)
+    private void DeleteEntry(string board)
     {
-        string jsaq_gongneng;
+        string found;
 
-        int jisuan2 = 1;
+        int foundShard = 1;
 
-        string axpd;
+        string recordPath;
 
-        jsaq_gongneng = StringHelper.DecodeText("MAA=");
+        found = StringHelper.DecodeText("MAA=");
 
-        axpd = Server.MapPath(StringHelper.DecodeText("") + reg_gg + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText(""));
+        recordPath = Server.MapPath(StringHelper.DecodeText("") + board + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText(""));
 
-        int welcome1;
+        int shard;
 
-        if (IsPathSegment(reg_gg) && IsPathSegment(csmc))
+        if (IsPathSegment(board) && IsPathSegment(csmc))
         {
-            for (welcome1 = 1; welcome1 < jisuan + 1; welcome1++)
+            for (shard = 1; shard < shardCount + 1; shard++)
             {
-                axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + reg_gg + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText(""));
+                recordPath = Server.MapPath(StringHelper.DecodeText("") + shard + StringHelper.DecodeText("LwA=") + board + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText(""));
 
-                if (System.IO.File.Exists(axpd))
+                if (System.IO.File.Exists(recordPath))
                 {
-                    jisuan2 = welcome1;
+                    foundShard = shard;
 
-                    jsaq_gongneng = StringHelper.DecodeText("MQA=");
+                    found = StringHelper.DecodeText("MQA=");
 
                     break;
                 }
             }
         }
 
-        if (jsaq_gongneng == StringHelper.DecodeText("MQA=") && (memberLevel == StringHelper.DecodeText("OQA5AA==") || currentMemberId == reg_gg))
+        if (found == StringHelper.DecodeText("MQA=") && (memberLevel == StringHelper.DecodeText("OQA5AA==") || currentMemberId == board))
         {
-            PageFileStore.RemoveFileEntry(csmc, StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + reg_gg + StringHelper.DecodeText(""));
+            PageFileStore.RemoveFileEntry(csmc, StringHelper.DecodeText("") + foundShard + StringHelper.DecodeText("LwA=") + board + StringHelper.DecodeText(""));
 
-            PageFileStore.CreateOrAppendEntry(reg_gg, StringHelper.DecodeText(""));
+            PageFileStore.CreateOrAppendEntry(board, StringHelper.DecodeText(""));
 
-            PageFileStore.CreateOrAppendEntry(csmc, StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + reg_gg + StringHelper.DecodeText(""));
+            PageFileStore.CreateOrAppendEntry(csmc, StringHelper.DecodeText("") + foundShard + StringHelper.DecodeText("LwA=") + board + StringHelper.DecodeText(""));
 
             if (memberLevel == StringHelper.DecodeText("OQA5AA=="))
             {
-                System.IO.DirectoryInfo scml = new System.IO.DirectoryInfo(Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + reg_gg + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText("LwA=")));
+                System.IO.DirectoryInfo scml = new System.IO.DirectoryInfo(Server.MapPath(StringHelper.DecodeText("") + foundShard + StringHelper.DecodeText("LwA=") + board + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText("LwA=")));
 
                 scml.Delete(true);
             }
-            else if (currentMemberId == reg_gg)
+            else if (currentMemberId == board)
             {
-                ConfigUtils.UpdateXmlNode(axpd, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
+                ConfigUtils.UpdateXmlNode(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
             }
 
-            upload_ysl = reg_gg + csmc;
+            upload_ysl = board + csmc;
 
-            upload_reback = upload_reback + reg_gg + StringHelper.DecodeText("");
+            upload_reback = upload_reback + board + StringHelper.DecodeText("");
         }
         else
         {
-            upload_reback = upload_reback + reg_gg + StringHelper.DecodeText("");
+            upload_reback = upload_reback + board + StringHelper.DecodeText("");
         }
     }
 
-    private void qyzyka(string aa)
+    private void DeleteSubEntry(string board)
     {
-        string asw = StringHelper.DecodeText("MAA="), wewew;
+        string found = StringHelper.DecodeText("MAA="), wewew;
 
-        int jisuan2 = 1;
+        int foundShard = 1;
 
-        string axpd;
+        string recordPath;
 
-        axpd = Server.MapPath(StringHelper.DecodeText("") + aa + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText("LwA=") + caysk + StringHelper.DecodeText(""));
+        recordPath = Server.MapPath(StringHelper.DecodeText("") + board + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText("LwA=") + caysk + StringHelper.DecodeText(""));
 
-        int welcome1;
+        int shard;
 
-        if (IsPathSegment(aa) && IsPathSegment(csmc) && IsPathSegment(caysk))
+        if (IsPathSegment(board) && IsPathSegment(csmc) && IsPathSegment(caysk))
         {
-            for (welcome1 = 1; welcome1 < jisuan + 1; welcome1++)
+            for (shard = 1; shard < shardCount + 1; shard++)
             {
-                axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + aa + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText("LwA=") + caysk + StringHelper.DecodeText(""));
+                recordPath = Server.MapPath(StringHelper.DecodeText("") + shard + StringHelper.DecodeText("LwA=") + board + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText("LwA=") + caysk + StringHelper.DecodeText(""));
 
-                if (System.IO.File.Exists(axpd))
+                if (System.IO.File.Exists(recordPath))
                 {
-                    jisuan2 = welcome1;
+                    foundShard = shard;
 
-                    asw = StringHelper.DecodeText("MQA=");
+                    found = StringHelper.DecodeText("MQA=");
 
                     break;
                 }
             }
         }
 
-        if (asw == StringHelper.DecodeText("MQA=") && (memberLevel == StringHelper.DecodeText("OQA5AA==") || currentMemberId == aa || currentMemberId == logo_csmc))
+        if (found == StringHelper.DecodeText("MQA=") && (memberLevel == StringHelper.DecodeText("OQA5AA==") || currentMemberId == board || currentMemberId == logo_csmc))
         {
             wewew = caysk + StringHelper.DecodeText("fAA=") + qqqshuj;
 
-            PageFileStore.RemoveFileEntry(wewew, StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + aa + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText(""));
+            PageFileStore.RemoveFileEntry(wewew, StringHelper.DecodeText("") + foundShard + StringHelper.DecodeText("LwA=") + board + StringHelper.DecodeText("") + csmc + StringHelper.DecodeText(""));
 
             if (memberLevel == StringHelper.DecodeText("OQA5AA=="))
             {
-                ConfigUtils.UpdateXmlNode(axpd, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText(""), "");
+                ConfigUtils.UpdateXmlNode(recordPath, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText(""), "");
             }
-            else if (currentMemberId == aa)
+            else if (currentMemberId == board)
             {
-                ConfigUtils.UpdateXmlNode(axpd, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
+                ConfigUtils.UpdateXmlNode(recordPath, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
             }
             else if (currentMemberId == logo_csmc)
             {
-                ConfigUtils.UpdateXmlNode(axpd, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
+                ConfigUtils.UpdateXmlNode(recordPath, StringHelper.DecodeText("") + qqqshuj + StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="), StringHelper.DecodeText("MQA="));
             }
 
-            upload_ysl = aa + csmc + caysk + qqqshuj;
+            upload_ysl = board + csmc + caysk + qqqshuj;
 
-            upload_reback = upload_reback + aa + StringHelper.DecodeText("");
+            upload_reback = upload_reback + board + StringHelper.DecodeText("");
         }
         else
         {
-            upload_reback = upload_reback + aa + StringHelper.DecodeText("");
+            upload_reback = upload_reback + board + StringHelper.DecodeText("");
         }
     }
 
@@ -744,21 +744,21 @@ public class SettingsPage2 : System.Web.UI.Page
             qx = StringHelper.DecodeText("");
         }
 
-        int jisuan2 = 1;
+        int foundShard = 1;
 
-        int welcome1;
+        int shard;
 
-        string axpd;
+        string recordPath;
 
-        for (welcome1 = 1; welcome1 < jisuan + 1; welcome1++)
+        for (shard = 1; shard < shardCount + 1; shard++)
         {
-            axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
+            recordPath = Server.MapPath(StringHelper.DecodeText("") + shard + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
 
-            if (System.IO.File.Exists(axpd))
+            if (System.IO.File.Exists(recordPath))
             {
-                ConfigUtils.UpdateXmlNode(axpd, StringHelper.DecodeText(""), StringHelper.DecodeText("egBsAGcAeAA="), StringHelper.DecodeText("MQA="));
+                ConfigUtils.UpdateXmlNode(recordPath, StringHelper.DecodeText(""), StringHelper.DecodeText("egBsAGcAeAA="), StringHelper.DecodeText("MQA="));
 
-                jisuan2 = welcome1;
+                foundShard = shard;
 
                 break;
             }
@@ -773,46 +773,46 @@ public class SettingsPage2 : System.Web.UI.Page
         xmlnr += StringHelper.DecodeText("");
         xmlnr += StringHelper.DecodeText("PAAvAGEAcABwAFMAZQB0AHQAaQBuAGcAcwA+AA0ACgA=");
 
-        string mulu = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
+        string mulu = Server.MapPath(StringHelper.DecodeText("") + foundShard + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
 
         if (!System.IO.Directory.Exists(mulu))
         {
             System.IO.Directory.CreateDirectory(mulu);
         }
 
-        string wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
+        string wjlj = Server.MapPath(StringHelper.DecodeText("") + foundShard + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
 
         if (ms == StringHelper.DecodeText("MgA="))
         {
-            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + foundShard + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
         }
         else if (ms == StringHelper.DecodeText("MwA="))
         {
-            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + foundShard + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
         }
         else if (ms == StringHelper.DecodeText("NAA="))
         {
-            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + foundShard + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
         }
         else if (ms == StringHelper.DecodeText("NQA="))
         {
-            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + foundShard + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
         }
         else if (ms == StringHelper.DecodeText("NgA="))
         {
-            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + foundShard + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
         }
         else if (ms == StringHelper.DecodeText("NwA="))
         {
-            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + foundShard + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
         }
         else if (ms == StringHelper.DecodeText("OAA="))
         {
-            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + foundShard + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
         }
         else if (ms == StringHelper.DecodeText("OQA="))
         {
-            wjlj = Server.MapPath(StringHelper.DecodeText("") + jisuan2 + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
+            wjlj = Server.MapPath(StringHelper.DecodeText("") + foundShard + StringHelper.DecodeText("LwA=") + currentMemberId + StringHelper.DecodeText(""));
         }
 
         if (!System.IO.File.Exists(wjlj))
@@ -829,7 +829,7 @@ public class SettingsPage2 : System.Web.UI.Page
         GjService.FileDatabase.AddRecentActivity(currentMemberId);
     }
 
-    private void reg_gn()
+    private void Register()
     {
         rytm_mm1 = GjService.GJ_Helper.md5(rytm_mm1);
 
@@ -865,25 +865,25 @@ public class SettingsPage2 : System.Web.UI.Page
 
         if (gongneng == StringHelper.DecodeText("NQA5AA=="))
         {
-            string isok = StringHelper.DecodeText("MAA=");
+            string found = StringHelper.DecodeText("MAA=");
 
-            int welcome1;
+            int shard;
 
-            string axpd;
+            string recordPath;
 
-            for (welcome1 = 1; welcome1 < jisuan + 1; welcome1++)
+            for (shard = 1; shard < shardCount + 1; shard++)
             {
-                axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + rytm_mm + StringHelper.DecodeText("LwA=") + rytm_mm + StringHelper.DecodeText(""));
+                recordPath = Server.MapPath(StringHelper.DecodeText("") + shard + StringHelper.DecodeText("LwA=") + rytm_mm + StringHelper.DecodeText("LwA=") + rytm_mm + StringHelper.DecodeText(""));
 
-                if (System.IO.File.Exists(axpd))
+                if (System.IO.File.Exists(recordPath))
                 {
-                    isok = StringHelper.DecodeText("MQA=");
+                    found = StringHelper.DecodeText("MQA=");
 
                     break;
                 }
             }
 
-            if (isok == StringHelper.DecodeText("MQA="))
+            if (found == StringHelper.DecodeText("MQA="))
             {
                 upload_reback += StringHelper.DecodeText("");
             }
@@ -939,20 +939,20 @@ public class SettingsPage2 : System.Web.UI.Page
                 xmlnr += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoANAA0ACIAIAB2AGEAbAB1AGUAPQAiACIAIAAvAD4ADQAKAA==");
                 xmlnr += StringHelper.DecodeText("PAAvAGEAcABwAFMAZQB0AHQAaQBuAGcAcwA+AA0ACgA=");
 
-                for (welcome1 = 1; welcome1 < jisuan + 1; welcome1++)
+                for (shard = 1; shard < shardCount + 1; shard++)
                 {
-                    string mulu = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + rytm_mm + StringHelper.DecodeText("LwA="));
+                    string mulu = Server.MapPath(StringHelper.DecodeText("") + shard + StringHelper.DecodeText("LwA=") + rytm_mm + StringHelper.DecodeText("LwA="));
 
                     if (!System.IO.Directory.Exists(mulu))
                     {
                         System.IO.Directory.CreateDirectory(mulu);
                     }
 
-                    axpd = Server.MapPath(StringHelper.DecodeText("") + welcome1 + StringHelper.DecodeText("LwA=") + rytm_mm + StringHelper.DecodeText("LwA=") + rytm_mm + StringHelper.DecodeText(""));
+                    recordPath = Server.MapPath(StringHelper.DecodeText("") + shard + StringHelper.DecodeText("LwA=") + rytm_mm + StringHelper.DecodeText("LwA=") + rytm_mm + StringHelper.DecodeText(""));
 
-                    if (!System.IO.File.Exists(axpd))
+                    if (!System.IO.File.Exists(recordPath))
                     {
-                        System.IO.File.AppendAllText(axpd, xmlnr, System.Text.Encoding.UTF8);
+                        System.IO.File.AppendAllText(recordPath, xmlnr, System.Text.Encoding.UTF8);
 
                         upload_reback = upload_reback + rytm_mm + StringHelper.DecodeText("");
 
@@ -962,7 +962,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
                         GjService.FileDatabase.SendMessage(rytm_mm, xiaoxi);
 
-                        reg_ip(ip);
+                        RecordRegistrationIp(ip);
 
                         break;
                     }
@@ -971,7 +971,7 @@ public class SettingsPage2 : System.Web.UI.Page
         }
     }
 
-    private void reg_ip(string ip)
+    private void RecordRegistrationIp(string ip)
     {
         string xmlnr = "";
 
