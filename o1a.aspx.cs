@@ -78,17 +78,17 @@ public class admin2_o1a : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         }
         if (!this.Page.IsPostBack)
         {
-            hgdxz();
-            lppz();
-            ycy();
-            wyxx();
-            xc();
-            pczt();
-            tc();
-            phb();
-            dgdz();
-            xsz();
-            cjsj();
+            FillDropDownList1();
+            FillDropDownList2();
+            FillDropDownList3();
+            FillDropDownList4();
+            FillDropDownList5();
+            FillDropDownList6();
+            FillDropDownList7();
+            FillDropDownList8();
+            FillDropDownList9();
+            FillDropDownList10();
+            FillRankSelect();
 
         }
 
@@ -97,12 +97,12 @@ public class admin2_o1a : System.Web.UI.Page, System.Web.SessionState.IRequiresS
 
         if (Request.QueryString[StringHelper.DecodeText("")] != null)
         {
-            string GJ_id = GJ_Helper.EncodeHtml(Request.QueryString[StringHelper.DecodeText("")].ToString());
+            string itemId = GJ_Helper.EncodeHtml(Request.QueryString[StringHelper.DecodeText("")].ToString());
 
             if (!this.Page.IsPostBack)
             {
-                PageToken = PageFileStore.ReadModuleValue(GJ_id);
-                Glxq(GJ_id);
+                PageToken = PageFileStore.ReadModuleValue(itemId);
+                LoadItem(itemId);
             }
             StatusLabel.Text = StringHelper.DecodeText("");
         }
@@ -113,70 +113,70 @@ public class admin2_o1a : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         }
 
     }
-    private void hgdxz()
+    private void FillDropDownList1()
     {
         DropDownList1.Items.Add(new ListItem(StringHelper.DecodeText("L1QodQ=="), StringHelper.DecodeText("MQA=")));
         DropDownList1.Items.Add(new ListItem(StringHelper.DecodeText("gmYNTi9UKHU="), StringHelper.DecodeText("MAA=")));
 
         DropDownList1.Dispose();
     }
-    private void cjsj()
+    private void FillRankSelect()
     {
         RankSelect.Items.Add(new ListItem(StringHelper.DecodeText("TVLwU3WYYpdwZW5j"), StringHelper.DecodeText("MQA=")));
         RankSelect.Items.Add(new ListItem(StringHelper.DecodeText(""), StringHelper.DecodeText("MgA=")));
         RankSelect.Items.Add(new ListItem(StringHelper.DecodeText(""), StringHelper.DecodeText("MwA=")));
         RankSelect.Dispose();
     }
-    private void dgdz()
+    private void FillDropDownList9()
     {
 
         DropDownList9.Items.Add(new ListItem(StringHelper.DecodeText(""), StringHelper.DecodeText("MAA=")));
         DropDownList9.Items.Add(new ListItem(StringHelper.DecodeText(""), StringHelper.DecodeText("MQA=")));
         DropDownList9.Dispose();
     }
-    private void lppz()
+    private void FillDropDownList2()
     {
         DropDownList2.Items.Add(new ListItem(StringHelper.DecodeText("L1QodQ=="), StringHelper.DecodeText("MQA=")));
         DropDownList2.Items.Add(new ListItem(StringHelper.DecodeText("DU4vVCh1"), StringHelper.DecodeText("MAA=")));
 
         DropDownList2.Dispose();
     }
-    private void ycy()
+    private void FillDropDownList3()
     {
         DropDownList3.Items.Add(new ListItem(StringHelper.DecodeText("DU4vVCh1"), StringHelper.DecodeText("MAA=")));
         DropDownList3.Items.Add(new ListItem(StringHelper.DecodeText("L1QodQ=="), StringHelper.DecodeText("MQA=")));
 
         DropDownList3.Dispose();
     }
-    private void wyxx()
+    private void FillDropDownList4()
     {
         DropDownList4.Items.Add(new ListItem(StringHelper.DecodeText("DU4vVCh1"), StringHelper.DecodeText("MAA=")));
         DropDownList4.Items.Add(new ListItem(StringHelper.DecodeText("L1QodQ=="), StringHelper.DecodeText("MQA=")));
 
         DropDownList4.Dispose();
     }
-    private void xc()
+    private void FillDropDownList5()
     {
         DropDownList5.Items.Add(new ListItem(StringHelper.DecodeText("DU4vVCh1"), StringHelper.DecodeText("MAA=")));
         DropDownList5.Items.Add(new ListItem(StringHelper.DecodeText("L1QodQ=="), StringHelper.DecodeText("MQA=")));
 
         DropDownList5.Dispose();
     }
-    private void pczt()
+    private void FillDropDownList6()
     {
         DropDownList6.Items.Add(new ListItem(StringHelper.DecodeText("DU4vVCh1"), StringHelper.DecodeText("MAA=")));
         DropDownList6.Items.Add(new ListItem(StringHelper.DecodeText("L1QodQ=="), StringHelper.DecodeText("MQA=")));
 
         DropDownList6.Dispose();
     }
-    private void tc()
+    private void FillDropDownList7()
     {
         DropDownList7.Items.Add(new ListItem(StringHelper.DecodeText("DU4vVCh1"), StringHelper.DecodeText("MAA=")));
         DropDownList7.Items.Add(new ListItem(StringHelper.DecodeText("L1QodQ=="), StringHelper.DecodeText("MQA=")));
 
         DropDownList7.Dispose();
     }
-    private void phb()
+    private void FillDropDownList8()
     {
 
 
@@ -186,7 +186,7 @@ public class admin2_o1a : System.Web.UI.Page, System.Web.SessionState.IRequiresS
 
         DropDownList8.Dispose();
     }
-    private void xsz()
+    private void FillDropDownList10()
     {
 
         DropDownList10.Items.Add(new ListItem(StringHelper.DecodeText("DU4vVCh1"), StringHelper.DecodeText("MAA=")));
@@ -195,38 +195,38 @@ public class admin2_o1a : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         DropDownList10.Dispose();
     }
 
-    private void Glxq(string GJ_id)
+    private void LoadItem(string itemId)
     {
 
 
-        string kcid = "";
-        string sccg1 = StringHelper.DecodeText("MAA=");
+        string script = "";
+        string loaded = StringHelper.DecodeText("MAA=");
 
-        string mapPath = Server.MapPath(StringHelper.DecodeText("T0RVJjhCLw==") + GJ_id + StringHelper.DecodeText("LwA=") + GJ_id + StringHelper.DecodeText("Pl9cTg=="));
-        if (System.IO.File.Exists(mapPath))
+        string itemFile = Server.MapPath(StringHelper.DecodeText("T0RVJjhCLw==") + itemId + StringHelper.DecodeText("LwA=") + itemId + StringHelper.DecodeText("Pl9cTg=="));
+        if (System.IO.File.Exists(itemFile))
         {
-            TitleTextBox.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
-            string v2t = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            NoteTextBox.Text = v2t;
-            RankSelect.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList1.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList2.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList3.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList4.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList5.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList6.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList7.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList8.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList9.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            DropDownList10.Text = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            HiddenXmlValue.Value = ConfigUtils.ReadXmlValue(mapPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            sccg1 = StringHelper.DecodeText("MQA=");
-            kcid = StringHelper.DecodeText("") + HttpUtility.JavaScriptStringEncode(v2t) + StringHelper.DecodeText("JwA7AA==");
+            TitleTextBox.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(itemFile, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+            string note = ConfigUtils.ReadXmlValue(itemFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            NoteTextBox.Text = note;
+            RankSelect.Text = ConfigUtils.ReadXmlValue(itemFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList1.Text = ConfigUtils.ReadXmlValue(itemFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList2.Text = ConfigUtils.ReadXmlValue(itemFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList3.Text = ConfigUtils.ReadXmlValue(itemFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList4.Text = ConfigUtils.ReadXmlValue(itemFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList5.Text = ConfigUtils.ReadXmlValue(itemFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList6.Text = ConfigUtils.ReadXmlValue(itemFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList7.Text = ConfigUtils.ReadXmlValue(itemFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList8.Text = ConfigUtils.ReadXmlValue(itemFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList9.Text = ConfigUtils.ReadXmlValue(itemFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            DropDownList10.Text = ConfigUtils.ReadXmlValue(itemFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            HiddenXmlValue.Value = ConfigUtils.ReadXmlValue(itemFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            loaded = StringHelper.DecodeText("MQA=");
+            script = StringHelper.DecodeText("") + HttpUtility.JavaScriptStringEncode(note) + StringHelper.DecodeText("JwA7AA==");
         }
 
-        if (sccg1 == StringHelper.DecodeText("MQA="))
+        if (loaded == StringHelper.DecodeText("MQA="))
         {
-            Label1.Text = StringHelper.DecodeText("") + kcid + StringHelper.DecodeText("PAAvAHMAYwByAGkAcAB0AD4A");
+            Label1.Text = StringHelper.DecodeText("") + script + StringHelper.DecodeText("PAAvAHMAYwByAGkAcAB0AD4A");
         }
         else
         {
