@@ -22,7 +22,7 @@ public class ReportPage : System.Web.UI.Page, IRequiresSessionState
     protected System.Web.UI.WebControls.Label Labeljs;
     private string memberLevel = StringHelper.DecodeText("MAA=");
     private string memberId = "";
-    private int sycatID = 1;
+    private int shardCount = 1;
     public string PageNumberText = "";
     public string ItemId = "";
     public ReportPage()
@@ -50,7 +50,7 @@ public class ReportPage : System.Web.UI.Page, IRequiresSessionState
         }
         try
         {
-            sycatID = FileDatabase.ShardCount();
+            shardCount = FileDatabase.ShardCount();
         }
         catch
         {
@@ -63,51 +63,51 @@ public class ReportPage : System.Web.UI.Page, IRequiresSessionState
             ItemId = Request.QueryString[StringHelper.DecodeText("")].ToString();
             PageNumberText = Request.QueryString[StringHelper.DecodeText("eABoAA==")].ToString();
 
-            int xhint=1;
-            if (Int32.TryParse(PageNumberText, out xhint) == false)
+            int pageNumber=1;
+            if (Int32.TryParse(PageNumberText, out pageNumber) == false)
             {
-                xhint = 1;
+                pageNumber = 1;
             } 
-            sdsxkj(ItemId,xhint.ToString());
+            ShowPage(ItemId,pageNumber.ToString());
         }
         else
         {
             Labeljs.Text =StringHelper.DecodeText("");
         }
     }
-    private void sdsxkj(string goo, string goo1)
+    private void ShowPage(string itemId, string pageNumber)
     {
-        string cj = StringHelper.DecodeText("MAA=");
+        string found = StringHelper.DecodeText("MAA=");
         int num=1;
         string sf = "";
 
 
-        string itemTitle = goo;
+        string itemTitle = itemId;
         string fdb_fscj = StringHelper.DecodeText("MQA=");
         int i = 1;
-        for (; IsItemName(goo) && i < sycatID + 1; i++)
+        for (; IsItemName(itemId) && i < shardCount + 1; i++)
         {
-            string configPath = Server.MapPath(StringHelper.DecodeText("") + i + StringHelper.DecodeText("LwA=") + goo + StringHelper.DecodeText("LwA=") + goo + StringHelper.DecodeText(""));
+            string configPath = Server.MapPath(StringHelper.DecodeText("") + i + StringHelper.DecodeText("LwA=") + itemId + StringHelper.DecodeText("LwA=") + itemId + StringHelper.DecodeText(""));
             if (File.Exists(configPath))
             {
 
                 itemTitle = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
                 fdb_fscj = ConfigUtils.ReadXmlValue(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-                cj = StringHelper.DecodeText("MQA=");
+                found = StringHelper.DecodeText("MQA=");
                 num = i;
                 break;
             }
         }
         if (itemTitle == "")
         {
-            itemTitle = goo;
+            itemTitle = itemId;
         }
         string title = "";
         string nrdate = "";
         string cjddss = StringHelper.DecodeText("MAA=");
-        if (cj == StringHelper.DecodeText("MQA="))
+        if (found == StringHelper.DecodeText("MQA="))
         {
-            string pagePath = Server.MapPath(StringHelper.DecodeText("") + num + StringHelper.DecodeText("LwA=") + goo + StringHelper.DecodeText("") + goo1 + StringHelper.DecodeText(""));
+            string pagePath = Server.MapPath(StringHelper.DecodeText("") + num + StringHelper.DecodeText("LwA=") + itemId + StringHelper.DecodeText("") + pageNumber + StringHelper.DecodeText(""));
             if (File.Exists(pagePath))
             {
                 title = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(pagePath, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
@@ -129,11 +129,11 @@ public class ReportPage : System.Web.UI.Page, IRequiresSessionState
             }
             string userstr = "";
 
-            string imgConfigPath = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + num + StringHelper.DecodeText("LwA=") + goo + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
+            string imgConfigPath = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + num + StringHelper.DecodeText("LwA=") + itemId + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
             string fbs_xtsm = ConfigUtils.ReadXmlValue(imgConfigPath,StringHelper.DecodeText(""),StringHelper.DecodeText("egB0AA=="));
             if (fbs_xtsm == StringHelper.DecodeText("MQA="))
             {
-                userstr = StringHelper.DecodeText("") + goo + StringHelper.DecodeText("") + nrdate + StringHelper.DecodeText("IgAgAHcAaQBkAHQAaAA9ACIANAA1AHAAeAAiACAAaABlAGkAZwBoAHQAPQAiADQANQBwAHgAIgAvAD4A");
+                userstr = StringHelper.DecodeText("") + itemId + StringHelper.DecodeText("") + nrdate + StringHelper.DecodeText("IgAgAHcAaQBkAHQAaAA9ACIANAA1AHAAeAAiACAAaABlAGkAZwBoAHQAPQAiADQANQBwAHgAIgAvAD4A");
             }
             else
             {
@@ -148,10 +148,10 @@ public class ReportPage : System.Web.UI.Page, IRequiresSessionState
             }
             if (cjddss == StringHelper.DecodeText("MAA="))
             {
-                sf = sf + StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAMgAiACAAbwBuAE0AbwB1AHMAZQBPAHYAZQByAD0AIgBnAGoAcwBqAGIAagAoACcA") + nrdate + StringHelper.DecodeText("") + goo + StringHelper.DecodeText("") + goo + StringHelper.DecodeText("") + goo + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAIgA+AA==");
+                sf = sf + StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAMgAiACAAbwBuAE0AbwB1AHMAZQBPAHYAZQByAD0AIgBnAGoAcwBqAGIAagAoACcA") + nrdate + StringHelper.DecodeText("") + itemId + StringHelper.DecodeText("") + itemId + StringHelper.DecodeText("") + itemId + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAIgA+AA==");
                 sf = sf + StringHelper.DecodeText("");
               
-                sf = sf + StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAZgBsAG8AYQB0ADoAbABlAGYAdAA7ACIAPgA8AGEAIABoAHIAZQBmAD0AIgBsAHkAYgAyAC4AYQBzAHAAeAA/AGkAZAA9AA==") + goo + StringHelper.DecodeText("IgA+AA==") + itemTitle + StringHelper.DecodeText("") + goo + StringHelper.DecodeText("IgA+AA==") + FileDatabase.FormatTime(nrdate) + StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AYwBsAHIAIgA+ADwALwBkAGkAdgA+AA==") +StringHelper.DecodeText("") + goo + StringHelper.DecodeText("IgA+AA==") + userstr + StringHelper.DecodeText("");
+                sf = sf + StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAZgBsAG8AYQB0ADoAbABlAGYAdAA7ACIAPgA8AGEAIABoAHIAZQBmAD0AIgBsAHkAYgAyAC4AYQBzAHAAeAA/AGkAZAA9AA==") + itemId + StringHelper.DecodeText("IgA+AA==") + itemTitle + StringHelper.DecodeText("") + itemId + StringHelper.DecodeText("IgA+AA==") + FileDatabase.FormatTime(nrdate) + StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AYwBsAHIAIgA+ADwALwBkAGkAdgA+AA==") +StringHelper.DecodeText("") + itemId + StringHelper.DecodeText("IgA+AA==") + userstr + StringHelper.DecodeText("");
                
                 sf = sf +StringHelper.DecodeText("");
                 sf = sf +StringHelper.DecodeText("");
@@ -165,7 +165,7 @@ public class ReportPage : System.Web.UI.Page, IRequiresSessionState
           
                 sf = sf + StringHelper.DecodeText("");
              
-                sf = sf + StringHelper.DecodeText("PAB0AGEAYgBsAGUAPgA8AHQAcgA+ADwAdABkACAAdwBpAGQAdABoAD0AIgAyADgAcAB4ACIAPgA8AC8AdABkAD4APAB0AGQAPgA=") + StringHelper.DecodeText("") + goo + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAbQBhAHIAZwBpAG4ALQByAGkAZwBoAHQAOgA1AHAAeAA7AG0AYQByAGcAaQBuAC0AbABlAGYAdAA6ADAAcAB4ADsAZABpAHMAcABsAGEAeQA6AGIAbABvAGMAawA7AGYAbABvAGEAdAA6AGwAZQBmAHQAOwBiAG8AcgBkAGUAcgA6ADAAcAB4ACAAZABhAHMAaABlAGQAIAAjADAAMAAwADAAZgBmADsAZgBvAG4AdAAtAHMAaQB6AGUAOgAxADQAcAB4ADsAbABpAG4AZQAtAGgAZQBpAGcAaAB0ADoAMgAxAHAAeAA7AHcAaABpAHQAZQAtAHMAcABhAGMAZQA6AG4AbwByAG0AYQBsADsAdwBvAHIAZAAtAHcAcgBhAHAAOgBiAHIAZQBhAGsALQB3AG8AcgBkADsAdwBvAHIAZAAtAGIAcgBlAGEAawA6AGIAcgBlAGEAawAtAGEAbABsADsAIgA+AA==") + title + StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAYwBvAGwAbwByADoAVwBoAGkAdABlADsAIgA+AC4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4A");
+                sf = sf + StringHelper.DecodeText("PAB0AGEAYgBsAGUAPgA8AHQAcgA+ADwAdABkACAAdwBpAGQAdABoAD0AIgAyADgAcAB4ACIAPgA8AC8AdABkAD4APAB0AGQAPgA=") + StringHelper.DecodeText("") + itemId + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAbQBhAHIAZwBpAG4ALQByAGkAZwBoAHQAOgA1AHAAeAA7AG0AYQByAGcAaQBuAC0AbABlAGYAdAA6ADAAcAB4ADsAZABpAHMAcABsAGEAeQA6AGIAbABvAGMAawA7AGYAbABvAGEAdAA6AGwAZQBmAHQAOwBiAG8AcgBkAGUAcgA6ADAAcAB4ACAAZABhAHMAaABlAGQAIAAjADAAMAAwADAAZgBmADsAZgBvAG4AdAAtAHMAaQB6AGUAOgAxADQAcAB4ADsAbABpAG4AZQAtAGgAZQBpAGcAaAB0ADoAMgAxAHAAeAA7AHcAaABpAHQAZQAtAHMAcABhAGMAZQA6AG4AbwByAG0AYQBsADsAdwBvAHIAZAAtAHcAcgBhAHAAOgBiAHIAZQBhAGsALQB3AG8AcgBkADsAdwBvAHIAZAAtAGIAcgBlAGEAawA6AGIAcgBlAGEAawAtAGEAbABsADsAIgA+AA==") + title + StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAYwBvAGwAbwByADoAVwBoAGkAdABlADsAIgA+AC4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4A");
               
                 sf = sf + StringHelper.DecodeText("PAAvAHQAZAA+ADwAdABkACAAdwBpAGQAdABoAD0AIgA3AHAAeAAiAD4APAAvAHQAZAA+ADwALwB0AHIAPgA8AHQAcgA+ADwAdABkAD4APAAvAHQAZAA+ADwAdABkAD4APAAvAHQAZAA+ADwAdABkAD4APAAvAHQAZAA+ADwALwB0AHIAPgA8AC8AdABhAGIAbABlAD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4AIAA8AC8AZABpAHYAPgA=");
                 sf = sf + StringHelper.DecodeText("PAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AYwBsAHIAIgA+ADwALwBkAGkAdgA+ADwAZABpAHYAIABzAHQAeQBsAGUAPQAiAHcAaQBkAHQAaAA6ADMAMQAwAHAAeAA7ACAAbQBhAHIAZwBpAG4ALQB0AG8AcAA6ADUAcAB4ADsAbQBhAHIAZwBpAG4ALQBiAG8AdAB0AG8AbQA6ADEAMABwAHgAOwBtAGEAcgBnAGkAbgAtAHIAaQBnAGgAdAA6AGEAdQB0AG8AOwBtAGEAcgBnAGkAbgAtAGwAZQBmAHQAOgBhAHUAdABvADsAYgBvAHIAZABlAHIALQBiAG8AdAB0AG8AbQA6ADEAcAB4ACAAZABhAHMAaABlAGQAIAAjADAAMAAwADAAZgBmADsAbABpAG4AZQAtAGgAZQBpAGcAaAB0ADoAMgAxAHAAeAA7ACIAIAA+AA==");

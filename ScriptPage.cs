@@ -18,7 +18,7 @@ public class ScriptPage : System.Web.UI.Page, IRequiresSessionState
     protected System.Web.UI.WebControls.Label Labeljs;
     private string memberLevel = StringHelper.DecodeText("MAA=");
     private string memberId = "";
-    private int sycatID = 1;
+    private int shardCount = 1;
     private string version = StringHelper.DecodeText("MAA=");
     public ScriptPage()
     {
@@ -51,30 +51,30 @@ public class ScriptPage : System.Web.UI.Page, IRequiresSessionState
         {
             try
             {
-                sycatID = FileDatabase.ShardCount();
+                shardCount = FileDatabase.ShardCount();
             }
             catch
             {
 
             }
-            sdsxkj(memberId);
+            WriteScript(memberId);
         }
     }
-    private void sdsxkj(string goo)
+    private void WriteScript(string id)
     {
         string strhtml = "";
-        string cj = StringHelper.DecodeText("MAA=");
-        for (int i = 1; i < sycatID + 1; i++)
+        string found = StringHelper.DecodeText("MAA=");
+        for (int i = 1; i < shardCount + 1; i++)
         {
-            string configPath = Server.MapPath(StringHelper.DecodeText("") + i + StringHelper.DecodeText("LwA=") + goo + StringHelper.DecodeText("LwA=") + goo + StringHelper.DecodeText(""));
+            string configPath = Server.MapPath(StringHelper.DecodeText("") + i + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText(""));
             if (File.Exists(configPath))
             {
                 version = ConfigUtils.ReadXmlValue(configPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-                cj = StringHelper.DecodeText("MQA=");
+                found = StringHelper.DecodeText("MQA=");
                 break;
             }
         }
-        if (cj == StringHelper.DecodeText("MQA="))
+        if (found == StringHelper.DecodeText("MQA="))
         {
             strhtml = strhtml + StringHelper.DecodeText("");
             strhtml = strhtml + StringHelper.DecodeText("") + version + StringHelper.DecodeText("JwApAHsAZQAuAGMAaABlAGMAawBlAGQAPQB0AHIAdQBlADsAfQB9AA==");

@@ -14,15 +14,15 @@ public class admin2_o4 : System.Web.UI.Page
     protected System.Web.UI.HtmlControls.HtmlGenericControl PageInfo;
     protected System.Web.UI.HtmlControls.HtmlForm form1;
 
-    int tc = 20;//每页行数
-    int sid = 1;
-    string mh = StringHelper.DecodeText("");
+    int pageSize = 20;//每页行数
+    int page = 1;
+    string pagerUrl = StringHelper.DecodeText("");
     string memberLevel = StringHelper.DecodeText("MAA=");
     string str = "";
     string memberId = "";
     protected void Page_Load(object sender, EventArgs e)
     {
-        //版本检测开始
+        //登录检测开始
 
         try
         {
@@ -40,11 +40,11 @@ public class admin2_o4 : System.Web.UI.Page
         }
         catch
         {
-            string dlld = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
-            Response.Write(dlld);
+            string prompt = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
+            Response.Write(prompt);
             return;
         }
-        //版本检测结束
+        //登录检测结束
 
         if (GjService.GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText(""), 4) != StringHelper.DecodeText("MQA="))//权限查询
         {
@@ -53,19 +53,19 @@ public class admin2_o4 : System.Web.UI.Page
         }
         if (Request.QueryString[StringHelper.DecodeText("")] != null)
         {
-            string str1 = Request.QueryString[StringHelper.DecodeText("")].ToString();
-            if(!int.TryParse(str1,out sid) || sid < 1)
+            string pageText = Request.QueryString[StringHelper.DecodeText("")].ToString();
+            if(!int.TryParse(pageText,out page) || page < 1)
             {
-                sid = 1;
+                page = 1;
             }
         }
 
-        bd(StringHelper.DecodeText(""));
+        BindList(StringHelper.DecodeText(""));
     }
     
 
 
-    private void bd(string n)
+    private void BindList(string listName)
     {
         str += StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAPgA=");//表格
         str += StringHelper.DecodeText("PAB0AHIAIABzAHQAeQBsAGUAPQAiAGIAYQBjAGsAZwByAG8AdQBuAGQALQBjAG8AbABvAHIAOgAjAGYAMgBmADIAZgAyADsAIgA+AA==");//标题行
@@ -75,36 +75,36 @@ public class admin2_o4 : System.Web.UI.Page
         str += StringHelper.DecodeText("");
         int totalCount = 1;
 
-        string p = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + n + StringHelper.DecodeText(""));
+        string listPath = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + listName + StringHelper.DecodeText(""));
 
-        string output = ConfigUtils.ReadXmlValue(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+        string entries = ConfigUtils.ReadXmlValue(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
 
-        output = output.Replace(StringHelper.DecodeText("LAAsAA=="), StringHelper.DecodeText("LAA="));
+        entries = entries.Replace(StringHelper.DecodeText("LAAsAA=="), StringHelper.DecodeText("LAA="));
 
-        totalCount = output.Split(',').Length;
+        totalCount = entries.Split(',').Length;
 
         //获取分页数
         int startIndex = 0, endIndex = 0;
-        startIndex = tc * (sid - 1);
-        endIndex = tc * sid;
+        startIndex = pageSize * (page - 1);
+        endIndex = pageSize * page;
         if (endIndex > totalCount)
         {
             endIndex = totalCount;
         }
         for (int i = startIndex; i < endIndex; i++)
         {
-            string b = output.Split(',')[i];
-            if (b != "")
+            string entryId = entries.Split(',')[i];
+            if (entryId != "")
             {
-                string fodel = dl(b);
-                if (fodel != "")
+                string row = BuildRow(entryId);
+                if (row != "")
                 {
-                    str += fodel;
+                    str += row;
                 }
             }
         }
         str += StringHelper.DecodeText("PAAvAHQAYQBiAGwAZQA+AA==");//表格
-        string pagerStr = GjService.PagerBuilder.BuildPagers(totalCount, sid, 1, mh, tc);
+        string pagerStr = GjService.PagerBuilder.BuildPagers(totalCount, page, 1, pagerUrl, pageSize);
         str += StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAIABzAHQAeQBsAGUAPQAiAG0AYQByAGcAaQBuAC0AdABvAHAAOgA1AHAAeAA7AG0AYQByAGcAaQBuAC0AYgBvAHQAdABvAG0AOgA1AHAAeAA7ACIAPgA=");//分页表格
         str = str + StringHelper.DecodeText("") + (totalCount - 2) + StringHelper.DecodeText("YWdwZW5jIAA=") + pagerStr;
         str += StringHelper.DecodeText("");
@@ -112,39 +112,39 @@ public class admin2_o4 : System.Web.UI.Page
         Label1.Text = str;
     }
 
-    private string dl(string n)
+    private string BuildRow(string id)
     {
-        string dl = "";
+        string row = "";
         string flag = StringHelper.DecodeText("MAA=");
-        string p = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + n + StringHelper.DecodeText(""));
-        if (System.IO.File.Exists(p))
+        string recordFile = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + id + StringHelper.DecodeText(""));
+        if (System.IO.File.Exists(recordFile))
         {
             flag = StringHelper.DecodeText("MQA=");
         }
         if (flag == StringHelper.DecodeText("MQA="))
         {
-            string title = ConfigUtils.ReadXmlValue(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string body = ConfigUtils.ReadXmlValue(p, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-            string tag = ConfigUtils.ReadXmlValue(p, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="));
-            string state = ConfigUtils.ReadXmlValue(p, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="));
-            dl = dl + StringHelper.DecodeText("") + n + StringHelper.DecodeText("JwApACAAbwBuAE0AbwB1AHMAZQBPAHUAdAA9AHMAYgB5AGsAKAAnAGQAaQB2AA==") + n + StringHelper.DecodeText("") + n + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAYwB1AHIAcwBvAHIAOgBwAG8AaQBuAHQAZQByADsAIgAgAD4A");
-            dl = dl + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + FormatId(n) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
-            dl = dl + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + DecodeText(body) + StringHelper.DecodeText("PABiAHIAIAAvAD4APABmAG8AbgB0ACAAYwBvAGwAbwByAD0AYgBsAHUAZQA+AA==") + tag + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgA8AC8AdABkAD4A");
-            dl = dl + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwACAAbgBvAHcAcgBhAHAAPQAiAG4AbwB3AHIAYQBwACIAPgA8AGYAbwBuAHQAIABjAG8AbABvAHIAPQByAGUAZAA+AFsAJAAtAA==") + tag + StringHelper.DecodeText("LQAkAF0APAAvAGYAbwBuAHQAPgA=") + FlagText(state) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
-            dl = dl + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4APABhACAAaAByAGUAZgA9ACIAagBhAHYAYQBzAGMAcgBpAHAAdAA6ADsAIgAgAG8AbgBjAGwAaQBjAGsAPQAiAGkAZgAoAGMAbwBuAGYAaQByAG0AKAAnAG54mluSY49egF9NUvt5F1Q/ACcAKQApAHsAagBzAHMAYwAoACcAcAB4ADEAJwAsACcA") + n + StringHelper.DecodeText("JwApADsAfQAiAD4AgF9NUvt5PAAvAGEAPgAgADwAaQBuAHAAdQB0ACAAbgBhAG0AZQA9ACIAcAB4AA==") + n + StringHelper.DecodeText("IgAgAHQAeQBwAGUAPQAiAHQAZQB4AHQAIgAgAGkAZAA9ACIAcAB4AA==") + n + StringHelper.DecodeText("") + n + StringHelper.DecodeText("");
-            dl += StringHelper.DecodeText("PAAvAHQAZAA+AA==");
-            dl = dl + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwACAAbgBvAHcAcgBhAHAAPQAiAG4AbwB3AHIAYQBwACIAPgA=") + BuildLinkHtml(n) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
-            dl += StringHelper.DecodeText("PAAvAHQAcgA+AA==");
+            string title = ConfigUtils.ReadXmlValue(recordFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string body = ConfigUtils.ReadXmlValue(recordFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+            string tag = ConfigUtils.ReadXmlValue(recordFile, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="));
+            string state = ConfigUtils.ReadXmlValue(recordFile, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="));
+            row = row + StringHelper.DecodeText("") + id + StringHelper.DecodeText("JwApACAAbwBuAE0AbwB1AHMAZQBPAHUAdAA9AHMAYgB5AGsAKAAnAGQAaQB2AA==") + id + StringHelper.DecodeText("") + id + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAYwB1AHIAcwBvAHIAOgBwAG8AaQBuAHQAZQByADsAIgAgAD4A");
+            row = row + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + FormatId(id) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+            row = row + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + DecodeText(body) + StringHelper.DecodeText("PABiAHIAIAAvAD4APABmAG8AbgB0ACAAYwBvAGwAbwByAD0AYgBsAHUAZQA+AA==") + tag + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgA8AC8AdABkAD4A");
+            row = row + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwACAAbgBvAHcAcgBhAHAAPQAiAG4AbwB3AHIAYQBwACIAPgA8AGYAbwBuAHQAIABjAG8AbABvAHIAPQByAGUAZAA+AFsAJAAtAA==") + tag + StringHelper.DecodeText("LQAkAF0APAAvAGYAbwBuAHQAPgA=") + FlagText(state) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+            row = row + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4APABhACAAaAByAGUAZgA9ACIAagBhAHYAYQBzAGMAcgBpAHAAdAA6ADsAIgAgAG8AbgBjAGwAaQBjAGsAPQAiAGkAZgAoAGMAbwBuAGYAaQByAG0AKAAnAG54mluSY49egF9NUvt5F1Q/ACcAKQApAHsAagBzAHMAYwAoACcAcAB4ADEAJwAsACcA") + id + StringHelper.DecodeText("JwApADsAfQAiAD4AgF9NUvt5PAAvAGEAPgAgADwAaQBuAHAAdQB0ACAAbgBhAG0AZQA9ACIAcAB4AA==") + id + StringHelper.DecodeText("IgAgAHQAeQBwAGUAPQAiAHQAZQB4AHQAIgAgAGkAZAA9ACIAcAB4AA==") + id + StringHelper.DecodeText("") + id + StringHelper.DecodeText("");
+            row += StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+            row = row + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwACAAbgBvAHcAcgBhAHAAPQAiAG4AbwB3AHIAYQBwACIAPgA=") + BuildLinkHtml(id) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+            row += StringHelper.DecodeText("PAAvAHQAcgA+AA==");
         }
         else
         {
-            dl = dl + StringHelper.DecodeText("") + n + StringHelper.DecodeText("JwApACAAbwBuAE0AbwB1AHMAZQBPAHUAdAA9AHMAYgB5AGsAKAAnAGQAaQB2AA==") + n + StringHelper.DecodeText("") + n + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAYwB1AHIAcwBvAHIAOgBwAG8AaQBuAHQAZQByADsAIgAgAD4A");
-            dl = dl + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + FormatId(n) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
-            dl += StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4AenpwZW5jDP/vUyBSZJY8AC8AdABkAD4A");
-            dl = dl + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwACAAbgBvAHcAcgBhAHAAPQAiAG4AbwB3AHIAYQBwACIAPgA=") + BuildLinkHtml(n) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
-            dl += StringHelper.DecodeText("PAAvAHQAcgA+AA==");
+            row = row + StringHelper.DecodeText("") + id + StringHelper.DecodeText("JwApACAAbwBuAE0AbwB1AHMAZQBPAHUAdAA9AHMAYgB5AGsAKAAnAGQAaQB2AA==") + id + StringHelper.DecodeText("") + id + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAYwB1AHIAcwBvAHIAOgBwAG8AaQBuAHQAZQByADsAIgAgAD4A");
+            row = row + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + FormatId(id) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+            row += StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4AenpwZW5jDP/vUyBSZJY8AC8AdABkAD4A");
+            row = row + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwACAAbgBvAHcAcgBhAHAAPQAiAG4AbwB3AHIAYQBwACIAPgA=") + BuildLinkHtml(id) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+            row += StringHelper.DecodeText("PAAvAHQAcgA+AA==");
         }
-        return dl;
+        return row;
     }
     private string FlagText(string n)
     {
@@ -178,9 +178,9 @@ public class admin2_o4 : System.Web.UI.Page
 
     public string FormatId(string id)
     {
-        string dl = StringHelper.DecodeText("") + id + StringHelper.DecodeText("");
+        string BuildRow = StringHelper.DecodeText("") + id + StringHelper.DecodeText("");
 
-        return dl;
+        return BuildRow;
     }
     
 

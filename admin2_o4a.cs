@@ -21,7 +21,7 @@ public class admin2_o4a : System.Web.UI.Page
     public string Notice = "";
     protected void Page_Load(object sender, EventArgs e)
     {
-        //版本检测开始
+        //登录检测开始
         try
         {
             memberLevel = GjService.GJ_Helper.CurrentMember();
@@ -42,7 +42,7 @@ public class admin2_o4a : System.Web.UI.Page
             Response.Write(dlld);
             return;
         }
-        //版本检测结束
+        //登录检测结束
 
         if (GjService.GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))//权限查询
         {

@@ -45,12 +45,12 @@ public partial class admin2_n36 : System.Web.UI.Page
 
         if (Request.QueryString[StringHelper.DecodeText("bAB4AA==")] != null) { ActiveTab = Request.QueryString[StringHelper.DecodeText("bAB4AA==")].ToString(); };
         if (Request.QueryString[StringHelper.DecodeText("cwBiAA==")] != null) { ViewMode = Request.QueryString[StringHelper.DecodeText("cwBiAA==")].ToString(); };
-        Label3.Text = dx1();
-        Label2.Text = dx2();
-        Label1.Text = dx3();
+        Label3.Text = BuildRadioList();
+        Label2.Text = BuildMenu();
+        Label1.Text = BuildToggle();
     }
 
-    private string dx3()
+    private string BuildToggle()
     {
         string str = "";
         if (ViewMode == StringHelper.DecodeText("MQA="))
@@ -71,7 +71,7 @@ public partial class admin2_n36 : System.Web.UI.Page
         return GjService.GJ_Helper.QuerySeparator();
     }
 
-    private string dx1()
+    private string BuildRadioList()
     {
         int n = 0;
         string str = "";
@@ -99,7 +99,7 @@ public partial class admin2_n36 : System.Web.UI.Page
     }
 
 
-    private string dx2()
+    private string BuildMenu()
     {
         string str = "";
         if (ActiveTab == StringHelper.DecodeText("MQA="))
