@@ -58,48 +58,48 @@ public class admin2_o5 : System.Web.UI.Page
         }
 //查询标题
 
-        Label3.Text = GetNews1();
-        if(ur1== "")
+        Label3.Text = BuildSectionLinks();
+        if(sectionTitle== "")
         {
             Response.Write("");
         }
         else
         {
-        mulu = mulu + DisID;
+        rootFolder = rootFolder + DisID;
 
-       string img1 = Server.MapPath(gd + mulu + "/");
-     if (System.IO.Directory.Exists(img1))
+       string rootPath = Server.MapPath(folderPath + rootFolder + "/");
+     if (System.IO.Directory.Exists(rootPath))
        {
            
        }
         else
         {
-            System.IO.Directory.CreateDirectory(img1);
+            System.IO.Directory.CreateDirectory(rootPath);
         }
 
 
         if (Request.QueryString["mulu"] != null)
         {
-            gd = Request.QueryString["mulu"].ToString();
-            if(gd.Trim() == "")
+            folderPath = Request.QueryString["mulu"].ToString();
+            if(folderPath.Trim() == "")
             {
-                gd = "/" + mulu;
+                folderPath = "/" + rootFolder;
             }
-            pageQuery = StringHelper.DecodeText("eQA9AA==") + DisID + StringHelper.DecodeText("JgBpAGQAPQA=") + gd;
-            gd = UrlTextCodec.UrlDecodeText(gd);
+            pageQuery = StringHelper.DecodeText("eQA9AA==") + DisID + StringHelper.DecodeText("JgBpAGQAPQA=") + folderPath;
+            folderPath = UrlTextCodec.UrlDecodeText(folderPath);
             try
             {
-                string target = gd;
+                string target = folderPath;
                 try
                 {
-                    target = Server.MapPath(gd);
+                    target = Server.MapPath(folderPath);
                 }
                 catch
                 {
                 }
-                if (IsInsideFolder(target, img1))
+                if (IsInsideFolder(target, rootPath))
                 {
-                    ga(gd, guanjianzi);
+                    ListFolder(folderPath, keyword);
                 }
             }
             catch
@@ -109,8 +109,8 @@ public class admin2_o5 : System.Web.UI.Page
         else
         {
             pageQuery = StringHelper.DecodeText("eQA9AA==") + DisID;
-            gd = gd + mulu;
-            ga(gd, guanjianzi);
+            folderPath = folderPath + rootFolder;
+            ListFolder(folderPath, keyword);
         }
         }
    
@@ -139,20 +139,20 @@ public class admin2_o5 : System.Web.UI.Page
     }
 
 
-    private string GetNews1()
+    private string BuildSectionLinks()
     {
-        string news1 = "";
-         string file1 = Server.MapPath("o2_sz.asp");
+        string links = "";
+         string settingsFile = Server.MapPath("o2_sz.asp");
 
-        if (System.IO.File.Exists(file1))
+        if (System.IO.File.Exists(settingsFile))
         {
             for (int i = 1; i < 11; i++)
             {
-                string zx = ConfigUtils.ReadXmlValue(file1, "sz" + i + "", "");
-                if (zx == "1")
+                string enabled = ConfigUtils.ReadXmlValue(settingsFile, "sz" + i + "", "");
+                if (enabled == "1")
                 {
-                    string biaoti = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(file1, "sz" + i + "", ""));
-                    news1 = news1 + "<a href=\"o5.aspx?y=" + i + "\">" + biaoti + "</a> ";
+                    string title = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(settingsFile, "sz" + i + "", ""));
+                    links = links + "<a href=\"o5.aspx?y=" + i + "\">" + title + "</a> ";
 
                     try
                     {
@@ -160,7 +160,7 @@ public class admin2_o5 : System.Web.UI.Page
                         if (System.Convert.ToInt32(DisID) == i)
                         {
                             
-                            ur1 = biaoti;                          
+                            sectionTitle = title;                          
                         }
                       
 
@@ -173,24 +173,24 @@ public class admin2_o5 : System.Web.UI.Page
 
             }
         }
-        return news1;
+        return links;
     }
 
 
-private string gd = StringHelper.DecodeText("");
-private string guanjianzi = StringHelper.DecodeText("KgAuACoA");
+private string folderPath = StringHelper.DecodeText("");
+private string keyword = StringHelper.DecodeText("KgAuACoA");
 private int geshu = 0;
 private System.Collections.ArrayList tuxiangid = new System.Collections.ArrayList();
 private string memberLevel = StringHelper.DecodeText("MAA=");
 private string DisID = StringHelper.DecodeText("MQA=");
-private string mulu = StringHelper.DecodeText("eQB5AA==");
-private string ur1 = "";
+private string rootFolder = StringHelper.DecodeText("eQB5AA==");
+private string sectionTitle = "";
 public string encodedContent = StringHelper.DecodeText("");
 public string pageQuery = "";
 private string memberId = "";
 
 
-private void ga(string path1, string dataclass01)
+private void ListFolder(string path1, string folderLabel)
 {
 
 
@@ -199,26 +199,26 @@ private void ga(string path1, string dataclass01)
     string html = "";
 
 
-    string path = path1.Replace("/" + mulu + "\\", StringHelper.DecodeText("JAA="));
+    string path = path1.Replace("/" + rootFolder + "\\", StringHelper.DecodeText("JAA="));
 
     try
     {
-            dataclass01 = StringHelper.DecodeText("dABoAGUAbQBlAHMAXAA=") + mulu + "\\" + path.Split('$')[1];
+            folderLabel = StringHelper.DecodeText("dABoAGUAbQBlAHMAXAA=") + rootFolder + "\\" + path.Split('$')[1];
 
-            if (dataclass01 == "")
+            if (folderLabel == "")
             {
-                dataclass01 = StringHelper.DecodeText("dABoAGUAbQBlAHMAXAA=") + mulu;
+                folderLabel = StringHelper.DecodeText("dABoAGUAbQBlAHMAXAA=") + rootFolder;
                 html = "";
             }
     }
     catch
     {
-        dataclass01 = StringHelper.DecodeText("dABoAGUAbQBlAHMAXAA=") + mulu;
+        folderLabel = StringHelper.DecodeText("dABoAGUAbQBlAHMAXAA=") + rootFolder;
         html = "";
     }
 
-    dataclass01 = dataclass01.Replace("\\", StringHelper.DecodeText("LwA="));
-    encodedContent = dataclass01;
+    folderLabel = folderLabel.Replace("\\", StringHelper.DecodeText("LwA="));
+    encodedContent = folderLabel;
     encodedContent = UrlTextCodec.UrlEncodeText(encodedContent);
 
 
@@ -232,7 +232,7 @@ private void ga(string path1, string dataclass01)
     }
 
     html0 = html0 + StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAcwB0AHkAbABlAD0AIgBtAGEAcgBnAGkAbgAtAGIAbwB0AHQAbwBtADoANQBwAHgAOwAiAD4A");
-    html0 = html0 + StringHelper.DecodeText("") + ur1 + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgAJ/zwAZgBvAG4AdAAgAGMAbwBsAG8AcgA9AGcAcgBlAGUAbgA+AFF/2Xo5aO52VV8vAA==") + dataclass01 + StringHelper.DecodeText("");
+    html0 = html0 + StringHelper.DecodeText("") + sectionTitle + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgAJ/zwAZgBvAG4AdAAgAGMAbwBsAG8AcgA9AGcAcgBlAGUAbgA+AFF/2Xo5aO52VV8vAA==") + folderLabel + StringHelper.DecodeText("");
     html0 = html0 + StringHelper.DecodeText("");
     html0 = html0 + StringHelper.DecodeText("PAB0AHIAIABzAHQAeQBsAGUAPQAiAGIAYQBjAGsAZwByAG8AdQBuAGQALQBjAG8AbABvAHIAOgAjAGYAZgBmAGYAZgBmADsAIgAgAGkAZAA9ACIAZwBqAHgAcwAyACIAPgA8AHQAZAAgAGMAbwBsAHMAcABhAG4APQAnADMAJwA+AEQAATBTX01S7nZVXwpOIE9VUypOh2X2Thr/PABzAGMAcgBpAHAAdAA+AHYAYQByACAAZwBoAGgAOwBnAGgAaAA9ACIA") + encodedContent + StringHelper.DecodeText("IgA7AEsAaQBuAGQARQBkAGkAdABvAHIALgByAGUAYQBkAHkAKABmAHUAbgBjAHQAaQBvAG4AKABLACkAIAB7AHYAYQByACAAdQBwAGwAbwBhAGQAYgB1AHQAdABvAG4AMAAwADEAIAA9ACAASwAuAHUAcABsAG8AYQBkAGIAdQB0AHQAbwBuACgAewAJAGIAdQB0AHQAbwBuACAAOgBLACgAJwAjAHUAcABsAG8AYQBkAEIAdQB0AHQAbwBuADAAMAAxACcAKQBbADAAXQAsAGYAaQBlAGwAZABOAGEAbQBlACAAOgAgACcAaQBtAGcARgBpAGwAZQAnACwAdQByAGwAOgAgACcALgAuAC8AawBkAC8AdQBwAGwAbwBhAGQAXwBqAHMAbwBuAC4AYQBzAGgAeAA/AGQAaQByAD0AZgBpAGwAZQAzACYAbQBiAHoAeQA9ADEAJgBkAHEAbQBsAD0AJwArAGcAaABoACwAYQBmAHQAZQByAFUAcABsAG8AYQBkADoAZgB1AG4AYwB0AGkAbwBuACgAZABhAHQAYQApACAAewBpAGYAIAAoAGQAYQB0AGEALgBlAHIAcgBvAHIAIAA9AD0APQAgADAAKQAgAHsAdgBhAHIAIAB1AHIAbAAgAD0AIABLAC4AZgBvAHIAbQBhAHQAVQByAGwAKABkAGEAdABhAC4AdQByAGwALAAgACcAYQBiAHMAbwBsAHUAdABlACcAKQA7AEsAKAAnACMAdQByAGwAMAAwADEAJwApAC4AdgBhAGwAKAB1AHIAbAApADsAdwBpAG4AZABvAHcALgBsAG8AYwBhAHQAaQBvAG4ALgByAGUAbABvAGEAZAAoACkAOwB9ACAAZQBsAHMAZQB7AGEAbABlAHIAdAAoAGQAYQB0AGEALgBtAGUAcwBzAGEAZwBlACkAOwB9AH0ALABhAGYAdABlAHIARQByAHIAbwByADoAZgB1AG4AYwB0AGkAbwBuACgAcwB0AHIAKQB7AGEAbABlAHIAdAAoACcA6oGaW0lOGZXvi+FPb2A6ACAAJwAgACsAIABzAHQAcgApADsAfQB9ACkAOwB1AHAAbABvAGEAZABiAHUAdAB0AG8AbgAwADAAMQAuAGYAaQBsAGUAQgBvAHgALgBjAGgAYQBuAGcAZQAoAGYAdQBuAGMAdABpAG8AbgAoAGUAKQAgAHsAdQBwAGwAbwBhAGQAYgB1AHQAdABvAG4AMAAwADEALgBzAHUAYgBtAGkAdAAoACkAOwB9ACkAOwB9ACkAOwA8AC8AcwBjAHIAaQBwAHQAPgA8AGkAbgBwAHUAdAAgAGMAbABhAHMAcwA9ACIAawBlAC0AaQBuAHAAdQB0AC0AdABlAHgAdAAiACAAdAB5AHAAZQA9ACIAdABlAHgAdAAiACAAbgBhAG0AZQA9ACIAdQByAGwAMAAwADEAIgAgAGkAZAA9ACIAdQByAGwAMAAwADEAIgAgAHYAYQBsAHUAZQA9ACIAIgAgAHIAZQBhAGQAbwBuAGwAeQA9ACIAcgBlAGEAZABvAG4AbAB5ACIAIAAvAD4AIAA8AGkAbgBwAHUAdAAgAHQAeQBwAGUAPQAiAGIAdQB0AHQAbwBuACIAIABpAGQAPQAiAHUAcABsAG8AYQBkAEIAdQB0AHQAbwBuADAAMAAxACIAIAB2AGEAbAB1AGUAPQAiAApOIE8iACAALwA+AA==");
     html0 = html0 + StringHelper.DecodeText("");
@@ -270,10 +270,10 @@ private void ga(string path1, string dataclass01)
 
     }
 
-    string[] file1 = System.IO.Directory.GetFiles(path1, guanjianzi);
-    if (file1.Length > 0)
+    string[] settingsFile = System.IO.Directory.GetFiles(path1, keyword);
+    if (settingsFile.Length > 0)
     {
-        foreach (string file in file1)
+        foreach (string file in settingsFile)
         {
             tree10 = tree10 + 1;
             string tree10str = tree10.ToString();
@@ -282,8 +282,8 @@ private void ga(string path1, string dataclass01)
             DateTime fileLastWriter = ff.LastWriteTime;
             string LastWriter = fileLastWriter.ToString();   //文件的最后写入时间
 
-            geshu = geshu + file1.Length;
-            tuxiangid.Add(file1);
+            geshu = geshu + settingsFile.Length;
+            tuxiangid.Add(settingsFile);
 
             string title10 = file.Replace(path1, "");
             title10 = title10.Replace("\\", "");
@@ -312,7 +312,7 @@ private void ga(string path1, string dataclass01)
                 imgclass = StringHelper.DecodeText("RgBpAGwAZQBfAEEAAQBQAFgA");
             }
 
-            string url = dataclass01 + "/" + title10;
+            string url = folderLabel + "/" + title10;
 
             url = UrlTextCodec.UrlEncodeText(url);
 
@@ -322,7 +322,7 @@ private void ga(string path1, string dataclass01)
                 + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAYwB1AHIAcwBvAHIAOgBwAG8AaQBuAHQAZQByADsAIgAgAD4APAB0AGQAIAA+AA==");
 
             html = html + StringHelper.DecodeText("") + imgclass
-                + StringHelper.DecodeText("") + dataclass01 + "/" + title10
+                + StringHelper.DecodeText("") + folderLabel + "/" + title10
                 + StringHelper.DecodeText("JwAgAHQAYQByAGcAZQB0AD0AJwBfAGIAbABhAG4AawAnAD4A") + title10
                 + "</a>" + imgxx
                 + StringHelper.DecodeText("") + p10.ToString()
@@ -347,7 +347,7 @@ private void ga(string path1, string dataclass01)
         }
         else
         {
-            html = html + "<h1>" + ur1 + StringHelper.DecodeText("HSA8AC8AZgBvAG4AdAA+ACFqf2dEjZBuDP/3i0hRPABmAG8AbgB0ACAAYwBvAGwAbwByAD0AYgBsAHUAZQA+ALBl+l7udlVfPAAvAGYAbwBuAHQAPgAM/zZxDlSNUTwAZgBvAG4AdAAgAGMAbwBsAG8AcgA9AGIAbAB1AGUAPgAKTiBPIWp/Z0SNkG6HZfZOPAAvAGYAbwBuAHQAPgA8AC8AdABkAD4APAAvAHQAcgA+AA==");
+            html = html + "<h1>" + sectionTitle + StringHelper.DecodeText("HSA8AC8AZgBvAG4AdAA+ACFqf2dEjZBuDP/3i0hRPABmAG8AbgB0ACAAYwBvAGwAbwByAD0AYgBsAHUAZQA+ALBl+l7udlVfPAAvAGYAbwBuAHQAPgAM/zZxDlSNUTwAZgBvAG4AdAAgAGMAbwBsAG8AcgA9AGIAbAB1AGUAPgAKTiBPIWp/Z0SNkG6HZfZOPAAvAGYAbwBuAHQAPgA8AC8AdABkAD4APAAvAHQAcgA+AA==");
         }
         html = html + StringHelper.DecodeText("PAAvAHQAYQBiAGwAZQA+AA==");
     }

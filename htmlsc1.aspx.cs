@@ -39,10 +39,10 @@ public partial class admin2_htmlsc1 : System.Web.UI.Page
             HttpContext.Current.Response.Write("");
             return;
         }        
-        Event1();
+        GenerateHomePage();
     }
 
-    private void Event1()
+    private void GenerateHomePage()
     {
         out1 = HtmlBuilder.ReadTemplate("0", "0", "0", "");
         out1 = HtmlBuilder.FillTemplate(out1, "", "", "", "", "", "", "");

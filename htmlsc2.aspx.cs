@@ -171,7 +171,7 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
             catch { }
             if (size > 18)
             {
-                FullHTML(p1);
+                RegeneratePage(p1);
             }
             else
             {
@@ -192,22 +192,22 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
     /// <summary>
     /// 处理分页
     /// </summary>
-    private void FullHTML(string p1)
+    private void RegeneratePage(string p1)
     {
-        System.IO.StreamReader objReader;
+        System.IO.StreamReader reader;
         try
         {
-            objReader = new System.IO.StreamReader(p1, System.Text.Encoding.Default);
+            reader = new System.IO.StreamReader(p1, System.Text.Encoding.Default);
         }
         catch
         {
             Response.Write("?:" + p1 + "</font>");
         return;
         }
-        oldtext = objReader.ReadToEnd();
+        oldtext = reader.ReadToEnd();
 
-        objReader.Close();
-        objReader.Dispose();
+        reader.Close();
+        reader.Dispose();
 
         //获取先旧数据
         newtext1 = oldtext.Split('<')[0];
@@ -222,27 +222,27 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
         {
             if (ver.Split('|')[4] == "0") //没插标签时
             {
-                pagetop();
+                WriteWithoutTemplate();
             }
             else
             {
-                writehtml(mbid, "5", txt1, txt4, x11, txt2, txt3);
+                WritePage(mbid, "5", txt1, txt4, x11, txt2, txt3);
             }
         }
         else
         {
             if (ver.Split('|')[1] == "0") //没插标签时
             {
-                pagetop();
+                WriteWithoutTemplate();
             }
             else
             {
-                writehtml(mbid, "2", txt1, txt4, x11, txt2, txt3);
+                WritePage(mbid, "2", txt1, txt4, x11, txt2, txt3);
             }
         }
     }
 
-    private void pagetop()
+    private void WriteWithoutTemplate()
     {
         string newname = Server.MapPath("~/" + cstr + "/index.aspx");
         string a = oldtext.Replace(newtext1 + StringHelper.DecodeText("PABiAHIAPgA="), "");
@@ -304,7 +304,7 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
         return via;
     }
     //生成分页静态
-    private void writehtml(string mbid, string type, string yy, string ysj, string yearname, string sc, string aaa)
+    private void WritePage(string mbid, string type, string yy, string ysj, string yearname, string sc, string aaa)
     {
         string j1;
         if (aaa == "")
@@ -344,7 +344,7 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
         if (PageIndex > pagecount)
         {
             Response.Write(StringHelper.DecodeText("U19NUg==") + mbid + " " + ysj + "/" + yearname + " " + pagecount + StringHelper.DecodeText("LABTX01SdZg9AA==") + PageIndex);
-            pagetop();
+            WriteWithoutTemplate();
         }
         else
         {

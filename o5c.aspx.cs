@@ -104,7 +104,7 @@ public partial class admin2_o5c : System.Web.UI.Page
                     string tmp_wh = page_str.Split('|')[0];
                     string zl = page_str.Split('|')[1];
 
-                    delAllpath(tmp_wh, zl);
+                    DeleteFolder(tmp_wh, zl);
                 }
 
             }
@@ -141,7 +141,7 @@ public partial class admin2_o5c : System.Web.UI.Page
                 if (gjok == StringHelper.DecodeText("NAA="))
                 {
                     lb_temp = UrlTextCodec.UrlDecodeText(lb_temp);
-                    makedir();
+                    CreateFolder();
                 }
 
             }
@@ -155,16 +155,16 @@ public partial class admin2_o5c : System.Web.UI.Page
 
         Response.Write(HTMLOUT);
     }
-    private void makedir()
+    private void CreateFolder()
     {
-        string d526 = StringHelper.DecodeText("MAA=");
+        string state = StringHelper.DecodeText("MAA=");
         String path = HttpContext.Current.Server.MapPath(StringHelper.DecodeText("fgAvAA==") + lb_temp + StringHelper.DecodeText("LwA=") + szbm + StringHelper.DecodeText("LwA="));
         if ((System.IO.Directory.Exists(path)))
         {
-            d526 = StringHelper.DecodeText("MQA=");
+            state = StringHelper.DecodeText("MQA=");
         }
 
-        if (d526 == StringHelper.DecodeText("MQA="))
+        if (state == StringHelper.DecodeText("MQA="))
         {
             HTMLOUT += StringHelper.DecodeText("MQA=");
         }
@@ -173,7 +173,7 @@ public partial class admin2_o5c : System.Web.UI.Page
             try
             {
                 System.IO.Directory.CreateDirectory(path);
-                d526 = StringHelper.DecodeText("MgA=");
+                state = StringHelper.DecodeText("MgA=");
             }
             catch
             {
@@ -181,7 +181,7 @@ public partial class admin2_o5c : System.Web.UI.Page
         }
 
 
-        if (d526 == StringHelper.DecodeText("MgA="))
+        if (state == StringHelper.DecodeText("MgA="))
         {
             HTMLOUT += StringHelper.DecodeText("DQAKABBin1KeWKBS");
         }
@@ -200,7 +200,7 @@ public partial class admin2_o5c : System.Web.UI.Page
         string target = Path.GetFullPath(fullPath);
         return target.Length > root.Length && target.StartsWith(root, StringComparison.OrdinalIgnoreCase);
     }
-    private void delAllpath(String path_field, String path_name)
+    private void DeleteFolder(String path_field, String path_name)
     {
 
         path_name = UrlTextCodec.UrlDecodeText(path_name);
@@ -208,7 +208,7 @@ public partial class admin2_o5c : System.Web.UI.Page
         {
             path_name = StringHelper.DecodeText("LgAuAC8A") + path_name;
         }
-        String d526 = StringHelper.DecodeText("MAA=");
+        String state = StringHelper.DecodeText("MAA=");
         bool mapped = false;
 
         try
@@ -227,17 +227,17 @@ public partial class admin2_o5c : System.Web.UI.Page
             {
                 DirectoryInfo di = new DirectoryInfo(path_name);
                 di.Delete(true);
-                d526 = StringHelper.DecodeText("MQA=");
+                state = StringHelper.DecodeText("MQA=");
 
             }
         }
         else
         {
             File.Delete(path_name);
-            d526 = StringHelper.DecodeText("MQA=");
+            state = StringHelper.DecodeText("MQA=");
         }
 
-        if (d526 == StringHelper.DecodeText("MQA="))
+        if (state == StringHelper.DecodeText("MQA="))
         {
             HTMLOUT = HTMLOUT + path_field + StringHelper.DecodeText("8l0QYp9SIFJklgIwDQAKAA==");
             html1 = path_field + StringHelper.DecodeText("fAA=") + html1;

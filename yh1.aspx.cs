@@ -10,16 +10,16 @@ using GjService;
 
 public partial class admin2_yh1 : System.Web.UI.Page
 {
-    private int pagenum = 30;//每页显示30条
-    private int pageindex = 1;//定义当前页数的默认值
+    private int pageSize = 30;//每页显示30条
+    private int page = 1;//定义当前页数的默认值
     private string Clx = StringHelper.DecodeText("MQA=");
     private string bqtz = StringHelper.DecodeText("");
-    private string bqjz = StringHelper.DecodeText("");
+    private string pagerUrl = StringHelper.DecodeText("");
     private string keyw = StringHelper.DecodeText("awA=");
     private string memberLevel = StringHelper.DecodeText("MAA=");
-    private int wjzs = 1;
+    private int shardCount = 1;
     string memberId = "";
-    string gsds = "";
+    string html = "";
     private string loads = StringHelper.DecodeText("MAA=");//判断是否加载记录
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -52,40 +52,40 @@ public partial class admin2_yh1 : System.Web.UI.Page
         }
         try
         {
-            wjzs = FileDatabase.ShardCount();
+            shardCount = FileDatabase.ShardCount();
         }
         catch
         {
 
         }
-        gsds += StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAIABzAHQAeQBsAGUAPQAiAG0AYQByAGcAaQBuAC0AYgBvAHQAdABvAG0AOgA1AHAAeAA7ACIAPgA=");
+        html += StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAIABzAHQAeQBsAGUAPQAiAG0AYQByAGcAaQBuAC0AYgBvAHQAdABvAG0AOgA1AHAAeAA7ACIAPgA=");
 
-        gsds += "";
+        html += "";
 
-        gsds += StringHelper.DecodeText("KHU3YhdSaIg=");
+        html += StringHelper.DecodeText("KHU3YhdSaIg=");
 
-        gsds += "";
-        gsds += "";
-        gsds += StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAIABzAHQAeQBsAGUAPQAiAG0AYQByAGcAaQBuAC0AYgBvAHQAdABvAG0AOgA1AHAAeAA7ACIAPgA=");
+        html += "";
+        html += "";
+        html += StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAIABzAHQAeQBsAGUAPQAiAG0AYQByAGcAaQBuAC0AYgBvAHQAdABvAG0AOgA1AHAAeAA7ACIAPgA=");
 
-        gsds += "";
-        gsds += "";
-        gsds += "";
+        html += "";
+        html += "";
+        html += "";
 
         string offerId;
         if (Request.QueryString[""] != null)
         {
             offerId = Request.QueryString[""].ToString();
-            if (!int.TryParse(offerId, out this.pageindex) || this.pageindex < 1)
-                this.pageindex = 1;
+            if (!int.TryParse(offerId, out this.page) || this.page < 1)
+                this.page = 1;
         }
 
         if (Request.QueryString[""] != null)
         {
-            bqjz = Request.QueryString.ToString();
-            bqjz = bqjz.Replace("", "");
+            pagerUrl = Request.QueryString.ToString();
+            pagerUrl = pagerUrl.Replace("", "");
 
-            bqjz = Server.UrlDecode(bqjz);
+            pagerUrl = Server.UrlDecode(pagerUrl);
 
 
             int bc = 0;
@@ -93,29 +93,29 @@ public partial class admin2_yh1 : System.Web.UI.Page
 
             int Start = 0;
             int Count = 0;
-            if (bqjz.IndexOf("") > 0)
+            if (pagerUrl.IndexOf("") > 0)
             {
                 bc = 0;
-                sx = bqjz.IndexOf("");
+                sx = pagerUrl.IndexOf("");
 
                 Start = bc;
                 Count = sx - bc;
-                bqtz = bqjz.Substring(Start, Count);
+                bqtz = pagerUrl.Substring(Start, Count);
             }
             else
             {
-                bqtz = bqjz;
+                bqtz = pagerUrl;
             }
 
 
-            bqjz = "" + Server.UrlEncode(bqjz);
+            pagerUrl = "" + Server.UrlEncode(pagerUrl);
 
 
             Clx = StringHelper.DecodeText("MAA=");
             //判断搜索
             if (TextBox1.Text.ToString().Length > 0)
             {
-                bqjz = "" + Server.UrlEncode(TextBox1.Text.ToString());
+                pagerUrl = "" + Server.UrlEncode(TextBox1.Text.ToString());
                 Clx = StringHelper.DecodeText("MQA=");
                 bqtz = TextBox1.Text;
 
@@ -132,9 +132,9 @@ public partial class admin2_yh1 : System.Web.UI.Page
         else if (Request.QueryString[StringHelper.DecodeText("bABiAA==")] != null)
         {
 
-            bqjz = Request.QueryString.ToString();
-            bqjz = bqjz.Replace(StringHelper.DecodeText("bABiAD0A"), "");
-            bqjz = Server.UrlDecode(bqjz);
+            pagerUrl = Request.QueryString.ToString();
+            pagerUrl = pagerUrl.Replace(StringHelper.DecodeText("bABiAD0A"), "");
+            pagerUrl = Server.UrlDecode(pagerUrl);
 
 
             int bc = 0;
@@ -142,23 +142,23 @@ public partial class admin2_yh1 : System.Web.UI.Page
 
             int Start = 0;
             int Count = 0;
-            if (bqjz.IndexOf("") > 0)
+            if (pagerUrl.IndexOf("") > 0)
             {
                 bc = 0;
-                sx = bqjz.IndexOf("");
+                sx = pagerUrl.IndexOf("");
 
                 Start = bc;
                 Count = sx - bc;
-                keyw = bqjz.Substring(Start, Count);
+                keyw = pagerUrl.Substring(Start, Count);
             }
             else
             {
-                keyw = bqjz;
+                keyw = pagerUrl;
             }
 
 
 
-            bqjz = StringHelper.DecodeText("bABiAD0A") + Server.UrlEncode(bqjz);
+            pagerUrl = StringHelper.DecodeText("bABiAD0A") + Server.UrlEncode(pagerUrl);
 
             string bagf = StringHelper.DecodeText("");
             if (keyw == StringHelper.DecodeText("YQA="))
@@ -181,7 +181,7 @@ public partial class admin2_yh1 : System.Web.UI.Page
             {
                 bagf = StringHelper.DecodeText("");
             }
-            gl(bagf);
+            BindList(bagf);
         }
         else
         {
@@ -192,7 +192,7 @@ public partial class admin2_yh1 : System.Web.UI.Page
 
         if (loads == StringHelper.DecodeText("MQA="))
         {
-            gl(StringHelper.DecodeText(""));
+            BindList(StringHelper.DecodeText(""));
         }
     }
 
@@ -206,92 +206,92 @@ public partial class admin2_yh1 : System.Web.UI.Page
     /// </summary>
     private void LoadList(string tm)
     {
-        gsds += StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAPgA=");
+        html += StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAPgA=");
 
-        gsds += StringHelper.DecodeText("PAB0AHIAIABzAHQAeQBsAGUAPQAiAGIAYQBjAGsAZwByAG8AdQBuAGQALQBjAG8AbABvAHIAOgAjAGYAMgBmADIAZgAyADsAIgA+AA==");
+        html += StringHelper.DecodeText("PAB0AHIAIABzAHQAeQBsAGUAPQAiAGIAYQBjAGsAZwByAG8AdQBuAGQALQBjAG8AbABvAHIAOgAjAGYAMgBmADIAZgAyADsAIgA+AA==");
 
-        gsds += StringHelper.DecodeText("PAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+AAmQ6WI8AC8AdABkAD4APAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+ACh1N2INVC8A01kNVDwALwB0AGQAPgA8AHQAZAAgAG4AbwB3AHIAYQBwAD0AIgBuAG8AdwByAGEAcAAiAD4AEF43YllPnZgvAO95BlI8AC8AdABkAD4A");
+        html += StringHelper.DecodeText("PAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+AAmQ6WI8AC8AdABkAD4APAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+ACh1N2INVC8A01kNVDwALwB0AGQAPgA8AHQAZAAgAG4AbwB3AHIAYQBwAD0AIgBuAG8AdwByAGEAcAAiAD4AEF43YllPnZgvAO95BlI8AC8AdABkAD4A");
 
-        gsds += StringHelper.DecodeText("PAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+AOhsjFEvAABnDlR7dkaW9mX0lTwALwB0AGQAPgA8AHQAZAAgAG4AbwB3AHIAYQBwAD0AIgBuAG8AdwByAGEAcAAiAD4ArpCxey8ANXXdiy8AMFc6UzwALwB0AGQAPgA8AHQAZAAgAG4AbwB3AHIAYQBwAD0AIgBuAG8AdwByAGEAcAAiAD4Ac1FUgDwALwB0AGQAPgA8AHQAZAA+AM1kXE88AC8AdABkAD4APAAvAHQAcgA+AA==");
+        html += StringHelper.DecodeText("PAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+AOhsjFEvAABnDlR7dkaW9mX0lTwALwB0AGQAPgA8AHQAZAAgAG4AbwB3AHIAYQBwAD0AIgBuAG8AdwByAGEAcAAiAD4ArpCxey8ANXXdiy8AMFc6UzwALwB0AGQAPgA8AHQAZAAgAG4AbwB3AHIAYQBwAD0AIgBuAG8AdwByAGEAcAAiAD4Ac1FUgDwALwB0AGQAPgA8AHQAZAA+AM1kXE88AC8AdABkAD4APAAvAHQAcgA+AA==");
 
-        for (int fk = 1; IsRecordName(tm) && fk < wjzs + 1; fk++)
+        for (int fk = 1; IsRecordName(tm) && fk < shardCount + 1; fk++)
         {
             string Js = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + fk + StringHelper.DecodeText("LwA=") + tm + StringHelper.DecodeText("LwA=") + tm + StringHelper.DecodeText(""));
 
             if (System.IO.File.Exists(Js))
             {
-                gsds += wyph(tm);
+                html += BuildRow(tm);
 
             }
         }
 
-        gsds += StringHelper.DecodeText("PAAvAHQAYQBiAGwAZQA+AA==");
+        html += StringHelper.DecodeText("PAAvAHQAYQBiAGwAZQA+AA==");
 
 
-        Label1.Text = gsds;
+        Label1.Text = html;
 
     }
-    private void gl(string tm)
+    private void BindList(string listName)
     {
-        gsds += StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAPgA=");
+        html += StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAPgA=");
 
-        gsds += StringHelper.DecodeText("PAB0AHIAIABzAHQAeQBsAGUAPQAiAGIAYQBjAGsAZwByAG8AdQBuAGQALQBjAG8AbABvAHIAOgAjAGYAMgBmADIAZgAyADsAIgA+AA==");
+        html += StringHelper.DecodeText("PAB0AHIAIABzAHQAeQBsAGUAPQAiAGIAYQBjAGsAZwByAG8AdQBuAGQALQBjAG8AbABvAHIAOgAjAGYAMgBmADIAZgAyADsAIgA+AA==");
 
-        gsds += StringHelper.DecodeText("PAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+AAmQ6WI8AC8AdABkAD4APAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+ACh1N2INVC8A01kNVDwALwB0AGQAPgA8AHQAZAAgAG4AbwB3AHIAYQBwAD0AIgBuAG8AdwByAGEAcAAiAD4AEF43YllPnZgvAO95BlI8AC8AdABkAD4A");
+        html += StringHelper.DecodeText("PAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+AAmQ6WI8AC8AdABkAD4APAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+ACh1N2INVC8A01kNVDwALwB0AGQAPgA8AHQAZAAgAG4AbwB3AHIAYQBwAD0AIgBuAG8AdwByAGEAcAAiAD4AEF43YllPnZgvAO95BlI8AC8AdABkAD4A");
 
-        gsds += StringHelper.DecodeText("PAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+AOhsjFEvAABnDlR7dkaW9mX0lTwALwB0AGQAPgA8AHQAZAAgAG4AbwB3AHIAYQBwAD0AIgBuAG8AdwByAGEAcAAiAD4AVID7fLllD188AC8AdABkAD4APAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+AHNRVIA8AC8AdABkAD4APAB0AGQAPgDNZFxPPAAvAHQAZAA+ADwALwB0AHIAPgA=");
+        html += StringHelper.DecodeText("PAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+AOhsjFEvAABnDlR7dkaW9mX0lTwALwB0AGQAPgA8AHQAZAAgAG4AbwB3AHIAYQBwAD0AIgBuAG8AdwByAGEAcAAiAD4AVID7fLllD188AC8AdABkAD4APAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+AHNRVIA8AC8AdABkAD4APAB0AGQAPgDNZFxPPAAvAHQAZAA+ADwALwB0AHIAPgA=");
 
-        int fk = 1;
+        int entryCount = 1;
 
 
-        string Js = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + tm + StringHelper.DecodeText(""));
-        string Stx = ConfigUtils.ReadXmlValue(Js, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+        string listPath = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + listName + StringHelper.DecodeText(""));
+        string entries = ConfigUtils.ReadXmlValue(listPath, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
 
-        int myplsl = Stx.Split(',').Length;
-        fk = myplsl;
+        int count = entries.Split(',').Length;
+        entryCount = count;
 
         int i = 0;
         int j = 0;
-        i = pagenum * (pageindex - 1);//计算该页开始记录
-        j = pagenum * pageindex;//计算该页结束记录
-        if (j > fk) j = fk;
+        i = pageSize * (page - 1);//计算该页开始记录
+        j = pageSize * page;//计算该页结束记录
+        if (j > entryCount) j = entryCount;
 
         for (int n = i; n < j; n++)
         {
-            string wzid = Stx.Split(',')[n];
-            if (wzid != "")
+            string recordId = entries.Split(',')[n];
+            if (recordId != "")
             {
-                string fdt = wyph(wzid);
-                if (fdt != "")
+                string row = BuildRow(recordId);
+                if (row != "")
                 {
-                    gsds += fdt;
+                    html += row;
                 }
 
             }
 
         }
-        gsds += StringHelper.DecodeText("PAAvAHQAYQBiAGwAZQA+AA==");
+        html += StringHelper.DecodeText("PAAvAHQAYQBiAGwAZQA+AA==");
 
-        string fy = GjService.PagerBuilder.BuildPagers(fk, pageindex, 1, bqjz, pagenum);
-
-
-
-        gsds += StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAIABzAHQAeQBsAGUAPQAiAG0AYQByAGcAaQBuAC0AdABvAHAAOgA1AHAAeAA7AG0AYQByAGcAaQBuAC0AYgBvAHQAdABvAG0AOgA1AHAAeAA7ACIAPgA=");
-
-        gsds = gsds + "" + (fk - 2) + StringHelper.DecodeText("YWdwZW5jIAA=") + fy;
+        string pager = GjService.PagerBuilder.BuildPagers(entryCount, page, 1, pagerUrl, pageSize);
 
 
-        gsds += "";
-        Label1.Text = gsds;
+
+        html += StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAIABzAHQAeQBsAGUAPQAiAG0AYQByAGcAaQBuAC0AdABvAHAAOgA1AHAAeAA7AG0AYQByAGcAaQBuAC0AYgBvAHQAdABvAG0AOgA1AHAAeAA7ACIAPgA=");
+
+        html = html + "" + (entryCount - 2) + StringHelper.DecodeText("YWdwZW5jIAA=") + pager;
+
+
+        html += "";
+        Label1.Text = html;
     }
 
-    private string wyph(string id)
+    private string BuildRow(string id)
     {
         string JH = "";
         string wjy = StringHelper.DecodeText("MAA=");
         int i = 1;
         string Js = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + i + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText(""));
-        for (i = 1; IsRecordName(id) && i < wjzs + 1; i++)
+        for (i = 1; IsRecordName(id) && i < shardCount + 1; i++)
         {
             Js = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + i + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText(""));
             if (System.IO.File.Exists(Js))
@@ -369,8 +369,8 @@ public partial class admin2_yh1 : System.Web.UI.Page
     protected void Button1_Click(object sender, EventArgs e)
     {
 
-        bqjz = "" + Server.UrlEncode(TextBox1.Text.ToString());
-        Response.Redirect(StringHelper.DecodeText("eQBoADEALgBhAHMAcAB4AD8A") + bqjz);
+        pagerUrl = "" + Server.UrlEncode(TextBox1.Text.ToString());
+        Response.Redirect(StringHelper.DecodeText("eQBoADEALgBhAHMAcAB4AD8A") + pagerUrl);
 
 
     }
