@@ -76,20 +76,20 @@ public partial class PageListing : System.Web.UI.Page
         if (path3 == StringHelper.DecodeText("MQA="))
         {
             string path2 = "" + rr + StringHelper.DecodeText("LwA=") + memberId + "/";
-            GetFNr(path2);
+            ShowList(path2);
         }
     }
 
-    private void GetFNr(string xxx)
+    private void ShowList(string listPath)
     {
-        string GetP = System.Web.HttpContext.Current.Server.MapPath("" + xxx +"");
+        string listFile = System.Web.HttpContext.Current.Server.MapPath("" + listPath +"");
         string text = "";
 
         //判断配置文件记录数
-        string mysqld = ConfigUtils.ReadXmlValue(GetP, "", "");
-        string[] mystr = mysqld.Split(',');
-        int tt = mystr.Length;
-        exNum = tt;
+        string entries = ConfigUtils.ReadXmlValue(listFile, "", "");
+        string[] entryList = entries.Split(',');
+        int count = entryList.Length;
+        exNum = count;
 
 
         //数据起始键值设置
@@ -99,17 +99,17 @@ public partial class PageListing : System.Web.UI.Page
         if (k > exNum) { k = exNum; }
         for (int j = i; j < k; j++)
         {
-            string[] ss = mysqld.Split(',');
-            string tyo = GetContent(ss[j]);
-            if (tyo != "")
+            string[] entryParts = entries.Split(',');
+            string entryHtml = BuildEntry(entryParts[j]);
+            if (entryHtml != "")
             {
-                text += tyo;
+                text += entryHtml;
             }
         }
 
         //显示翻页
-        string BuildPag = BuildPagers(exNum, CurrentPage, "", pageSize);
-        text += BuildPag;
+        string pager = BuildPagers(exNum, CurrentPage, "", pageSize);
+        text += pager;
 
 
         if(text != "")
@@ -123,7 +123,7 @@ public partial class PageListing : System.Web.UI.Page
     }
 
     //内容获取呈现出来
-    private string GetContent(string nn)
+    private string BuildEntry(string nn)
     {
         //键值分割数据
         string n = nn;
@@ -145,7 +145,7 @@ public partial class PageListing : System.Web.UI.Page
         string n1 = n;
         if (t == StringHelper.DecodeText("MQA="))
         {
-            tyo = GetNr10(n);
+            tyo = ReadContentType1(n);
             cont = tyo.Split('|')[0];
             pr = tyo.Split('|')[1];
             nm = tyo.Split('|')[2];
@@ -165,7 +165,7 @@ public partial class PageListing : System.Web.UI.Page
         }
         else if (t == StringHelper.DecodeText("MgA="))
         {
-            tyo = GetNr20(n);
+            tyo = ReadContentType2(n);
             cont = tyo.Split('|')[0];
             pr = tyo.Split('|')[1];
             nm = tyo.Split('|')[2];
@@ -185,7 +185,7 @@ public partial class PageListing : System.Web.UI.Page
         }
         else if (t == StringHelper.DecodeText("MwA="))
         {
-            tyo = GetNr1(n);
+            tyo = ReadContentType3(n);
             cont = tyo.Split('|')[0];
             pr = tyo.Split('|')[1];
             nm = tyo.Split('|')[2];
@@ -254,7 +254,7 @@ public partial class PageListing : System.Web.UI.Page
 
     }
 
-    private string GetNr10(string nn)
+    private string ReadContentType1(string nn)
     {     
         //定义返回变量
         string tt = StringHelper.DecodeText("MAA=");
@@ -317,7 +317,7 @@ public partial class PageListing : System.Web.UI.Page
         return tyo;
     }
 
-    private string GetNr20(string nn)
+    private string ReadContentType2(string nn)
     {
         //定义返回变量
         string tt = StringHelper.DecodeText("MAA=");
@@ -381,7 +381,7 @@ public partial class PageListing : System.Web.UI.Page
         return tyo;
     }
 
-    private string GetNr1(string nn)
+    private string ReadContentType3(string nn)
     {
         //定义返回变量
         string tt = StringHelper.DecodeText("MAA=");

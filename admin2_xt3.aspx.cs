@@ -36,36 +36,36 @@ public partial class admin2_xt3 : System.Web.UI.Page
         }
         else 
         {
-            changeInfo();
+            LoadSettings();
         }
     }
 
-    private void changeInfo()
+    private void LoadSettings()
     {
-        string xmlpath = Server.MapPath("lb/Admin2_Code.xml");
-        SettingBox1.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num1", "A5956C882D5F8A2E"));
-        SettingBox2.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num2", "A5956C882D5F8A2E"));
-        SettingBox3.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num3", "A5956C882D5F8A2E"));
-        SettingBox4.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num4", "A5956C882D5F8A2E"));
-        SettingBox5.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num5", "A5956C882D5F8A2E"));
-        SettingBox6.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num6", "A5956C882D5F8A2E"));
-        SettingBox7.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num7", "A5956C882D5F8A2E"));
-        SettingBox8.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num8", "A5956C882D5F8A2E"));
-        SettingBox9.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num9", "A5956C882D5F8A2E"));
-        SettingBox10.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(xmlpath, "Num10", "A5956C882D5F8A2E"));
+        string settingsFile = Server.MapPath("lb/Admin2_Code.xml");
+        SettingBox1.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(settingsFile, "Num1", "A5956C882D5F8A2E"));
+        SettingBox2.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(settingsFile, "Num2", "A5956C882D5F8A2E"));
+        SettingBox3.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(settingsFile, "Num3", "A5956C882D5F8A2E"));
+        SettingBox4.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(settingsFile, "Num4", "A5956C882D5F8A2E"));
+        SettingBox5.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(settingsFile, "Num5", "A5956C882D5F8A2E"));
+        SettingBox6.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(settingsFile, "Num6", "A5956C882D5F8A2E"));
+        SettingBox7.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(settingsFile, "Num7", "A5956C882D5F8A2E"));
+        SettingBox8.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(settingsFile, "Num8", "A5956C882D5F8A2E"));
+        SettingBox9.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(settingsFile, "Num9", "A5956C882D5F8A2E"));
+        SettingBox10.Text = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(settingsFile, "Num10", "A5956C882D5F8A2E"));
 
-        string sz11 = ConfigUtils.ReadXmlValue(xmlpath, "Select0", "A5956C882D5F8A2E");
-        string sz12 = ConfigUtils.ReadXmlValue(xmlpath, "Select1", "A5956C882D5F8A2E");
+        string sz11 = ConfigUtils.ReadXmlValue(settingsFile, "Select0", "A5956C882D5F8A2E");
+        string sz12 = ConfigUtils.ReadXmlValue(settingsFile, "Select1", "A5956C882D5F8A2E");
 
-        string sz13 = ConfigUtils.ReadXmlValue(xmlpath, "Select2", "A5956C882D5F8A2E");
-        string sz14 = ConfigUtils.ReadXmlValue(xmlpath, "Select3", "A5956C882D5F8A2E");
-        string sz15 = ConfigUtils.ReadXmlValue(xmlpath, "Select4", "A5956C882D5F8A2E");
+        string sz13 = ConfigUtils.ReadXmlValue(settingsFile, "Select2", "A5956C882D5F8A2E");
+        string sz14 = ConfigUtils.ReadXmlValue(settingsFile, "Select3", "A5956C882D5F8A2E");
+        string sz15 = ConfigUtils.ReadXmlValue(settingsFile, "Select4", "A5956C882D5F8A2E");
 
-        string sz16 = ConfigUtils.ReadXmlValue(xmlpath, "Select5", "A5956C882D5F8A2E");
-        string sz17 = ConfigUtils.ReadXmlValue(xmlpath, "Select6", "A5956C882D5F8A2E");
-        string sz18 = ConfigUtils.ReadXmlValue(xmlpath, "Select7", "A5956C882D5F8A2E");
-        string sz19 = ConfigUtils.ReadXmlValue(xmlpath, "Select8", "A5956C882D5F8A2E");
-        string sz20 = ConfigUtils.ReadXmlValue(xmlpath, "Select9", "A5956C882D5F8A2E");
+        string sz16 = ConfigUtils.ReadXmlValue(settingsFile, "Select5", "A5956C882D5F8A2E");
+        string sz17 = ConfigUtils.ReadXmlValue(settingsFile, "Select6", "A5956C882D5F8A2E");
+        string sz18 = ConfigUtils.ReadXmlValue(settingsFile, "Select7", "A5956C882D5F8A2E");
+        string sz19 = ConfigUtils.ReadXmlValue(settingsFile, "Select8", "A5956C882D5F8A2E");
+        string sz20 = ConfigUtils.ReadXmlValue(settingsFile, "Select9", "A5956C882D5F8A2E");
 
         string message = "";
         message += "document.getElementById('" + sz11 + StringHelper.DecodeText("JwA7AA==");
