@@ -12,9 +12,9 @@ using GjService;
 
 public partial class admin2_gwc : System.Web.UI.Page
 {
-    string err_n = StringHelper.DecodeText("MAA=");
-    string sql = "";
-    string jxgj = "";
+    string command = StringHelper.DecodeText("MAA=");
+    string template = "";
+    string reply = "";
     string ah = "";
     string bsq = "";
     string plid = "";
@@ -40,21 +40,21 @@ public partial class admin2_gwc : System.Web.UI.Page
             plid = Request.Form["plid"].ToString();
             plid = plid.Trim();
 
-            err_n = xz;
+            command = xz;
         }
         catch
         {
-            err_n = StringHelper.DecodeText("MAA=");
-            jxgj += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
+            command = StringHelper.DecodeText("MAA=");
+            reply += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
         }
 
-        string rqym1 = KeyProvider.Referrer();
-        string rqym2 = UrlTextCodec.UrlDecodeText(KeyProvider.CurrentUrl());
+        string referrerDomain = KeyProvider.Referrer();
+        string pageDomain = UrlTextCodec.UrlDecodeText(KeyProvider.CurrentUrl());
 
         try
         {
-            rqym1 = ConfigUtils.GetDomain(rqym1);
-            rqym2 = ConfigUtils.GetDomain(rqym2);
+            referrerDomain = ConfigUtils.GetDomain(referrerDomain);
+            pageDomain = ConfigUtils.GetDomain(pageDomain);
 
         }
         catch
@@ -62,71 +62,71 @@ public partial class admin2_gwc : System.Web.UI.Page
 
         }
 
-        if (rqym1 != rqym2)
+        if (referrerDomain != pageDomain)
         {
-            err_n = StringHelper.DecodeText("MAA=");
-            jxgj += "请求来路与运维授权域名不符！";
+            command = StringHelper.DecodeText("MAA=");
+            reply += "请求来路与运维授权域名不符！";
         }
 
-        if (err_n == StringHelper.DecodeText("NQA5AA==") || err_n == StringHelper.DecodeText("MQA=") || err_n == StringHelper.DecodeText("NQA=") || err_n == StringHelper.DecodeText("OAA=") || err_n == StringHelper.DecodeText("OQA=") || err_n == StringHelper.DecodeText("NgA=") || err_n == StringHelper.DecodeText("NwA=") || err_n == StringHelper.DecodeText("MgAwAA==") || err_n == StringHelper.DecodeText("MgAxAA==") || err_n == StringHelper.DecodeText("MwAwAA==") || err_n == StringHelper.DecodeText("MwAxAA==") || err_n == StringHelper.DecodeText("NAAwAA==") || err_n == StringHelper.DecodeText("NAAxAA==") || err_n == StringHelper.DecodeText("NQAxAA==") || err_n == StringHelper.DecodeText("NQAyAA=="))
+        if (command == StringHelper.DecodeText("NQA5AA==") || command == StringHelper.DecodeText("MQA=") || command == StringHelper.DecodeText("NQA=") || command == StringHelper.DecodeText("OAA=") || command == StringHelper.DecodeText("OQA=") || command == StringHelper.DecodeText("NgA=") || command == StringHelper.DecodeText("NwA=") || command == StringHelper.DecodeText("MgAwAA==") || command == StringHelper.DecodeText("MgAxAA==") || command == StringHelper.DecodeText("MwAwAA==") || command == StringHelper.DecodeText("MwAxAA==") || command == StringHelper.DecodeText("NAAwAA==") || command == StringHelper.DecodeText("NAAxAA==") || command == StringHelper.DecodeText("NQAxAA==") || command == StringHelper.DecodeText("NQAyAA=="))
         {
             if (plid == "")
             {
-                err_n = StringHelper.DecodeText("MAA=");
-                jxgj += StringHelper.DecodeText("DQAKAPeLSFEJkOligYnNZFxPhHb5W2GMAjA=");
+                command = StringHelper.DecodeText("MAA=");
+                reply += StringHelper.DecodeText("DQAKAPeLSFEJkOligYnNZFxPhHb5W2GMAjA=");
             }
 
         }
 
         if (xz == "")
         {
-            err_n = StringHelper.DecodeText("MAA=");
-            jxgj += "指令丢失！";
+            command = StringHelper.DecodeText("MAA=");
+            reply += "指令丢失！";
         }
 
         #endregion
 
 
-        if (err_n == StringHelper.DecodeText("NQA5ADEA"))
+        if (command == StringHelper.DecodeText("NQA5ADEA"))
         {
 
-            kblb();
+            EnsureCartCookies();
 
         }
 
 
         #region 读取模板
 
-        if (err_n == StringHelper.DecodeText("NQA5ADIA"))
+        if (command == StringHelper.DecodeText("NQA5ADIA"))
         {
 
-            kblb();
+            EnsureCartCookies();
 
             if (Request.QueryString["mb"] != null)
             {
-                sql = Request.QueryString["mb"].ToString();
-                sql = sql.Replace(StringHelper.DecodeText("fAA="), "");
-                kbgg(sql);
+                template = Request.QueryString["mb"].ToString();
+                template = template.Replace(StringHelper.DecodeText("fAA="), "");
+                BuildCartList(template);
             }
             else
             {
-                err_n = StringHelper.DecodeText("MAA=");
+                command = StringHelper.DecodeText("MAA=");
 
-                jxgj += StringHelper.DecodeText("DQAKALFiSWsM/z5mOnlwZW5jhHZoAHQAbQBsACpnvotufxZivotufwln74sCMA==");
+                reply += StringHelper.DecodeText("DQAKALFiSWsM/z5mOnlwZW5jhHZoAHQAbQBsACpnvotufxZivotufwln74sCMA==");
             }
         }
 
         #endregion
 
 
-        if (err_n == StringHelper.DecodeText("NQAxAA=="))
+        if (command == StringHelper.DecodeText("NQAxAA=="))
         {
-            jxgj = HttpUtility.HtmlEncode(plid) + jxgj + StringHelper.DecodeText("");
+            reply = HttpUtility.HtmlEncode(plid) + reply + StringHelper.DecodeText("");
         }
 
 
         #region 添加购物车
-        if (err_n == StringHelper.DecodeText("NQAyAA=="))
+        if (command == StringHelper.DecodeText("NQAyAA=="))
         {
 
 
@@ -136,8 +136,8 @@ public partial class admin2_gwc : System.Web.UI.Page
             }
             catch
             {
-                err_n = StringHelper.DecodeText("MAA=");
-                jxgj += "mc获取失败";
+                command = StringHelper.DecodeText("MAA=");
+                reply += "mc获取失败";
             }
 
 
@@ -148,8 +148,8 @@ public partial class admin2_gwc : System.Web.UI.Page
             }
             catch
             {
-                err_n = StringHelper.DecodeText("MAA=");
-                jxgj += "sx获取失败";
+                command = StringHelper.DecodeText("MAA=");
+                reply += "sx获取失败";
             }
 
 
@@ -161,8 +161,8 @@ public partial class admin2_gwc : System.Web.UI.Page
             }
             catch
             {
-                err_n = StringHelper.DecodeText("MAA=");
-                jxgj += "bz获取失败";
+                command = StringHelper.DecodeText("MAA=");
+                reply += "bz获取失败";
             }
 
 
@@ -172,8 +172,8 @@ public partial class admin2_gwc : System.Web.UI.Page
             }
             catch
             {
-                err_n = StringHelper.DecodeText("MAA=");
-                jxgj += StringHelper.DecodeText("DQAKAHWYYpctTqFsCWe+i25/SQBEAA5OTgBhAG0AZQAvZhwgcwBwAF8AagBnADEAHSCEdmiIVVNDUSB9AjA=");
+                command = StringHelper.DecodeText("MAA=");
+                reply += StringHelper.DecodeText("DQAKAHWYYpctTqFsCWe+i25/SQBEAA5OTgBhAG0AZQAvZhwgcwBwAF8AagBnADEAHSCEdmiIVVNDUSB9AjA=");
             }
 
             try
@@ -182,8 +182,8 @@ public partial class admin2_gwc : System.Web.UI.Page
             }
             catch
             {
-                err_n = StringHelper.DecodeText("MAA=");
-                jxgj += StringHelper.DecodeText("DQAKAHWYYpctTqFsCWe+i25/SQBEAA5OTgBhAG0AZQAvZhwgcwBwAF8AagBnADIAHSCEdmiIVVNDUSB9AjA=");
+                command = StringHelper.DecodeText("MAA=");
+                reply += StringHelper.DecodeText("DQAKAHWYYpctTqFsCWe+i25/SQBEAA5OTgBhAG0AZQAvZhwgcwBwAF8AagBnADIAHSCEdmiIVVNDUSB9AjA=");
             }
 
             try
@@ -192,8 +192,8 @@ public partial class admin2_gwc : System.Web.UI.Page
             }
             catch
             {
-                err_n = StringHelper.DecodeText("MAA=");
-                jxgj += "lb获取失败";
+                command = StringHelper.DecodeText("MAA=");
+                reply += "lb获取失败";
             }
 
 
@@ -204,8 +204,8 @@ public partial class admin2_gwc : System.Web.UI.Page
             }
             catch
             {
-                err_n = StringHelper.DecodeText("MAA=");
-                jxgj += "sl获取失败";
+                command = StringHelper.DecodeText("MAA=");
+                reply += "sl获取失败";
             }
 
 
@@ -215,8 +215,8 @@ public partial class admin2_gwc : System.Web.UI.Page
             }
             catch
             {
-                err_n = StringHelper.DecodeText("MAA=");
-                jxgj += StringHelper.DecodeText("DQAKAHWYYpctTqFsCWe+i25/SQBEAA5OTgBhAG0AZQAvZhwgcwBwAF8AeAB0AB0ghHZoiFVTQ1EgfQIw");
+                command = StringHelper.DecodeText("MAA=");
+                reply += StringHelper.DecodeText("DQAKAHWYYpctTqFsCWe+i25/SQBEAA5OTgBhAG0AZQAvZhwgcwBwAF8AeAB0AB0ghHZoiFVTQ1EgfQIw");
             }
 
 
@@ -233,13 +233,13 @@ public partial class admin2_gwc : System.Web.UI.Page
 
 
 
-            if (err_n == StringHelper.DecodeText("NQAyAA=="))//添加商品购物车
+            if (command == StringHelper.DecodeText("NQAyAA=="))//添加商品购物车
             {
 
 
                 #region 开始进行cookie添加
 
-                CookiesModAdd();
+                SaveCartItem();
 
                 //获取cookielb购物车参数的所有参数开始
                 int qtyb = 0;
@@ -283,8 +283,8 @@ public partial class admin2_gwc : System.Web.UI.Page
 
 
 
-                jxgj = StringHelper.DecodeText("EGKfUgZcHCA=") + HttpUtility.HtmlEncode(UrlTextCodec.UrlDecodeText(sx)) + StringHelper.DecodeText("");
-                jxgj += StringHelper.DecodeText("DQAKADwAYgByAC8APgBJexpPAJeBiQZcLY1pcmaPLU6EdkZVwVTQY6RODP+5Zf2AjFsQYqhghHZGVcFUhHaiiy2NAjA=");
+                reply = StringHelper.DecodeText("EGKfUgZcHCA=") + HttpUtility.HtmlEncode(UrlTextCodec.UrlDecodeText(sx)) + StringHelper.DecodeText("");
+                reply += StringHelper.DecodeText("DQAKADwAYgByAC8APgBJexpPAJeBiQZcLY1pcmaPLU6EdkZVwVTQY6RODP+5Zf2AjFsQYqhghHZGVcFUhHaiiy2NAjA=");
 
             }
 
@@ -298,7 +298,7 @@ public partial class admin2_gwc : System.Web.UI.Page
 
         #region 删除单条指定购物车商品
 
-        if (err_n == StringHelper.DecodeText("NQAzAA=="))
+        if (command == StringHelper.DecodeText("NQAzAA=="))
         {
             GJ_cook.RemoveValue(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA=") + plid);
             GJ_cook.RemoveValue(StringHelper.DecodeText("QwBtAGMA"), StringHelper.DecodeText("QwBtAGMA") + plid);
@@ -335,7 +335,7 @@ public partial class admin2_gwc : System.Web.UI.Page
                 }
             }
 
-            jxgj = jxgj + HttpUtility.HtmlEncode(plid) + StringHelper.DecodeText("8l0QYp9SIFJklgIwDQAKAA==");
+            reply = reply + HttpUtility.HtmlEncode(plid) + StringHelper.DecodeText("8l0QYp9SIFJklgIwDQAKAA==");
             ah = plid + StringHelper.DecodeText("fAA=") + ah;
             object[] objArray = new object[5];
             objArray[0] = shuliang;
@@ -350,7 +350,7 @@ public partial class admin2_gwc : System.Web.UI.Page
 
 
         #region 数量减少
-        if (err_n == StringHelper.DecodeText("NQA0AA=="))
+        if (command == StringHelper.DecodeText("NQA0AA=="))
         {
             int qty = 1;
 
@@ -372,7 +372,7 @@ public partial class admin2_gwc : System.Web.UI.Page
 
             if (qty <= 1)
             {
-                jxgj += "商品已在外卖！";
+                reply += "商品已在外卖！";
 
 
                 ah = StringHelper.DecodeText("MAB8AA==") + ah;
@@ -427,7 +427,7 @@ public partial class admin2_gwc : System.Web.UI.Page
         #endregion
 
         #region 数量增加
-        if (err_n == StringHelper.DecodeText("NQA1AA=="))
+        if (command == StringHelper.DecodeText("NQA1AA=="))
         {
             GJ_cook.StepCounter("idlb", "idlb" + plid, 1);
 
@@ -474,7 +474,7 @@ public partial class admin2_gwc : System.Web.UI.Page
         #endregion
 
         #region 清空购物车
-        if (err_n == StringHelper.DecodeText("NQA2AA=="))
+        if (command == StringHelper.DecodeText("NQA2AA=="))
         {
             GJ_cook.ClearCookie("idlb");
             GJ_cook.ClearCookie(StringHelper.DecodeText("QwBqAHMA"));
@@ -488,7 +488,7 @@ public partial class admin2_gwc : System.Web.UI.Page
             GJ_cook.ClearCookie(StringHelper.DecodeText("QwB4AHQA"));
 
 
-            jxgj += StringHelper.DecodeText("8l0QYp9SBW56ei2NaXJmjwIwDQAKAA==");
+            reply += StringHelper.DecodeText("8l0QYp9SBW56ei2NaXJmjwIwDQAKAA==");
         }
 
 
@@ -496,12 +496,12 @@ public partial class admin2_gwc : System.Web.UI.Page
         #endregion
 
         #region 删除下架商品
-        if (err_n == StringHelper.DecodeText("NQA3AA=="))
+        if (command == StringHelper.DecodeText("NQA3AA=="))
         {
             GJ_cook.ClearCookie(StringHelper.DecodeText("QwBqAHMA"));
 
 
-            jxgj += "下架商品已删除！";
+            reply += "下架商品已删除！";
         }
         #endregion
 
@@ -513,17 +513,17 @@ public partial class admin2_gwc : System.Web.UI.Page
         ah = ah.Replace(StringHelper.DecodeText("IAA="), StringHelper.DecodeText("fAA="));
 
         string[] fs = new string[7];
-        fs[0] = jxgj;
+        fs[0] = reply;
         fs[1] = StringHelper.DecodeText("PQA9AA==");
         fs[2] = HttpUtility.HtmlEncode(ah);
         fs[3] = StringHelper.DecodeText("PQA9AA==");
-        fs[4] = HttpUtility.HtmlEncode(err_n);
+        fs[4] = HttpUtility.HtmlEncode(command);
         fs[5] = StringHelper.DecodeText("PQA9AA==");
         fs[6] = bsq;
-        jxgj = string.Concat(fs);
+        reply = string.Concat(fs);
 
 
-        Response.Write(jxgj);
+        Response.Write(reply);
 
         #endregion
     }
@@ -534,7 +534,7 @@ public partial class admin2_gwc : System.Web.UI.Page
 
 
     #region 进货列表
-    void kblb()
+    void EnsureCartCookies()
     {
 
         #region cookie判断
@@ -598,13 +598,13 @@ public partial class admin2_gwc : System.Web.UI.Page
     /// <summary>
     /// 添加或修改某个购物车的参数
     /// </summary>
-    void CookiesModAdd()
+    void SaveCartItem()
     {
-        string yql = StringHelper.DecodeText("MAA=");
+        string itemIndex = StringHelper.DecodeText("MAA=");
 
         try
         {
-            yql = Request.Cookies[StringHelper.DecodeText("QwBqAHMA")][StringHelper.DecodeText("QwBqAHMAMAA=")];
+            itemIndex = Request.Cookies[StringHelper.DecodeText("QwBqAHMA")][StringHelper.DecodeText("QwBqAHMAMAA=")];
 
         }
         catch
@@ -617,27 +617,27 @@ public partial class admin2_gwc : System.Web.UI.Page
         GJ_cook.StepCounter(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA="), 1);
         GJ_cook.StepCounter(StringHelper.DecodeText("Qwk5AGoAbQA="), StringHelper.DecodeText("Qwk5AGoAbQA="), 1);
 
-        if (yql == StringHelper.DecodeText("MAA="))
+        if (itemIndex == StringHelper.DecodeText("MAA="))
         {
-            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA=") + yql, mc);
-            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBtAGMA"), StringHelper.DecodeText("QwBtAGMA") + yql, sx);
-            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBqAGYA"), StringHelper.DecodeText("QwBqAGYA") + yql, bz);
-            GJ_cook.ChangeValue(StringHelper.DecodeText("Qwk4dABuAA=="), StringHelper.DecodeText("Qwk4dABuAA==") + yql, dh);
-            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBnAHEA"), StringHelper.DecodeText("QwBnAHEA") + yql, dz);
-            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + yql, lb);
-            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBxAHQAeQA="), StringHelper.DecodeText("QwBxAHQAeQA=") + yql, sl);
-            GJ_cook.ChangeValue(StringHelper.DecodeText("QwB4AHQA"), StringHelper.DecodeText("QwB4AHQA") + yql, xt);
+            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA=") + itemIndex, mc);
+            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBtAGMA"), StringHelper.DecodeText("QwBtAGMA") + itemIndex, sx);
+            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBqAGYA"), StringHelper.DecodeText("QwBqAGYA") + itemIndex, bz);
+            GJ_cook.ChangeValue(StringHelper.DecodeText("Qwk4dABuAA=="), StringHelper.DecodeText("Qwk4dABuAA==") + itemIndex, dh);
+            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBnAHEA"), StringHelper.DecodeText("QwBnAHEA") + itemIndex, dz);
+            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + itemIndex, lb);
+            GJ_cook.ChangeValue(StringHelper.DecodeText("QwBxAHQAeQA="), StringHelper.DecodeText("QwBxAHQAeQA=") + itemIndex, sl);
+            GJ_cook.ChangeValue(StringHelper.DecodeText("QwB4AHQA"), StringHelper.DecodeText("QwB4AHQA") + itemIndex, xt);
         }
         else
         {
-            GJ_cook.AddValue(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA=") + yql, mc);
-            GJ_cook.AddValue(StringHelper.DecodeText("QwBtAGMA"), StringHelper.DecodeText("QwBtAGMA") + yql, sx);
-            GJ_cook.AddValue(StringHelper.DecodeText("QwBqAGYA"), StringHelper.DecodeText("QwBqAGYA") + yql, bz);
-            GJ_cook.AddValue(StringHelper.DecodeText("Qwk4dABuAA=="), StringHelper.DecodeText("Qwk4dABuAA==") + yql, dh);
-            GJ_cook.AddValue(StringHelper.DecodeText("QwBnAHEA"), StringHelper.DecodeText("QwBnAHEA") + yql, dz);
-            GJ_cook.AddValue(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + yql, lb);
-            GJ_cook.AddValue(StringHelper.DecodeText("QwBxAHQAeQA="), StringHelper.DecodeText("QwBxAHQAeQA=") + yql, sl);
-            GJ_cook.AddValue(StringHelper.DecodeText("QwB4AHQA"), StringHelper.DecodeText("QwB4AHQA") + yql, xt);
+            GJ_cook.AddValue(StringHelper.DecodeText("QwBqAHMA"), StringHelper.DecodeText("QwBqAHMAMAA=") + itemIndex, mc);
+            GJ_cook.AddValue(StringHelper.DecodeText("QwBtAGMA"), StringHelper.DecodeText("QwBtAGMA") + itemIndex, sx);
+            GJ_cook.AddValue(StringHelper.DecodeText("QwBqAGYA"), StringHelper.DecodeText("QwBqAGYA") + itemIndex, bz);
+            GJ_cook.AddValue(StringHelper.DecodeText("Qwk4dABuAA=="), StringHelper.DecodeText("Qwk4dABuAA==") + itemIndex, dh);
+            GJ_cook.AddValue(StringHelper.DecodeText("QwBnAHEA"), StringHelper.DecodeText("QwBnAHEA") + itemIndex, dz);
+            GJ_cook.AddValue(StringHelper.DecodeText("QwBkAGQA"), StringHelper.DecodeText("QwBkAGQA") + itemIndex, lb);
+            GJ_cook.AddValue(StringHelper.DecodeText("QwBxAHQAeQA="), StringHelper.DecodeText("QwBxAHQAeQA=") + itemIndex, sl);
+            GJ_cook.AddValue(StringHelper.DecodeText("QwB4AHQA"), StringHelper.DecodeText("QwB4AHQA") + itemIndex, xt);
         }
         #endregion
 
@@ -648,7 +648,7 @@ public partial class admin2_gwc : System.Web.UI.Page
     /// 按模板生成购物车列表
     /// </summary>
     /// <param name="mb">模板</param>
-    void kbgg(string mb)
+    void BuildCartList(string mb)
     {
         #region 获取参数
 
@@ -680,7 +680,7 @@ public partial class admin2_gwc : System.Web.UI.Page
 
         string ad = StringHelper.DecodeText("MQA=");
 
-        string liebiao = "";
+        string list = "";
 
 
         if (Request.Cookies[StringHelper.DecodeText("QwBqAHMA")] == null)
@@ -797,7 +797,7 @@ public partial class admin2_gwc : System.Web.UI.Page
                     hang = hang.Replace(StringHelper.DecodeText("WwAhAHMAcABfAGQAcAB6AGoAIQBdAA=="), jine);
                 }
                 #endregion
-                liebiao += hang;
+                list += hang;
             }
 
             GJ_cook.ChangeValue(StringHelper.DecodeText(""), StringHelper.DecodeText(""), tiaoshu.ToString());
@@ -819,14 +819,14 @@ public partial class admin2_gwc : System.Web.UI.Page
             hang = hang.Replace(StringHelper.DecodeText("Qhk5OQBqAHAAIV0="), "");
             hang = hang.Replace(StringHelper.DecodeText("WwAhAC0AIQBdAA=="), "");
             #endregion
-            liebiao += hang;
+            list += hang;
         }
 
         #region 替换关键词
 
         try
         {
-            mb = mb.Replace(gs1, liebiao);
+            mb = mb.Replace(gs1, list);
             mb = mb.Replace(StringHelper.DecodeText("Cjk3YwBxAHQAeQAhAF0A"), shuliang.ToString());
             mb = mb.Replace(StringHelper.DecodeText("WwAhAHMAcABfAHoAagBnACEAXQA="), jinqian.ToString());
         }
