@@ -137,7 +137,7 @@ public partial class PageListing : System.Web.UI.Page
         {
             
         }
-        string tyo = "";
+        string entryText = "";
         string cont = "";
         string pr = "";
         string nm = "";
@@ -145,10 +145,10 @@ public partial class PageListing : System.Web.UI.Page
         string n1 = n;
         if (t == StringHelper.DecodeText("MQA="))
         {
-            tyo = ReadContentType1(n);
-            cont = tyo.Split('|')[0];
-            pr = tyo.Split('|')[1];
-            nm = tyo.Split('|')[2];
+            entryText = ReadContentType1(n);
+            cont = entryText.Split('|')[0];
+            pr = entryText.Split('|')[1];
+            nm = entryText.Split('|')[2];
             if (nm != StringHelper.DecodeText("LQAxAA=="))
             {
                 nm = "<font color='blue'>[" + nm + "]</font>";
@@ -165,11 +165,11 @@ public partial class PageListing : System.Web.UI.Page
         }
         else if (t == StringHelper.DecodeText("MgA="))
         {
-            tyo = ReadContentType2(n);
-            cont = tyo.Split('|')[0];
-            pr = tyo.Split('|')[1];
-            nm = tyo.Split('|')[2];
-            string title1 = tyo.Split('|')[3];
+            entryText = ReadContentType2(n);
+            cont = entryText.Split('|')[0];
+            pr = entryText.Split('|')[1];
+            nm = entryText.Split('|')[2];
+            string title1 = entryText.Split('|')[3];
             if (nm != StringHelper.DecodeText("LQAxAA=="))
             {
                 nm = "<font color='blue'>[" + nm + "]</font>";
@@ -185,11 +185,11 @@ public partial class PageListing : System.Web.UI.Page
         }
         else if (t == StringHelper.DecodeText("MwA="))
         {
-            tyo = ReadContentType3(n);
-            cont = tyo.Split('|')[0];
-            pr = tyo.Split('|')[1];
-            nm = tyo.Split('|')[2];
-            string title1 = tyo.Split('|')[3];
+            entryText = ReadContentType3(n);
+            cont = entryText.Split('|')[0];
+            pr = entryText.Split('|')[1];
+            nm = entryText.Split('|')[2];
+            string title1 = entryText.Split('|')[3];
             if (nm != StringHelper.DecodeText("LQAxAA=="))
             {
                 nm = "<font color='blue'>[" + nm + "]</font>";
@@ -214,37 +214,37 @@ public partial class PageListing : System.Web.UI.Page
             string path2 = server4.MapPath("" + i + StringHelper.DecodeText("LwA=") + dir + StringHelper.DecodeText("LwA=") + dir + "");
             if (System.IO.File.Exists(path2))
             {
-                string gj_zlm1 = "";
-                string jfhq = "";
+                string displayName = "";
+                string avatarHtml = "";
                 if (!isProduct)
                 {
-                    string hqzdmc = n;
-                    gj_zlm1 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(path2, "", ""));
-                    gj_zlm1 = (gj_zlm1 == "") ? hqzdmc : gj_zlm1;
+                    string fallbackName = n;
+                    displayName = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(path2, "", ""));
+                    displayName = (displayName == "") ? fallbackName : displayName;
                     string parent = ConfigUtils.ReadXmlValue(path2, "", "");
-                    string ztg = System.Web.HttpContext.Current.Server.MapPath("" + i + StringHelper.DecodeText("LwA=") + n + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
-                    string zhuangtaigouo = ConfigUtils.ReadXmlValue(ztg, "", StringHelper.DecodeText("egB0AA=="));
-                    if (zhuangtaigouo == StringHelper.DecodeText("MQA="))
+                    string imageConfig = System.Web.HttpContext.Current.Server.MapPath("" + i + StringHelper.DecodeText("LwA=") + n + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
+                    string imageState = ConfigUtils.ReadXmlValue(imageConfig, "", StringHelper.DecodeText("egB0AA=="));
+                    if (imageState == StringHelper.DecodeText("MQA="))
                     {
-                        jfhq = "" + n + "" + pr + StringHelper.DecodeText("IgAgAHcAaQBkAHQAaAA9ACIANAA1AHAAeAAiACAAaABlAGkAZwBoAHQAPQAiADQANQBwAHgAIgAvAD4A");
+                        avatarHtml = "" + n + "" + pr + StringHelper.DecodeText("IgAgAHcAaQBkAHQAaAA9ACIANAA1AHAAeAAiACAAaABlAGkAZwBoAHQAPQAiADQANQBwAHgAIgAvAD4A");
                     }
                     else
                     {
                         if (parent == StringHelper.DecodeText("MQA="))
                         {
-                            jfhq = "";
+                            avatarHtml = "";
                         }
                         else
                         {
-                            jfhq = "";
+                            avatarHtml = "";
                         }
                     }
                 }
 
                 text = text + StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAIgAgAG8AbgBNAG8AdQBzAGUATwB2AGUAcgA9ACIAZwBqAHMAagBiAGoAKAAnAA==") + pr + "" + n1 + "" + n1 + StringHelper.DecodeText("JwApADsAIgAgAG8AbgBNAG8AdQBzAGUATwB1AHQAPQAiAHMAYgB5AGsAKAAnAGQAaQB2AA==") + n1 + "" + cont1 + StringHelper.DecodeText("IgAgAGkAZAA9ACIAZABpAHYA") + n1 + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAYwB1AHIAcwBvAHIAOgBwAG8AaQBuAHQAZQByADsAIgA+AA==");
-                text = text + StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADEAIgA+AA==") + jfhq + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
+                text = text + StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADEAIgA+AA==") + avatarHtml + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
                 text += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAIgA+AA==");
-                text = text + "" + gj_zlm1 + StringHelper.DecodeText("PAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAXwBoADEAXwBsADIAIgAgAGkAZAA9ACIAcwBqAA==") + n1 + StringHelper.DecodeText("IgA+AA==") + FileDatabase.FormatTime(pr) + StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4A");
+                text = text + "" + displayName + StringHelper.DecodeText("PAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAXwBoADEAXwBsADIAIgAgAGkAZAA9ACIAcwBqAA==") + n1 + StringHelper.DecodeText("IgA+AA==") + FileDatabase.FormatTime(pr) + StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4A");
                 text = text + "" + nm + StringHelper.DecodeText("IAA=") + cont + StringHelper.DecodeText("PAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAXwBoADEAXwBsADIAIgAgAD4APABhACAAaAByAGUAZgA9ACIAagBhAHYAYQBzAGMAcgBpAHAAdAA6ADsAIgAgAG8AbgBjAGwAaQBjAGsAPQAiAGoAcwBzAGMAKAAnAHMAYwB0AGoAMAAxACcALAAnAA==") + n + StringHelper.DecodeText("fAA=") + t + StringHelper.DecodeText("fAA=") + n1 + "";
                 text += StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AYwBsAHIAIgA+ADwALwBkAGkAdgA+AA==");
                 break;
@@ -258,11 +258,11 @@ public partial class PageListing : System.Web.UI.Page
     {     
         //定义返回变量
         string tt = StringHelper.DecodeText("MAA=");
-        int mysql = 0;
+        int unreadCount = 0;
         int lb = 1;
-        int sjk = 0;
+        int position = 0;
         int exp = 1;
-        string tyo = StringHelper.DecodeText("fAB8AC0AMQA=");
+        string entryText = StringHelper.DecodeText("fAB8AC0AMQA=");
         string con1 = "";
         string cont0 = "";
 
@@ -288,44 +288,44 @@ public partial class PageListing : System.Web.UI.Page
                 {
                     lb = 1;
                 }
-                if (!int.TryParse(pos.Split('|')[1], out sjk))
+                if (!int.TryParse(pos.Split('|')[1], out position))
                 {
-                    sjk = 0;
+                    position = 0;
                 }
             }
             string path1 = Server.MapPath("" + exp + StringHelper.DecodeText("LwA=") + memberId + "/data/data10_" + nn + StringHelper.DecodeText("LwA=") + lb + StringHelper.DecodeText("LwA=") + lb + "/Digest.asp");
             if (System.IO.File.Exists(path1))
             {
-                int row = sjk + 1;
+                int row = position + 1;
                 string owner = ConfigUtils.ReadXmlValue(path1, "" + row + "", StringHelper.DecodeText("egBoAA=="));
                 if (owner != memberId)
                 {
                     con1 = ConfigUtils.ReadXmlValue(path1, "" + row + "", "");
                     cont0 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(path1, "" + row + "", ""));
-                    mysql = FileDatabase.UnreadChatCount(memberId, nn);
+                    unreadCount = FileDatabase.UnreadChatCount(memberId, nn);
                 }
             }
         }
-        if (mysql != 0)
+        if (unreadCount != 0)
         {
-            tyo = cont0 + StringHelper.DecodeText("fAA=") + con1 + StringHelper.DecodeText("fAA=") + mysql.ToString();
+            entryText = cont0 + StringHelper.DecodeText("fAA=") + con1 + StringHelper.DecodeText("fAA=") + unreadCount.ToString();
         }
         else
         {
-            tyo = cont0 + StringHelper.DecodeText("fAA=") + con1 + StringHelper.DecodeText("fAAtADEA");
+            entryText = cont0 + StringHelper.DecodeText("fAA=") + con1 + StringHelper.DecodeText("fAAtADEA");
         }
-        return tyo;
+        return entryText;
     }
 
     private string ReadContentType2(string nn)
     {
         //定义返回变量
         string tt = StringHelper.DecodeText("MAA=");
-        int mysql = 0;
+        int unreadCount = 0;
         int lb = 1;
-        int sjk = 0;
+        int position = 0;
         int exp = 1;
-        string tyo = StringHelper.DecodeText("fAB8AC0AMQB8ADEA");
+        string entryText = StringHelper.DecodeText("fAB8AC0AMQB8ADEA");
         string con1 = "";
         string cont0 = "";
         string cat = StringHelper.DecodeText("MQA=");
@@ -356,38 +356,38 @@ public partial class PageListing : System.Web.UI.Page
                 {
                     lb = 1;
                 }
-                if (!int.TryParse(pos.Split('|')[1], out sjk))
+                if (!int.TryParse(pos.Split('|')[1], out position))
                 {
-                    sjk = 0;
+                    position = 0;
                 }
             }
             string path1 = Server.MapPath("" + exp + StringHelper.DecodeText("LwA=") + memberId + "" + cat + StringHelper.DecodeText("LwA=") + lb + "");
             if (System.IO.File.Exists(path1))
             {
-                int row = sjk + 1;
+                int row = position + 1;
                 con1 = ConfigUtils.ReadXmlValue(path1, "" + row + "", "");
                 cont0 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(path1, "" + row + "", ""));
-                mysql = FileDatabase.UnreadReplyCount(memberId, cat, nn);
+                unreadCount = FileDatabase.UnreadReplyCount(memberId, cat, nn);
             }
         }
-        if (mysql != 0)
+        if (unreadCount != 0)
         {
-            tyo = cont0 + StringHelper.DecodeText("fAA=") + con1 + StringHelper.DecodeText("fAA=") + mysql.ToString() + StringHelper.DecodeText("fAA=") + cat;
+            entryText = cont0 + StringHelper.DecodeText("fAA=") + con1 + StringHelper.DecodeText("fAA=") + unreadCount.ToString() + StringHelper.DecodeText("fAA=") + cat;
         }
         else
         {
-            tyo = cont0 + StringHelper.DecodeText("fAA=") + con1 + StringHelper.DecodeText("fAAtADEAfAA=") + cat;
+            entryText = cont0 + StringHelper.DecodeText("fAA=") + con1 + StringHelper.DecodeText("fAAtADEAfAA=") + cat;
         }
-        return tyo;
+        return entryText;
     }
 
     private string ReadContentType3(string nn)
     {
         //定义返回变量
         string tt = StringHelper.DecodeText("MAA=");
-        int mysql = 0;
+        int unreadCount = 0;
         int exp = 1;
-        string tyo = StringHelper.DecodeText("fAB8AC0AMQB8ADEA");
+        string entryText = StringHelper.DecodeText("fAB8AC0AMQB8ADEA");
         string con1 = "";
         string cont0 = "";
         string flag = "";
@@ -415,19 +415,19 @@ public partial class PageListing : System.Web.UI.Page
                 cont0 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(path, "" + row + "", ""));
                 if (flag == StringHelper.DecodeText("MAA="))
                 {
-                    mysql = 1;
+                    unreadCount = 1;
                 }
             }
         }
-        if (mysql != 0)
+        if (unreadCount != 0)
         {
-            tyo = cont0 + StringHelper.DecodeText("fAA=") + con1 + StringHelper.DecodeText("fAA=") + mysql.ToString() + StringHelper.DecodeText("fAA=") + part;
+            entryText = cont0 + StringHelper.DecodeText("fAA=") + con1 + StringHelper.DecodeText("fAA=") + unreadCount.ToString() + StringHelper.DecodeText("fAA=") + part;
         }
         else
         {
-            tyo = cont0 + StringHelper.DecodeText("fAA=") + con1 + StringHelper.DecodeText("fAAtADEAfAA=") + part;
+            entryText = cont0 + StringHelper.DecodeText("fAA=") + con1 + StringHelper.DecodeText("fAAtADEAfAA=") + part;
         }
-        return tyo;
+        return entryText;
     }
 
     public string BuildPagers(Int32 r,int CurrentPage,string show, int PageItem)

@@ -284,69 +284,69 @@ public class SettingsPage2 : System.Web.UI.Page
             upload_reback += StringHelper.DecodeText("egBoAGkAYQBuAHoAaACIfgoA2Vuef1cKAA==");
         }
 
-        string isoong;
+        string matched;
 
-        string upload_sr;
+        string relation;
 
         if (gongneng == StringHelper.DecodeText("MAAxADUA"))
         {
-            upload_sr = StringHelper.DecodeText("TJYfdbpO");
+            relation = StringHelper.DecodeText("TJYfdbpO");
 
-            isoong = StringHelper.DecodeText("MAA=");
+            matched = StringHelper.DecodeText("MAA=");
 
             if (GjService.FileDatabase.IsContact(csmc, currentMemberId) == StringHelper.DecodeText("MQA="))
             {
-                upload_sr = StringHelper.DecodeText("VID7fLpO");
+                relation = StringHelper.DecodeText("VID7fLpO");
 
-                isoong = StringHelper.DecodeText("MQA=");
+                matched = StringHelper.DecodeText("MQA=");
             }
 
-            if (isoong == StringHelper.DecodeText("MAA="))
+            if (matched == StringHelper.DecodeText("MAA="))
             {
                 if (GjService.FileDatabase.IsFollowerOf(csmc, currentMemberId) == StringHelper.DecodeText("MQA="))
                 {
-                    upload_sr = StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AcgBlAGQAPgCJfB1OPAAvAGYAbwBuAHQAPgA=");
+                    relation = StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AcgBlAGQAPgCJfB1OPAAvAGYAbwBuAHQAPgA=");
 
-                    isoong = StringHelper.DecodeText("MQA=");
+                    matched = StringHelper.DecodeText("MQA=");
                 }
             }
 
-            if (isoong == StringHelper.DecodeText("MAA="))
+            if (matched == StringHelper.DecodeText("MAA="))
             {
                 if (GjService.FileDatabase.IsFollowedBy(csmc, currentMemberId) == StringHelper.DecodeText("MQA="))
                 {
-                    upload_sr = StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AYgBsAHUAZQA+AHNR6Gw8AC8AZgBvAG4AdAA+AA==");
+                    relation = StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AYgBsAHUAZQA+AHNR6Gw8AC8AZgBvAG4AdAA+AA==");
 
-                    isoong = StringHelper.DecodeText("MQA=");
+                    matched = StringHelper.DecodeText("MQA=");
                 }
             }
 
-            if (isoong == StringHelper.DecodeText("MAA="))
+            if (matched == StringHelper.DecodeText("MAA="))
             {
                 if (GjService.FileDatabase.IsBlacklisted(csmc, currentMemberId) == StringHelper.DecodeText("MQA="))
                 {
-                    upload_sr = StringHelper.DecodeText("0Z4NVFVT");
+                    relation = StringHelper.DecodeText("0Z4NVFVT");
 
-                    isoong = StringHelper.DecodeText("MQA=");
+                    matched = StringHelper.DecodeText("MQA=");
                 }
             }
 
-            if (isoong == StringHelper.DecodeText("MAA="))
+            if (matched == StringHelper.DecodeText("MAA="))
             {
                 if (currentMemberId == csmc)
                 {
-                    upload_sr = StringHelper.DecodeText("6oHxXQ==");
+                    relation = StringHelper.DecodeText("6oHxXQ==");
 
-                    isoong = StringHelper.DecodeText("MQA=");
+                    matched = StringHelper.DecodeText("MQA=");
                 }
             }
 
             upload_reback += StringHelper.DecodeText("");
 
-            upload_ysl = upload_sr;
+            upload_ysl = relation;
         }
 
-        string welcome;
+        string signInResult;
 
         string qqqq2;
 
@@ -365,9 +365,9 @@ public class SettingsPage2 : System.Web.UI.Page
                 rytm_mm = Request.Form["ctl00$ContentPlaceHolder1$rrr$password"].ToString();
             }
 
-            welcome = CredentialChecker.SignIn(rytm_yhm, rytm_mm);
+            signInResult = CredentialChecker.SignIn(rytm_yhm, rytm_mm);
 
-            if (welcome == StringHelper.DecodeText("MQA="))
+            if (signInResult == StringHelper.DecodeText("MQA="))
             {
                 upload_reback += StringHelper.DecodeText("");
 
@@ -384,7 +384,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
                 upload_ysl = qqqq2;
             }
-            else if (welcome == StringHelper.DecodeText("MgA="))
+            else if (signInResult == StringHelper.DecodeText("MgA="))
             {
                 qqqq2 = ConfigUtils.GetConfigValue(StringHelper.DecodeText("OAA="), StringHelper.DecodeText("MAA="));
 
@@ -396,7 +396,7 @@ public class SettingsPage2 : System.Web.UI.Page
 
                 upload_ysl = qqqq2;
             }
-            else if (welcome == StringHelper.DecodeText("MwA="))
+            else if (signInResult == StringHelper.DecodeText("MwA="))
             {
                 upload_reback += StringHelper.DecodeText("sWJJawz/+3zffipnuIvvU39PKHUCMA0ACgA=");
 
@@ -404,15 +404,15 @@ public class SettingsPage2 : System.Web.UI.Page
 
                 upload_ysl = qqqq2;
             }
-            else if (welcome == StringHelper.DecodeText("NAA="))
+            else if (signInResult == StringHelper.DecodeText("NAA="))
             {
                 upload_reback += StringHelper.DecodeText("");
             }
-            else if (welcome == StringHelper.DecodeText("NAAyAA=="))
+            else if (signInResult == StringHelper.DecodeText("NAAyAA=="))
             {
                 upload_reback += StringHelper.DecodeText("EF73UxZixlsBeAln74sB/w0ACgA=");
             }
-            else if (welcome == StringHelper.DecodeText("NQA="))
+            else if (signInResult == StringHelper.DecodeText("NQA="))
             {
                 upload_reback += StringHelper.DecodeText("EF73UxZixlsBePeLa1iZUYxbdGUB/w0ACgA=");
             }
@@ -422,7 +422,7 @@ public class SettingsPage2 : System.Web.UI.Page
             }
         }
 
-        string ys_wzwxxxyz;
+        string validationError;
 
         if (gongneng == StringHelper.DecodeText("NQA5AA=="))
         {
@@ -438,11 +438,11 @@ public class SettingsPage2 : System.Web.UI.Page
 
             if (csmc == StringHelper.DecodeText("MgA="))
             {
-                ys_wzwxxxyz = InputValidator.ValidateUserName(rytm_mm);
+                validationError = InputValidator.ValidateUserName(rytm_mm);
 
-                if (ys_wzwxxxyz != "")
+                if (validationError != "")
                 {
-                    upload_reback += ys_wzwxxxyz;
+                    upload_reback += validationError;
 
                     gongneng = StringHelper.DecodeText("MAA=");
                 }
@@ -450,11 +450,11 @@ public class SettingsPage2 : System.Web.UI.Page
 
             if (csmc == StringHelper.DecodeText("MwA="))
             {
-                ys_wzwxxxyz = InputValidator.ValidatePassword(rytm_mm1);
+                validationError = InputValidator.ValidatePassword(rytm_mm1);
 
-                if (ys_wzwxxxyz != "")
+                if (validationError != "")
                 {
-                    upload_reback += ys_wzwxxxyz;
+                    upload_reback += validationError;
 
                     gongneng = StringHelper.DecodeText("MAA=");
                 }
@@ -486,20 +486,20 @@ public class SettingsPage2 : System.Web.UI.Page
                     gongneng = StringHelper.DecodeText("MAA=");
                 }
 
-                ys_wzwxxxyz = InputValidator.ValidateUserName(rytm_mm);
+                validationError = InputValidator.ValidateUserName(rytm_mm);
 
-                if (ys_wzwxxxyz != "")
+                if (validationError != "")
                 {
-                    upload_reback += ys_wzwxxxyz;
+                    upload_reback += validationError;
 
                     gongneng = StringHelper.DecodeText("MAA=");
                 }
 
-                ys_wzwxxxyz = InputValidator.ValidatePassword(rytm_mm1);
+                validationError = InputValidator.ValidatePassword(rytm_mm1);
 
-                if (ys_wzwxxxyz != "")
+                if (validationError != "")
                 {
-                    upload_reback += ys_wzwxxxyz;
+                    upload_reback += validationError;
 
                     gongneng = StringHelper.DecodeText("MAA=");
                 }
