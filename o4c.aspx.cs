@@ -20,7 +20,7 @@ public partial class admin2_o4c : System.Web.UI.Page
     private string memberLevel = "";
     private string memberId = "";
     private string Str2 = "";
-    private string cpath = "";
+    private string pageText = "";
     private string selectbh = "";
     private string selectid = "";
     private string maxper = "";
@@ -47,10 +47,10 @@ public partial class admin2_o4c : System.Web.UI.Page
         }
 
         try {
-            cpath = Request[StringHelper.DecodeText("")].ToString().Trim();
+            pageText = Request[StringHelper.DecodeText("")].ToString().Trim();
             Str2 = Request[StringHelper.DecodeText("")].ToString().Trim();
             Str2 = Str2.Trim();
-            CurrentPage = cpath;
+            CurrentPage = pageText;
         } catch {
             CurrentPage = StringHelper.DecodeText("MAA=");
             Str += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
@@ -61,7 +61,7 @@ public partial class admin2_o4c : System.Web.UI.Page
                 Str += StringHelper.DecodeText("DQAKAPeLSFEJkOligYnNZFxPhHb5W2GMAjA=");
             }
         }
-        if (cpath == "") {
+        if (pageText == "") {
             CurrentPage = StringHelper.DecodeText("MAA=");
             Str += StringHelper.DecodeText("");
         }
@@ -152,16 +152,16 @@ public partial class admin2_o4c : System.Web.UI.Page
     }
 
     private void UpdateRecord() {
-        string sendxmlchk = StringHelper.DecodeText("MAA=");
-        string fileurl1 = Server.MapPath(StringHelper.DecodeText("") + Str2 + StringHelper.DecodeText(""));
-        if (IsRecordName(Str2) && File.Exists(fileurl1)) {
-            ConfigUtils.UpdateXmlNode(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectbh);
-            ConfigUtils.UpdateXmlNode(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectid);
-            ConfigUtils.UpdateXmlNode(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="), maxper);
-            ConfigUtils.UpdateXmlNode(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="), Str3);
-            sendxmlchk = StringHelper.DecodeText("MQA=");
+        string saved = StringHelper.DecodeText("MAA=");
+        string recordFile = Server.MapPath(StringHelper.DecodeText("") + Str2 + StringHelper.DecodeText(""));
+        if (IsRecordName(Str2) && File.Exists(recordFile)) {
+            ConfigUtils.UpdateXmlNode(recordFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectbh);
+            ConfigUtils.UpdateXmlNode(recordFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectid);
+            ConfigUtils.UpdateXmlNode(recordFile, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="), maxper);
+            ConfigUtils.UpdateXmlNode(recordFile, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="), Str3);
+            saved = StringHelper.DecodeText("MQA=");
         }
-        if (sendxmlchk == StringHelper.DecodeText("MQA=")) {
+        if (saved == StringHelper.DecodeText("MQA=")) {
             Str += StringHelper.DecodeText("DQAKAO5POWUQYp9S") + Str2;
         } else {
             Str += StringHelper.DecodeText("");
@@ -171,26 +171,26 @@ public partial class admin2_o4c : System.Web.UI.Page
     private void AddRecord() {
         DateTime currenttime = DateTime.Now;
         currenttime = Convert.ToDateTime(currenttime.ToString());
-        string strcurrenttime = currenttime.ToString().Replace(StringHelper.DecodeText("LQA="), "").Replace(StringHelper.DecodeText("IAA="), "").Replace(StringHelper.DecodeText("OgA="), "");
-        string newstr1 = StringHelper.DecodeText("") + strcurrenttime;
-        string fileurl1 = Server.MapPath(StringHelper.DecodeText("") + newstr1 + StringHelper.DecodeText(""));
-        string textdata = ""; 
-        textdata += StringHelper.DecodeText("PAA/AHgAbQBsACAAdgBlAHIAcwBpAG8AbgA9ACIAMQAuADAAIgAgAGUAbgBjAG8AZABpAG4AZwA9ACIAdQB0AGYALQA4ACIAPwA+AA0ACgA=");
-        textdata += StringHelper.DecodeText("PABhAHAAcABTAGUAdAB0AGkAbgBnAHMAPgANAAoA");
-        textdata += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAiACAAdgBhAGwAdQBlAD0AIgAiACAAbQBjAD0AIgAiACAAZABoAD0AIgAiACAAcQB5AD0AIgAiAC8APgANAAoA");
-        textdata += StringHelper.DecodeText("PAAvAGEAcABwAFMAZQB0AHQAaQBuAGcAcwA+AA0ACgA=");
-        string fileurl2 = Server.MapPath(StringHelper.DecodeText(""));
-        string queryaa = ConfigUtils.ReadXmlValue(fileurl2, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-        string[] strlenarray22 = queryaa.Split(',');
-        int strlenarray22n = strlenarray22.Length;
-        if (strlenarray22n <= 21) {
-            File.AppendAllText(fileurl1, textdata, System.Text.Encoding.UTF8);
-            ConfigUtils.UpdateXmlNode(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectbh);
-            ConfigUtils.UpdateXmlNode(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectid);
-            ConfigUtils.UpdateXmlNode(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="), maxper);
-            ConfigUtils.UpdateXmlNode(fileurl1, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="), Str3);
+        string timestamp = currenttime.ToString().Replace(StringHelper.DecodeText("LQA="), "").Replace(StringHelper.DecodeText("IAA="), "").Replace(StringHelper.DecodeText("OgA="), "");
+        string recordName = StringHelper.DecodeText("") + timestamp;
+        string recordFile = Server.MapPath(StringHelper.DecodeText("") + recordName + StringHelper.DecodeText(""));
+        string emptyRecord = ""; 
+        emptyRecord += StringHelper.DecodeText("PAA/AHgAbQBsACAAdgBlAHIAcwBpAG8AbgA9ACIAMQAuADAAIgAgAGUAbgBjAG8AZABpAG4AZwA9ACIAdQB0AGYALQA4ACIAPwA+AA0ACgA=");
+        emptyRecord += StringHelper.DecodeText("PABhAHAAcABTAGUAdAB0AGkAbgBnAHMAPgANAAoA");
+        emptyRecord += StringHelper.DecodeText("PABhAGQAZAAgAGsAZQB5AD0AIgBzAHoAMQAiACAAdgBhAGwAdQBlAD0AIgAiACAAbQBjAD0AIgAiACAAZABoAD0AIgAiACAAcQB5AD0AIgAiAC8APgANAAoA");
+        emptyRecord += StringHelper.DecodeText("PAAvAGEAcABwAFMAZQB0AHQAaQBuAGcAcwA+AA0ACgA=");
+        string listFile = Server.MapPath(StringHelper.DecodeText(""));
+        string list = ConfigUtils.ReadXmlValue(listFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+        string[] entries = list.Split(',');
+        int entryCount = entries.Length;
+        if (entryCount <= 21) {
+            File.AppendAllText(recordFile, emptyRecord, System.Text.Encoding.UTF8);
+            ConfigUtils.UpdateXmlNode(recordFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectbh);
+            ConfigUtils.UpdateXmlNode(recordFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""), selectid);
+            ConfigUtils.UpdateXmlNode(recordFile, StringHelper.DecodeText(""), StringHelper.DecodeText("ZABoAA=="), maxper);
+            ConfigUtils.UpdateXmlNode(recordFile, StringHelper.DecodeText(""), StringHelper.DecodeText("cQB5AA=="), Str3);
             Str += StringHelper.DecodeText("DQAKABBin1KeWKBS");
-            PageFileStore.CreateOrAppendEntry(strcurrenttime, StringHelper.DecodeText(""));
+            PageFileStore.CreateOrAppendEntry(timestamp, StringHelper.DecodeText(""));
         } else {
             Str += StringHelper.DecodeText("");
         }
@@ -204,9 +204,9 @@ public partial class admin2_o4c : System.Web.UI.Page
         if (!IsRecordName(id)) {
             return;
         }
-        string fileurl1 = Server.MapPath(StringHelper.DecodeText("") + id + StringHelper.DecodeText(""));
+        string recordFile = Server.MapPath(StringHelper.DecodeText("") + id + StringHelper.DecodeText(""));
         PageFileStore.RemoveFileEntry(id, StringHelper.DecodeText(""));
-        File.Delete(fileurl1);
+        File.Delete(recordFile);
         Str += id + StringHelper.DecodeText("8l0QYp9SIFJklgIwDQAKAA==");
         RemovedList = id + StringHelper.DecodeText("fAA=") + RemovedList;
     }
