@@ -38,8 +38,8 @@ public class admin2_o4a : System.Web.UI.Page
         }
         catch
         {
-            string dlld = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
-            Response.Write(dlld);
+            string prompt = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
+            Response.Write(prompt);
             return;
         }
         //登录检测结束

@@ -36,8 +36,8 @@ public partial class SitePage : System.Web.UI.Page
         }
         catch
         {
-            string sys_str = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MAA="));
-            Response.Write(sys_str);
+            string prompt = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MAA="));
+            Response.Write(prompt);
             return;
         }
         try
@@ -51,31 +51,31 @@ public partial class SitePage : System.Web.UI.Page
     }
     private void LoadSegments()
     {
-        int wzpd = 1;
-        string fabd = StringHelper.DecodeText("MAA=");
+        int shard = 1;
+        string found = StringHelper.DecodeText("MAA=");
         for (int i = 1; i < siteCount + 1; i++)
         {
-            string file1path = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + i + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA="));
-            if (System.IO.Directory.Exists(file1path))
+            string memberFolder = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + i + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA="));
+            if (System.IO.Directory.Exists(memberFolder))
             {
-                wzpd = i;
-                fabd = StringHelper.DecodeText("MQA=");
+                shard = i;
+                found = StringHelper.DecodeText("MQA=");
                 break;
             }
         }
-        if (fabd == StringHelper.DecodeText("MQA="))
+        if (found == StringHelper.DecodeText("MQA="))
         {
-            string wjl = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + wzpd + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
-            string wjdbbs = ConfigUtils.ReadXmlValue(wjl, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="));
-            if (wjdbbs == StringHelper.DecodeText("MQA="))
+            string stateFile = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + shard + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
+            string state = ConfigUtils.ReadXmlValue(stateFile, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="));
+            if (state == StringHelper.DecodeText("MQA="))
             {
                 PageHeader = StringHelper.DecodeText("PABhACAAaAByAGUAZgA9ACIAcwB0AGQALgBhAHMAcAB4AD8AaQBkAD0A") + memberId + StringHelper.DecodeText("") + StartTime + StringHelper.DecodeText("") + memberId + StringHelper.DecodeText("") + StartTime + StringHelper.DecodeText("");
             }
             else
             {
-                string wwq = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + wzpd + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText(""));
-                string wwq1 = ConfigUtils.ReadXmlValue(wwq, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
-                if (wwq1 == StringHelper.DecodeText("MQA="))
+                string configFile = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + shard + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText(""));
+                string enabled = ConfigUtils.ReadXmlValue(configFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+                if (enabled == StringHelper.DecodeText("MQA="))
                 {
                     PageHeader = StringHelper.DecodeText("");
                 }
@@ -84,28 +84,28 @@ public partial class SitePage : System.Web.UI.Page
                     PageHeader = StringHelper.DecodeText("");
                 }
             }
-            string deytext = "";
+            string segments = "";
             for (int j = 1; j < 9; j++)
             {
-                string file2path_headerjiedian = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + wzpd + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("") + j + StringHelper.DecodeText(""));
-                string validate_file2path = ConfigUtils.ReadXmlValue(file2path_headerjiedian, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="));
-                if (validate_file2path == StringHelper.DecodeText("MQA="))
+                string segmentFile = System.Web.HttpContext.Current.Server.MapPath(StringHelper.DecodeText("") + shard + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("") + j + StringHelper.DecodeText(""));
+                string segmentState = ConfigUtils.ReadXmlValue(segmentFile, StringHelper.DecodeText(""), StringHelper.DecodeText("egB0AA=="));
+                if (segmentState == StringHelper.DecodeText("MQA="))
                 {
-                    deytext = deytext + StringHelper.DecodeText("fAA8AGEAIABoAHIAZQBmAD0AIgBzAHQAZAAuAGEAcwBwAHgAPwBnAG8AbwA9AA==") + memberId + StringHelper.DecodeText("") + j + StringHelper.DecodeText("JgBzAGoAPQA=") + StartTime + StringHelper.DecodeText("") + memberId + StringHelper.DecodeText("") + j + StringHelper.DecodeText("JgBzAGoAPQA=") + StartTime + StringHelper.DecodeText("");
+                    segments = segments + StringHelper.DecodeText("fAA8AGEAIABoAHIAZQBmAD0AIgBzAHQAZAAuAGEAcwBwAHgAPwBnAG8AbwA9AA==") + memberId + StringHelper.DecodeText("") + j + StringHelper.DecodeText("JgBzAGoAPQA=") + StartTime + StringHelper.DecodeText("") + memberId + StringHelper.DecodeText("") + j + StringHelper.DecodeText("JgBzAGoAPQA=") + StartTime + StringHelper.DecodeText("");
                 }
                 else
                 {
-                    deytext = deytext + StringHelper.DecodeText("fAA=");
+                    segments = segments + StringHelper.DecodeText("fAA=");
                 }
             }
-            Segment1 = deytext.Split('|')[1];
-            Segment2 = deytext.Split('|')[2];
-            Segment3 = deytext.Split('|')[3];
-            Segment4 = deytext.Split('|')[4];
-            Segment5 = deytext.Split('|')[5];
-            Segment6 = deytext.Split('|')[6];
-            Segment7 = deytext.Split('|')[7];
-            Segment8 = deytext.Split('|')[8];
+            Segment1 = segments.Split('|')[1];
+            Segment2 = segments.Split('|')[2];
+            Segment3 = segments.Split('|')[3];
+            Segment4 = segments.Split('|')[4];
+            Segment5 = segments.Split('|')[5];
+            Segment6 = segments.Split('|')[6];
+            Segment7 = segments.Split('|')[7];
+            Segment8 = segments.Split('|')[8];
         }
     }
     //辅助过程-传回账号:

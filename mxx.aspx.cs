@@ -24,8 +24,8 @@ public partial class ConfigPage : System.Web.UI.Page
         }
         catch
         {
-            string sys_str = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MAA="));
-            Response.Write(sys_str);
+            string prompt = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MAA="));
+            Response.Write(prompt);
         }
     }
 }

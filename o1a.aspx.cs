@@ -67,8 +67,8 @@ public class admin2_o1a : System.Web.UI.Page, System.Web.SessionState.IRequiresS
         catch
         {
 
-            string verr = GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
-            Response.Write(verr);
+            string prompt = GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
+            Response.Write(prompt);
             return;
         }
         if (GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText(""), 1) != StringHelper.DecodeText("MQA="))
