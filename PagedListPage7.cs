@@ -34,8 +34,8 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
         catch { ; }
 
         string spath = System.Web.HttpContext.Current.Server.MapPath("~/gj_zz/");
-        string iCount15 = ConfigUtils.ReadXmlValue(spath, "zzxdyrs", "");
-        if (iCount15 != StringHelper.DecodeText("MQA="))
+        string enabled = ConfigUtils.ReadXmlValue(spath, "zzxdyrs", "");
+        if (enabled != StringHelper.DecodeText("MQA="))
         {
             Response.Write(StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAbQBhAHIAZwBpAG4ALQB0AG8AcAA6ADMAMABwAHgAOwBtAGEAcgBnAGkAbgAtAGIAbwB0AHQAbwBtADoAMwAwAHAAeAA7AHQAZQB4AHQALQBhAGwAaQBnAG4AOgBjAGUAbgB0AGUAcgA7AGMAbwBsAG8AcgA6AGIAbAB1AGUAOwAiAD4AsWJJawz/SoApWZ9S/YAqZy9UKHU8AC8AZABpAHYAPgA="));
             return;
@@ -61,23 +61,23 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
         if (listMode == StringHelper.DecodeText("MQA="))
         {
 
-            string fjset = StringHelper.DecodeText("MAA=");
-            int fcpwz = 1;
+            string found = StringHelper.DecodeText("MAA=");
+            int memberShard = 1;
             for (int i = 1; i < tableCount + 1; i++)
             {
                 //判断分表
-                string spath2 = System.Web.HttpContext.Current.Server.MapPath("~/fdb/" + i + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId);
-                if (File.Exists(spath2))
+                string memberFile = System.Web.HttpContext.Current.Server.MapPath("~/fdb/" + i + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwA=") + memberId);
+                if (File.Exists(memberFile))
                 {
-                    fcpwz = i;
-                    fjset = StringHelper.DecodeText("MQA=");
+                    memberShard = i;
+                    found = StringHelper.DecodeText("MQA=");
                     break;
                 }
 
             }
-            if (fjset == StringHelper.DecodeText("MQA="))
+            if (found == StringHelper.DecodeText("MQA="))
             {
-                string spathfcp = "~/fdb/" + fcpwz + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwBmAHMA");
+                string spathfcp = "~/fdb/" + memberShard + StringHelper.DecodeText("LwA=") + memberId + StringHelper.DecodeText("LwBmAHMA");
                 ShowList(spathfcp);
             }
         }
@@ -87,8 +87,8 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
     {
         string path = System.Web.HttpContext.Current.Server.MapPath(listPath + ".xml");
         string str = "";
-        string iCount3 = ConfigUtils.ReadXmlValue(path, "zzxdyrs", "");
-        string[] arryContent = iCount3.Split(',');
+        string entries = ConfigUtils.ReadXmlValue(path, "zzxdyrs", "");
+        string[] arryContent = entries.Split(',');
         totalCount = arryContent.Length;
         int BeginPoin = 0;
         int EndPoin = 0;
@@ -96,9 +96,9 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
         BeginPoin = pageSize * (currentPage - 1);
         EndPoin = pageSize * currentPage;
         if (EndPoin > totalCount) EndPoin = totalCount;
-        for (int hId = BeginPoin; hId < EndPoin; hId++)
+        for (int index = BeginPoin; index < EndPoin; index++)
         {
-            string item = BuildItem(iCount3.Split(',')[hId]);
+            string item = BuildItem(entries.Split(',')[index]);
             if (item != "")
                 str += item;
         }
@@ -160,100 +160,100 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
         relation = GetRelation(id_);
         string resultStr = "";
 
-        for (int iii = 1; iii < tableCount + 1; iii++)
+        for (int shard = 1; shard < tableCount + 1; shard++)
         {
 
             //判断分表
-            string spath2 = System.Web.HttpContext.Current.Server.MapPath("~/fdb/" + iii + StringHelper.DecodeText("LwA=") + id_ + StringHelper.DecodeText("LwA=") + id_);
-            if (File.Exists(spath2))
+            string memberFile = System.Web.HttpContext.Current.Server.MapPath("~/fdb/" + shard + StringHelper.DecodeText("LwA=") + id_ + StringHelper.DecodeText("LwA=") + id_);
+            if (File.Exists(memberFile))
             {
-                string hidden = ConfigUtils.ReadXmlValue(spath2, "cznr", "hmd");
+                string hidden = ConfigUtils.ReadXmlValue(memberFile, "cznr", "hmd");
                 if (hidden != StringHelper.DecodeText("MQA="))
                 {
                     //写名字
-                    string Name1 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(spath2, "cznr", "trueName"));
+                    string Name1 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(memberFile, "cznr", "trueName"));
                     Name1 = Name1 == "" ? id_ : Name1;
 
-                    string sexColor = ConfigUtils.ReadXmlValue(spath2, "cznr", "sex");
+                    string sexColor = ConfigUtils.ReadXmlValue(memberFile, "cznr", "sex");
                     string sexFlag = sexColor;
-                    string zdylj = ConfigUtils.ReadXmlValue(spath2, "cznr", "sm");
-                    string visibility = ConfigUtils.ReadXmlValue(spath2, "cznr", StringHelper.DecodeText("cQB4AA=="));
+                    string signature = ConfigUtils.ReadXmlValue(memberFile, "cznr", "sm");
+                    string visibility = ConfigUtils.ReadXmlValue(memberFile, "cznr", StringHelper.DecodeText("cQB4AA=="));
                     if (sexColor == StringHelper.DecodeText("MAA="))
                         sexColor = StringHelper.DecodeText("cgBlAGQA");
                     else
                         sexColor = StringHelper.DecodeText("YgBsAHUAZQA=");
 
-                    if (zdylj.Trim() != "")
+                    if (signature.Trim() != "")
                     {
-                        zdylj = StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AIgA=") + sexColor + StringHelper.DecodeText("IgA+AA==") + HttpUtility.HtmlEncode(zdylj) + "</font>";
+                        signature = StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AIgA=") + sexColor + StringHelper.DecodeText("IgA+AA==") + HttpUtility.HtmlEncode(signature) + "</font>";
                     }
                     if (visibility == StringHelper.DecodeText("MQA="))
                     {
                         if (relation != StringHelper.DecodeText("MwA="))
-                            zdylj = "";
+                            signature = "";
                     }
                     else if (visibility == StringHelper.DecodeText("MgA="))
-                        zdylj = "";
+                        signature = "";
 
                     //正文
-                    string sID = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(spath2, "cznr", "cznr"));
-                    string visibility1 = ConfigUtils.ReadXmlValue(spath2, "cznr", StringHelper.DecodeText("cQB4AA=="));
+                    string displayName = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(memberFile, "cznr", "cznr"));
+                    string visibility1 = ConfigUtils.ReadXmlValue(memberFile, "cznr", StringHelper.DecodeText("cQB4AA=="));
 
                     if (visibility1 == StringHelper.DecodeText("MQA="))
                     {
                         if (relation != StringHelper.DecodeText("MwA="))
-                            sID = "";
+                            displayName = "";
                     }
                     else if (visibility1 == StringHelper.DecodeText("MgA="))
-                        sID = "";
+                        displayName = "";
 
-                    string sign = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(spath2, "cznr", "qm"));
+                    string sign = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(memberFile, "cznr", "qm"));
 
                     //写时间
-                    string sjInfo = ConfigUtils.ReadXmlValue(spath2, "cznr", "cztime");
+                    string timeText = ConfigUtils.ReadXmlValue(memberFile, "cznr", "cztime");
                     DateTime dt = new DateTime();
                     try
                     {
-                        dt = Convert.ToDateTime(sjInfo);
-                        sjInfo = dt.ToString();
+                        dt = Convert.ToDateTime(timeText);
+                        timeText = dt.ToString();
                     }
-                    catch { sjInfo = ""; }
+                    catch { timeText = ""; }
 
                     //写图片
-                    string str1 = "";
-                    string spathtx = System.Web.HttpContext.Current.Server.MapPath("~/fdb/" + iii + StringHelper.DecodeText("LwA=") + id_ + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
-                    string fbzt = ConfigUtils.ReadXmlValue(spathtx, "cznr", StringHelper.DecodeText("egB0AA=="));
-                    if (fbzt == StringHelper.DecodeText("MQA="))
+                    string avatarHtml = "";
+                    string avatarConfig = System.Web.HttpContext.Current.Server.MapPath("~/fdb/" + shard + StringHelper.DecodeText("LwA=") + id_ + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
+                    string avatarState = ConfigUtils.ReadXmlValue(avatarConfig, "cznr", StringHelper.DecodeText("egB0AA=="));
+                    if (avatarState == StringHelper.DecodeText("MQA="))
                     {
-                        str1 = "<img  src=\"" + id_ + "/" + sjInfo + "\"  border=\"0\" width=\"35\" height=\"35\">";
+                        avatarHtml = "<img  src=\"" + id_ + "/" + timeText + "\"  border=\"0\" width=\"35\" height=\"35\">";
                     }
                     else
                     {
                         if (sexFlag == StringHelper.DecodeText("MQA="))
                         {
-                            str1 = "<img src=\"images/user.jpg\" border=\"0\" width=\"35\" height=\"35\">";
+                            avatarHtml = "<img src=\"images/user.jpg\" border=\"0\" width=\"35\" height=\"35\">";
                         }
                         else
                         {
-                            str1 = "<img  src=\"images/user1.jpg\"  border=\"0\" width=\"35\" height=\"35\">";
+                            avatarHtml = "<img  src=\"images/user1.jpg\"  border=\"0\" width=\"35\" height=\"35\">";
                         }
                     }
 
                     //最终赋值
                     resultStr += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAIgAgAG8AbgBNAG8AdQBzAGUATwB2AGUAcgA9ACIAZwBqAHMAagBiAGoAKAAnAA==")
-                                    + sjInfo + "','" + id_ + "','" + id_
+                                    + timeText + "','" + id_ + "','" + id_
                                     + StringHelper.DecodeText("JwApADsAIgAgAG8AbgBNAG8AdQBzAGUATwB1AHQAPQAiAHMAYgB5AGsAKAAnAGQAaQB2AA==")
                                     + id_ + "','" + id_ + "','" + id_
                                     + StringHelper.DecodeText("JwApACIAIABpAGQAPQAiAGQAaQB2AA==") + id_
                                     + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAYwB1AHIAcwBvAHIAOgBwAG8AaQBuAHQAZQByADsAIgA+AA==");
-                    resultStr += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADEAIgA+AA==") + str1 + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
+                    resultStr += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADEAIgA+AA==") + avatarHtml + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
                     resultStr += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAIgA+AA==");
                     resultStr += "<div class=\"gj_lxr_l2_h1_l2\">" + Name1
                                     + StringHelper.DecodeText("PAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAXwBoADEAXwBsADIAIgAgAGkAZAA9ACIAcwBqAA==")
-                                    + id_ + StringHelper.DecodeText("IgA+AA==") + GjService.FileDatabase.FormatTime(sjInfo)
+                                    + id_ + StringHelper.DecodeText("IgA+AA==") + GjService.FileDatabase.FormatTime(timeText)
                                     + StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4A");
                     resultStr += "";
-                    resultStr += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAXwBoADIAIgA+AA==") + zdylj + StringHelper.DecodeText("IAA=") + sID + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
+                    resultStr += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAXwBoADIAIgA+AA==") + signature + StringHelper.DecodeText("IAA=") + displayName + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
                     resultStr += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAXwBsADIAXwBoADMAIgA+AA==") + sign + StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AYwBsAHIAIgA+ADwALwBkAGkAdgA+AA==");
 
                     break;
