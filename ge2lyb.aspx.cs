@@ -12,8 +12,8 @@ public class PagedContentPage : System.Web.UI.Page
     #region Int变量名
     int itemCount;
     int ContentPage = 12;
-    int dqym = 1;
-    int zns_new = 1;
+    int currentPage = 1;
+    int shardCount = 1;
     #endregion
     string memberLevel = "0";
     string memberId = "";
@@ -35,8 +35,8 @@ public class PagedContentPage : System.Web.UI.Page
         catch
         { }
         string data = System.Web.HttpContext.Current.Server.MapPath(""); //xml文件路径
-        string xszt = ConfigUtils.ReadXmlValue(data, "", "xszt");
-        if (xszt != "1")  //xml文件检测
+        string visibleFlag = ConfigUtils.ReadXmlValue(data, "", "xszt");
+        if (visibleFlag != "1")  //xml文件检测
         {
             Response.Write(StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAbQBhAHIAZwBpAG4ALQB0AG8AcAA6ADMAMABwAHgAOwBtAGEAcgBnAGkAbgAtAGIAbwB0AHQAbwBtADoAMwAwAHAAeAA7AHQAZQB4AHQALQBhAGwAaQBnAG4AOgBjAGUAbgB0AGUAcgA7AGMAbwBsAG8AcgA6AGIAbAB1AGUAOwAiAD4AsWJJawz/SoApWZ9S/YAqZy9UKHU8AC8AZABpAHYAPgA="));
         }
@@ -45,17 +45,17 @@ public class PagedContentPage : System.Web.UI.Page
             #region 计算页码
             if (Request.QueryString[""] != null)
             {
-                string mlgs = Request.QueryString[""].ToString();
-                if (!int.TryParse(mlgs, out dqym) || dqym < 1)
+                string pageText = Request.QueryString[""].ToString();
+                if (!int.TryParse(pageText, out currentPage) || currentPage < 1)
                 {
-                    dqym = 1;
+                    currentPage = 1;
                 }
             }
             #endregion
             #region  计算目录站内数
             try
             {
-                zns_new = GjService.FileDatabase.ShardCount();
+                shardCount = GjService.FileDatabase.ShardCount();
             }
             catch
             { }
@@ -72,28 +72,28 @@ public class PagedContentPage : System.Web.UI.Page
 
         string data = System.Web.HttpContext.Current.Server.MapPath("" + name + ""); //xml文件路径 
         string sb = "";
-        string guid1 = ConfigUtils.ReadXmlValue(data, "", "");
-        string[] sgMlgs = guid1.Split(',');
-        itemCount = sgMlgs.Length;
+        string entryList = ConfigUtils.ReadXmlValue(data, "", "");
+        string[] entries = entryList.Split(',');
+        itemCount = entries.Length;
 
         int start = 0;  //开始的条数
         int end = 0;  //结束的条数
-        start = ContentPage * (dqym - 1);//开始的条数
-        end = ContentPage * dqym;//结束的条数
+        start = ContentPage * (currentPage - 1);//开始的条数
+        end = ContentPage * currentPage;//结束的条数
         if (end > itemCount)
         {
             end = itemCount;//防止结束的条数超标
         }
         for (int i = start; i < end; i++)//取目录表里当前页的数据
         {
-            string rtc = BuildItem(sgMlgs[i]);
-            if (rtc != "")
+            string item = BuildItem(entries[i]);
+            if (item != "")
             {
-                sb += rtc;
+                sb += item;
             }
         }
-        string showpage = BuildPagers(itemCount, dqym, "", ContentPage);
-        sb += showpage;
+        string pager = BuildPagers(itemCount, currentPage, "", ContentPage);
+        sb += pager;
 
         if (sb != "")
         {
@@ -111,30 +111,30 @@ public class PagedContentPage : System.Web.UI.Page
     /// <returns></returns>
     private string BuildItem(string sid)
     {
-        string zt = "1";
+        string state = "1";
         string sb = "";
-        string remen = "0";
-        for (int i = 1; i < zns_new + 1; i++)
+        string hasReply = "0";
+        for (int i = 1; i < shardCount + 1; i++)
         {
-            string filepath1 = System.Web.HttpContext.Current.Server.MapPath("" + i + "/" + sid + "/" + sid + "");
-            if (System.IO.File.Exists(filepath1))
+            string recordFile = System.Web.HttpContext.Current.Server.MapPath("" + i + "/" + sid + "/" + sid + "");
+            if (System.IO.File.Exists(recordFile))
             {
-                string hmdg = ConfigUtils.ReadXmlValue(filepath1, "", "hmd");
-                if (hmdg == "1")
+                string blacklisted = ConfigUtils.ReadXmlValue(recordFile, "", "hmd");
+                if (blacklisted == "1")
                 {
-                    zt = "0";
+                    state = "0";
                 }
                 if (memberId == sid || memberLevel == StringHelper.DecodeText("OQA5AA=="))
                 {
-                    zt = "1";
+                    state = "1";
                 }
-                if (zt == "1")
+                if (state == "1")
                 {
                     #region    帖子内容
-                    string nrzlj = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(filepath1, "", ""));
+                    string title = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(recordFile, "", ""));
 
-                    nrzlj = HttpUtility.HtmlEncode(nrzlj == "" ? sid : nrzlj);
-                    string tag = ConfigUtils.ReadXmlValue(filepath1, "", "");
+                    title = HttpUtility.HtmlEncode(title == "" ? sid : title);
+                    string tag = ConfigUtils.ReadXmlValue(recordFile, "", "");
 
                     string aid = "" + i + "" + "/" + sid + "";
                     string pageData = ConfigUtils.ReadXmlValue(System.Web.HttpContext.Current.Server.MapPath("" + aid + ""), "", "");
@@ -145,75 +145,75 @@ public class PagedContentPage : System.Web.UI.Page
                     }
                     catch
                     { }
-                    string gjm = "0";
+                    string pageState = "0";
                     string tier = "";
-                    string lastreplytime = "";  //最后回复时间
-                    string guid3 = System.Web.HttpContext.Current.Server.MapPath("" + i + "" + "/" + sid + "/" + pageAid + "");
-                    if (System.IO.File.Exists(guid3))
+                    string lastReplyTime = "";  //最后回复时间
+                    string pageFile = System.Web.HttpContext.Current.Server.MapPath("" + i + "" + "/" + sid + "/" + pageAid + "");
+                    if (System.IO.File.Exists(pageFile))
                     {
-                        gjm = ConfigUtils.ReadXmlValue(guid3, "", StringHelper.DecodeText("egB0AA=="));
-                        tier = HttpUtility.HtmlEncode(UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(guid3, "", "")));
-                        lastreplytime = ConfigUtils.ReadXmlValue(guid3, "", "");
-                        remen = "1";
+                        pageState = ConfigUtils.ReadXmlValue(pageFile, "", StringHelper.DecodeText("egB0AA=="));
+                        tier = HttpUtility.HtmlEncode(UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(pageFile, "", "")));
+                        lastReplyTime = ConfigUtils.ReadXmlValue(pageFile, "", "");
+                        hasReply = "1";
                     }
                     try
                     {
-                        lastreplytime = Convert.ToDateTime(lastreplytime).ToString();  //最后回复时间
+                        lastReplyTime = Convert.ToDateTime(lastReplyTime).ToString();  //最后回复时间
                     }
                     catch
                     {
-                        lastreplytime = "";
+                        lastReplyTime = "";
                     }
 
-                    string zttch = "" + sid + StringHelper.DecodeText("fAA=") + pageAid + "";
+                    string deleteLink = "" + sid + StringHelper.DecodeText("fAA=") + pageAid + "";
                     if (memberId != sid)
                     {
                         if (memberLevel == StringHelper.DecodeText("OQA5AA=="))
                         {
-                            zttch = "" + sid + StringHelper.DecodeText("fAA=") + pageAid + StringHelper.DecodeText("JwApADsAfQAiAD4Ae1+VXiBSZJY8AC8AYQA+AA==");
+                            deleteLink = "" + sid + StringHelper.DecodeText("fAA=") + pageAid + StringHelper.DecodeText("JwApADsAfQAiAD4Ae1+VXiBSZJY8AC8AYQA+AA==");
                         }
                         else
                         {
-                            zttch = "";
+                            deleteLink = "";
                         }
                     }
-                    int plsm = GjService.FileDatabase.ReplyCount(sid, pageAid.ToString());
-                    string numm = plsm.ToString();
-                    if (plsm > 0)
+                    int replyCount = GjService.FileDatabase.ReplyCount(sid, pageAid.ToString());
+                    string replyText = replyCount.ToString();
+                    if (replyCount > 0)
                     {
-                        numm = numm + StringHelper.DecodeText("YWfeVg1Z");
+                        replyText = replyText + StringHelper.DecodeText("YWfeVg1Z");
                     }
                     else
                     {
-                        numm = StringHelper.DecodeText("3lYNWWRrWXUAig==");
+                        replyText = StringHelper.DecodeText("3lYNWWRrWXUAig==");
                     }
-                    string magTP = "";
-                    string guid2 = System.Web.HttpContext.Current.Server.MapPath("" + i + "" + "/" + sid + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
-                    string IsAdel = ConfigUtils.ReadXmlValue(guid2, "", StringHelper.DecodeText("egB0AA=="));
+                    string avatarHtml = "";
+                    string avatarFile = System.Web.HttpContext.Current.Server.MapPath("" + i + "" + "/" + sid + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
+                    string IsAdel = ConfigUtils.ReadXmlValue(avatarFile, "", StringHelper.DecodeText("egB0AA=="));
                     if (IsAdel == "1")
                     {
-                        magTP = "" + sid + "" + lastreplytime + StringHelper.DecodeText("IgAgAHcAaQBkAHQAaAA9ACIANAA1AHAAeAAiACAAaABlAGkAZwBoAHQAPQAiADQANQBwAHgAIgAvAD4A");
+                        avatarHtml = "" + sid + "" + lastReplyTime + StringHelper.DecodeText("IgAgAHcAaQBkAHQAaAA9ACIANAA1AHAAeAAiACAAaABlAGkAZwBoAHQAPQAiADQANQBwAHgAIgAvAD4A");
                     }
                     else
                     {
                         if (tag == "1")
                         {
-                            magTP = "";
+                            avatarHtml = "";
                         }
                         else
                         {
-                            magTP = "";
+                            avatarHtml = "";
                         }
                     }
 
-                    if (remen == "1")
+                    if (hasReply == "1")
                     {
-                        if (gjm == "0")
+                        if (pageState == "0")
                         {
-                            sb += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAIgAgAG8AbgBNAG8AdQBzAGUATwB2AGUAcgA9ACIAZwBqAHMAagBiAGoAKAAnAA==") + lastreplytime + "" + sid + pageAid + "" + sid + pageAid + "" + sid + pageAid + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAIgA+AA==");
+                            sb += StringHelper.DecodeText("PABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AbAB4AHIAIgAgAG8AbgBNAG8AdQBzAGUATwB2AGUAcgA9ACIAZwBqAHMAagBiAGoAKAAnAA==") + lastReplyTime + "" + sid + pageAid + "" + sid + pageAid + "" + sid + pageAid + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAIgA+AA==");
                             sb += "";
-                            sb += StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAZgBsAG8AYQB0ADoAbABlAGYAdAA7ACIAPgA8AGEAIABoAHIAZQBmAD0AIgBsAHkAYgAyAC4AYQBzAHAAeAA/AGkAZAA9AA==") + sid + StringHelper.DecodeText("IgA+AA==") + nrzlj + "" + sid + pageAid + StringHelper.DecodeText("IgA+AA==") + GjService.FileDatabase.FormatTime(lastreplytime) + StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AYwBsAHIAIgA+ADwALwBkAGkAdgA+AA==");
-                            sb += "" + sid + StringHelper.DecodeText("IgA+AA==") + magTP + "";
+                            sb += StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAZgBsAG8AYQB0ADoAbABlAGYAdAA7ACIAPgA8AGEAIABoAHIAZQBmAD0AIgBsAHkAYgAyAC4AYQBzAHAAeAA/AGkAZAA9AA==") + sid + StringHelper.DecodeText("IgA+AA==") + title + "" + sid + pageAid + StringHelper.DecodeText("IgA+AA==") + GjService.FileDatabase.FormatTime(lastReplyTime) + StringHelper.DecodeText("PAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APABkAGkAdgAgAGMAbABhAHMAcwA9ACIAZwBqAF8AYwBsAHIAIgA+ADwALwBkAGkAdgA+AA==");
+                            sb += "" + sid + StringHelper.DecodeText("IgA+AA==") + avatarHtml + "";
                             sb += "" + "" + "" + "";
                             sb += StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAYgBhAGMAawBnAHIAbwB1AG4AZAA6AHUAcgBsACgAaQBtAGcALwBsAHQAMQAuAGcAaQBmACkAIABuAG8ALQByAGUAcABlAGEAdAA7AGYAbABvAGEAdAA6AGwAZQBmAHQAOwAiAD4A");
                             sb += "" + "";
@@ -224,8 +224,8 @@ public class PagedContentPage : System.Web.UI.Page
                             sb += StringHelper.DecodeText("PABhACAAaAByAGUAZgA9ACIAbAB5AGIAaABmAC4AYQBzAHAAeAA/AGkAZAA9AA==") + sid + "" + pageAid + "" + tier + StringHelper.DecodeText("PAAvAGEAPgA8AGQAaQB2ACAAcwB0AHkAbABlAD0AIgBjAG8AbABvAHIAOgBXAGgAaQB0AGUAOwAiAD4ALgA8AC8AZABpAHYAPgA8AC8AZABpAHYAPgA=");
                             sb += StringHelper.DecodeText("PAAvAHQAZAA+ADwAdABkACAAdwBpAGQAdABoAD0AIgA3AHAAeAAiAD4APAAvAHQAZAA+ADwALwB0AHIAPgA8AHQAcgA+ADwAdABkAD4APAAvAHQAZAA+ADwAdABkAD4APAAvAHQAZAA+ADwAdABkAD4APAAvAHQAZAA+ADwALwB0AHIAPgA8AC8AdABhAGIAbABlAD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4APAAvAGQAaQB2AD4AIAA8AC8AZABpAHYAPgA=");
                             sb += "";
-                            sb += StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAZgBsAG8AYQB0ADoAbABlAGYAdAA7ACIAPgA8AGEAIABoAHIAZQBmAD0AIgBsAHkAYgBoAGYALgBhAHMAcAB4AD8AaQBkAD0A") + sid + "" + pageAid + StringHelper.DecodeText("IgA+AA==") + numm + StringHelper.DecodeText("PAAvAGEAPgA8AC8AZABpAHYAPgA=");
-                            sb += "" + zttch + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
+                            sb += StringHelper.DecodeText("PABkAGkAdgAgAHMAdAB5AGwAZQA9ACIAZgBsAG8AYQB0ADoAbABlAGYAdAA7ACIAPgA8AGEAIABoAHIAZQBmAD0AIgBsAHkAYgBoAGYALgBhAHMAcAB4AD8AaQBkAD0A") + sid + "" + pageAid + StringHelper.DecodeText("IgA+AA==") + replyText + StringHelper.DecodeText("PAAvAGEAPgA8AC8AZABpAHYAPgA=");
+                            sb += "" + deleteLink + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
                             sb += "";
                         }
                     }
