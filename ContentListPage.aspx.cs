@@ -14,7 +14,7 @@ public class ContentListPage : System.Web.UI.Page
 
     string memberLevel = StringHelper.DecodeText("MAA=");
     string memberId = "";
-    string hb = "";//目录
+    string boardId = "";//目录
     string directory = "";//目录
     int recordCount = 1;
     //记录每页
@@ -36,15 +36,15 @@ public class ContentListPage : System.Web.UI.Page
         }
         catch
         {
-            string r = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
-            Response.Write(r);
+            string prompt = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
+            Response.Write(prompt);
             return;
         }
         if (Request.QueryString[""] != null)
         {
-            hb = Request.QueryString[""].ToString();
-            hb = GjService.GJ_Helper.EncodeHtml(hb);
-            directory = hb + "0";
+            boardId = Request.QueryString[""].ToString();
+            boardId = GjService.GJ_Helper.EncodeHtml(boardId);
+            directory = boardId + "0";
         }
         else
         {
@@ -62,28 +62,28 @@ public class ContentListPage : System.Web.UI.Page
             return;
         }
         //读取记录总数
-        string jl=ConfigUtils.ReadXmlValue(path, "sj", "jl");
-        recordCount = jl.Split(',').Length;
+        string records=ConfigUtils.ReadXmlValue(path, "sj", "jl");
+        recordCount = records.Split(',').Length;
         if (recordCount > 50) { recordCount = 50; }
-        string ljz = "";
+        string html = "";
         for (int i = 0; i < recordCount; i++)
         {
-            string gid = jl.Split(',')[i] ;
-            if (gid != "")
+            string recordId = records.Split(',')[i] ;
+            if (recordId != "")
             {
-                string s = BuildItem(gid, i);
-                if (s != "")
+                string item = BuildItem(recordId, i);
+                if (item != "")
                 {
-                    ljz = ljz + s;
+                    html = html + item;
                 }
             }
         }
-        if (ljz == "")
+        if (html == "")
         {
             Label1.Text = "";
         }
         else
-        {  Label1.Text = ljz;
+        {  Label1.Text = html;
         }
     }
     private bool IsUnderBase(string path)
@@ -96,34 +96,31 @@ public class ContentListPage : System.Web.UI.Page
         string full = System.IO.Path.GetFullPath(path);
         return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
     }
-    private string BuildItem(string gid,int i)
+    private string BuildItem(string recordId,int index)
     {
-        string ljz = "";
-        string jl=StringHelper.DecodeText("MAA=");
-        string shuj = Server.MapPath("/bbs/txt/" + directory + "/" + gid + StringHelper.DecodeText("LwA=") + gid + ".txt");
-        if (IsUnderBase(shuj) && System.IO.File.Exists(shuj))
+        string html = "";
+        string found=StringHelper.DecodeText("MAA=");
+        string recordFile = Server.MapPath("/bbs/txt/" + directory + "/" + recordId + StringHelper.DecodeText("LwA=") + recordId + ".txt");
+        if (IsUnderBase(recordFile) && System.IO.File.Exists(recordFile))
         {
-            jl = StringHelper.DecodeText("MQA=");
+            found = StringHelper.DecodeText("MQA=");
         }
-        if(jl==StringHelper.DecodeText("MQA="))
+        if(found==StringHelper.DecodeText("MQA="))
         {
-            string cs = "";
-            string nr = "";
-            cs = gid;
-            nr = ConfigUtils.ReadXmlValue(shuj, "sj", "jl");
-            ljz = ljz + "<div style='line-height: 160%; background:url(img/bg/liu2.jpg);'> " + cs + StringHelper.DecodeText("IgA+AA==");
-            if (i == recordCount - 3)
+            string content = ConfigUtils.ReadXmlValue(recordFile, "sj", "jl");
+            html = html + "<div style='line-height: 160%; background:url(img/bg/liu2.jpg);'> " + recordId + StringHelper.DecodeText("IgA+AA==");
+            if (index == recordCount - 3)
             {
-                ljz = ljz + cs + StringHelper.DecodeText("YQAiACAAcwB0AHkAbABlAD0AIgBjAHUAcgBzAG8AcgA6AHAAbwBpAG4AdABlAHIAOwAiACAAbwBuAGMAbABpAGMAawA9ACIAYwBoAGUAYwBrAGYAbwByAG0AKAAnAA==") + cs + "','" + hb + "','" + cs + "','" + cs + "','" + UrlTextCodec.UrlDecodeText(nr) + "','" + cs + StringHelper.DecodeText("YQAnACkAOwAiACAAIABzAHQAeQBsAGUAPQAiAGMAdQByAHMAbwByADoAaABhAG4AZAA7AGIAYQBjAGsAZwByAG8AdQBuAGQAOgB1AHIAbAAoAGkAbQBnAC8AcwB4AC4AZwBpAGYAKQAgAG4AbwAtAHIAZQBwAGUAYQB0ADsAIgA+ACAADf88AGkAbQBnACAAcwByAGMAPQAnAGkAbQBnAC8AdABiAC4AZwBpAGYAJwAgAGIAbwByAGQAZQByAD0AMAA+ACAA") + UrlTextCodec.UrlDecodeText(nr) + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
-                ljz = ljz + " <a href='" + cs + "'>回复</a> ";
+                html = html + recordId + StringHelper.DecodeText("YQAiACAAcwB0AHkAbABlAD0AIgBjAHUAcgBzAG8AcgA6AHAAbwBpAG4AdABlAHIAOwAiACAAbwBuAGMAbABpAGMAawA9ACIAYwBoAGUAYwBrAGYAbwByAG0AKAAnAA==") + recordId + "','" + boardId + "','" + recordId + "','" + recordId + "','" + UrlTextCodec.UrlDecodeText(content) + "','" + recordId + StringHelper.DecodeText("YQAnACkAOwAiACAAIABzAHQAeQBsAGUAPQAiAGMAdQByAHMAbwByADoAaABhAG4AZAA7AGIAYQBjAGsAZwByAG8AdQBuAGQAOgB1AHIAbAAoAGkAbQBnAC8AcwB4AC4AZwBpAGYAKQAgAG4AbwAtAHIAZQBwAGUAYQB0ADsAIgA+ACAADf88AGkAbQBnACAAcwByAGMAPQAnAGkAbQBnAC8AdABiAC4AZwBpAGYAJwAgAGIAbwByAGQAZQByAD0AMAA+ACAA") + UrlTextCodec.UrlDecodeText(content) + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
+                html = html + " <a href='" + recordId + "'>回复</a> ";
             }
             else
             {
-                ljz = ljz + cs + StringHelper.DecodeText("YQAiACAAcwB0AHkAbABlAD0AIgBjAHUAcgBzAG8AcgA6AHAAbwBpAG4AdABlAHIAOwAiACAAbwBuAGMAbABpAGMAawA9ACIAYwBoAGUAYwBrAGYAbwByAG0AKAAnAA==") + cs + "','" + hb + "','" + cs + "','" + cs + "','" + UrlTextCodec.UrlDecodeText(nr) + "','" + cs + StringHelper.DecodeText("YQAnACkAOwAiACAAIABzAHQAeQBsAGUAPQAiAGMAdQByAHMAbwByADoAaABhAG4AZAA7AGIAYQBjAGsAZwByAG8AdQBuAGQAOgB1AHIAbAAoAGkAbQBnAC8AcwB4AC4AZwBpAGYAKQAgAHIAZQBwAGUAYQB0AC0AeQA7ACIAPgAgAA3/PABpAG0AZwAgAHMAcgBjAD0AJwBpAG0AZwAvAHQAYgAuAGcAaQBmACcAIABiAG8AcgBkAGUAcgA9ADAAPgAgAA==") + UrlTextCodec.UrlDecodeText(nr) + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
-                ljz = ljz + " <a href='" + cs + "'>回复</a> ";
+                html = html + recordId + StringHelper.DecodeText("YQAiACAAcwB0AHkAbABlAD0AIgBjAHUAcgBzAG8AcgA6AHAAbwBpAG4AdABlAHIAOwAiACAAbwBuAGMAbABpAGMAawA9ACIAYwBoAGUAYwBrAGYAbwByAG0AKAAnAA==") + recordId + "','" + boardId + "','" + recordId + "','" + recordId + "','" + UrlTextCodec.UrlDecodeText(content) + "','" + recordId + StringHelper.DecodeText("YQAnACkAOwAiACAAIABzAHQAeQBsAGUAPQAiAGMAdQByAHMAbwByADoAaABhAG4AZAA7AGIAYQBjAGsAZwByAG8AdQBuAGQAOgB1AHIAbAAoAGkAbQBnAC8AcwB4AC4AZwBpAGYAKQAgAHIAZQBwAGUAYQB0AC0AeQA7ACIAPgAgAA3/PABpAG0AZwAgAHMAcgBjAD0AJwBpAG0AZwAvAHQAYgAuAGcAaQBmACcAIABiAG8AcgBkAGUAcgA9ADAAPgAgAA==") + UrlTextCodec.UrlDecodeText(content) + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
+                html = html + " <a href='" + recordId + "'>回复</a> ";
             }
-            ljz += StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
+            html += StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
         }
-        return ljz;
+        return html;
     }
 }
