@@ -432,7 +432,7 @@ public partial class PageListing : System.Web.UI.Page
 
     public string BuildPagers(Int32 r,int CurrentPage,string show, int PageItem)
     {
-        int pageCount = (int)Math.Ceiling((double)r / (double)PageItem);
+        int pageCount = (int)Math.Ceiling((double)r / PageItem);
         string buttons = "";  
         if (CurrentPage < pageCount) buttons = "<div class=\"gj_sgx\" id=\"div\" onclick=\"jst1('c','" + CurrentPage + "');jst1('','" + (CurrentPage + 1) + "');jst1('b','" + CurrentPage + "');\">";
         return buttons;

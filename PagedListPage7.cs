@@ -266,7 +266,7 @@ public class PagedListPage7 : System.Web.UI.Page, System.Web.SessionState.IRequi
 
     public string BuildPagers(int r, int CurrentPage, string show, int PageItem)
     {
-        int TotalPage = (int)Math.Ceiling((((double)r) / ((double)PageItem)));
+        int TotalPage = (int)Math.Ceiling((double)r / PageItem);
         string str = "";
         if (CurrentPage < TotalPage)
         {

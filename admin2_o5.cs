@@ -278,7 +278,7 @@ private void ListFolder(string path1, string folderLabel)
             tree10 = tree10 + 1;
             string tree10str = tree10.ToString();
             System.IO.FileInfo ff = new System.IO.FileInfo(file);
-            double p10 = (double)ff.Length;  //文件字节数。
+            double p10 = ff.Length;  //文件字节数。
             DateTime fileLastWriter = ff.LastWriteTime;
             string LastWriter = fileLastWriter.ToString();   //文件的最后写入时间
 

@@ -252,7 +252,7 @@ public class PagedContentPage : System.Web.UI.Page
         
         //分页计算，总数除以每页显示量，C# Math.Ceiling 向大的方向取值
         //C# Math.Round 四舍五入,Math.Floor向下方向取值
-        int PageCount = (int)Math.Ceiling((double)itemscount / (double)PageItem);
+        int PageCount = (int)Math.Ceiling((double)itemscount / PageItem);
         string text = "";
         if (CurrentPage < PageCount)
         {
