@@ -269,72 +269,72 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
 
     private void LoadFieldSettings(string fx)
     {
-        string hexml1 = System.Web.HttpContext.Current.Server.MapPath("" + fx + "");
-        string aaa = ConfigUtils.ReadXmlValue(hexml1, "", "");
-        string bbb = ConfigUtils.ReadXmlValue(hexml1, "", "");
-        string ggg = ConfigUtils.ReadXmlValue(hexml1, "", "");
-        string hhh = ConfigUtils.ReadXmlValue(hexml1, "", "");
+        string settingsFile = System.Web.HttpContext.Current.Server.MapPath("" + fx + "");
+        string nameList = ConfigUtils.ReadXmlValue(settingsFile, "", "");
+        string titleList = ConfigUtils.ReadXmlValue(settingsFile, "", "");
+        string listedFlags = ConfigUtils.ReadXmlValue(settingsFile, "", "");
+        string shownFlags = ConfigUtils.ReadXmlValue(settingsFile, "", "");
 
-        if (hhh.Trim() == "")
+        if (shownFlags.Trim() == "")
         {
-            hhh = StringHelper.DecodeText("LAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwAA==");
-            ConfigUtils.InsertXmlNode(hexml1, StringHelper.DecodeText("LwBhAHAAcABTAGUAdAB0AGkAbgBnAHMA"), StringHelper.DecodeText("YQBkAGQA"), "", StringHelper.DecodeText("cwB6ADQA"));
-            ConfigUtils.InsertXmlNode(hexml1, StringHelper.DecodeText(""), "", "", hhh);
+            shownFlags = StringHelper.DecodeText("LAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwAA==");
+            ConfigUtils.InsertXmlNode(settingsFile, StringHelper.DecodeText("LwBhAHAAcABTAGUAdAB0AGkAbgBnAHMA"), StringHelper.DecodeText("YQBkAGQA"), "", StringHelper.DecodeText("cwB6ADQA"));
+            ConfigUtils.InsertXmlNode(settingsFile, StringHelper.DecodeText(""), "", "", shownFlags);
         }
 
-        string kkk = ConfigUtils.ReadXmlValue(hexml1, StringHelper.DecodeText(""), "");
-        if (kkk.Trim() == "")
+        string typeList = ConfigUtils.ReadXmlValue(settingsFile, StringHelper.DecodeText(""), "");
+        if (typeList.Trim() == "")
         {
-            kkk = StringHelper.DecodeText("LAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwAA==");
-            ConfigUtils.InsertXmlNode(hexml1, StringHelper.DecodeText("LwBhAHAAcABTAGUAdAB0AGkAbgBnAHMA"), StringHelper.DecodeText("YQBkAGQA"), "", StringHelper.DecodeText("cwB6ADYA"));
-            ConfigUtils.InsertXmlNode(hexml1, StringHelper.DecodeText(""), "", "", kkk);
+            typeList = StringHelper.DecodeText("LAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwACwAMAAsADAALAAwAA==");
+            ConfigUtils.InsertXmlNode(settingsFile, StringHelper.DecodeText("LwBhAHAAcABTAGUAdAB0AGkAbgBnAHMA"), StringHelper.DecodeText("YQBkAGQA"), "", StringHelper.DecodeText("cwB6ADYA"));
+            ConfigUtils.InsertXmlNode(settingsFile, StringHelper.DecodeText(""), "", "", typeList);
         }
 
-        aaa = aaa.Replace(StringHelper.DecodeText("LAAsAA=="), StringHelper.DecodeText("LAA="));
-        bbb = bbb.Replace(StringHelper.DecodeText("LAAsAA=="), StringHelper.DecodeText("LAA="));
-        ggg = ggg.Replace(StringHelper.DecodeText("LAAsAA=="), StringHelper.DecodeText("LAA="));
-        hhh = hhh.Replace(StringHelper.DecodeText("LAAsAA=="), StringHelper.DecodeText("LAA="));
+        nameList = nameList.Replace(StringHelper.DecodeText("LAAsAA=="), StringHelper.DecodeText("LAA="));
+        titleList = titleList.Replace(StringHelper.DecodeText("LAAsAA=="), StringHelper.DecodeText("LAA="));
+        listedFlags = listedFlags.Replace(StringHelper.DecodeText("LAAsAA=="), StringHelper.DecodeText("LAA="));
+        shownFlags = shownFlags.Replace(StringHelper.DecodeText("LAAsAA=="), StringHelper.DecodeText("LAA="));
 
-        kkk = kkk.Replace(StringHelper.DecodeText("LAAsAA=="), StringHelper.DecodeText("LAA="));
+        typeList = typeList.Replace(StringHelper.DecodeText("LAAsAA=="), StringHelper.DecodeText("LAA="));
 
-        string[] sadf = aaa.Split(',');
-        columnCount = sadf.Length;
-        for (int yyye = 0; yyye < columnCount; yyye++)
+        string[] names = nameList.Split(',');
+        columnCount = names.Length;
+        for (int index = 0; index < columnCount; index++)
         {
-            string ggg1 = aaa.Split(',')[yyye];
-            string bbb1 = bbb.Split(',')[yyye];
-            string hhh1 = ggg.Split(',')[yyye];
-            string hhh2 = hhh.Split(',')[yyye];
-            string kkk1 = kkk.Split(',')[yyye];
-            if (ggg1 != "")
+            string name = nameList.Split(',')[index];
+            string title = titleList.Split(',')[index];
+            string listed = listedFlags.Split(',')[index];
+            string shown = shownFlags.Split(',')[index];
+            string type = typeList.Split(',')[index];
+            if (name != "")
             {
-                if (hhh1 == StringHelper.DecodeText("MQA=") & hhh2 == StringHelper.DecodeText("MQA="))
+                if (listed == StringHelper.DecodeText("MQA=") & shown == StringHelper.DecodeText("MQA="))
                 {
-                    fieldTitles = fieldTitles + StringHelper.DecodeText("LAA=") + bbb1;
-                    fieldNames = fieldNames + StringHelper.DecodeText("LAA=") + ggg1;
-                    fieldTypes = fieldTypes + StringHelper.DecodeText("LAA=") + kkk1;
+                    fieldTitles = fieldTitles + StringHelper.DecodeText("LAA=") + title;
+                    fieldNames = fieldNames + StringHelper.DecodeText("LAA=") + name;
+                    fieldTypes = fieldTypes + StringHelper.DecodeText("LAA=") + type;
                 }
             }
         }
     }
     private string BuildPath(string fx)
     {
-        string hhg = "";
+        string path = "";
         int partCount = fx.Split('/').Length;
         string lastPart = fx.Split('/')[partCount - 2];
         string parentPath = fx.Replace(StringHelper.DecodeText("LwA=") + lastPart + StringHelper.DecodeText("LwA="), StringHelper.DecodeText("LwA="));
-        string fox = Server.MapPath("" + fx + lastPart + StringHelper.DecodeText(""));
+        string recordFile = Server.MapPath("" + fx + lastPart + StringHelper.DecodeText(""));
         if (lastPart != StringHelper.DecodeText(""))
         {
-            if (System.IO.File.Exists(fox)) { hhg = hhg + StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AYgBsAHUAZQA+AA==") + UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(fox, StringHelper.DecodeText(""), StringHelper.DecodeText(""))) + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgA="); }
+            if (System.IO.File.Exists(recordFile)) { path = path + StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AYgBsAHUAZQA+AA==") + UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(recordFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""))) + StringHelper.DecodeText("PAAvAGYAbwBuAHQAPgA="); }
             partCount = parentPath.Split('/').Length;
             lastPart = parentPath.Split('/')[partCount - 2];
             if (lastPart != StringHelper.DecodeText(""))
             {
-                hhg = BuildPath(parentPath) + StringHelper.DecodeText("IAA+ACAA") + hhg;
+                path = BuildPath(parentPath) + StringHelper.DecodeText("IAA+ACAA") + path;
             }
         }
-        return hhg;
+        return path;
     }
 
     private string BuildFilterBar()
@@ -393,35 +393,35 @@ public class admin2_xx1 : System.Web.UI.Page, System.Web.SessionState.IRequiresS
 
     private string BuildSectionLinks(string fx)
     {
-        string fox = Server.MapPath(StringHelper.DecodeText("") + fx + StringHelper.DecodeText(""));
-        string fex = ConfigUtils.ReadXmlValue(fox, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
+        string listFile = Server.MapPath(StringHelper.DecodeText("") + fx + StringHelper.DecodeText(""));
+        string sections = ConfigUtils.ReadXmlValue(listFile, StringHelper.DecodeText(""), StringHelper.DecodeText(""));
 
-        int tqqaa = fex.Split(',').Length;
-        if (tqqaa > 50) { tqqaa = 50; }
+        int count = sections.Split(',').Length;
+        if (count > 50) { count = 50; }
 
-        string tpppx = "";
-        for (int prr = 0; prr < tqqaa; prr++)
+        string links = "";
+        for (int index = 0; index < count; index++)
         {
-            string tpp1x = fex.Split(',')[prr];
-            if (tpp1x != "") { string tppxx = BuildSectionLink(tpp1x, prr, fx); if (tppxx != "") { tpppx = tpppx + tppxx; } }
+            string section = sections.Split(',')[index];
+            if (section != "") { string link = BuildSectionLink(section, index, fx); if (link != "") { links = links + link; } }
         }
-        return tpppx;
+        return links;
 
     }
-    private string BuildSectionLink(string fx, int prr, string figxox)
+    private string BuildSectionLink(string section, int index, string parent)
     {
-        string ffg = "";
-        string fyy = StringHelper.DecodeText("MAA=");
-        string fyox1 = Server.MapPath(StringHelper.DecodeText("") + figxox + fx + StringHelper.DecodeText("LwA=") + fx + StringHelper.DecodeText(""));
-        if (System.IO.File.Exists(fyox1)) { fyy = StringHelper.DecodeText("MQA="); }
-        if (fyy == StringHelper.DecodeText("MQA="))
+        string link = "";
+        string found = StringHelper.DecodeText("MAA=");
+        string sectionFile = Server.MapPath(StringHelper.DecodeText("") + parent + section + StringHelper.DecodeText("LwA=") + section + StringHelper.DecodeText(""));
+        if (System.IO.File.Exists(sectionFile)) { found = StringHelper.DecodeText("MQA="); }
+        if (found == StringHelper.DecodeText("MQA="))
         {
-            string fggg = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(fyox1, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
-            string fggg2 = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(fyox1, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
-            fggg2 = fggg2 + StringHelper.DecodeText("XwA=") + fx;
-            ffg = ffg + StringHelper.DecodeText("") + urlmk + StringHelper.DecodeText("JgBzAGMAPQA=") + fggg2 + StringHelper.DecodeText("JgB5AD0A") + pageParam + StringHelper.DecodeText("JgBzAGIAPQA=") + HttpUtility.HtmlEncode(sortOrder) + StringHelper.DecodeText("") + fggg + StringHelper.DecodeText("PAAvAGEAPgAgAA==");
+            string title = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(sectionFile, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+            string code = UrlTextCodec.UrlDecodeText(ConfigUtils.ReadXmlValue(sectionFile, StringHelper.DecodeText(""), StringHelper.DecodeText("")));
+            code = code + StringHelper.DecodeText("XwA=") + section;
+            link = link + StringHelper.DecodeText("") + urlmk + StringHelper.DecodeText("JgBzAGMAPQA=") + code + StringHelper.DecodeText("JgB5AD0A") + pageParam + StringHelper.DecodeText("JgBzAGIAPQA=") + HttpUtility.HtmlEncode(sortOrder) + StringHelper.DecodeText("") + title + StringHelper.DecodeText("PAAvAGEAPgAgAA==");
         }
-        return ffg;
+        return link;
     }
 
     private void RenderList(string fx)
