@@ -15,13 +15,13 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
     string folder = "";
     string id = "";
     string lmid = "0";
-    string inout = "1";
+    string mode = "1";
     int pageSize = 5;
     int PageIndex = 1;
     string member = "0";
     string out1 = "";
-    string writefile = "";
-    string cstr = "";
+    string output = "";
+    string pagePath = "";
     int pagecount = 0;
     string oldtext = "";
     string relpath = "";
@@ -80,8 +80,8 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
         }
         else
         {
-            inout = "0";
-            writefile = writefile + StringHelper.DecodeText("SHIsZypnCZDpYg==");
+            mode = "0";
+            output = output + StringHelper.DecodeText("SHIsZypnCZDpYg==");
         }
 
         if (Request.QueryString[StringHelper.DecodeText("bQBrAHMAeQA=")] != null)
@@ -90,8 +90,8 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
         }
         else
         {
-            inout = "0";
-            writefile = writefile + "<script>alert('没有分类栏目可更新！');location.href='admin2.aspx?table=cf_html1'</script>";
+            mode = "0";
+            output = output + "<script>alert('没有分类栏目可更新！');location.href='admin2.aspx?table=cf_html1'</script>";
         }
 
         if (Request.QueryString["id"] != null)
@@ -100,68 +100,68 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
         }
         else
         {
-            inout = "0";
-            writefile = writefile + "<script>alert('没有分类栏目可更新！');location.href='admin2.aspx?table=cf_html1'</script>";
+            mode = "0";
+            output = output + "<script>alert('没有分类栏目可更新！');location.href='admin2.aspx?table=cf_html1'</script>";
         }
 
         if (Request.QueryString["act"] != null)
         {
-            cstr = Request.QueryString["act"].ToString();
-            inout = "2";
+            pagePath = Request.QueryString["act"].ToString();
+            mode = "2";
         }
         #endregion
 
         //一键生成所有分类
-        if (inout == "1")
+        if (mode == "1")
         {
-            cstr = folder + classstr + id;
-            cstr = cstr.Replace(",", "");
+            pagePath = folder + classstr + id;
+            pagePath = pagePath.Replace(",", "");
             //删除原首页
             string p1 = ".aspx";
-            string p2 = Server.MapPath("~/"+ cstr +"/index"+ p1 +"");
-            if (System.IO.File.Exists(p2))
+            string indexFile = Server.MapPath("~/"+ pagePath +"/index"+ p1 +"");
+            if (System.IO.File.Exists(indexFile))
             {
-                System.IO.File.Delete(p2);
+                System.IO.File.Delete(indexFile);
             }
 
-            string[] b = folder.Split(','); //栏目ID数组
-            int x = b.Length;
-            string[] a1 = id.Split(',');  //模型ID数组
-            int len = a1.Length;
-            string[] a4 = classstr.Split(',');  //栏目级数数组
-            int len1 = a4.Length;
-            string out6 = "";
-            for (int i = 0; i < len1; i++)
+            string[] folders = folder.Split(','); //栏目ID数组
+            int folderCount = folders.Length;
+            string[] modelIds = id.Split(',');  //模型ID数组
+            int modelCount = modelIds.Length;
+            string[] levels = classstr.Split(',');  //栏目级数数组
+            int levelCount = levels.Length;
+            string created = "";
+            for (int i = 0; i < levelCount; i++)
             {
-                if (a4[i] != "")
+                if (levels[i] != "")
                 {
-                    for (int j = 0; j < len; j++)
+                    for (int j = 0; j < modelCount; j++)
                     {
-                        string idname = a1[j];
-                        if (idname != "")
+                        string modelId = modelIds[j];
+                        if (modelId != "")
                         {
-                            for (int y = 0; y < x; y++)
+                            for (int y = 0; y < folderCount; y++)
                             {
-                                relpath = b[y] + "/";
-                                out6 = create(relpath, lmid, a4[i], idname);
-                                if (out6 != "")
+                                relpath = folders[y] + "/";
+                                created = create(relpath, lmid, levels[i], modelId);
+                                if (created != "")
                                 {
-                                    writefile = writefile + out6 + StringHelper.DecodeText("PABiAHIAPgA=");
+                                    output = output + created + StringHelper.DecodeText("PABiAHIAPgA=");
                                 }
                             }
                         }
                     }
                 }
             }
-            writefile = writefile.Replace(StringHelper.DecodeText("PABiAHIAPgA8AGIAcgA+AA=="), StringHelper.DecodeText("PABiAHIAPgA="));
-            System.IO.File.AppendAllText(p2, writefile, System.Text.Encoding.UTF8);
+            output = output.Replace(StringHelper.DecodeText("PABiAHIAPgA8AGIAcgA+AA=="), StringHelper.DecodeText("PABiAHIAPgA="));
+            System.IO.File.AppendAllText(indexFile, output, System.Text.Encoding.UTF8);
 
-            HttpContext.Current.Response.Write("<!-- pagesign=generhtml|" + cstr + "|" + pageSize + "| -->");
+            HttpContext.Current.Response.Write("<!-- pagesign=generhtml|" + pagePath + "|" + pageSize + "| -->");
         }
         //处理每页的数据
-        else if (inout == "2")
+        else if (mode == "2")
         {
-            string p1 = Server.MapPath("~/" + cstr + "/index.aspx");
+            string p1 = Server.MapPath("~/" + pagePath + "/index.aspx");
             System.IO.FileInfo file = new System.IO.FileInfo(p1);
             long size = 0;
             try
@@ -181,7 +181,7 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
         }
         else
         {
-            HttpContext.Current.Response.Write(writefile);
+            HttpContext.Current.Response.Write(output);
             //如果没有获取到classstr文件夹 id或pagesize直接返回
 
             return;
@@ -244,11 +244,11 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
 
     private void WriteWithoutTemplate()
     {
-        string newname = Server.MapPath("~/" + cstr + "/index.aspx");
+        string newname = Server.MapPath("~/" + pagePath + "/index.aspx");
         string a = oldtext.Replace(newtext1 + StringHelper.DecodeText("PABiAHIAPgA="), "");
         System.IO.File.WriteAllText(newname, a, System.Text.Encoding.UTF8);
         
-        HttpContext.Current.Response.Write("<!-- pagesign=generhtml|" + cstr + "|" + pageSize + "| -->");
+        HttpContext.Current.Response.Write("<!-- pagesign=generhtml|" + pagePath + "|" + pageSize + "| -->");
     }
     #endregion
     #region 按模块开始...
@@ -386,7 +386,7 @@ public partial class admin2_htmlsc2 : System.Web.UI.Page
             {
                 Response.Write(StringHelper.DecodeText("PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AJwByAGUAZAAnAD4AH3UQYg==") + mbid + " " + ysj + "/" + yearname + StringHelper.DecodeText("e3wrUjFZJY08AC8AZgBvAG4AdAA+AA=="));
             }
-            Response.Write("<!-- pagesign=generhtml|" + cstr + "|" + pageSize + "|" + (PageIndex + 1) + "| -->");
+            Response.Write("<!-- pagesign=generhtml|" + pagePath + "|" + pageSize + "|" + (PageIndex + 1) + "| -->");
         }
     }
     #endregion
