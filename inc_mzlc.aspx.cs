@@ -57,17 +57,17 @@ public partial class inc_mzlc : System.Web.UI.Page
             zzjg = StringHelper.DecodeText("MAA=");
             xx += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
         }
-        string ssl = KeyProvider.Referrer();
-        string ssym = UrlTextCodec.UrlDecodeText(KeyProvider.CurrentUrl());
+        string referrerDomain = KeyProvider.Referrer();
+        string pageDomain = UrlTextCodec.UrlDecodeText(KeyProvider.CurrentUrl());
         try
         {
-            ssl = ConfigUtils.GetDomain(ssl);
-            ssym = ConfigUtils.GetDomain(ssym);
+            referrerDomain = ConfigUtils.GetDomain(referrerDomain);
+            pageDomain = ConfigUtils.GetDomain(pageDomain);
         }
         catch
         {
         }
-        if (ssl != ssym)
+        if (referrerDomain != pageDomain)
         {
             zzjg = StringHelper.DecodeText("MAA=");
             xx += "";
@@ -596,10 +596,10 @@ public partial class inc_mzlc : System.Web.UI.Page
         DateTime a = DateTime.Now;
         string sj = a.ToString();
         string zcip = GJ_Helper.IPAddress;
-        string ipwj = Server.MapPath("ipjl/" + zcip + ".xml");
-        if (File.Exists(ipwj))
+        string ipFile = Server.MapPath("ipjl/" + zcip + ".xml");
+        if (File.Exists(ipFile))
         {
-            string cs = ConfigUtils.ReadXmlValue(ipwj, "", "cs");
+            string cs = ConfigUtils.ReadXmlValue(ipFile, "", "cs");
             int y = 1;
             try
             {
@@ -693,8 +693,8 @@ public partial class inc_mzlc : System.Web.UI.Page
                         File.AppendAllText(cm, dl, Encoding.UTF8);
                         xx = xx + mm + "";
                         FileDatabase.AddRecentRegistration(mm);
-                        string tz = UrlTextCodec.UrlEncodeText("" + ConfigUtils.GetConfigValue(StringHelper.DecodeText("MQAwAA=="), StringHelper.DecodeText("MAA=")) + StringHelper.DecodeText("HSCEdhBe91M=") + mm + "");
-                        FileDatabase.SendMessage(mm, tz);
+                        string notice = UrlTextCodec.UrlEncodeText("" + ConfigUtils.GetConfigValue(StringHelper.DecodeText("MQAwAA=="), StringHelper.DecodeText("MAA=")) + StringHelper.DecodeText("HSCEdhBe91M=") + mm + "");
+                        FileDatabase.SendMessage(mm, notice);
                         RecordIp(zcip);
                         break;
                     }

@@ -72,11 +72,11 @@ public partial class admin2_yh1 : System.Web.UI.Page
         html += "";
         html += "";
 
-        string offerId;
+        string pageText;
         if (Request.QueryString[""] != null)
         {
-            offerId = Request.QueryString[""].ToString();
-            if (!int.TryParse(offerId, out this.page) || this.page < 1)
+            pageText = Request.QueryString[""].ToString();
+            if (!int.TryParse(pageText, out this.page) || this.page < 1)
                 this.page = 1;
         }
 
