@@ -8,8 +8,8 @@ using System.IO;
 
 public partial class admin2_tp1 : System.Web.UI.Page
 {
-    int co = 20;
-    int cp = 1;
+    int pageSize = 20;
+    int currentPage = 1;
     string memberLevel = StringHelper.DecodeText("MAA=");
 
     int folderCount = 1;
@@ -32,8 +32,8 @@ public partial class admin2_tp1 : System.Web.UI.Page
         }
         catch
         {
-            string msg = GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
-            Response.Write(msg);
+            string prompt = GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
+            Response.Write(prompt);
             return;
         }
         try
@@ -44,106 +44,106 @@ public partial class admin2_tp1 : System.Web.UI.Page
         { }
         if (Request.QueryString[LookupText(5)] != null)
         {
-            string pint = Request.QueryString[LookupText(5)].ToString();
-            if (!int.TryParse(pint, out cp) || cp < 1)
+            string pageText = Request.QueryString[LookupText(5)].ToString();
+            if (!int.TryParse(pageText, out currentPage) || currentPage < 1)
             {
-                cp = 1;
+                currentPage = 1;
             }
         }
-        z_add_show(cp);
+        ShowList(currentPage);
 
     }
-    void z_add_show(int page)
+    void ShowList(int page)
     {
         int i = 1;
-        string g = LookupText(0);
+        string listName = LookupText(0);
 
-        string _path = Server.MapPath(LookupText(6) + g + LookupText(7));
-        string read = ConfigUtils.ReadXmlValue(_path, LookupText(8), LookupText(0));
-        int j = read.Split(',').Length;
-        i = j;
-        int mi = 0;
-        int ma = 0;
-        mi = co * (cp - 1);
-        ma = co * cp;
-        if (ma > i)
+        string listFile = Server.MapPath(LookupText(6) + listName + LookupText(7));
+        string entries = ConfigUtils.ReadXmlValue(listFile, LookupText(8), LookupText(0));
+        int entryCount = entries.Split(',').Length;
+        i = entryCount;
+        int startIndex = 0;
+        int endIndex = 0;
+        startIndex = pageSize * (currentPage - 1);
+        endIndex = pageSize * currentPage;
+        if (endIndex > i)
         {
-            ma = i;
+            endIndex = i;
         }
-        string h = "";
-        h += StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAPgA=");
-        h += StringHelper.DecodeText("PAB0AHIAIABzAHQAeQBsAGUAPQAiAGIAYQBjAGsAZwByAG8AdQBuAGQALQBjAG8AbABvAHIAOgAjAGYAMgBmADIAZgAyADsAIgA+AA==");
-        h += StringHelper.DecodeText("PAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+ACh1N2INVC8A01kNVDwALwB0AGQAPgA8AHQAZAAgAG4AbwB3AHIAYQBwAD0AIgBuAG8AdwByAGEAcAAiAD4A/lZHcgj/PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AYgBsAHUAZQA+AE9cPYUOVIR2/lZHcsVO+3zffqF7BnRYVIxU0VMDXrpO71PlZwt3PAAvAGYAbwBuAHQAPgAJ/zwALwB0AGQAPgA=");
-        h += LookupText(21);
-        h += StringHelper.DecodeText("IAA8AC8AdAByAD4A");
-        for (int z = mi; z < ma; z++)
+        string html = "";
+        html += StringHelper.DecodeText("PAB0AGEAYgBsAGUAIAB3AGkAZAB0AGgAPQAiADEAMAAwACUAIgAgAGIAbwByAGQAZQByAD0AIgAwACIAIABjAGUAbABsAHAAYQBkAGQAaQBuAGcAPQAiADQAIgAgAGMAZQBsAGwAcwBwAGEAYwBpAG4AZwA9ACIAMQAiACAAYgBnAGMAbwBsAG8AcgA9ACIAIwBlADIAZQAyAGUAMgAiACAAPgA=");
+        html += StringHelper.DecodeText("PAB0AHIAIABzAHQAeQBsAGUAPQAiAGIAYQBjAGsAZwByAG8AdQBuAGQALQBjAG8AbABvAHIAOgAjAGYAMgBmADIAZgAyADsAIgA+AA==");
+        html += StringHelper.DecodeText("PAB0AGQAIABuAG8AdwByAGEAcAA9ACIAbgBvAHcAcgBhAHAAIgA+ACh1N2INVC8A01kNVDwALwB0AGQAPgA8AHQAZAAgAG4AbwB3AHIAYQBwAD0AIgBuAG8AdwByAGEAcAAiAD4A/lZHcgj/PABmAG8AbgB0ACAAYwBvAGwAbwByAD0AYgBsAHUAZQA+AE9cPYUOVIR2/lZHcsVO+3zffqF7BnRYVIxU0VMDXrpO71PlZwt3PAAvAGYAbwBuAHQAPgAJ/zwALwB0AGQAPgA=");
+        html += LookupText(21);
+        html += StringHelper.DecodeText("IAA8AC8AdAByAD4A");
+        for (int z = startIndex; z < endIndex; z++)
         {
-            string n = read.Split(',')[z];
-            if (n != "")
+            string entryId = entries.Split(',')[z];
+            if (entryId != "")
             {
-                var id = Get_sy(n);
-                if (id != "")
+                var row = BuildRow(entryId);
+                if (row != "")
                 {
-                    h += id;
+                    html += row;
                 }
             }
         }
-        h += StringHelper.DecodeText("PAAvAHQAYQBiAGwAZQA+AA==");
-        Label1.Text = h;
+        html += StringHelper.DecodeText("PAAvAHQAYQBiAGwAZQA+AA==");
+        Label1.Text = html;
     }
-    string Get_sy(string id)
+    string BuildRow(string id)
     {
-        string wr = "";
-        string rm = StringHelper.DecodeText("MAA=");
+        string row = "";
+        string found = StringHelper.DecodeText("MAA=");
         int n = 1;
-        string xpath = Server.MapPath(LookupText(6) + n + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwA=") + id + LookupText(7));
+        string recordFile = Server.MapPath(LookupText(6) + n + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwA=") + id + LookupText(7));
         for (int i = 1; i < folderCount + 1; i++)
         {
-            xpath = Server.MapPath(LookupText(6) + i + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwA=") + id + LookupText(7));
-            if (File.Exists(xpath))
+            recordFile = Server.MapPath(LookupText(6) + i + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwA=") + id + LookupText(7));
+            if (File.Exists(recordFile))
             {
                 n = i;
-                rm = StringHelper.DecodeText("MQA=");
+                found = StringHelper.DecodeText("MQA=");
                 break;
             }
         }
-        if (rm == StringHelper.DecodeText("MQA="))
+        if (found == StringHelper.DecodeText("MQA="))
         {
             string path = Server.MapPath(LookupText(6) + n + StringHelper.DecodeText("LwA=") + id + StringHelper.DecodeText("LwA=") + id + LookupText(7));
             string title = id;
             string des = ConfigUtils.ReadXmlValue(path, LookupText(8), LookupText(12));
             string tp = ConfigUtils.ReadXmlValue(path, LookupText(8), LookupText(13));
             string zhao = ConfigUtils.ReadXmlValue(path, LookupText(8), LookupText(14));
-            wr = wr + LookupText(15) + title + StringHelper.DecodeText("JwApACAAbwBuAE0AbwB1AHMAZQBPAHUAdAA9AHMAYgB5AGsAKAAnAGQAaQB2AA==") + title + LookupText(16) + title + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAYwB1AHIAcwBvAHIAOgBwAG8AaQBuAHQAZQByADsAIgAgAD4A");
-            wr = wr + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + title + StringHelper.DecodeText("PABiAHIAIAAvAD4A") + ProcessHelperValue(des) + StringHelper.DecodeText("PABiAHIAIAAvAD4A") + tp + StringHelper.DecodeText("PABiAHIAIAAvAD4A") + FormatStatus(zhao, title) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
-            wr = wr + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + gettp(title) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
-            wr = wr + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwACAAbgBvAHcAcgBhAHAAPQAiAG4AbwB3AHIAYQBwACIAPgA=") + WrapContent(title) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
-            wr += StringHelper.DecodeText("PAAvAHQAcgA+AA==");
+            row = row + LookupText(15) + title + StringHelper.DecodeText("JwApACAAbwBuAE0AbwB1AHMAZQBPAHUAdAA9AHMAYgB5AGsAKAAnAGQAaQB2AA==") + title + LookupText(16) + title + StringHelper.DecodeText("IgAgAHMAdAB5AGwAZQA9ACIAYwB1AHIAcwBvAHIAOgBwAG8AaQBuAHQAZQByADsAIgAgAD4A");
+            row = row + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + title + StringHelper.DecodeText("PABiAHIAIAAvAD4A") + ProcessHelperValue(des) + StringHelper.DecodeText("PABiAHIAIAAvAD4A") + tp + StringHelper.DecodeText("PABiAHIAIAAvAD4A") + FormatStatus(zhao, title) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+            row = row + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwAD4A") + BuildPicture(title) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+            row = row + StringHelper.DecodeText("PAB0AGQAIAB2AGEAbABpAGcAbgA9AHQAbwBwACAAbgBvAHcAcgBhAHAAPQAiAG4AbwB3AHIAYQBwACIAPgA=") + WrapContent(title) + StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+            row += StringHelper.DecodeText("PAAvAHQAcgA+AA==");
 
         }
-        return wr;
+        return row;
     }
-    string gettp(string title)
+    string BuildPicture(string title)
     {
         int n = 1;
-        string rm = StringHelper.DecodeText("MAA=");
-        string w = "";
+        string found = StringHelper.DecodeText("MAA=");
+        string html = "";
         for (int i = 1; i < folderCount + 1; i++)
         {
-            string xpath = Server.MapPath(LookupText(6) + i + StringHelper.DecodeText("LwA=") + title + StringHelper.DecodeText("LwA="));
-            if (Directory.Exists(xpath))
+            string folder = Server.MapPath(LookupText(6) + i + StringHelper.DecodeText("LwA=") + title + StringHelper.DecodeText("LwA="));
+            if (Directory.Exists(folder))
             {
                 n = i;
-                rm = StringHelper.DecodeText("MQA=");
+                found = StringHelper.DecodeText("MQA=");
                 break;
             }
         }
-        if (rm == StringHelper.DecodeText("MQA="))
+        if (found == StringHelper.DecodeText("MQA="))
         {
-            w = StringHelper.DecodeText("PAB0AGEAYgBsAGUAPgA8AHQAcgA+AA==");
+            html = StringHelper.DecodeText("PAB0AGEAYgBsAGUAPgA8AHQAcgA+AA==");
             string path = Server.MapPath(LookupText(6) + n + StringHelper.DecodeText("LwA=") + title + StringHelper.DecodeText("LwBpAG0AZwAvAHQAeAAuAGMAbwBuAGYAaQBnAA=="));
-            string ty = ConfigUtils.ReadXmlValue(path, LookupText(8), StringHelper.DecodeText("egB0AA=="));
-            if (ty == StringHelper.DecodeText("MQA="))
+            string state = ConfigUtils.ReadXmlValue(path, LookupText(8), StringHelper.DecodeText("egB0AA=="));
+            if (state == StringHelper.DecodeText("MQA="))
             {
                 string url = ConfigUtils.ReadXmlValue(path, LookupText(8), LookupText(0));
                 string mr = ConfigUtils.ReadXmlValue(path, LookupText(8), StringHelper.DecodeText("cQB4AA=="));
@@ -162,22 +162,22 @@ public partial class admin2_tp1 : System.Web.UI.Page
                     img2 = StringHelper.DecodeText("ZABpAHMAcABsAGEAeQA6AG4AbwBuAGUAOwA=");
                     style = StringHelper.DecodeText("tnIBYGNrOF4=");
                 }
-                w = w + StringHelper.DecodeText("PAB0AGQAIABpAGQAPQAiAHMAcABwAA==") + title + StringHelper.DecodeText("dAB4ACIAPgA=");
-                w = w + LookupText(34) + title + StringHelper.DecodeText("dAB4ACIAPgA=") + style + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
-                w = w + StringHelper.DecodeText("PABhACAAaAByAGUAZgA9ACIALgAuAC8AaABkAC8AcwB0AGQALgBhAHMAcAB4AD8AaQBkAD0A") + title + StringHelper.DecodeText("JgBkAHgAPQAxACIAIAB0AGEAcgBnAGUAdAA9ACIAXwBiAGwAYQBuAGsAIgAgAHQAaQB0AGwAZQA9ACIA") + url + LookupText(39) + title + StringHelper.DecodeText("JgBkAHgAPQAyACIAIAB3AGkAZAB0AGgAPQAiADcAMABwAHgAIgAgAGgAZQBpAGcAaAB0AD0AIgA3ADAAcAB4ACIAIABiAG8AcgBkAGUAcgA9ACIAMAAiAC8APgA8AC8AYQA+AA==");
-                w = w + LookupText(41) + img1 + StringHelper.DecodeText("IgAgAGkAZAA9ACIAdABwAHAA") + title + StringHelper.DecodeText("dAB4ACIAPgA8AGEAIABoAHIAZQBmAD0AIgBqAGEAdgBhAHMAYwByAGkAcAB0ADoAOwAiACAAbwBuAGMAbABpAGMAawA9ACIAagBzAHMAYwAoACcAdABwADAAMQAnACwAJwA=") + title + LookupText(44);
-                w = w + LookupText(45) + img2 + StringHelper.DecodeText("IgAgAGkAZAA9ACIAeABwAHAA") + title + StringHelper.DecodeText("dAB4ACIAPgA8AGEAIABoAHIAZQBmAD0AIgBqAGEAdgBhAHMAYwByAGkAcAB0ADoAOwAiACAAbwBuAGMAbABpAGMAawA9ACIAagBzAHMAYwAoACcAdABwADAAMgAnACwAJwA=") + title + LookupText(48);
-                w = w + LookupText(10) + title + LookupText(49);
-                w += StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+                html = html + StringHelper.DecodeText("PAB0AGQAIABpAGQAPQAiAHMAcABwAA==") + title + StringHelper.DecodeText("dAB4ACIAPgA=");
+                html = html + LookupText(34) + title + StringHelper.DecodeText("dAB4ACIAPgA=") + style + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
+                html = html + StringHelper.DecodeText("PABhACAAaAByAGUAZgA9ACIALgAuAC8AaABkAC8AcwB0AGQALgBhAHMAcAB4AD8AaQBkAD0A") + title + StringHelper.DecodeText("JgBkAHgAPQAxACIAIAB0AGEAcgBnAGUAdAA9ACIAXwBiAGwAYQBuAGsAIgAgAHQAaQB0AGwAZQA9ACIA") + url + LookupText(39) + title + StringHelper.DecodeText("JgBkAHgAPQAyACIAIAB3AGkAZAB0AGgAPQAiADcAMABwAHgAIgAgAGgAZQBpAGcAaAB0AD0AIgA3ADAAcAB4ACIAIABiAG8AcgBkAGUAcgA9ACIAMAAiAC8APgA8AC8AYQA+AA==");
+                html = html + LookupText(41) + img1 + StringHelper.DecodeText("IgAgAGkAZAA9ACIAdABwAHAA") + title + StringHelper.DecodeText("dAB4ACIAPgA8AGEAIABoAHIAZQBmAD0AIgBqAGEAdgBhAHMAYwByAGkAcAB0ADoAOwAiACAAbwBuAGMAbABpAGMAawA9ACIAagBzAHMAYwAoACcAdABwADAAMQAnACwAJwA=") + title + LookupText(44);
+                html = html + LookupText(45) + img2 + StringHelper.DecodeText("IgAgAGkAZAA9ACIAeABwAHAA") + title + StringHelper.DecodeText("dAB4ACIAPgA8AGEAIABoAHIAZQBmAD0AIgBqAGEAdgBhAHMAYwByAGkAcAB0ADoAOwAiACAAbwBuAGMAbABpAGMAawA9ACIAagBzAHMAYwAoACcAdABwADAAMgAnACwAJwA=") + title + LookupText(48);
+                html = html + LookupText(10) + title + LookupText(49);
+                html += StringHelper.DecodeText("PAAvAHQAZAA+AA==");
             }
             for (int z = 1; z < 9; z++)
             {
-                string xpath = Server.MapPath(LookupText(6) + n + StringHelper.DecodeText("LwA=") + title + LookupText(12) + z + LookupText(7));
-                string meta = ConfigUtils.ReadXmlValue(xpath, LookupText(8), StringHelper.DecodeText("egB0AA=="));
+                string folder = Server.MapPath(LookupText(6) + n + StringHelper.DecodeText("LwA=") + title + LookupText(12) + z + LookupText(7));
+                string meta = ConfigUtils.ReadXmlValue(folder, LookupText(8), StringHelper.DecodeText("egB0AA=="));
                 if (meta == StringHelper.DecodeText("MQA="))
                 {
-                    string url = ConfigUtils.ReadXmlValue(xpath, LookupText(8), LookupText(0));
-                    string mr = ConfigUtils.ReadXmlValue(xpath, LookupText(8), StringHelper.DecodeText("cQB4AA=="));
+                    string url = ConfigUtils.ReadXmlValue(folder, LookupText(8), LookupText(0));
+                    string mr = ConfigUtils.ReadXmlValue(folder, LookupText(8), StringHelper.DecodeText("cQB4AA=="));
                     string img1 = "";
                     string img2 = "";
                     string style = "";
@@ -193,18 +193,18 @@ public partial class admin2_tp1 : System.Web.UI.Page
                         img2 = StringHelper.DecodeText("ZABpAHMAcABsAGEAeQA6AG4AbwBuAGUAOwA=");
                         style = StringHelper.DecodeText("tnIBYGNrOF4=");
                     }
-                    w = w + StringHelper.DecodeText("PAB0AGQAIABpAGQAPQAiAHMAcABwAA==") + title + z + StringHelper.DecodeText("IgA+AA==");
-                    w = w + LookupText(54) + title + z + StringHelper.DecodeText("IgA+AA==") + style + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
-                    w = w + StringHelper.DecodeText("PABhACAAaAByAGUAZgA9ACIALgAuAC8AaABkAC8AcwB0AGQALgBhAHMAcAB4AD8AZwBvAG8APQA=") + title + LookupText(55) + z + StringHelper.DecodeText("IgAgAHQAYQByAGcAZQB0AD0AIgBfAGIAbABhAG4AawAiACAAdABpAHQAbABlAD0AIgA=") + url + LookupText(57) + title + LookupText(58) + z + LookupText(59);
-                    w = w + LookupText(60) + img1 + StringHelper.DecodeText("IgAgAGkAZAA9ACIAdABwAHAA") + title + z + LookupText(61) + title + StringHelper.DecodeText("fAA=") + z + @"""";
-                    w = w + LookupText(60) + img2 + StringHelper.DecodeText("IgAgAGkAZAA9ACIAeABwAHAA") + title + z + LookupText(62) + title + StringHelper.DecodeText("fAA=") + z + @"""";
-                    w = w + LookupText(7) + title + StringHelper.DecodeText("fAA=") + z + LookupText(49);
-                    w += StringHelper.DecodeText("PAAvAHQAZAA+AA==");
+                    html = html + StringHelper.DecodeText("PAB0AGQAIABpAGQAPQAiAHMAcABwAA==") + title + z + StringHelper.DecodeText("IgA+AA==");
+                    html = html + LookupText(54) + title + z + StringHelper.DecodeText("IgA+AA==") + style + StringHelper.DecodeText("PAAvAGQAaQB2AD4A");
+                    html = html + StringHelper.DecodeText("PABhACAAaAByAGUAZgA9ACIALgAuAC8AaABkAC8AcwB0AGQALgBhAHMAcAB4AD8AZwBvAG8APQA=") + title + LookupText(55) + z + StringHelper.DecodeText("IgAgAHQAYQByAGcAZQB0AD0AIgBfAGIAbABhAG4AawAiACAAdABpAHQAbABlAD0AIgA=") + url + LookupText(57) + title + LookupText(58) + z + LookupText(59);
+                    html = html + LookupText(60) + img1 + StringHelper.DecodeText("IgAgAGkAZAA9ACIAdABwAHAA") + title + z + LookupText(61) + title + StringHelper.DecodeText("fAA=") + z + @"""";
+                    html = html + LookupText(60) + img2 + StringHelper.DecodeText("IgAgAGkAZAA9ACIAeABwAHAA") + title + z + LookupText(62) + title + StringHelper.DecodeText("fAA=") + z + @"""";
+                    html = html + LookupText(7) + title + StringHelper.DecodeText("fAA=") + z + LookupText(49);
+                    html += StringHelper.DecodeText("PAAvAHQAZAA+AA==");
                 }
             }
-            w += LookupText(19);
+            html += LookupText(19);
         }
-        return w;
+        return html;
     }
 
     public string FormatStatus(string p, string p2)
