@@ -5,17 +5,17 @@ using System.IO;
 
 public partial class admin2_o5c : System.Web.UI.Page
 {
-    String gjok = StringHelper.DecodeText("MAA=");
+    String action = StringHelper.DecodeText("MAA=");
     String rs_str = "";
-    String HTMLOUT = "";
+    String reply = "";
     String html1 = "";
     String memberLevel = "";
     String memberId = "";
-    String gjhm = "";
-    String lb_temp = "";
-    String lb = "";
-    String path_all = "";
-    String szbm = "";
+    String postedAction = "";
+    String parentFolder = "";
+    String kind = "";
+    String paths = "";
+    String folderName = "";
 
 
 
@@ -38,73 +38,73 @@ public partial class admin2_o5c : System.Web.UI.Page
         }
         catch
         {
-            string asp = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
-            Response.Write(asp);
+            string prompt = GjService.GJ_Helper.SignInPrompt(StringHelper.DecodeText("MwA="));
+            Response.Write(prompt);
             return;
         }
 
         try
         {
-            gjhm = Request[StringHelper.DecodeText("")].ToString().Trim();
-            path_all = Request[StringHelper.DecodeText("")].ToString().Trim();
-            path_all = path_all.Trim();
-            gjok = gjhm;
+            postedAction = Request[StringHelper.DecodeText("")].ToString().Trim();
+            paths = Request[StringHelper.DecodeText("")].ToString().Trim();
+            paths = paths.Trim();
+            action = postedAction;
         }
         catch
         {
-            gjok = StringHelper.DecodeText("MAA=");
-            HTMLOUT += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
+            action = StringHelper.DecodeText("MAA=");
+            reply += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
         }
         if (Request.QueryString[StringHelper.DecodeText("")] != null)
         {
-            lb_temp = GjService.GJ_Helper.EncodeHtml(Request.QueryString[StringHelper.DecodeText("")].ToString());
+            parentFolder = GjService.GJ_Helper.EncodeHtml(Request.QueryString[StringHelper.DecodeText("")].ToString());
         }
         else
         {
-            gjok = StringHelper.DecodeText("MAA=");
-            HTMLOUT += StringHelper.DecodeText("");
+            action = StringHelper.DecodeText("MAA=");
+            reply += StringHelper.DecodeText("");
         }
         if (Request.QueryString[StringHelper.DecodeText("")] != null)
         {
-            lb = GjService.GJ_Helper.EncodeHtml(Request.QueryString[StringHelper.DecodeText("")].ToString());
+            kind = GjService.GJ_Helper.EncodeHtml(Request.QueryString[StringHelper.DecodeText("")].ToString());
         }
         else
         {
-            gjok = StringHelper.DecodeText("MAA=");
-            HTMLOUT += StringHelper.DecodeText("");
+            action = StringHelper.DecodeText("MAA=");
+            reply += StringHelper.DecodeText("");
         }
-        if (gjok == StringHelper.DecodeText("MQA=") || gjok == StringHelper.DecodeText("MgA=") || gjok == StringHelper.DecodeText("MwA=") || gjok == StringHelper.DecodeText("NgA=") || gjok == StringHelper.DecodeText("NwA="))
+        if (action == StringHelper.DecodeText("MQA=") || action == StringHelper.DecodeText("MgA=") || action == StringHelper.DecodeText("MwA=") || action == StringHelper.DecodeText("NgA=") || action == StringHelper.DecodeText("NwA="))
         {
-            if (path_all == "")
+            if (paths == "")
             {
-                gjok = StringHelper.DecodeText("MAA=");
-                HTMLOUT += StringHelper.DecodeText("DQAKAPeLSFEJkOligYnNZFxPhHb5W2GMAjA=");
+                action = StringHelper.DecodeText("MAA=");
+                reply += StringHelper.DecodeText("DQAKAPeLSFEJkOligYnNZFxPhHb5W2GMAjA=");
             }
         }
-        if (gjhm == "")
+        if (postedAction == "")
         {
-            gjok = StringHelper.DecodeText("MAA=");
-            HTMLOUT += StringHelper.DecodeText("");
+            action = StringHelper.DecodeText("MAA=");
+            reply += StringHelper.DecodeText("");
         }
-        if (gjok == StringHelper.DecodeText("MQA="))
+        if (action == StringHelper.DecodeText("MQA="))
         {
             if (GjService.GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))
             {
-                gjok = StringHelper.DecodeText("MAA=");
-                HTMLOUT += StringHelper.DecodeText("");
+                action = StringHelper.DecodeText("MAA=");
+                reply += StringHelper.DecodeText("");
             }
-            if (gjok == StringHelper.DecodeText("MQA="))
+            if (action == StringHelper.DecodeText("MQA="))
             {
-                path_all = path_all.Trim();
-                int my_array = path_all.Split(' ').Length;
-                for (int k = 0; k < my_array; k++)
+                paths = paths.Trim();
+                int pathCount = paths.Split(' ').Length;
+                for (int k = 0; k < pathCount; k++)
                 {
-                    string page_str = path_all.Split(' ')[k];
-                    if (page_str.IndexOf('|') == -1) continue;
-                    string tmp_wh = page_str.Split('|')[0];
-                    string zl = page_str.Split('|')[1];
+                    string entry = paths.Split(' ')[k];
+                    if (entry.IndexOf('|') == -1) continue;
+                    string parent = entry.Split('|')[0];
+                    string name = entry.Split('|')[1];
 
-                    DeleteFolder(tmp_wh, zl);
+                    DeleteFolder(parent, name);
                 }
 
             }
@@ -114,33 +114,33 @@ public partial class admin2_o5c : System.Web.UI.Page
         }
 
 
-        if ((gjok == StringHelper.DecodeText("NAA=") || gjok == StringHelper.DecodeText("NQA=")))
+        if ((action == StringHelper.DecodeText("NAA=") || action == StringHelper.DecodeText("NQA=")))
         {
             try
             {
-                szbm = Request[StringHelper.DecodeText("VABlAHgAdABCAG8AeAAxAA==")].ToString().Trim();
+                folderName = Request[StringHelper.DecodeText("VABlAHgAdABCAG8AeAAxAA==")].ToString().Trim();
             }
             catch
             {
-                gjok = StringHelper.DecodeText("MAA=");
-                HTMLOUT += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
+                action = StringHelper.DecodeText("MAA=");
+                reply += StringHelper.DecodeText("DQAKAB1Sy1kWUzFZJY0CMA==");
             }
-            if (szbm == "")
+            if (folderName == "")
             {
-                gjok = StringHelper.DecodeText("MAA=");
-                HTMLOUT += StringHelper.DecodeText("");
+                action = StringHelper.DecodeText("MAA=");
+                reply += StringHelper.DecodeText("");
             }
-            if (gjok == StringHelper.DecodeText("NAA="))
+            if (action == StringHelper.DecodeText("NAA="))
             {
                 if (GjService.GJ_Helper.ModulePermission(memberId, StringHelper.DecodeText("bQBiAA=="), 3) != StringHelper.DecodeText("MQA="))
                 {
-                    gjok = StringHelper.DecodeText("MAA=");
-                    HTMLOUT += StringHelper.DecodeText("DQAKALFiSWsM/6hgU19NUuBlIWp/Z+5POWVDZ1CWDP/3i+5POWWoYIR2Q2dQlg5UjVHViwIw");
+                    action = StringHelper.DecodeText("MAA=");
+                    reply += StringHelper.DecodeText("DQAKALFiSWsM/6hgU19NUuBlIWp/Z+5POWVDZ1CWDP/3i+5POWWoYIR2Q2dQlg5UjVHViwIw");
                 }
 
-                if (gjok == StringHelper.DecodeText("NAA="))
+                if (action == StringHelper.DecodeText("NAA="))
                 {
-                    lb_temp = UrlTextCodec.UrlDecodeText(lb_temp);
+                    parentFolder = UrlTextCodec.UrlDecodeText(parentFolder);
                     CreateFolder();
                 }
 
@@ -151,14 +151,14 @@ public partial class admin2_o5c : System.Web.UI.Page
         html1 = html1.Trim();
         html1 = html1.Replace(StringHelper.DecodeText("IAA="), StringHelper.DecodeText("fAA="));
 
-        HTMLOUT = HTMLOUT + StringHelper.DecodeText("PQA9AA==") + html1 + StringHelper.DecodeText("PQA9AA==") + gjok + StringHelper.DecodeText("PQA9AA==") + rs_str;
+        reply = reply + StringHelper.DecodeText("PQA9AA==") + html1 + StringHelper.DecodeText("PQA9AA==") + action + StringHelper.DecodeText("PQA9AA==") + rs_str;
 
-        Response.Write(HTMLOUT);
+        Response.Write(reply);
     }
     private void CreateFolder()
     {
         string state = StringHelper.DecodeText("MAA=");
-        String path = HttpContext.Current.Server.MapPath(StringHelper.DecodeText("fgAvAA==") + lb_temp + StringHelper.DecodeText("LwA=") + szbm + StringHelper.DecodeText("LwA="));
+        String path = HttpContext.Current.Server.MapPath(StringHelper.DecodeText("fgAvAA==") + parentFolder + StringHelper.DecodeText("LwA=") + folderName + StringHelper.DecodeText("LwA="));
         if ((System.IO.Directory.Exists(path)))
         {
             state = StringHelper.DecodeText("MQA=");
@@ -166,7 +166,7 @@ public partial class admin2_o5c : System.Web.UI.Page
 
         if (state == StringHelper.DecodeText("MQA="))
         {
-            HTMLOUT += StringHelper.DecodeText("MQA=");
+            reply += StringHelper.DecodeText("MQA=");
         }
         else
         {
@@ -183,11 +183,11 @@ public partial class admin2_o5c : System.Web.UI.Page
 
         if (state == StringHelper.DecodeText("MgA="))
         {
-            HTMLOUT += StringHelper.DecodeText("DQAKABBin1KeWKBS");
+            reply += StringHelper.DecodeText("DQAKABBin1KeWKBS");
         }
         else
         {
-            HTMLOUT += StringHelper.DecodeText("DQAKAJ5YoFIxWSWN");
+            reply += StringHelper.DecodeText("DQAKAJ5YoFIxWSWN");
         }
     }
     private static bool IsInsideAppRoot(string fullPath)
@@ -200,32 +200,32 @@ public partial class admin2_o5c : System.Web.UI.Page
         string target = Path.GetFullPath(fullPath);
         return target.Length > root.Length && target.StartsWith(root, StringComparison.OrdinalIgnoreCase);
     }
-    private void DeleteFolder(String path_field, String path_name)
+    private void DeleteFolder(String parent, String path)
     {
 
-        path_name = UrlTextCodec.UrlDecodeText(path_name);
-        if (lb == StringHelper.DecodeText("MgA="))
+        path = UrlTextCodec.UrlDecodeText(path);
+        if (kind == StringHelper.DecodeText("MgA="))
         {
-            path_name = StringHelper.DecodeText("LgAuAC8A") + path_name;
+            path = StringHelper.DecodeText("LgAuAC8A") + path;
         }
         String state = StringHelper.DecodeText("MAA=");
         bool mapped = false;
 
         try
         {
-            path_name = Server.MapPath(path_name);
-            mapped = IsInsideAppRoot(path_name);
+            path = Server.MapPath(path);
+            mapped = IsInsideAppRoot(path);
         }
         catch { }
         if (!mapped)
         {
         }
-        else if (lb == StringHelper.DecodeText("MQA="))
+        else if (kind == StringHelper.DecodeText("MQA="))
         {
 
-            if ((System.IO.Directory.Exists(path_name)))
+            if ((System.IO.Directory.Exists(path)))
             {
-                DirectoryInfo di = new DirectoryInfo(path_name);
+                DirectoryInfo di = new DirectoryInfo(path);
                 di.Delete(true);
                 state = StringHelper.DecodeText("MQA=");
 
@@ -233,18 +233,18 @@ public partial class admin2_o5c : System.Web.UI.Page
         }
         else
         {
-            File.Delete(path_name);
+            File.Delete(path);
             state = StringHelper.DecodeText("MQA=");
         }
 
         if (state == StringHelper.DecodeText("MQA="))
         {
-            HTMLOUT = HTMLOUT + path_field + StringHelper.DecodeText("8l0QYp9SIFJklgIwDQAKAA==");
-            html1 = path_field + StringHelper.DecodeText("fAA=") + html1;
+            reply = reply + parent + StringHelper.DecodeText("8l0QYp9SIFJklgIwDQAKAA==");
+            html1 = parent + StringHelper.DecodeText("fAA=") + html1;
         }
         else
         {
-            HTMLOUT = HTMLOUT + path_field + StringHelper.DecodeText("");
+            reply = reply + parent + StringHelper.DecodeText("");
         }
     }
 }
