@@ -45,16 +45,16 @@ public class GJ_cook : IHttpModule
 
     static void Write(string name, NameValueCollection values)
     {
-        HttpCookie cookie = new HttpCookie(Escape(name)), cookies = new HttpCookie(name);
+        HttpCookie sent = new HttpCookie(Escape(name)), restored = new HttpCookie(name);
         foreach (string key in values)
         {
-            cookie.Values[Escape(key)] = Escape(values[key] ?? "");
-            cookies.Values[key] = values[key];
+            sent.Values[Escape(key)] = Escape(values[key] ?? "");
+            restored.Values[key] = values[key];
         }
-        cookie.Expires = DateTime.Now.AddDays(30);
-        HttpContext.Current.Response.Cookies.Set(cookie);
+        sent.Expires = DateTime.Now.AddDays(30);
+        HttpContext.Current.Response.Cookies.Set(sent);
         // 本次请求中页面直接读 Request.Cookies[名][键]
-        HttpContext.Current.Request.Cookies.Set(cookies);
+        HttpContext.Current.Request.Cookies.Set(restored);
     }
 
     /// <summary>Cookie 不存在时建立</summary>
